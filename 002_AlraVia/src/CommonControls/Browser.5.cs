@@ -1,0 +1,287 @@
+using AlraVia.Managers;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+namespace AlraVia.CommonControls
+{
+    internal partial class Browser : UserControl
+    {
+        private sealed partial class f
+        {
+            /// <summary>
+            /// Holds the state one progress update needs, so the update can run later, apart from
+            /// the loop that checks each browser entry.
+            /// </summary>
+            internal sealed class t
+            {
+                /// <summary>
+                /// Must be assigned before XlFJOuKeUN runs, because that method reads both the
+                /// current browser and its entry list through this reference.
+                /// </summary>
+                public f fn;
+                /// <summary>
+                /// Position of the entry being checked in the current browser's list. It is read as
+                /// the numerator of the progress ratio.
+                /// </summary>
+                public int asepindex;
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                public t()
+                {
+                    InitializeRuntime();
+                    a6q0rhs2Bg3yk7di9ctt(this);
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                public void XlFJOuKeUN()
+                {
+                    // Progress runs 0 to 60 while asepindex stays within the entry count,
+                    // truncated toward zero; for example, index 7 of 9 entries gives 7 / 9 * 60 =
+                    // 46.67, shown as 46. Both operands are cast to double first, since integer
+                    // division would give 0 for every index below the count.
+                    fn.ey.lWUIpSnSyO((int)((double)asepindex / (double)IhI54Js2qRn0w8HnCDdx(fn.ASEPs[fn.ey.WebBrowser]) * 60d));
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                internal static void InitializeRuntime()
+                {
+                    Abv9LVGLme6DnuTi2C.QG1JNMDDCVMQeEY2Tq.cTij2HGzKFu9y();
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                internal static bool AlwaysTrue()
+                {
+                    return true;
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                internal static bool AlwaysFalse()
+                {
+                    return false;
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                internal static int IhI54Js2qRn0w8HnCDdx(object b)
+                {
+                    // The argument must be a List<string>; any other type throws
+                    // InvalidCastException here instead of returning a count.
+                    return ((List<string>)b).Count;
+                }
+            }
+            /// <summary>
+            /// Holds one report line and the panel it belongs to, so the line can be added to the
+            /// on-screen list in a separate call.
+            /// </summary>
+            internal sealed class u
+            {
+                public t fo;
+                public f fp;
+                /// <summary>
+                /// Must be set before VVvJB2nayQ runs; it is passed to the Items collection as it
+                /// stands.
+                /// </summary>
+                public ListViewItem oListViewItem;
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                public u()
+                {
+                    InitializeRuntime();
+                    UG8UCws2ILvQqcnlYjZP(this);
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                public void VVvJB2nayQ()
+                {
+                    // ListView.Items.Add throws ArgumentException if this item already sits in a
+                    // list view, so each captured item can be added only once.
+                    TZOEZes2ZTObgIjlDuyD(jUBtD0s2dZS5DWGlU6Md(fp.ey.listViewItems), oListViewItem);
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                internal static void InitializeRuntime()
+                {
+                    Abv9LVGLme6DnuTi2C.QG1JNMDDCVMQeEY2Tq.cTij2HGzKFu9y();
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                internal static bool AlwaysTrue()
+                {
+                    return true;
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                internal static bool AlwaysFalse()
+                {
+                    return false;
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                internal static object jUBtD0s2dZS5DWGlU6Md(object b)
+                {
+                    // Returned as object so callers can pass it straight to the Add helper, which
+                    // casts it back to ListViewItemCollection.
+                    return ((ListView)b).Items;
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                internal static object TZOEZes2ZTObgIjlDuyD(object b, object e)
+                {
+                    // Add returns the same item it was given, now owned by the list view.
+                    return ((ListView.ListViewItemCollection)b).Add((ListViewItem)e);
+                }
+            }
+            internal sealed partial class n
+            {
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                internal static bool PGwlhGs2NUcDxqvFrsTe()
+                {
+                    return false;
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                internal static object mMxtNCs2eQZT2DxfgG0p(object b)
+                {
+                    return ((ListView)b).Items;
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                internal static object wy1RrOs2k23PJvAfkgnq(object b, object e)
+                {
+                    return ((ListView.ListViewItemCollection)b).Add((ListViewItem)e);
+                }
+            }
+            /// <summary>
+            /// Same role as u: carries one report line and the panel reference until gBKJuv111Y
+            /// adds the line to the list.
+            /// </summary>
+            internal sealed class p
+            {
+                public f fl;
+                public ListViewItem oListViewItem;
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                public p()
+                {
+                    InitializeRuntime();
+                    Y9KSbbs2hDBx7txvqN9K(this);
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                public void gBKJuv111Y()
+                {
+                    // The same single-add rule holds here: an item already placed in a list view
+                    // makes this call throw.
+                    pBpBYfs2nUHwUN3ypcbR(X1YtAJs2ga8dfdTjr1l1(fl.ey.listViewItems), oListViewItem);
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                internal static void InitializeRuntime()
+                {
+                    Abv9LVGLme6DnuTi2C.QG1JNMDDCVMQeEY2Tq.cTij2HGzKFu9y();
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                internal static bool AlwaysTrue()
+                {
+                    return true;
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                internal static bool AlwaysFalse()
+                {
+                    return false;
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                internal static object X1YtAJs2ga8dfdTjr1l1(object b)
+                {
+                    return ((ListView)b).Items;
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                internal static object pBpBYfs2nUHwUN3ypcbR(object b, object e)
+                {
+                    return ((ListView.ListViewItemCollection)b).Add((ListViewItem)e);
+                }
+            }
+            /// <summary>
+            /// Third carrier of a report line; hTFJs3MV6v adds its item to the on-screen list the
+            /// same way.
+            /// </summary>
+            internal sealed class q
+            {
+                public f fm;
+                public ListViewItem oListViewItem;
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                public q()
+                {
+                    InitializeRuntime();
+                    oRxbOes2XeBpGUJgksZD(this);
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                public void hTFJs3MV6v()
+                {
+                    wEuFaTs29BAqLeATnxyU(t19uaYs2RkBfxAqQpYZM(fm.ey.listViewItems), oListViewItem);
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                internal static void InitializeRuntime()
+                {
+                    Abv9LVGLme6DnuTi2C.QG1JNMDDCVMQeEY2Tq.cTij2HGzKFu9y();
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                internal static bool AlwaysTrue()
+                {
+                    return true;
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                internal static bool AlwaysFalse()
+                {
+                    return false;
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                internal static object t19uaYs2RkBfxAqQpYZM(object b)
+                {
+                    return ((ListView)b).Items;
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+                internal static object wEuFaTs29BAqLeATnxyU(object b, object e)
+                {
+                    return ((ListView.ListViewItemCollection)b).Add((ListViewItem)e);
+                }
+            }
+        }
+        /// <summary>
+        /// Pairs the Browser panel with the reset provider choice, so later steps can read both
+        /// from one object.
+        /// </summary>
+        private sealed class v
+        {
+            public Browser fq;
+            public BrowserManager.ResetBrowserProviders resetBrowserProvider;
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            public v()
+            {
+                InitializeRuntime();
+                caxdQDs28ZoGFXk7RbdB(this);
+            }
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            internal static void InitializeRuntime()
+            {
+                Abv9LVGLme6DnuTi2C.QG1JNMDDCVMQeEY2Tq.cTij2HGzKFu9y();
+            }
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            internal static bool AlwaysTrue()
+            {
+                return true;
+            }
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            internal static bool AlwaysFalse()
+            {
+                return false;
+            }
+        }
+        private sealed partial class w
+        {
+            /// <summary>
+            /// Links back to the panel and provider pair; it stays null until assigned.
+            /// </summary>
+            public v fr;
+            public List<ListViewItem> ListViewItems;
+            /// <summary>
+            /// Both flags start false and stay false until a step sets them, so an untouched
+            /// instance reports neither reset.
+            /// </summary>
+            public bool removedhomepage;
+            public bool removedsearch;
+            /// <summary>
+            /// Starts at zero; the list above stays null until assigned, so it must be created
+            /// before any line is added.
+            /// </summary>
+            public int count;
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            public w()
+            {
+                HA9DL9s2GrUEYIs1JweM();
+                sY3bkFs210mdCi7ooJVW(this);
+            }
+        }
+    }
+}

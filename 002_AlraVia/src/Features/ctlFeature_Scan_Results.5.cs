@@ -1,0 +1,7 @@
+using System.Windows.Forms;
+namespace AlraVia.Features
+{
+    internal partial class ctlFeature_Scan_Results : UserControl
+    {
+    }
+}

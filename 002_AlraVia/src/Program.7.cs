@@ -1,0 +1,448 @@
+using ByteFence.Common;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Threading;
+using System.Windows.Forms;
+using ByteFence.Utilities;
+using Reason.rsEngine.SettingsManager;
+using Reason.rsEngine.Utilities;
+using AlraVia.Managers;
+
+namespace AlraVia
+{
+    static partial class Program
+    {
+        #region Properties
+
+        internal static bool IsMainThread
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return Thread.CurrentThread.ManagedThreadId == MainThreadId;
+            }
+        }
+
+        internal static bool OOBEModeQuite
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                try
+                {
+                    // -1 means the registry has not been read yet; afterwards the cached 0 or 1 is
+                    // returned without rereading.
+                    if (_OOBEModeQuite == -1)
+                    {
+                        // The mode counts as quiet only while the flag is true and the end-time
+                        // value is at most one character long. EndOOBEMode writes a tick count
+                        // there, which is many digits long, so after that this stays false.
+                        if (RegistryUtils.GetRegValue(AlraVia.Common.Constants.strOOBEQuietMode) == Constants.strTrue
+                            && RegistryUtils.GetRegValue(AlraVia.Common.Constants.strOOBEQuietModeTime).Length <= 1)
+                        {
+                            _OOBEModeQuite = 1;
+                        }
+                        else
+                        {
+                            _OOBEModeQuite = 0;
+                        }
+                    }
+
+                    return (_OOBEModeQuite == 1);
+                }
+                catch (Exception ex)
+                {
+                    Logger.WriteLog("ByteFence", "Program", "OOBEModeQuite", "", ex);
+                    return false;
+                }
+            }
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            set
+            {
+                RegistryUtils.SetRegValue(AlraVia.Common.Constants.strOOBEQuietMode, value ? Common.Constants.strTrue : Common.Constants.strFalse);
+            }
+        }
+
+        internal static bool QuiteMode
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                bool retVal = false;
+
+                lock (_QuiteModeLock)
+                {
+                    // Recomputed from the registry on every read, so the result follows the
+                    // registry value, not the last value set through the setter.
+                    if (B3Manager.IsB3Registered)
+                    {
+                        if (RegistryUtils.GetRegValue(Constants.strQuietMode) == Constants.strTrue)
+                        {
+                            _QuiteMode = 1;
+                        }
+                        else
+                        {
+                            _QuiteMode = 0;
+                        }
+                    }
+                    else
+                    {
+                        _QuiteMode = 0;
+                    }
+
+                    retVal = (_QuiteMode == 1);
+                }
+                return retVal;
+            }
+
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            set
+            {
+                lock (_QuiteModeLock)
+                {
+                    _QuiteMode = value ? 1 : 0;
+                }
+            }
+        }
+
+        internal static DateTime QuiteModeChecked
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                lock (_QuiteModeLock)
+                {
+                    // An unset value (MinValue) is replaced once with a fixed baseline, so callers
+                    // always get a real earlier date to compare against.
+                    if (_QuiteModeChecked == DateTime.MinValue)
+                    {
+                        _QuiteModeChecked = DateTime.Parse("1/1/2000");
+                    }
+
+                    return _QuiteModeChecked;
+                }
+            }
+        }
+
+        #endregion
+
+        #region Functions -
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        internal static bool ArgumentExists(object b, object e)
+        {
+            bool retVal = false;
+            if (e == null) return false;
+            try
+            {
+                if (((Array)e).Length > 0)
+                {
+                    string strArg = "";
+
+                    foreach (var strItg in (string[])e)
+                    {
+                        strArg = strItg;
+
+                        // This is a case-insensitive prefix match, so "/sil" also matches
+                        // "/SILENT". A null b, or e that is not a string[], throws here and is
+                        // logged; the result is then false.
+                        if (strArg.StartsWith((string)b, StringComparison.OrdinalIgnoreCase))
+                        {
+                            retVal = true;
+                            break;
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.WriteLog("ByteFence", "Program", "ArgumentExists", "Argument: " + b, ex);
+            }
+            return retVal;
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        internal static string GetArgumentValue(object b, object e)
+        {
+            string retVal = "";
+            if (e == null) return retVal;
+            try
+            {
+                if (((Array)e).Length > 0)
+                {
+                    string strArg = "";
+
+                    foreach (var strItg in (string[])e)
+                    {
+                        strArg = strItg;
+
+                        // "/start" never yields a value, even when it is present.
+                        if (strArg.StartsWith((string)b, StringComparison.OrdinalIgnoreCase) &&
+                            (string)b != "/start")
+                        {
+                            // Returns the text after the prefix: for b = "/mode:" and the argument
+                            // "/MODE:scan" that is 9 - 6 = 3 characters, "scan". If nothing
+                            // matches, the result is an empty string.
+                            retVal = strArg.Substring(((string)b).Length, strArg.Length - ((string)b).Length);
+                            break;
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.WriteLog("ByteFence", "Program", "GetArgumentValue", "Argument: " + b, ex);
+            }
+            return retVal;
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        internal static bool SendMessageToWindow(object b)
+        {
+            bool retVal = true;
+            try
+            {
+                // The running copy is found by its window title; the shortcut description uses the
+                // same string.
+                IntPtr ownerHandle = NativeMethods.FindWindow(null, "{800B0502-B1D7-41e6-AE49-A53420A18796}");
+
+                if (ownerHandle != IntPtr.Zero)
+                {
+                    NativeMethods.GenericCopyStruct genericStruct = new NativeMethods.GenericCopyStruct();
+                    genericStruct.Message = (string)Convert.ToString(b);
+
+                    Int32 oDataSize = Marshal.SizeOf(genericStruct);
+                    IntPtr oPtr = Marshal.AllocHGlobal(oDataSize);
+
+                    try
+                    {
+                        Marshal.StructureToPtr(genericStruct, oPtr, true);
+
+                        NativeMethods.COPYDATASTRUCT oProgramInfoDataStruct = new NativeMethods.COPYDATASTRUCT();
+                        oProgramInfoDataStruct.cbData = oDataSize;
+                        oProgramInfoDataStruct.lpData = oPtr;
+
+                        int lresult;
+                        // WM_COPYDATA is synchronous, so the buffer must stay allocated until this
+                        // returns. The 5000 ms timeout limits how long a hung receiver can stall
+                        // the caller.
+                        NativeMethods.SendMessageTimeout(ownerHandle, NativeMethods.WM_COPYDATA, IntPtr.Zero, ref oProgramInfoDataStruct, NativeMethods.SendMessageTimeoutFlags.SMTO_BLOCK, 5000, out lresult);
+                    }
+                    catch (Exception ex)
+                    {
+                        Logger.WriteLog("ByteFence", "Program", "SendMessageToWindow", "SendMessageTimeout", ex);
+                    }
+                    finally
+                    {
+                        // Freed only after the send has returned; the receiver must copy the data
+                        // before it replies.
+                        Marshal.FreeHGlobal(oPtr);
+                    }
+                }
+                else
+                {
+                    Logger.WriteLog("ByteFence", "Program", "SendMessageToWindow", "FindWindow", new Exception("Program info window handle does not exist yet."));
+                    // Returns false only when no window with that title exists; a failed send
+                    // still returns true.
+                    retVal = false;
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.WriteLog("ByteFence", "Program", "SendMessageToWindow", "", ex);
+            }
+            return retVal;
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        static void CurrentDomain_UnhandledException(object b, object e)
+        {
+            try
+            {
+                // Any failure in logging, including an ExceptionObject that is not an Exception,
+                // is swallowed so the handler never throws itself.
+                Logger.WriteLog("ByteFence", "Program", "CurrentDomain_UnhandledException", "", (Exception)((UnhandledExceptionEventArgs)e).ExceptionObject);
+            }
+            catch { }
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        static void Application_ThreadException(object b, object e)
+        {
+            try
+            {
+                Logger.WriteLog("ByteFence", "Program", "Application_ThreadException", "", ((ThreadExceptionEventArgs)e).Exception);
+            }
+            catch { }
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        internal static bool ContextMenuVisible()
+        {
+            bool flag = false;
+            try
+            {
+                List<int> li = ProcessesUtils.getPIDsFromFilePath((string)Assembly.GetExecutingAssembly().Location);
+
+                // Returns true when another process, besides this one, is running from the same
+                // executable path.
+                if (li != null && li.Count > 1)
+                {
+                    var pourgInt = Process.GetCurrentProcess().Id;
+
+                    foreach (var item in li)
+                    {
+                        if (item == pourgInt)
+                        {
+                            continue;
+                        }
+
+                        flag = true;
+                        break;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.WriteLog("ByteFence", "Program", "ContextMenuVisible", "", ex);
+            }
+            return flag;
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        internal static void CmdMemRelease()
+        {
+            try
+            {
+                if (B3Manager.IsB3Registered)
+                {
+                    SaveCommand("CmdMemRelease.ID");
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.WriteLog("ByteFence", "Program", "CmdMemRelease", "", ex);
+            }
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        internal static void ProductSignup()
+        {
+            try
+            {
+                ThreadStart start = new ThreadStart(OpenMainForm);
+                Thread loadingThread = new Thread(start);
+
+                // A background thread does not keep the process alive after the foreground threads
+                // end.
+                loadingThread.IsBackground = true;
+                loadingThread.Start();
+            }
+            catch (Exception ex)
+            {
+                Logger.WriteLog("ByteFence", "Program", "ProductSignup", "", ex);
+            }
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        internal static void CloseLoadingForm()
+        {
+            try
+            {
+                if (ofrmLoading == null)
+                {
+                    return;
+                }
+
+                if (ofrmLoading.IsDisposed)
+                {
+                    // A form that was disposed elsewhere only has its reference dropped.
+                    ofrmLoading = null;
+                    return;
+                }
+
+                // WinForms controls must be touched on the thread that created them, so a call
+                // from another thread is marshalled there.
+                if (ofrmLoading.InvokeRequired)
+                {
+                    ofrmLoading.Invoke(new MethodInvoker(CloseLoadingFormOnOwnerThread));
+                }
+                else
+                {
+                    ofrmLoading.Hide();
+                    ofrmLoading.Close();
+                    ofrmLoading.Dispose();
+                    ofrmLoading = null;
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.WriteLog("ByteFence", "Program", "CloseLoadingForm", "", ex);
+            }
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        internal static void EndOOBEMode(bool showMainForm, bool createShortcut, object eventMessage)
+        {
+            try
+            {
+                // The cache is cleared first, so OOBEModeQuite returns false at once without
+                // rereading the registry.
+                _OOBEModeQuite = 0;
+                RegistryUtils.SetRegValue(AlraVia.Common.Constants.strOOBEQuietMode, Common.Constants.strFalse);
+                // The tick count is longer than one character, which is what marks the quiet
+                // first-run mode as ended.
+                RegistryUtils.SetRegValue(AlraVia.Common.Constants.strOOBEQuietModeTime, (object)DateTime.Now.Ticks);
+
+                if (showMainForm)
+                {
+                    ofrmMain.ShowForm(true, false);
+                    ofrmMain.BringToFront();
+                }
+
+                if (createShortcut)
+                {
+                    try
+                    {
+                        string strFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.StartMenu), "ByteFence");
+
+                        // The shortcut is created only when the folder did not exist. If the
+                        // folder is already there, a missing shortcut is not recreated.
+                        if (!Directory.Exists(strFolder))
+                        {
+                            Directory.CreateDirectory(strFolder);
+
+                            ShellUtils.Shortcut shortcut = new ShellUtils.Shortcut((string)Assembly.GetExecutingAssembly().Location);
+                            shortcut.Description = "{800B0502-B1D7-41e6-AE49-A53420A18796}";
+                            shortcut.WorkingDirectory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                            shortcut.Save(Path.Combine(strFolder, "ByteFence.lnk"));
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        // Shortcut failures are caught here, so the context-menu entries and the
+                        // event log entry below still run.
+                        Logger.WriteLog("ByteFence", "Program", "EndOOBEMode", "Shortcut", ex);
+                    }
+                }
+
+                // Registered on every call, regardless of showMainForm and createShortcut.
+                AutomationManager.RegisterContentMenu(AutomationManager.ContentMenuTypes.File);
+                AutomationManager.RegisterContentMenu(AutomationManager.ContentMenuTypes.Folder);
+
+                // eventMessage must be a string or null; any other type throws and is logged by
+                // the outer catch, after the steps above have already run.
+                EventLogHelper.AddLog(new Reason.rsEngine.EventLogManager.EventLog("OOBE", (string)eventMessage, "", "", 0, 0, 0, 0, 0, 0, 0, (string)Application.ProductVersion), true);
+            }
+            catch (Exception ex)
+            {
+                Logger.WriteLog("ByteFence", "Program", "EndOOBEMode", "", ex);
+            }
+        }
+        #endregion
+    }
+}
