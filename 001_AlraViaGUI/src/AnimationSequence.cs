@@ -8,6 +8,16 @@ namespace AlraVia.GUI
         private Queue<Animation> queue;
         private Animation currentAnimation;
 
+        public AnimationSequence(params Animation[] animations)
+        {
+            this.queue = (animations == null) ? new Queue<Animation>() : new Queue<Animation>(animations);
+        }
+
+        public void Add(Animation animation)
+        {
+            this.queue.Enqueue(animation);
+        }
+
         /// <summary>
         /// Starts queued animations in order, ending any that complete immediately, and stops at
         /// the first that stays running. An empty queue marks the sequence complete.

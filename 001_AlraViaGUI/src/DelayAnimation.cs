@@ -10,6 +10,11 @@ namespace AlraVia.GUI
     {
         private System.TimeSpan delay;
 
+        public DelayAnimation(System.TimeSpan delay)
+        {
+            this.delay = delay;
+        }
+
         public override void Begin()
         {
             // No action needed for Begin

@@ -17,6 +17,29 @@ namespace AlraVia.GUI
 		protected IAnimator animator;
 		protected TimeSpan duration;
 
+		public PropertyAnimation(string propertyName, object instance, object endValue)
+			: this(propertyName, instance, endValue, TimeSpan.Zero, null)
+		{
+		}
+
+		public PropertyAnimation(string propertyName, object instance, object endValue, TimeSpan duration, IAnimator animator)
+		{
+			if (string.IsNullOrEmpty(propertyName))
+			{
+				throw new ArgumentNullException("propertyName");
+			}
+			if (instance == null)
+			{
+				throw new ArgumentNullException("instance");
+			}
+			this.propertyName = propertyName;
+			this.instance = instance;
+			this.propertyInfo = instance.GetType().GetProperty(propertyName);
+			this.endValue = Convert.ChangeType(endValue, this.propertyInfo.PropertyType);
+			this.animator = animator;
+			this.duration = duration;
+		}
+
 		public override void Begin()
 		{
 			try
