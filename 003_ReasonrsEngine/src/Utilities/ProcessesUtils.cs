@@ -1,0 +1,273 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.IO;
+using System.Management;
+
+namespace Reason.rsEngine.Utilities
+{
+    /// <summary>Finding, starting and stopping processes.</summary>
+    public static class ProcessesUtils
+    {
+        private static string mainModulePath(Process process)
+        {
+            try
+            {
+                return process.MainModule.FileName;
+            }
+            catch (Exception error) when (error is Win32Exception || error is InvalidOperationException || error is NotSupportedException)
+            {
+                return "";
+            }
+        }
+
+        private static bool samePath(string first, string second)
+        {
+            return first.Length > 0 && string.Equals(Path.GetFullPath(first), Path.GetFullPath(second), StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>Ids of the running processes whose main module is the file.</summary>
+        public static List<int> getPIDsFromFilePath(string filePath)
+        {
+            List<int> pids = new List<int>();
+            if (string.IsNullOrEmpty(filePath))
+            {
+                return pids;
+            }
+            foreach (Process process in Process.GetProcesses())
+            {
+                if (samePath(mainModulePath(process), filePath))
+                {
+                    pids.Add(process.Id);
+                }
+            }
+            return pids;
+        }
+
+        public static List<Process> getProcessesEx()
+        {
+            return new List<Process>(Process.GetProcesses());
+        }
+
+        /// <summary>The idle and system processes (ids 0 and 4).</summary>
+        public static bool isSystemProcess(Process process)
+        {
+            return process.Id == 0 || process.Id == 4;
+        }
+
+        public static string getFilePathForMainProcess(int pid, bool resolve)
+        {
+            try
+            {
+                string path = mainModulePath(Process.GetProcessById(pid));
+                return resolve && path.Length > 0 ? Path.GetFullPath(path) : path;
+            }
+            catch (ArgumentException)
+            {
+                return "";
+            }
+        }
+
+        /// <summary>Paths of the modules loaded in the process; empty when it can't be read.</summary>
+        public static List<string> getProcessModules(int pid)
+        {
+            List<string> paths = new List<string>();
+            try
+            {
+                foreach (ProcessModule module in Process.GetProcessById(pid).Modules)
+                {
+                    paths.Add(module.FileName);
+                }
+            }
+            catch (Exception error) when (error is ArgumentException || error is Win32Exception || error is InvalidOperationException || error is NotSupportedException)
+            {
+            }
+            return paths;
+        }
+
+        /// <summary>Command lines by process id (from WMI); empty where WMI is not available.</summary>
+        public static Dictionary<int, string> getProcessCommandLines()
+        {
+            Dictionary<int, string> commandLines = new Dictionary<int, string>();
+            try
+            {
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT ProcessId, CommandLine FROM Win32_Process"))
+                {
+                    foreach (ManagementObject item in searcher.Get())
+                    {
+                        object commandLine = item["CommandLine"];
+                        if (commandLine != null)
+                        {
+                            commandLines[Convert.ToInt32(item["ProcessId"])] = commandLine.ToString();
+                        }
+                    }
+                }
+            }
+            catch (Exception error) when (error is ManagementException || error is NotImplementedException || error is PlatformNotSupportedException || error is TypeInitializationException)
+            {
+                LogManager.logDebugEvent("ProcessesUtils", "getProcessCommandLines: " + error.Message);
+            }
+            return commandLines;
+        }
+
+        /// <summary>The program part of a command line: the quoted path, or the text up to ".exe".</summary>
+        public static string removeParametersFromCommandLine(string commandLine)
+        {
+            string path;
+            string arguments;
+            FileSystemUtils.resolveFilePathArguments(commandLine, out path, out arguments);
+            return path;
+        }
+
+        /// <summary>Turns an NT path (\??\C:\…, \\?\C:\…, \SystemRoot\…) into an ordinary one.</summary>
+        public static string replaceDosPathToUnixPath(string path)
+        {
+            if (string.IsNullOrEmpty(path))
+            {
+                return "";
+            }
+            if (path.StartsWith(@"\??\") || path.StartsWith(@"\\?\"))
+            {
+                return path.Substring(4);
+            }
+            if (path.StartsWith(@"\SystemRoot\", StringComparison.OrdinalIgnoreCase))
+            {
+                return Path.Combine(Environment.GetEnvironmentVariable("SystemRoot") ?? "", path.Substring(12));
+            }
+            return path;
+        }
+
+        private static bool start(ProcessStartInfo startInfo)
+        {
+            try
+            {
+                using (Process.Start(startInfo))
+                {
+                    return true;
+                }
+            }
+            catch (Exception error) when (error is Win32Exception || error is InvalidOperationException || error is FileNotFoundException)
+            {
+                LogManager.logDebugEvent("ProcessesUtils", "start " + startInfo.FileName + ": " + error.Message);
+                return false;
+            }
+        }
+
+        /// <summary>Starts the file as administrator; false when it could not be started.</summary>
+        public static bool executeProcessElevated(string fileName, string arguments, ProcessWindowStyle windowStyle)
+        {
+            return start(new ProcessStartInfo(fileName, arguments) { Verb = "runas", UseShellExecute = true, WindowStyle = windowStyle });
+        }
+
+        /// <summary>Runs the file and returns what it wrote, waiting at most maxWaitMS.</summary>
+        public static string executeProcessWaitOutput(string fileName, string arguments, bool elevate, int maxWaitMS)
+        {
+            ProcessStartInfo startInfo = new ProcessStartInfo(fileName, arguments)
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                CreateNoWindow = true
+            };
+            if (elevate)
+            {
+                startInfo.Verb = "runas";
+            }
+            try
+            {
+                using (Process process = Process.Start(startInfo))
+                {
+                    System.Threading.Tasks.Task<string> output = process.StandardOutput.ReadToEndAsync();
+                    process.WaitForExit(maxWaitMS);
+                    return output.Wait(maxWaitMS) ? output.Result : "";
+                }
+            }
+            catch (Exception error) when (error is Win32Exception || error is InvalidOperationException)
+            {
+                LogManager.logDebugEvent("ProcessesUtils", "executeProcessWaitOutput " + fileName + ": " + error.Message);
+                return "";
+            }
+        }
+
+        /// <summary>Runs the file and waits up to maxWaitMS; true when it ended in time (and, with checkExitCode, with 0).</summary>
+        public static bool executeProcessWait(string fileName, string arguments, bool elevate, ProcessWindowStyle windowStyle, int maxWaitMS, bool checkExitCode)
+        {
+            ProcessStartInfo startInfo = new ProcessStartInfo(fileName, arguments) { UseShellExecute = true, WindowStyle = windowStyle };
+            if (elevate)
+            {
+                startInfo.Verb = "runas";
+            }
+            try
+            {
+                using (Process process = Process.Start(startInfo))
+                {
+                    if (process == null || !process.WaitForExit(maxWaitMS))
+                    {
+                        return false;
+                    }
+                    return !checkExitCode || process.ExitCode == 0;
+                }
+            }
+            catch (Exception error) when (error is Win32Exception || error is InvalidOperationException)
+            {
+                LogManager.logDebugEvent("ProcessesUtils", "executeProcessWait " + fileName + ": " + error.Message);
+                return false;
+            }
+        }
+
+        /// <summary>Opens the URL in the default web browser.</summary>
+        public static bool executeProcessWebBrowser(string url, bool newWindow, bool activate = true)
+        {
+            return !string.IsNullOrEmpty(url) && start(new ProcessStartInfo(url) { UseShellExecute = true });
+        }
+
+        public static bool killProcess(int pid, bool waitForExit, bool killTree)
+        {
+            try
+            {
+                using (Process process = Process.GetProcessById(pid))
+                {
+                    process.Kill();
+                    if (waitForExit)
+                    {
+                        process.WaitForExit(5000);
+                    }
+                    return true;
+                }
+            }
+            catch (Exception error) when (error is ArgumentException || error is Win32Exception || error is InvalidOperationException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>Kills every process running the file except exceptPID; true when any was killed.</summary>
+        public static bool killProcessByFilePath(string filePath, bool waitForExit, bool killTree, int exceptPID = -1)
+        {
+            bool killed = false;
+            foreach (int pid in getPIDsFromFilePath(filePath))
+            {
+                if (pid != exceptPID)
+                {
+                    killed |= killProcess(pid, waitForExit, killTree);
+                }
+            }
+            return killed;
+        }
+
+        /// <summary>Kills every process whose image (file) name is the given one.</summary>
+        public static bool killProcessByImageName(string imageName, bool waitForExit = true, bool killTree = false, bool allSessions = false)
+        {
+            bool killed = false;
+            string name = Path.GetFileNameWithoutExtension(imageName ?? "");
+            foreach (Process process in Process.GetProcessesByName(name))
+            {
+                if (process.Id != Process.GetCurrentProcess().Id)
+                {
+                    killed |= killProcess(process.Id, waitForExit, killTree);
+                }
+            }
+            return killed;
+        }
+    }
+}
