@@ -1,10 +1,9 @@
 using System;
-using System.Windows.Forms;
-using Reason.zalnoBex;
+using Reason.rsEngine;
 using System.Net;
 using System.Xml;
-using Reason.zalnoBex.Utilities.JSONUtils;
-using Reason.zalnoBex.Utilities;
+using static Reason.rsEngine.Utilities.JSONUtils;
+using Reason.rsEngine.Utilities;
 using Microsoft.Win32;
 
 namespace Reason.garraRen
@@ -31,7 +30,7 @@ namespace Reason.garraRen
                     Int32.TryParse(strDays, out days);
                     if (days > 0)
                     {
-                        if (returnVal < 360)
+                        if (days < 360)
                         {
                             returnVal = days;
                         }
@@ -432,7 +431,32 @@ namespace Reason.garraRen
             Trial,
             TrialExpired,
             Registered,
-            RegisteredExpired
+            RegisteredExpired,
+
+            // The names the program's screens use, each the same value as one of the five above:
+            // only Registered and a running Trial are entitled.
+            Active = Registered,
+            SubscriptionActive = Registered,
+            verified = Registered,
+            trial = Trial,
+            DemoActive = Trial,
+            Expired = TrialExpired,
+            Canceled = RegisteredExpired,
+            Cancelled = RegisteredExpired,
+            Failed = RegisteredExpired,
+            ControllerNotFound = RegisteredExpired,
+            SuspendedAccount = RegisteredExpired,
+            Unknown = None,
+            Inactive = None,
+            Pending = None,
+            Removal = None,
+            RemovalTrial = None,
+            Grace = None,
+            DemoInactive = None,
+
+            // States this manager never reports (a screen tests them beside Inactive and Trial).
+            PaidNoDevice = 5,
+            Offline = 6
         }
 
         /// <summary>
@@ -976,7 +1000,7 @@ namespace Reason.garraRen
             try
             {
                 DateTime expireVal = DateTime.Now.AddDays(-10);
-                expireVal = StringUtils.fromEPOCHTime(expireVal.Ticks);
+                expireVal = StringUtils.fromEPOCHTime(StringUtils.toEPOCHTimeTime(expireVal));
                 Settings.setSetting("SL_TRIAL_END", StringCrypt.es(expireVal.ToString()));
                 DateTime val = DateTime.UtcNow.AddDays(-31);
                 TimeSpan expireSeconds = val.Subtract(new DateTime(1985, 10, 26));
@@ -1062,7 +1086,7 @@ namespace Reason.garraRen
                 // if not initialized return install date
                 if (returnVal == DateTime.MinValue)
                 {
-                    returnVal = Settings.getSettingDateTime("InstallDate");
+                    returnVal = Settings.getSettingDateTime("SL_INSTALL_DATE");
                 }
                 // if not initialized, return now...
                 if (returnVal == DateTime.MinValue)
