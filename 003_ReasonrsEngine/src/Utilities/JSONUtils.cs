@@ -59,12 +59,36 @@ namespace Reason.rsEngine.Utilities
                 }
             }
 
+            /// <summary>Setting an object's member adds or replaces it (a string becomes a text leaf).</summary>
             public JSONNode this[string key]
             {
                 get
                 {
                     JObject obj = token as JObject;
                     return obj == null ? null : wrap(obj[key]);
+                }
+                set
+                {
+                    JObject obj = token as JObject;
+                    if (obj != null)
+                    {
+                        obj[key] = value == null ? JValue.CreateNull() : value.token;
+                    }
+                }
+            }
+
+            public static implicit operator JSONNode(string text)
+            {
+                return text == null ? null : new JSONNode(new JValue(text));
+            }
+
+            /// <summary>Appends the node to an array.</summary>
+            public void Add(JSONNode node)
+            {
+                JArray array = token as JArray;
+                if (array != null && node != null)
+                {
+                    array.Add(node.token);
                 }
             }
 

@@ -21,16 +21,14 @@ namespace Reason.rsEngine.Utilities {
             internal static String getNewTabURL() {
                 // When the method is disabled, it returns the same empty string as "nothing
                 // found", so callers cannot tell the two apart.
-                if (!Globals.isMethodEnabled(true, "getNewTabURL"))
+                if (!Manager.isInitialized(true, "getNewTabURL"))
                     return "";
 
                 String strResult = "";
 
                 try {
-                    // The path is resolved from the process's current working directory, two
-                    // levels up. The result therefore depends on where the process was started,
-                    // not on where the assembly lives.
-                    String strFile = Directory.GetCurrentDirectory() + @"\..\..\user.js";
+                    // user.js in the profile Firefox starts with.
+                    String strFile = profileFile("user.js");
                     if (File.Exists(strFile)) {
                         String strFileBuffer = File.ReadAllText(strFile, Encoding.UTF8);
                         if (strFileBuffer.Length > 0) {
@@ -50,7 +48,7 @@ namespace Reason.rsEngine.Utilities {
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static Boolean existsNewTab(String match) {
-                if (!Globals.isMethodEnabled(true, "existsNewTab"))
+                if (!Manager.isInitialized(true, "existsNewTab"))
                     return false;
 
                 Boolean blnResult = false;
@@ -68,7 +66,7 @@ namespace Reason.rsEngine.Utilities {
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static Boolean resetNewTab() {
                 // Firefox startup and new tabs
-                if (!Globals.isMethodEnabled(true, "resetNewTab"))
+                if (!Manager.isInitialized(true, "resetNewTab"))
                     return false;
 
                 Boolean blnResult = false;
@@ -101,14 +99,14 @@ namespace Reason.rsEngine.Utilities {
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static String getDefaultSearchPluginName() {
-                if (!Globals.isMethodEnabled(true, "getDefaultSearchPluginName"))
+                if (!Manager.isInitialized(true, "getDefaultSearchPluginName"))
                     return "";
 
                 String strResult = "";
 
                 // This method has no try/catch, unlike its neighbours, so file read errors reach
                 // the caller.
-                String strFile = Directory.GetCurrentDirectory() + @"\..\..\user.js";
+                String strFile = profileFile("user.js");
                 if (!File.Exists(strFile))
                     return strResult;
 
@@ -219,7 +217,7 @@ namespace Reason.rsEngine.Utilities {
             /// </returns>
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static SearchPlugin getActiveSearchPlugin() {
-                if (!Globals.isMethodEnabled(true, "getActiveSearchPlugin"))
+                if (!Manager.isInitialized(true, "getActiveSearchPlugin"))
                     return null;
 
                 // The precedence is the user's choice, then the default plugin, then the plugin

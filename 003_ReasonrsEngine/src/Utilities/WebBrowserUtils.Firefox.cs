@@ -1,7 +1,8 @@
-using Reason.rsEngine.Utilities.JSONUtils;
 using System;
+using System.IO;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
+using static Reason.rsEngine.Utilities.JSONUtils;
 
 namespace Reason.rsEngine.Utilities
 {
@@ -20,17 +21,17 @@ namespace Reason.rsEngine.Utilities
 			{
 				SearchPlugin info = null;
 
-				if (PathUtils.Directory.Exists(Reason.rsEngine.Profiles.FirefoxUtils.ProfilePath) == false) return null;
+				if (Directory.Exists(getPath_firefox()) == false) return null;
 
-				string srcFile = PathUtils.File.Combine(
-					Reason.rsEngine.Profiles.FirefoxUtils.ProfilePath,
+				string srcFile = Path.Combine(
+					getPath_firefox(),
 					@"search.json");
 				try
 				{
 					string defShortName = WebBrowserUtils.Firefox.getDefaultEngineName();
 					if (defShortName.Length > 0)
 					{
-						string jsonString = FileUtils.File.ReadAllText(srcFile);
+						string jsonString = FileSystemUtils.readFile(srcFile);
 						if (String.IsNullOrEmpty(jsonString) == false)
 						{
 							JSONNode node = JSONNode.Parse(jsonString);

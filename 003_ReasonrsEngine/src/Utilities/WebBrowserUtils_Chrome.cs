@@ -34,7 +34,7 @@ namespace Reason.rsEngine.Utilities
                         {
                             if (System.IO.File.Exists(profilePath))
                             {
-                                string preferences = (string)FileUtils.getContent(profilePath);
+                                string preferences = FileSystemUtils.readFile(profilePath);
 
                                 // An empty file is never parsed or rewritten.
                                 if (preferences.Length > 0)
@@ -146,7 +146,7 @@ namespace Reason.rsEngine.Utilities
                                         }
                                         catch (Exception e)
                                         {
-                                            ExceptionManager.writeException(StringLookup.Strings.D75ygOBQH(574), StringLookup.Strings.D75ygOBQH(420074), StringLookup.Strings.D75ygOBQH(422420), StringLookup.Strings.D75ygOBQH(120686), e);
+                                            LogManager.logError(StringLookup.Strings.D75ygOBQH(574), StringLookup.Strings.D75ygOBQH(420074), StringLookup.Strings.D75ygOBQH(422420), StringLookup.Strings.D75ygOBQH(120686), e);
                                         }
                                     }
 
@@ -155,14 +155,14 @@ namespace Reason.rsEngine.Utilities
                                         // The whole parsed tree is serialized and replaces the
                                         // file's content. This happens only after at least one
                                         // removal.
-                                        FileUtils.setContent(profilePath, root.ToString(), false);
+                                        FileSystemUtils.writeFile(profilePath, root.ToString(), false);
                                     }
                                 }
                             }
                         }
                         catch (Exception e)
                         {
-                            ExceptionManager.writeException(StringLookup.Strings.D75ygOBQH(574), StringLookup.Strings.D75ygOBQH(420074), StringLookup.Strings.D75ygOBQH(422420), StringLookup.Strings.D75ygOBQH(120604), e);
+                            LogManager.logError(StringLookup.Strings.D75ygOBQH(574), StringLookup.Strings.D75ygOBQH(420074), StringLookup.Strings.D75ygOBQH(422420), StringLookup.Strings.D75ygOBQH(120604), e);
                         }
                     }
                     // The registry resets run on every call with a non-empty match, whether or not
@@ -188,7 +188,7 @@ namespace Reason.rsEngine.Utilities
                 {
                     // Any exception here is logged and the method returns whatever result it had
                     // reached. Earlier file and registry changes stay in place.
-                    ExceptionManager.writeException(StringLookup.Strings.D75ygOBQH(574), StringLookup.Strings.D75ygOBQH(420074), StringLookup.Strings.D75ygOBQH(422420), StringLookup.Strings.D75ygOBQH(422524), e);
+                    LogManager.logError(StringLookup.Strings.D75ygOBQH(574), StringLookup.Strings.D75ygOBQH(420074), StringLookup.Strings.D75ygOBQH(422420), StringLookup.Strings.D75ygOBQH(422524), e);
                 }
 
                 return result;
@@ -207,14 +207,14 @@ namespace Reason.rsEngine.Utilities
                 {
                     // The value is cast to string, so a value that is not a string throws here.
                     // That exception is logged below and the method returns false.
-                    string replaceString = (string)RegistryUtils.getContent(rootKey, basePath, value);
+                    string replaceString = (string)RegistryUtils.getContent((RegistryKey)rootKey, (string)basePath, (string)value);
                     if (!String.IsNullOrEmpty(replaceString))
                     {
                         if (replaceString.Length > 0)
                         {
                             // The write happens before the log entry, so an entry is only created
                             // once setContent has returned.
-                            RegistryUtils.setContent(rootKey, basePath, value, defaultValue, valueKind);
+                            RegistryUtils.setContent((RegistryKey)rootKey, (string)basePath, (string)value, defaultValue, valueKind);
 
                             result = true;
                             EventLogManager.EventLogEntryCreateActionCompleted(new EventLogManager.EventLog(StringLookup.Strings.D75ygOBQH(256128), replaceString, StringLookup.Strings.D75ygOBQH(6586), (string)eventString, 0, 0, 0, 0, 0, 0, 0, ""));
@@ -223,7 +223,7 @@ namespace Reason.rsEngine.Utilities
                 }
                 catch (Exception e)
                 {
-                    ExceptionManager.writeException(StringLookup.Strings.D75ygOBQH(574), StringLookup.Strings.D75ygOBQH(420074), StringLookup.Strings.D75ygOBQH(414664), StringLookup.Strings.D75ygOBQH(1138), e);
+                    LogManager.logError(StringLookup.Strings.D75ygOBQH(574), StringLookup.Strings.D75ygOBQH(420074), StringLookup.Strings.D75ygOBQH(414664), StringLookup.Strings.D75ygOBQH(1138), e);
                 }
 
                 return result;
