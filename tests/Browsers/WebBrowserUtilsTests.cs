@@ -203,5 +203,33 @@ namespace AlraVia.Tests.Browsers
             Assert.Equal(new[] { "Bing", Url }, new[] { plugin.ShortName, plugin.Template });
             Assert.Equal(3, Firefox.getSearchPlugins().Count);
         }
+        [Fact]
+        public void AScopeIsDeletedByItsKeyPathAndAnUnknownOneIsLeft()
+        {
+            LayOutInternetExplorer();
+
+            Assert.False(InternetExplorer.deleteSearchScope("{99999999-0000-0000-0000-000000000000}"));
+            Assert.True(InternetExplorer.deleteSearchScope(InternetExplorer.searchScopesPath + BingScope));
+
+            Assert.Equal(new[] { HijackScope }, InternetExplorer.getSearchScopes().Select(scope => scope.ID.ToUpper()));
+            Assert.True(InternetExplorer.getSearchScopes().Single().IsDefault);
+        }
+
+        [Fact]
+        public void FirefoxUserJsWinsAndAPlainSearchJsonStaysPlain()
+        {
+            LayOutFirefox();
+            File.Delete(Path.Combine(Profile, "search.json.mozlz4"));
+            Write(Path.Combine(Profile, "search.json"), "{\"engines\":[{\"_name\":\"Hijack\",\"_urls\":[{\"_url\":\"http://hijack.example/?q={searchTerms}\"}]},{\"_name\":\"Bing\",\"_urls\":[{\"_url\":\"https://www.bing.com/search\",\"type\":\"text/html\"}]}]}");
+            File.AppendAllText(Path.Combine(Profile, "user.js"), "user_pref(\"browser.startup.homepage\", \"about:home\");\n");
+
+            Assert.Equal("about:home", Firefox.getHomePageURL());
+            Assert.Equal(new[] { "http://hijack.example/?q={searchTerms}", "" }, Firefox.getSearchPlugins().Select(plugin => plugin.Template));
+
+            Assert.True(Firefox.deleteSearchPlugin(Firefox.getSearchPlugins()[0]));
+
+            Assert.Equal(new[] { "Bing" }, Firefox.getSearchPlugins().Select(plugin => plugin.ShortName));
+            Assert.StartsWith("{\"engines\"", File.ReadAllText(Path.Combine(Profile, "search.json")));
+        }
     }
 }
