@@ -24,7 +24,6 @@ namespace AlraVia.Tests
         static Sandbox()
         {
             Directory.CreateDirectory(Root);
-            AppDomain.CurrentDomain.ProcessExit += delegate { try { Directory.Delete(Root, true); } catch (IOException) { } };
             Environment.SetEnvironmentVariable("HOME", Root);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, ".local", "share"));
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, ".config"));
