@@ -125,6 +125,7 @@ namespace Reason.rsEngine.Utilities
             }
 
             internal static string getDefHPUrl() { return getHomePageURL(); }
+            internal static object GetHomePageURL() { return getHomePageURL(); }
 
             /// <summary>Takes the home page back to Firefox's own. True when one was set.</summary>
             internal static bool resetHomePage()
