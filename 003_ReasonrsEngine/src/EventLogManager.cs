@@ -193,13 +193,10 @@ namespace Reason.rsEngine
             return sent;
         }
 
-        /// <summary>
-        /// The one place an event leaves the machine. The API client (APIManager) has no event
-        /// call yet, so nothing is delivered and every event stays queued until it is joined here.
-        /// </summary>
+        /// <summary>The one place an event leaves the machine: the API client posts it to the API server.</summary>
         private static bool send(EventLog eventLog)
         {
-            return false;
+            return APIManager.sendEventLog(eventLog);
         }
     }
 }

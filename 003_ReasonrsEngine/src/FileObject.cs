@@ -5,6 +5,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Reason.rsEngine.Utilities;
+using static Reason.rsEngine.ScanManager;
 
 namespace Reason.rsEngine {
     public sealed partial class FileObject {
@@ -310,7 +311,7 @@ namespace Reason.rsEngine {
 
             // The sharing setting is checked first, so nothing is built or sent when sharing is
             // off.
-            if (!SettingsManager.shareKnowledge()) { return ""; }
+            if (!Settings.getSettingBool("SHARE_KNOWLEDGE")) { return ""; }
             if (Manager.isInitialized(true, "27B860E5-E717-47E2-819D-9011DAEA5D2A") == false) { return ""; }
 
             try {

@@ -69,7 +69,7 @@ namespace Reason.rsEngine
                                     if (!filesInDirectories.Contains(path.Key)) { filesInDirectories.Add(path.Key); }
                                 }
                             }
-                            catch (Exception exPath) { Debug.Logger.Error("rsEngine.aquireAllFileObjects_SignaturePaths0", "SignatureManager_Path", path.Key, "", exPath); }
+                            catch (Exception exPath) { LogManager.logError("rsEngine.aquireAllFileObjects_SignaturePaths0", "SignatureManager_Path", path.Key, "", exPath); }
                         }
                         // Ends the directory pass one point further on, unless that would reach or
                         // pass endScanProgress, so the per-file steps always start below the end
@@ -118,7 +118,7 @@ namespace Reason.rsEngine
 
                                     // A detection is raised only for a scan record whose
                                     // determination is beyond NotScanned.
-                                    if (fileObject.ScanObject != null && fileObject.ScanObject.ScanDetermination > ScanObject.ScanResult.NotScanned)
+                                    if (fileObject.ScanObject != null && fileObject.ScanObject.ScanDetermination > ScanDetermination.ScannedAsSafe)
                                     {
                                         if (bulkScanDetectionHandler != null) { bulkScanDetectionHandler(fileObject); }
                                     }
@@ -130,11 +130,11 @@ namespace Reason.rsEngine
                                     if (bulkScanProgressHandler != null) { bulkScanProgressHandler((Int32)scanProgress, "SignaturePaths: " + Path.GetDirectoryName(filesInDirectory)); }
                                 }
                             }
-                            catch (Exception exFilesInDirectory) { Debug.Logger.Error("rsEngine.aquireAllFileObjects_SignaturePaths1", "ErrFilesInDir", null, "filesInDirectory: " + filesInDirectory, exFilesInDirectory); }
+                            catch (Exception exFilesInDirectory) { LogManager.logError("rsEngine.aquireAllFileObjects_SignaturePaths1", "ErrFilesInDir", null, "filesInDirectory: " + filesInDirectory, exFilesInDirectory); }
                         }
                     }
                 }
-                catch (Exception exSignaturePaths) { Debug.Logger.Error("rsEngine.aquireAllFileObjects_SignaturePaths2", "ErrSignaturePaths", null, "", exSignaturePaths); oResultsBulkScan.errors.Add("SignaturePaths" + Environment.NewLine + exSignaturePaths.ToString()); }
+                catch (Exception exSignaturePaths) { LogManager.logError("rsEngine.aquireAllFileObjects_SignaturePaths2", "ErrSignaturePaths", null, "", exSignaturePaths); oResultsBulkScan.errors.Add("SignaturePaths" + Environment.NewLine + exSignaturePaths.ToString()); }
             }
             #endregion SignaturePaths
         }

@@ -6,7 +6,6 @@ using System.ServiceProcess;
 using System.Collections.Generic;
 
 using Microsoft.Win32;
-using Microsoft.Win32.TaskScheduler;
 
 using Reason.rsEngine.Utilities;
 

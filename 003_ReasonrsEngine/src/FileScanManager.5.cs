@@ -35,7 +35,7 @@ namespace Reason.rsEngine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void aquireAllFileObjects_BrowserExtensions(ref Dictionary<string, FileObject> allFileObjects, ref float scanProgress, bool debug, ref StringBuilder sbDebug, ref int scanned)
         {
-            if (!Settings.Antivirus.Antivirus_RealTimeProtection) { return; }
+            if (!Settings.getSettingBool("ANTIVIRUS_REALTIMEPROTECTION")) { return; }
 
             WebBrowserUtils.Chrome.Maifest oChromeExtensionInfo = null;
 
@@ -50,7 +50,7 @@ namespace Reason.rsEngine
                 {
                     if (bulkScanCategoryHandler != null) { bulkScanCategoryHandler(ScanCategories.BrowserChrome); }
 
-                    if (bulkScanProgressHandler != null) { bulkScanProgressHandler((int)scanProgress, _lines._3); }
+                    if (bulkScanProgressHandler != null) { bulkScanProgressHandler((int)scanProgress, StringLookup.Strings.Get("_lines._3")); }
 
                     var oPossibleChromeExtensions = allFileObjects
                         .Select(x => x.Key)
@@ -65,7 +65,7 @@ namespace Reason.rsEngine
                             if (cancelBulkScan) { return; }
                             if (pauseBulkScan) { RunBulkScanHelper(); }
 
-                            oChromeExtensionInfo = (WebBrowserUtils.Chrome.Maifest)LoadChromeManifest(CurrentChromeExtensionManifest);
+                            oChromeExtensionInfo = WebBrowserUtils.Chrome.loadMaifest(CurrentChromeExtensionManifest);
 
                             // A manifest that could not be loaded is skipped.
                             if (oChromeExtensionInfo == null) { continue; }
@@ -74,7 +74,7 @@ namespace Reason.rsEngine
                             // web-accessible script are reported and collected.
                             if (oChromeExtensionInfo.pathsBackgroundScripts.Count() > 0 || oChromeExtensionInfo.pathsContentScriptsJS.Count() > 0 || oChromeExtensionInfo.pathsWebAccessibleResourcesJS.Count() > 0)
                             {
-                                if (bulkScanProgressHandler != null) { bulkScanProgressHandler((int)scanProgress, _lines._7.Parse(oChromeExtensionInfo.Name)); }
+                                if (bulkScanProgressHandler != null) { bulkScanProgressHandler((int)scanProgress, string.Format(StringLookup.Strings.Get("_lines._7"), oChromeExtensionInfo.Name)); }
 
                                 if (oChromeExtensionInfo.pathsBackgroundScripts.Count() > 0) { oExtensionFiles.AddRange(oChromeExtensionInfo.pathsBackgroundScripts); }
                                 if (oChromeExtensionInfo.pathsContentScriptsJS.Count() > 0) { oExtensionFiles.AddRange(oChromeExtensionInfo.pathsContentScriptsJS); }
@@ -95,7 +95,7 @@ namespace Reason.rsEngine
                 {
                     if (bulkScanCategoryHandler != null) { bulkScanCategoryHandler(ScanCategories.BrowserMozilla); }
 
-                    if (bulkScanProgressHandler != null) { bulkScanProgressHandler((int)scanProgress, _lines._8); }
+                    if (bulkScanProgressHandler != null) { bulkScanProgressHandler((int)scanProgress, StringLookup.Strings.Get("_lines._8")); }
 
                     var oPossibleMozillaExtensions = allFileObjects
                         .Select(x => x.Key)
@@ -135,7 +135,7 @@ namespace Reason.rsEngine
                                 // The ScanObject is built from the variant name before the file
                                 // handler runs, so listeners and the detection check below see the
                                 // result.
-                                oFileObject.ScanObject = new ScanObject(oFileObject.getVariantName());
+                                oFileObject.ScanObject = new ScanObject(oFileObject.ExpirationCheckSum);
 
                                 // Adding the new object means a later path that upper-cases to the
                                 // same key is skipped instead of throwing on a duplicate key.
@@ -143,12 +143,12 @@ namespace Reason.rsEngine
 
                                 if (debug)
                                 {
-                                    AppendLineTo(sbDebug, DateTime.Now.ToLongTimeString() + _lines._12 + oFileObject.getVariantName() + _lines._2 + oFileObject.FilePath + _lines._13);
+                                    AppendLineTo(sbDebug, DateTime.Now.ToLongTimeString() + StringLookup.Strings.Get("_lines._12") + oFileObject.ExpirationCheckSum + StringLookup.Strings.Get("_lines._2") + oFileObject.FilePath + StringLookup.Strings.Get("_lines._13"));
                                 }
 
                                 if (bulkScanFileHandler != null) { bulkScanFileHandler(oFileObject, false); }
 
-                                if (bulkScanProgressHandler != null) { bulkScanProgressHandler((int)scanProgress, _lines._150.Parse(GetDisplayPath(oFileObject.FilePath))); }
+                                if (bulkScanProgressHandler != null) { bulkScanProgressHandler((int)scanProgress, string.Format(StringLookup.Strings.Get("_lines._150"), GetDisplayPath(oFileObject.FilePath))); }
 
                                 // A ScanDetermination above zero counts as a detection.
                                 if (oFileObject.ScanObject != null && oFileObject.ScanObject.ScanDetermination > 0)
@@ -159,7 +159,7 @@ namespace Reason.rsEngine
                         }
                         catch (Exception ex)
                         {
-                            Trace.WriteError(_class._226094.Parse("rsEngine.FileScanManager.aquireAllFileObjects_BrowserExtensions", _lines._13, path), ex);
+                            LogManager.logError(Source, "FileScanManager", "aquireAllFileObjects_BrowserExtensions", string.Format(StringLookup.Strings.Get("_class._226094"), "rsEngine.FileScanManager.aquireAllFileObjects_BrowserExtensions", StringLookup.Strings.Get("_lines._13"), path), ex);
                         }
                     }
                 }
@@ -167,9 +167,9 @@ namespace Reason.rsEngine
             catch (Exception ex)
             {
                 // Errors outside the per-file loop are traced and also added to the scan results.
-                Trace.WriteError(_class._226094.Parse("rsEngine.FileScanManager.aquireAllFileObjects_BrowserExtensions", string.Empty), ex);
+                LogManager.logError(Source, "FileScanManager", "aquireAllFileObjects_BrowserExtensions", string.Format(StringLookup.Strings.Get("_class._226094"), "rsEngine.FileScanManager.aquireAllFileObjects_BrowserExtensions", string.Empty), ex);
 
-                oResultsBulkScan.errors.Add(_lines._1.Parse(GetExceptionMessage(ex)));
+                oResultsBulkScan.errors.Add(string.Format(StringLookup.Strings.Get("_lines._1"), GetExceptionMessage(ex)));
             }
         }
         #endregion internal (methods)

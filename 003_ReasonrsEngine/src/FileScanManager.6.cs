@@ -429,7 +429,7 @@ namespace Reason.rsEngine
 
                                                         // Update the determination.
                                                         LoadScanCache(FileObjects[ff.Key].ScanObject);
-                                                        if (FileObjects[ff.Key].ScanObject.ScanDetermination <= ScanObject.ScanDetermentTypes.Undefined) continue;
+                                                        if (FileObjects[ff.Key].ScanObject.ScanDetermination <= ScanDetermination.ScannedAsSafe) continue;
 
                                                         // Add the consequences.
                                                         oResultsBulkScan.statDetectionsCount++;

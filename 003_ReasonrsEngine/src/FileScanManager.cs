@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using Reason.rsEngine.Properties;
 using Reason.rsEngine.Utilities;
-using Reason.rsEngine.Utilities.WebBrowserUtils;
+using static Reason.rsEngine.Utilities.WebBrowserUtils;
 
 namespace Reason.rsEngine
 {
@@ -36,7 +35,7 @@ namespace Reason.rsEngine
                     {
                         // Returning on cancel leaves the files already added in allFileObjects.
                         if (cancelBulkScan) { return; }
-                        if (pauseBulkScan) { Application.pauseBackgroundOperations(); }
+                        if (pauseBulkScan) { ScanManager.pauseBulkScanThread(); }
                         try
                         {
                             scanProgress = scanProgress + aseScanSpaceAdd;
@@ -58,10 +57,10 @@ namespace Reason.rsEngine
                                     // The counters above are still incremented for skipped files.
                                     if (oFileObject.WFPProtected == false | ignoreSafes == false)
                                     {
-                                        oFileObject.ScanObject = new ScanObject(oFileObject.scanType);
+                                        oFileObject.ScanObject = new ScanObject(oFileObject.ExpirationCheckSum);
 
                                         allFileObjects.Add(oFileObject.FilePath, oFileObject);
-                                        if (debug) { sbDebug.Append(DateTime.Now.ToLongTimeString() + " Adding File to FileObject Queue: " + oFileObject.scanType + " - " + oFileObject.FilePath + "" + Environment.NewLine); }
+                                        if (debug) { sbDebug.Append(DateTime.Now.ToLongTimeString() + " Adding File to FileObject Queue: " + oFileObject.ExpirationCheckSum + " - " + oFileObject.FilePath + "" + Environment.NewLine); }
 
                                         if (bulkScanFileHandler != null) { bulkScanFileHandler(oFileObject, false); }
 
@@ -69,7 +68,7 @@ namespace Reason.rsEngine
                                         {
                                             // Any determination ranked above Safe is reported as a
                                             // detection once the record is queued.
-                                            if (oFileObject.ScanObject.ScanDetermination > ScanObject.SandboxieReadDetermination.Safe)
+                                            if (oFileObject.ScanObject.ScanDetermination > ScanDetermination.ScannedAsSafe)
                                             {
                                                 bulkScanDetectionHandler?.Invoke(oFileObject);
                                             }
@@ -120,7 +119,7 @@ namespace Reason.rsEngine
                         try
                         {
                             if (cancelBulkScan) { return; }
-                            if (pauseBulkScan) { Application.pauseBackgroundOperations(); }
+                            if (pauseBulkScan) { ScanManager.pauseBulkScanThread(); }
 
                             scanned++;
 
@@ -144,11 +143,11 @@ namespace Reason.rsEngine
                                 oResultsBulkScan.statFilesCount++;
                                 oResultsBulkScan.statDownloadsCount++;
 
-                                oFileObject.ScanObject = new ScanObject(oFileObject.scanType);
+                                oFileObject.ScanObject = new ScanObject(oFileObject.ExpirationCheckSum);
 
                                 allFileObjects.Add(oFileObject.FilePath, oFileObject);
 
-                                if (debug) { sbDebug.Append(DateTime.Now.ToLongTimeString() + " Adding File to rsFileObject Queue: " + oFileObject.scanType + " - " + oFileObject.FilePath + "" + Environment.NewLine); }
+                                if (debug) { sbDebug.Append(DateTime.Now.ToLongTimeString() + " Adding File to rsFileObject Queue: " + oFileObject.ExpirationCheckSum + " - " + oFileObject.FilePath + "" + Environment.NewLine); }
 
                                 if (bulkScanFileHandler != null) { bulkScanFileHandler(oFileObject, false); }
 
@@ -158,7 +157,7 @@ namespace Reason.rsEngine
 
                                 if (oFileObject.ScanObject != null)
                                 {
-                                    if (oFileObject.ScanObject.ScanDetermination > ScanObject.SandboxieReadDetermination.Safe)
+                                    if (oFileObject.ScanObject.ScanDetermination > ScanDetermination.ScannedAsSafe)
                                     {
                                         if (bulkScanDetectionHandler != null) { bulkScanDetectionHandler(oFileObject); }
                                     }
@@ -213,7 +212,7 @@ namespace Reason.rsEngine
                     foreach (var downloadItem in RescanQueue)
                     {
                         if (cancelBulkScan) { return; }
-                        if (pauseBulkScan) { Application.pauseBackgroundOperations(); }
+                        if (pauseBulkScan) { ScanManager.pauseBulkScanThread(); }
 
                         // Missing files are dropped from the queue and are not counted as scanned.
                         if (File.Exists(downloadItem.Key) == false) { RescanQueueRemove(downloadItem.Key, downloadItem.Value); continue; }
@@ -228,11 +227,11 @@ namespace Reason.rsEngine
                         oResultsBulkScan.statFilesCount++;
                         oResultsBulkScan.statDownloadsCount++;
 
-                        oFileObject.ScanObject = new ScanObject(oFileObject.scanType);
+                        oFileObject.ScanObject = new ScanObject(oFileObject.ExpirationCheckSum);
 
                         allFileObjects.Add(oFileObject.FilePath, oFileObject);
 
-                        if (debug) { sbDebug.Append(DateTime.Now.ToLongTimeString() + " Adding File to FileObject Queue: " + oFileObject.scanType + " - " + oFileObject.FilePath + "" + Environment.NewLine); }
+                        if (debug) { sbDebug.Append(DateTime.Now.ToLongTimeString() + " Adding File to FileObject Queue: " + oFileObject.ExpirationCheckSum + " - " + oFileObject.FilePath + "" + Environment.NewLine); }
 
                         if (bulkScanProgressHandler != null) { bulkScanProgressHandler((int)scanProgress, "Adding File to FileObject Queue: " + oFileObject.FileName + ""); }
 
@@ -240,7 +239,7 @@ namespace Reason.rsEngine
 
                         if (oFileObject.ScanObject != null)
                         {
-                            if (oFileObject.ScanObject.ScanDetermination > ScanObject.SandboxieReadDetermination.Safe)
+                            if (oFileObject.ScanObject.ScanDetermination > ScanDetermination.ScannedAsSafe)
                             {
                                 if (bulkScanDetectionHandler != null) { bulkScanDetectionHandler(oFileObject); }
                             }

@@ -21,7 +21,7 @@ namespace Reason.rsEngine
             {
                 // Does nothing unless the shared switch for this feature is on; every field then
                 // keeps its default value.
-                if (!Shared.isEnabled(true, StringLookup.Strings.D75ygOBQH(164484))) return;
+                if (!Manager.isInitialized(true, StringLookup.Strings.D75ygOBQH(164484))) return;
 
                 // Each registry read appends "" so a missing value becomes an empty string rather
                 // than null. Every later Length, ToLower and StartsWith check relies on that.
@@ -136,7 +136,7 @@ namespace Reason.rsEngine
                 {
                     // A failure while finding the icon is logged and does not stop the rest of the
                     // constructor. DisplayIcon keeps whatever value it had reached.
-                    Shared.logger.LogEvent(StringLookup.Strings.D75ygOBQH(177598), StringLookup.Strings.D75ygOBQH(164484), StringLookup.Strings.D75ygOBQH(7422), exc);
+                    LogManager.logError(StringLookup.Strings.D75ygOBQH(177598), StringLookup.Strings.D75ygOBQH(164484), StringLookup.Strings.D75ygOBQH(7422), "", exc);
                 }
 
                 try
@@ -298,7 +298,7 @@ namespace Reason.rsEngine
                 }
                 catch (Exception exc)
                 {
-                    Shared.logger.LogEvent(StringLookup.Strings.D75ygOBQH(177598), StringLookup.Strings.D75ygOBQH(164484), StringLookup.Strings.D75ygOBQH(197478), exc);
+                    LogManager.logError(StringLookup.Strings.D75ygOBQH(177598), StringLookup.Strings.D75ygOBQH(164484), StringLookup.Strings.D75ygOBQH(197478), "", exc);
                 }
 
                 try
@@ -313,7 +313,7 @@ namespace Reason.rsEngine
                             CultureInfo.InvariantCulture.DateTimeFormat, DateTimeStyles.AllowWhiteSpaces, out InstallDate);
                         // Dates more than one day before the Windows install date, or in the
                         // future, are rejected. This uses the same window as each fallback below.
-                        if (InstallDate < Shared.getWindowsInstallDate().AddDays(-1) || InstallDate > DateTime.Now)
+                        if (InstallDate < getWindowsInstallDate().AddDays(-1) || InstallDate > DateTime.Now)
                         {
                             InstallDate = System.DateTime.MinValue;
                         }
@@ -325,7 +325,7 @@ namespace Reason.rsEngine
                     if (InstallDate == System.DateTime.MinValue && (ExeFilePath + "").Length > 5)
                     {
                         InstallDate = FileSystemUtils.FileCreationDate(ExeFilePath);
-                        if (InstallDate < Shared.getWindowsInstallDate().AddDays(-1) || InstallDate > DateTime.Now)
+                        if (InstallDate < getWindowsInstallDate().AddDays(-1) || InstallDate > DateTime.Now)
                         {
                             InstallDate = System.DateTime.MinValue;
                         }
@@ -334,7 +334,7 @@ namespace Reason.rsEngine
                     if (InstallDate == System.DateTime.MinValue && (DisplayIcon + "").Length > 5)
                     {
                         InstallDate = FileSystemUtils.FileCreationDate(DisplayIcon);
-                        if (InstallDate < Shared.getWindowsInstallDate().AddDays(-1) || InstallDate > DateTime.Now)
+                        if (InstallDate < getWindowsInstallDate().AddDays(-1) || InstallDate > DateTime.Now)
                         {
                             InstallDate = System.DateTime.MinValue;
                         }
@@ -343,7 +343,7 @@ namespace Reason.rsEngine
                     if (InstallDate == System.DateTime.MinValue && InstallLocation.Length > 5 && FileSystemUtils.directoryExists(InstallLocation))
                     {
                         InstallDate = FileSystemUtils.getdirectoryCreationDate(InstallLocation);
-                        if (InstallDate < Shared.getWindowsInstallDate().AddDays(-1) || InstallDate > DateTime.Now)
+                        if (InstallDate < getWindowsInstallDate().AddDays(-1) || InstallDate > DateTime.Now)
                         {
                             InstallDate = System.DateTime.MinValue;
                         }
@@ -351,7 +351,7 @@ namespace Reason.rsEngine
                 }
                 catch (Exception exc)
                 {
-                    Shared.logger.LogEvent(StringLookup.Strings.D75ygOBQH(177598), StringLookup.Strings.D75ygOBQH(164484), StringLookup.Strings.D75ygOBQH(197514), exc);
+                    LogManager.logError(StringLookup.Strings.D75ygOBQH(177598), StringLookup.Strings.D75ygOBQH(164484), StringLookup.Strings.D75ygOBQH(197514), "", exc);
                 }
                 try
                 {
@@ -366,7 +366,7 @@ namespace Reason.rsEngine
                 }
                 catch (Exception exc)
                 {
-                    Shared.logger.LogEvent(StringLookup.Strings.D75ygOBQH(177598), StringLookup.Strings.D75ygOBQH(164484), StringLookup.Strings.D75ygOBQH(197586), exc);
+                    LogManager.logError(StringLookup.Strings.D75ygOBQH(177598), StringLookup.Strings.D75ygOBQH(164484), StringLookup.Strings.D75ygOBQH(197586), "", exc);
                 }
             }
         }

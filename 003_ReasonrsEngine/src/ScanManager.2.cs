@@ -1,22 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Data;
-using System.Management;
 using System.Runtime.CompilerServices;
-using System.ServiceProcess;
 using System.Text;
-using System.Windows;
-using System.Windows.Forms;
-
-using Microsoft.Win32;
-using Microsoft.Win32.TaskScheduler;
 
 using Reason;
 using Reason.rsEngine;
-using Reason.rsEngine.Utilities.WebBrowserUtils;
+using Reason.rsEngine.Utilities;
 
-using static Reason.rsEngine.UtilitiesManager;
+using static Reason.rsEngine.Utilities.WebBrowserUtils;
 using static Reason.rsEngine.Utilities.WebBrowserUtils.InternetExplorer;
 using static Reason.rsEngine.Utilities.WebBrowserUtils.Chrome;
 using static Reason.rsEngine.Utilities.WebBrowserUtils.Firefox;
@@ -192,7 +183,7 @@ namespace Reason.rsEngine
                                 // A new tab has no name of its own, so its URL serves as the
                                 // fallback provider and as the identifier in the path.
                                 provider = provider == Provider.AUTO_EN || provider == Provider.AUTO_ES ? provider : newTab.URL;
-                                string path = ScanDetectionObject.DetectionBrowserObject.createPath(WebBrowsers.GoogleChrome, ScanDetectionObject.DetectionBrowserObject.ObjectTypes.Search, newTab.URL, provider, newTab.URL, false);
+                                string path = ScanDetectionObject.DetectionBrowserObject.createPath(WebBrowsers.GoogleChrome, ScanDetectionObject.DetectionBrowserObject.ObjectTypes.NewTab, newTab.URL, provider, newTab.URL, false);
                                 if (!Exclusions.isExcluded(new Exclusions.Exclusion(ScanDetectionObject.ObjectTypes.BrowserObject, path)))
                                 {
                                     ScanDetectionObject so = new ScanDetectionObject();
@@ -276,7 +267,7 @@ namespace Reason.rsEngine
             {
                 // The error is logged and not rethrown, so callers cannot tell a partial result
                 // from a complete one.
-                LogManager.logError("error", MainForm.AppVer, Encoding.Default.GetString(new byte[] { 0xa9, 0x14, 0x61, 0x17, 0x11, 0x3b, 0x5f, 0x29, 0x1f, 0x21, 0x60, 0x20, 0x61, 0x20, 0x7f, 0x30, 0x71, 0x3a, 0x4f, 0x2f, 0x40, 0x38, }), Environment.NewLine + ex.Message, ex);
+                LogManager.logError("error", Manager.CurrentVersion, Encoding.Default.GetString(new byte[] { 0xa9, 0x14, 0x61, 0x17, 0x11, 0x3b, 0x5f, 0x29, 0x1f, 0x21, 0x60, 0x20, 0x61, 0x20, 0x7f, 0x30, 0x71, 0x3a, 0x4f, 0x2f, 0x40, 0x38, }), Environment.NewLine + ex.Message, ex);
             }
 
             return detections;
@@ -290,7 +281,7 @@ namespace Reason.rsEngine
         internal static List<ScanDetectionObject> scanSignaturePaths(ScanResults currentScanResults)
         {
             StringBuilder sbDebugResults = new StringBuilder("");
-            return scanSignaturePaths(false, ref sbDebugResults, currentScanResults);
+            return scanSignaturePaths(false, ref sbDebugResults);
         }
     }
 }

@@ -47,7 +47,7 @@ namespace Reason.rsEngine
 				{
 					try
 					{
-						DirectoryInfo info = new DirectoryInfo(target as string);
+						DirectoryInfo info = new DirectoryInfo(str);
 						bool recurse = true;
 						if ((info.Attributes & FileAttributes.ReparsePoint) != 0 && (info.Attributes & FileAttributes.System) != 0)
 						{
@@ -97,7 +97,7 @@ namespace Reason.rsEngine
 		{
 			// The overload fills this builder, but its text is thrown away here.
 			StringBuilder md = new StringBuilder("");
-			return scanBrowserObjects(false, ref md);
+			return scanSignaturePaths(false, ref md);
 		}
 		#endregion
 	}

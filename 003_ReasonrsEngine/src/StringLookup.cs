@@ -20,5 +20,11 @@ namespace Reason.rsEngine.StringLookup
         {
             return Get(id);
         }
+
+        /// <summary>Lookups by name (the _lines._N, _class._N and CrypticStrings.* tables): the name as text.</summary>
+        public static string Get(string id)
+        {
+            return id;
+        }
     }
 }

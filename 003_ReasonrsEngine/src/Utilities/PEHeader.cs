@@ -223,7 +223,7 @@ namespace Reason.rsEngine.Utilities
             }
             catch (Exception ex)
             {
-                EventLogger.Add(StringLookup.Strings.Get(574), StringLookup.Strings.Get(316954), StringLookup.Strings.Get(151880), StringLookup.Strings.Get(7140) + filePath, ex);
+                LogManager.logError(StringLookup.Strings.Get(574), StringLookup.Strings.Get(316954), StringLookup.Strings.Get(151880), StringLookup.Strings.Get(7140) + filePath, ex);
             }
         } // load()
 
@@ -262,7 +262,7 @@ namespace Reason.rsEngine.Utilities
             }
             catch (Exception ex)
             {
-                EventLogger.Add(StringLookup.Strings.Get(574), StringLookup.Strings.Get(316954), StringLookup.Strings.Get(338154), StringLookup.Strings.Get(1138), ex);
+                LogManager.logError(StringLookup.Strings.Get(574), StringLookup.Strings.Get(316954), StringLookup.Strings.Get(338154), StringLookup.Strings.Get(1138), ex);
             }
             return entropy;
         }
@@ -314,7 +314,7 @@ namespace Reason.rsEngine.Utilities
             }
             catch (Exception ex)
             {
-                EventLogger.Add(StringLookup.Strings.Get(574), StringLookup.Strings.Get(316954), StringLookup.Strings.Get(338186), StringLookup.Strings.Get(1138), ex);
+                LogManager.logError(StringLookup.Strings.Get(574), StringLookup.Strings.Get(316954), StringLookup.Strings.Get(338186), StringLookup.Strings.Get(1138), ex);
             }
             return (UInt32)(pointerToRawData + tableOffset);
         }

@@ -1,4 +1,4 @@
-namespace Reason.zalnoBex
+namespace Reason.rsEngine
 {
     using System;
     using System.Collections.Generic;
@@ -10,8 +10,7 @@ namespace Reason.zalnoBex
     using System.Text;
     using System.Threading;
 
-    using Reason.Utils;
-    using Reason.zalnoBex.Utilities;
+    using Reason.rsEngine.Utilities;
     using System.Runtime.CompilerServices;
 
     public static partial class FileScanManager
@@ -113,14 +112,14 @@ namespace Reason.zalnoBex
                                     continue;
                                 }
 
-                                soL = new ScanObject(fileName);
+                                soL = new ScanObject(FileScanManager.ComputeFileSha1(f));
                                 // A file is kept when caching is not honoured, when it has no
                                 // cached result on disk, or when its cached result ranks above
                                 // ScannedAsSafe. Only cached files rated exactly safe or lower are
                                 // skipped, and those files still count toward statFilesCount.
                                 if (!skipCachedNotExpired || !soL.CachedOnDisk || soL.ScanDetermination > ScanDetermination.ScannedAsSafe)
                                 {
-                                    foL = new FileObject(f, fileName);
+                                    foL = new FileObject(f, soL.Key);
                                     foL.PID = 0;
                                     foL.ScanObject = soL;
                                     allFileObjects.Add(FileScanManager.fixPath(foL.FilePath), foL);
@@ -141,7 +140,7 @@ namespace Reason.zalnoBex
                         {
                             // One bad file is logged and the loop carries on, so a single failure
                             // does not stop the rest of the folder.
-                            setExceptionsHandler(Source, MethodBase.GetCurrentMethod().Name, CrypticStrings.log_errorMalwareScanning, "Error analyzing file '" + f + "' on path: '" + path + "'", exL);
+                            setExceptionsHandler(Source, MethodBase.GetCurrentMethod().Name, StringLookup.Strings.Get("CrypticStrings.log_errorMalwareScanning"), "Error analyzing file '" + f + "' on path: '" + path + "'", exL);
                         }
                         // Progress moves on for every file, including ones skipped, ones already
                         // present and ones that failed. It is bounded by endScanProgress, so
@@ -159,8 +158,8 @@ namespace Reason.zalnoBex
             {
                 // Errors outside the per-file loop end the folder pass. They are logged and also
                 // added to the bulk scan result's error list.
-                setExceptionsHandler(Source, MethodBase.GetCurrentMethod().Name, CrypticStrings.log_errorMalwareScanning_1, null, ex);
-                FileScanManager.oResultsBulkScan.errors.Add(CrypticStrings.log_errorMalwareScanning_2 + ex.Message);
+                setExceptionsHandler(Source, MethodBase.GetCurrentMethod().Name, StringLookup.Strings.Get("CrypticStrings.log_errorMalwareScanning_1"), null, ex);
+                FileScanManager.oResultsBulkScan.errors.Add(StringLookup.Strings.Get("CrypticStrings.log_errorMalwareScanning_2") + ex.Message);
             }
         }
 
@@ -250,7 +249,7 @@ namespace Reason.zalnoBex
                             // module path is also kept as pathCMD, so both can be added.
                             if (cachedCommandLines.ContainsKey(p.Id))
                             {
-                                string cmd = ActiveProcess.cleanCommandLinePath(pathP2);
+                                string cmd = ProcessesUtils.removeParametersFromCommandLine(pathP2);
                                 if (cmd.Length > 0)
                                 {
                                     string cmdL = ProcessesUtils.removeParametersFromCommandLine(cachedCommandLines[p.Id]);
@@ -275,7 +274,7 @@ namespace Reason.zalnoBex
                             oResultsBulkScan.statProcessesCount++;
                             oResultsBulkScan.statFilesCount++;
 
-                            string processName = ActiveProcess.getProcessName(p);
+                            string processName = p.ProcessName;
 
                             // pathsAdded is shared across all processes. An executable run by
                             // several processes is therefore added only once, under the first PID
@@ -291,7 +290,7 @@ namespace Reason.zalnoBex
                                 if (!ignoreSafes || (ignoreSafes && !processFileObject.WFPProtected))
                                 {
                                     processFileObject.PID = p.Id;
-                                    processFileObject.ScanObject = new ScanObject(processFileObject.FileName);
+                                    processFileObject.ScanObject = new ScanObject(processFileObject.ExpirationCheckSum);
                                     // Add throws if the key is already in the dictionary, for
                                     // example when the folder pass has already added it. The
                                     // per-process catch then ends the work for this process,
@@ -323,7 +322,7 @@ namespace Reason.zalnoBex
                                 if (!ignoreSafes || (ignoreSafes && !processFileObject.WFPProtected))
                                 {
                                     processFileObject.PID = p.Id;
-                                    processFileObject.ScanObject = new ScanObject(processFileObject.FileName);
+                                    processFileObject.ScanObject = new ScanObject(processFileObject.ExpirationCheckSum);
                                     allFileObjects.Add(FileScanManager.fixPath(processFileObject.FilePath), processFileObject);
 
                                     if (debug)
@@ -393,7 +392,7 @@ namespace Reason.zalnoBex
                                         if (!ignoreSafes || (ignoreSafes && !module.WFPProtected))
                                         {
                                             module.PID = p.Id;
-                                            module.ScanObject = new ScanObject(module.FileName);
+                                            module.ScanObject = new ScanObject(module.ExpirationCheckSum);
                                             allFileObjects.Add(FileScanManager.fixPath(module.FilePath), module);
 
                                             if (debug)
@@ -445,8 +444,8 @@ namespace Reason.zalnoBex
             }
             catch (Exception ex)
             {
-                setExceptionsHandler(Source, MethodBase.GetCurrentMethod().Name, CrypticStrings.log_errorMalwareScanning, null, ex);
-                FileScanManager.oResultsBulkScan.errors.Add(CrypticStrings.log_errorMalwareScanning_4 + ex.Message);
+                setExceptionsHandler(Source, MethodBase.GetCurrentMethod().Name, StringLookup.Strings.Get("CrypticStrings.log_errorMalwareScanning"), null, ex);
+                FileScanManager.oResultsBulkScan.errors.Add(StringLookup.Strings.Get("CrypticStrings.log_errorMalwareScanning_4") + ex.Message);
             }
         }
     }
