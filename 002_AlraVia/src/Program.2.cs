@@ -5,9 +5,9 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using AlraVia.Helpers;
 using AlraVia.Managers;
 using Microsoft.Win32;
+using Reason.garraRen;
 using Reason.rsEngine;
 using Reason.rsEngine.Utilities;
 

@@ -2,15 +2,13 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
-using ByteFence.BusinessLogicLayer.Managers;
-using ByteFence.Startup;
 using Reason;
+using Reason.garraRen;
 using Reason.rsEngine;
-using Reason.rsEngine.ScanManager;
-using Reason.rsEngine.SubscriptionManager;
-using ByteFenceGUI;
+using Reason.rsEngine.Utilities;
+using static Reason.rsEngine.ScanManager;
+using static Reason.garraRen.SubscriptionManager;
 using AlraVia.Managers;
-using ByteFenceGUIBusinessLogic;
 
 namespace AlraVia
 {
@@ -33,11 +31,11 @@ namespace AlraVia
                 {
                     // A set flag is stored in the registry, and a cleared flag is deleted rather
                     // than stored as false. The getter reads only the field.
-                    RegistryUtils.SetValue(RegistryKeys.RebootRequired, RegistryKeys.FlagValue);
+                    RegistryUtils.SetRegValue(RegistryKeys.RebootRequired, RegistryKeys.FlagValue);
                 }
                 else
                 {
-                    RegistryUtils.DeleteValue(RegistryKeys.RebootRequired);
+                    RegistryUtils.DeleteRegValue(RegistryKeys.RebootRequired);
                 }
             }
         }
@@ -56,11 +54,11 @@ namespace AlraVia
                 if (_SafeModeRebootRequired)
                 {
                     // Stored and cleared the same way as RebootRequired.
-                    RegistryUtils.SetValue(RegistryKeys.SafeModeRebootRequired, RegistryKeys.FlagValue);
+                    RegistryUtils.SetRegValue(RegistryKeys.SafeModeRebootRequired, RegistryKeys.FlagValue);
                 }
                 else
                 {
-                    RegistryUtils.DeleteValue(RegistryKeys.SafeModeRebootRequired);
+                    RegistryUtils.DeleteRegValue(RegistryKeys.SafeModeRebootRequired);
                 }
             }
         }
@@ -74,7 +72,7 @@ namespace AlraVia
             }
             catch (Exception ex)
             {
-                LogsManager.LogException(Modules.ByteFence10_Yw, "C# LogException:", "byte fence GUI load failed", ex);
+                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "C# LogException:", "byte fence GUI load failed", ex);
             }
         }
 
@@ -109,7 +107,7 @@ namespace AlraVia
             }
             catch (Exception ex)
             {
-                LogsManager.LogException(Modules.ByteFence10_Yw, "C# LogException:", "byte fence GUI load failed", ex);
+                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "C# LogException:", "byte fence GUI load failed", ex);
             }
         }
 
@@ -146,7 +144,7 @@ namespace AlraVia
             }
             catch (Exception ex)
             {
-                LogsManager.LogException(Modules.ByteFence10_Yw, "C# LogException:", "byte fence loadfeatureex load failed", ex);
+                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "C# LogException:", "byte fence loadfeatureex load failed", ex);
             }
         }
 
@@ -169,7 +167,7 @@ namespace AlraVia
             }
             catch (Exception ex)
             {
-                LogsManager.LogException(Modules.ByteFence10_Yw, "C# LogException:", "byte fence bring form to front failed", ex);
+                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "C# LogException:", "byte fence bring form to front failed", ex);
             }
         }
 
@@ -210,7 +208,7 @@ namespace AlraVia
             }
             catch (Exception ex)
             {
-                LogsManager.LogException(Modules.ByteFence10_Yw, "C# LogException:", "byte fence show scanresults failed", ex);
+                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "C# LogException:", "byte fence show scanresults failed", ex);
             }
         }
 
@@ -264,9 +262,9 @@ namespace AlraVia
                 if (!flag)
                 {
                     // LicenseRequired is returned whether or not the prompt is shown or accepted.
-                    if (showMessageBoxes && DatMessageBox.Show(null, Resources.SubscriptionRequiredMessage, Resources.SubscriptionRequiredTitle, MessageBoxButtons.YesNo, MessageBoxDefaultButton.Button1, MessageBoxIcon.Asterisk, false) == DialogResult.Yes)
+                    if (showMessageBoxes && Pop(null, Properties.Resources.SubscriptionRequiredMessage, Properties.Resources.SubscriptionRequiredTitle, MessageBoxButtons.YesNo, MessageBoxDefaultButton.Button1, MessageBoxIcon.Asterisk, false) == DialogResult.Yes)
                     {
-                        BrowserUtils.OpenUrl(LinksManager.GetLink(Resources.PurchaseLinkName, Resources.PurchaseLinkSource), true, true);
+                        ProcessesUtils.executeProcessWebBrowser(getReportUrl(Properties.Resources.PurchaseLinkName, Properties.Resources.PurchaseLinkSource), true, true);
                     }
 
                     return ProtectionManager.ErrorsStart.LicenseRequired;
@@ -283,11 +281,11 @@ namespace AlraVia
                     if (result == ProtectionManager.ErrorsStart.Success)
                     {
                         // The activated flag is written only after a fully successful start.
-                        RegistryUtils.SetValue(RegistryKeys.ProtectionActivated, 1);
+                        RegistryUtils.SetRegValue(RegistryKeys.ProtectionActivated, 1);
                         MainForm.RefreshStatus();
                         if (showMessageBoxes)
                         {
-                            MainForm.ShowBalloonTooltip(string.Empty, ResourceFiles.CultureFormatString(Resources.Configuration, Resources.BALLOON_PROTECTION_ACTIVATED), ToolTipIcon.Info, 5000);
+                            MainForm.ShowBalloonTooltip(string.Empty, LanguageManager.getSection(Properties.Resources.Configuration, Properties.Resources.BALLOON_PROTECTION_ACTIVATED), ToolTipIcon.Info, 5000);
                         }
                     }
                     else
@@ -299,12 +297,12 @@ namespace AlraVia
                 {
                     // Error details are added to the message only when the start call reported
                     // some.
-                    DatMessageBox.Show(null, ResourceFiles.CultureFormatString(Resources.Configuration, Resources.BF_CORE_NOT_RUNNING_TEXT) + ((empty.Length > 0) ? string.Concat(Resources.ErrorDetailsPrefix, empty, Resources.ErrorDetailsSuffix) : ""), ResourceFiles.CultureFormatString(Resources.Configuration, Resources.BF_CORE_NOT_RUNNING_TITLE), MessageBoxButtons.OK, MessageBoxDefaultButton.Button1, MessageBoxIcon.Hand, false);
+                    Pop(null, LanguageManager.getSection(Properties.Resources.Configuration, Properties.Resources.BF_CORE_NOT_RUNNING_TEXT) + ((empty.Length > 0) ? string.Concat(Properties.Resources.ErrorDetailsPrefix, empty, Properties.Resources.ErrorDetailsSuffix) : ""), LanguageManager.getSection(Properties.Resources.Configuration, Properties.Resources.BF_CORE_NOT_RUNNING_TITLE), MessageBoxButtons.OK, MessageBoxDefaultButton.Button1, MessageBoxIcon.Hand, false);
                 }
             }
             catch (Exception ex)
             {
-                LogsManager.LogException(Modules.ByteFence10_Yw, "C# LogException:", "byte fence activate core and protection failed", ex);
+                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "C# LogException:", "byte fence activate core and protection failed", ex);
             }
 
             return result;
@@ -325,7 +323,7 @@ namespace AlraVia
                 }
 
                 // No is the default button, so an accidental Enter keeps protection on.
-                if (DatMessageBox.Show(null, ResourceFiles.CultureFormatString(Resources.Configuration, Resources.AreYouSureDeactivateBytefence), ResourceFiles.CultureFormatString(Resources.Configuration, Resources.UAC_WINDOW_TITLE), MessageBoxButtons.YesNo, MessageBoxDefaultButton.Button2, MessageBoxIcon.Question, false) == DialogResult.Yes)
+                if (Pop(null, LanguageManager.getSection(Properties.Resources.Configuration, Properties.Resources.AreYouSureDeactivateAlraVia), LanguageManager.getSection(Properties.Resources.Configuration, Properties.Resources.UAC_WINDOW_TITLE), MessageBoxButtons.YesNo, MessageBoxDefaultButton.Button2, MessageBoxIcon.Question, false) == DialogResult.Yes)
                 {
                     result = true;
                 }
@@ -354,7 +352,7 @@ namespace AlraVia
             }
             catch (Exception ex)
             {
-                LogsManager.LogException(Modules.ByteFence10_Yw, "C# LogException:", "byte fence deactivate core and protection failed", ex);
+                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "C# LogException:", "byte fence deactivate core and protection failed", ex);
             }
 
             return result;

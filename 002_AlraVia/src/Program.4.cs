@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
-using Reason.rsEngine.ProtectionManagerClient;
+using Reason.garraRen;
+using static Reason.rsEngine.ProtectionManagerClient;
 
 namespace AlraVia
 {
@@ -315,7 +316,7 @@ namespace AlraVia
         {
             try
             {
-                Reason.rsEngine.SubscriptionManager.SubscriptionStatuses status = CheckSubscriptionStatus();
+                SubscriptionManager.SubscriptionStatuses status = CheckSubscriptionStatus();
                 // The stored status is written only when it changed.
                 if (GetLastSubscriptionStatus() != status)
                 {

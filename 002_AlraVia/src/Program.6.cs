@@ -1,9 +1,6 @@
 using System;
 using System.Windows.Forms;
-using BELVITRA.Community.BusinessLogic;
-using BELVITRA.Community.BusinessLogic.Commands;
 using System.Diagnostics;
-using ByteFenceGUI;
 using System.Threading;
 using Reason.rsEngine;
 
@@ -51,14 +48,14 @@ internal static void AlternativeStart(bool elevated, bool removePeanuts, object 
     }
     catch
     {
-      MessageBox.Show("Could not start maintnence process, please contact our tech team", "ByteFence", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+      MessageBox.Show("Could not start maintnence process, please contact our tech team", PRODUCT_NAME, MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
     }
     // Runs even when the start failed, so this instance always exits after a restart attempt.
     CloseApplication(true);
   }
   catch (Exception ex)
   {
-    ExceptionMessageBox.Show("61", "Program", "AlternativeStart", "Something wrong happened", ex);
+    LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "AlternativeStart", "Something wrong happened", ex);
   }
 }
 
@@ -71,7 +68,7 @@ internal static void ApplicationExit()
   }
   catch (Exception ex)
   {
-    ExceptionMessageBox.Show("61", "Program", "Application_ApplicationExit", "Exit", ex);
+    LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "Application_ApplicationExit", "Exit", ex);
   }
 }
 
@@ -91,18 +88,18 @@ internal static void CloseApplication(bool forceExit)
     }
     catch (Exception ex)
     {
-      ExceptionMessageBox.Show("61", "Program", "CloseApplication", "UnProtect", ex);
+      LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "CloseApplication", "UnProtect", ex);
     }
     try
     {
-      if (ProtectionManagerClient.RunAsClient && Scanner.IAMSELFPROTECTED)
+      if (ProtectionManagerClient.RunAsClient && Manager.IsSelfProtected)
       {
         ProtectionManagerClient.ShutDownService();
       }
     }
     catch (Exception ex)
     {
-      ExceptionMessageBox.Show("61", "Program", "CloseApplication", "ShutDownService", ex);
+      LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "CloseApplication", "ShutDownService", ex);
     }
     try
     {
@@ -119,7 +116,7 @@ internal static void CloseApplication(bool forceExit)
   }
   catch (Exception ex)
   {
-    ExceptionMessageBox.Show("61", "Program", "CloseApplication", "Exit", ex);
+    LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "CloseApplication", "Exit", ex);
     if (forceExit)
     {
       // Fallback exit when Environment.Exit failed; it closes the message loops rather than
@@ -140,7 +137,7 @@ internal static DialogResult Pop(object owner, object text, object caption, Mess
   }
   catch (Exception ex)
   {
-    ExceptionMessageBox.Show("61", "Program", "Pop", "Something wrong happened", ex);
+    LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "Pop", "Something wrong happened", ex);
   }
   return result;
 }
@@ -180,7 +177,7 @@ private static DialogResult PopInternal(object ownerWindow, object text, object 
       }
       catch (Exception ex)
       {
-        ExceptionMessageBox.Show("61", "Program", "Pop", "Pop1", ex);
+        LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "Pop", "Pop1", ex);
       }
     }
     // Any frmMain owner is routed to ofrmMain, not to the instance passed in.
@@ -224,7 +221,7 @@ private static DialogResult PopInternal(object ownerWindow, object text, object 
   }
   catch (Exception ex)
   {
-    ExceptionMessageBox.Show("61", "Program", "Pop", "Something wrong happened", ex);
+    LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "Pop", "Something wrong happened", ex);
   }
   return result;
 }
@@ -246,7 +243,7 @@ internal static void PopAsync(object owner, object text, object caption, Message
     }
     catch (Exception ex)
     {
-      ExceptionMessageBox.Show("61", "Program", "PopAsync", "Something wrong happened", ex);
+      LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "PopAsync", "Something wrong happened", ex);
     }
   };
   try
@@ -255,7 +252,7 @@ internal static void PopAsync(object owner, object text, object caption, Message
   }
   catch (Exception ex)
   {
-    ExceptionMessageBox.Show("61", "Program", "PopAsync", "Something wrong happened", ex);
+    LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "PopAsync", "Something wrong happened", ex);
   }
 }
 
@@ -279,7 +276,7 @@ internal static bool IsMessageShow()
   }
   catch (Exception ex)
   {
-    ExceptionMessageBox.Show("61", "Program", "IsMessageShow", "Something wrong happened", ex);
+    LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "IsMessageShow", "Something wrong happened", ex);
   }
   return result;
 }
@@ -317,7 +314,7 @@ internal static DialogResult PopForm(object form, object ownerWindow, bool topMo
       }
       catch (Exception ex)
       {
-        ExceptionMessageBox.Show("61", "Program", "PopForm", "Pop1", ex);
+        LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "PopForm", "Pop1", ex);
       }
     }
     if (topMost)
@@ -330,7 +327,7 @@ internal static DialogResult PopForm(object form, object ownerWindow, bool topMo
       {
         if (!ofrmMain.IsDisposed)
         {
-          ofrmMain.LoadedFeature(ofrmMain.LoadedFeatureArgs);
+          ofrmMain.LoadFeature(ofrmMain.LoadedFeature, ofrmMain.LoadedFeatureArgs, false);
         }
         if (ofrmMain.WindowState == FormWindowState.Minimized)
         {
@@ -349,7 +346,7 @@ internal static DialogResult PopForm(object form, object ownerWindow, bool topMo
       }
       catch (Exception ex)
       {
-        ExceptionMessageBox.Show("61", "Program", "PopForm", "Pop3", ex);
+        LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "PopForm", "Pop3", ex);
       }
       if (ofrmMain.InvokeRequired)
       {
@@ -401,7 +398,7 @@ internal static DialogResult PopForm(object form, object ownerWindow, bool topMo
   }
   catch (Exception ex)
   {
-    ExceptionMessageBox.Show("61", "Program", "PopForm", "Something wrong happened", ex);
+    LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "PopForm", "Something wrong happened", ex);
   }
   return result;
 
@@ -425,7 +422,7 @@ internal static bool IsEmpty(object array)
   }
   catch (Exception ex)
   {
-    ExceptionMessageBox.Show("61", "Program", "IsEmpty", "Something wrong happened", ex);
+    LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "IsEmpty", "Something wrong happened", ex);
   }
   return result;
 }

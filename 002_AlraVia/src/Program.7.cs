@@ -1,4 +1,4 @@
-using ByteFence.Common;
+using AlraVia.Common;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -8,8 +8,8 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
-using ByteFence.Utilities;
-using Reason.rsEngine.SettingsManager;
+using AlraVia.Utilities;
+using Reason.rsEngine;
 using Reason.rsEngine.Utilities;
 using AlraVia.Managers;
 
@@ -57,7 +57,7 @@ namespace AlraVia
                 }
                 catch (Exception ex)
                 {
-                    Logger.WriteLog("ByteFence", "Program", "OOBEModeQuite", "", ex);
+                    LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "OOBEModeQuite", "", ex);
                     return false;
                 }
             }
@@ -79,7 +79,7 @@ namespace AlraVia
                 {
                     // Recomputed from the registry on every read, so the result follows the
                     // registry value, not the last value set through the setter.
-                    if (B3Manager.IsB3Registered)
+                    if (ConfigurationManager.EnableQuiteMode)
                     {
                         if (RegistryUtils.GetRegValue(Constants.strQuietMode) == Constants.strTrue)
                         {
@@ -127,6 +127,87 @@ namespace AlraVia
                     return _QuiteModeChecked;
                 }
             }
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            set
+            {
+                // The lock keeps the registry value and the field in step when several threads set
+                // this.
+                lock (_QuiteModeLock)
+                {
+                    RegistryUtils.SetRegValue("QuiteModeTime", value.ToString());
+                    _QuiteModeChecked = value;
+                }
+            }
+        }
+
+        internal static string CurrentVersion
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                try
+                {
+                    // An empty string means not loaded yet. Because a failure resets it to empty,
+                    // the next call tries again.
+                    if (_CurrentVersion == string.Empty)
+                    {
+                        _CurrentVersion = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).FileVersion;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "CurrentVersion", "", ex);
+                    _CurrentVersion = "";
+                }
+
+                return _CurrentVersion;
+            }
+        }
+
+        internal static bool IsICB
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                lock (_IsICBLock)
+                {
+                    try
+                    {
+                        // -1 means not yet worked out. The registry is read once, and after that
+                        // the cached 0 or 1 is returned until the setter changes it.
+                        if (_IsICB == -1)
+                        {
+                            // Any one of these is enough. For example, a DeviceId of "ABCD" (4
+                            // characters) counts, but "ABC" does not.
+                            if ((string)RegistryUtils.GetRegValue("BundleId") == "20068" ||
+                                ((string)RegistryUtils.GetRegValue("DeviceId")).Length > 3 || ((string)RegistryUtils.GetRegValue("AffiliateCode")).Length > 3)
+                            {
+                                _IsICB = 1;
+                            }
+                            else
+                            {
+                                _IsICB = 0;
+                            }
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "IsICB", "", ex);
+                        // A failed lookup is cached as false and is not retried.
+                        _IsICB = 0;
+                    }
+
+                    return (_IsICB == 1 ? true : false);
+                }
+            }
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            set
+            {
+                lock (_IsICBLock)
+                {
+                    _IsICB = value ? 1 : 0;
+                }
+            }
         }
 
         #endregion
@@ -160,7 +241,7 @@ namespace AlraVia
             }
             catch (Exception ex)
             {
-                Logger.WriteLog("ByteFence", "Program", "ArgumentExists", "Argument: " + b, ex);
+                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "ArgumentExists", "Argument: " + b, ex);
             }
             return retVal;
         }
@@ -195,7 +276,7 @@ namespace AlraVia
             }
             catch (Exception ex)
             {
-                Logger.WriteLog("ByteFence", "Program", "GetArgumentValue", "Argument: " + b, ex);
+                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "GetArgumentValue", "Argument: " + b, ex);
             }
             return retVal;
         }
@@ -234,7 +315,7 @@ namespace AlraVia
                     }
                     catch (Exception ex)
                     {
-                        Logger.WriteLog("ByteFence", "Program", "SendMessageToWindow", "SendMessageTimeout", ex);
+                        LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "SendMessageToWindow", "SendMessageTimeout", ex);
                     }
                     finally
                     {
@@ -245,7 +326,7 @@ namespace AlraVia
                 }
                 else
                 {
-                    Logger.WriteLog("ByteFence", "Program", "SendMessageToWindow", "FindWindow", new Exception("Program info window handle does not exist yet."));
+                    LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "SendMessageToWindow", "FindWindow", new Exception("Program info window handle does not exist yet."));
                     // Returns false only when no window with that title exists; a failed send
                     // still returns true.
                     retVal = false;
@@ -253,7 +334,7 @@ namespace AlraVia
             }
             catch (Exception ex)
             {
-                Logger.WriteLog("ByteFence", "Program", "SendMessageToWindow", "", ex);
+                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "SendMessageToWindow", "", ex);
             }
             return retVal;
         }
@@ -265,7 +346,7 @@ namespace AlraVia
             {
                 // Any failure in logging, including an ExceptionObject that is not an Exception,
                 // is swallowed so the handler never throws itself.
-                Logger.WriteLog("ByteFence", "Program", "CurrentDomain_UnhandledException", "", (Exception)((UnhandledExceptionEventArgs)e).ExceptionObject);
+                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "CurrentDomain_UnhandledException", "", (Exception)((UnhandledExceptionEventArgs)e).ExceptionObject);
             }
             catch { }
         }
@@ -275,7 +356,7 @@ namespace AlraVia
         {
             try
             {
-                Logger.WriteLog("ByteFence", "Program", "Application_ThreadException", "", ((ThreadExceptionEventArgs)e).Exception);
+                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "Application_ThreadException", "", ((ThreadExceptionEventArgs)e).Exception);
             }
             catch { }
         }
@@ -308,7 +389,7 @@ namespace AlraVia
             }
             catch (Exception ex)
             {
-                Logger.WriteLog("ByteFence", "Program", "ContextMenuVisible", "", ex);
+                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "ContextMenuVisible", "", ex);
             }
             return flag;
         }
@@ -318,14 +399,14 @@ namespace AlraVia
         {
             try
             {
-                if (B3Manager.IsB3Registered)
+                if (ConfigurationManager.EnableQuiteMode)
                 {
-                    SaveCommand("CmdMemRelease.ID");
+                    setExplorerLock("CmdMemRelease.ID");
                 }
             }
             catch (Exception ex)
             {
-                Logger.WriteLog("ByteFence", "Program", "CmdMemRelease", "", ex);
+                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "CmdMemRelease", "", ex);
             }
         }
 
@@ -344,7 +425,7 @@ namespace AlraVia
             }
             catch (Exception ex)
             {
-                Logger.WriteLog("ByteFence", "Program", "ProductSignup", "", ex);
+                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "ProductSignup", "", ex);
             }
         }
 
@@ -381,7 +462,7 @@ namespace AlraVia
             }
             catch (Exception ex)
             {
-                Logger.WriteLog("ByteFence", "Program", "CloseLoadingForm", "", ex);
+                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "CloseLoadingForm", "", ex);
             }
         }
 
@@ -408,7 +489,7 @@ namespace AlraVia
                 {
                     try
                     {
-                        string strFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.StartMenu), "ByteFence");
+                        string strFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.StartMenu), PRODUCT_NAME);
 
                         // The shortcut is created only when the folder did not exist. If the
                         // folder is already there, a missing shortcut is not recreated.
@@ -419,28 +500,28 @@ namespace AlraVia
                             ShellUtils.Shortcut shortcut = new ShellUtils.Shortcut((string)Assembly.GetExecutingAssembly().Location);
                             shortcut.Description = "{800B0502-B1D7-41e6-AE49-A53420A18796}";
                             shortcut.WorkingDirectory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-                            shortcut.Save(Path.Combine(strFolder, "ByteFence.lnk"));
+                            shortcut.Save(Path.Combine(strFolder, PRODUCT_NAME + ".lnk"));
                         }
                     }
                     catch (Exception ex)
                     {
                         // Shortcut failures are caught here, so the context-menu entries and the
                         // event log entry below still run.
-                        Logger.WriteLog("ByteFence", "Program", "EndOOBEMode", "Shortcut", ex);
+                        LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "EndOOBEMode", "Shortcut", ex);
                     }
                 }
 
                 // Registered on every call, regardless of showMainForm and createShortcut.
-                AutomationManager.RegisterContentMenu(AutomationManager.ContentMenuTypes.File);
-                AutomationManager.RegisterContentMenu(AutomationManager.ContentMenuTypes.Folder);
+                AutomationManager.addRightClickContectMenu(AutomationManager.ContentMenuTypes.File);
+                AutomationManager.addRightClickContectMenu(AutomationManager.ContentMenuTypes.Folder);
 
                 // eventMessage must be a string or null; any other type throws and is logged by
                 // the outer catch, after the steps above have already run.
-                EventLogHelper.AddLog(new Reason.rsEngine.EventLogManager.EventLog("OOBE", (string)eventMessage, "", "", 0, 0, 0, 0, 0, 0, 0, (string)Application.ProductVersion), true);
+                EventLogManager.sendEventLog(new Reason.rsEngine.EventLogManager.EventLog("OOBE", (string)eventMessage, "", "", 0, 0, 0, 0, 0, 0, 0, (string)Application.ProductVersion), true);
             }
             catch (Exception ex)
             {
-                Logger.WriteLog("ByteFence", "Program", "EndOOBEMode", "", ex);
+                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "EndOOBEMode", "", ex);
             }
         }
         #endregion

@@ -12,20 +12,6 @@ namespace AlraVia
 {
     static partial class Program
     {
-        internal static DateTime QuiteModeChecked
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            set
-            {
-                // The lock keeps the registry value and the field in step when several threads set
-                // this.
-                lock (_QuiteModeLock)
-                {
-                    AlraVia.Shared.RegistryManager.Writestring("QuiteModeTime", value.ToString());
-                    _QuiteModeChecked = value;
-                }
-            }
-        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static bool CheckQuiteMode(out string sLinkTo)
@@ -179,75 +165,7 @@ namespace AlraVia
             }
         }
 
-        internal static string CurrentVersion
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get
-            {
-                try
-                {
-                    // An empty string means not loaded yet. Because a failure resets it to empty,
-                    // the next call tries again.
-                    if (_CurrentVersion == string.Empty)
-                    {
-                        _CurrentVersion = Paths.GetFileVersion(Paths.GetCurrentProductPath(ApplicationShortcuts.ApplicationFolder)).ToString();
-                    }
-                }
-                catch (Exception ex)
-                {
-                    FileLogger.ExceptionLogger(ApplicationConstants.Owner, Constants.ProgramProperties, Constants.CurrentVersion, Constants.TargetApplication, ex);
-                    _CurrentVersion = "";
-                }
 
-                return _CurrentVersion;
-            }
-        }
-
-        internal static bool IsICB
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get
-            {
-                lock (_IsICBLock)
-                {
-                    try
-                    {
-                        // -1 means not yet worked out. The registry is read once, and after that
-                        // the cached 0 or 1 is returned until the setter changes it.
-                        if (_IsICB == -1)
-                        {
-                            // Any one of these is enough. For example, a DeviceId of "ABCD" (4
-                            // characters) counts, but "ABC" does not.
-                            if ((string)AlraVia.Shared.RegistryManager.GetRegiValue("BundleId") == "20068" ||
-                                ((string)AlraVia.Shared.RegistryManager.GetRegiValue("DeviceId")).Length > 3 || ((string)AlraVia.Shared.RegistryManager.GetRegiValue("AffiliateCode")).Length > 3)
-                            {
-                                _IsICB = 1;
-                            }
-                            else
-                            {
-                                _IsICB = 0;
-                            }
-                        }
-                    }
-                    catch (Exception ex)
-                    {
-                        FileLogger.ExceptionLogger(ApplicationConstants.Owner, Constants.ProgramProperties, Constants.IsICB, Constants.TargetApplication, ex);
-                        // A failed lookup is cached as false and is not retried.
-                        _IsICB = 0;
-                    }
-
-                    return (_IsICB == 1 ? true : false);
-                }
-            }
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            set
-            {
-                lock (_IsICBLock)
-                {
-                    _IsICB = value ? 1 : 0;
-                }
-            }
-        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static bool GetFixerProperties(object strProperty)

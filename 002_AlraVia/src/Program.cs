@@ -1,4 +1,4 @@
-using ByteFence.Properties;
+using Reason.garraRen;
 using Reason.rsEngine;
 using System;
 using System.Windows.Forms;

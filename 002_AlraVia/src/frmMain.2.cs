@@ -4,22 +4,10 @@ using System.Windows.Forms;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
-using Reason.rsEngine.Config;
-using Reason.rsEngine.Exceptions;
-using Reason.rsEngine.LicenseMechanism;
-using Reason.rsEngine.Scheduling;
-using Reason.rsEngine.Threads;
+using Reason.rsEngine;
 using Reason.rsEngine.Utilities;
-using Reason.rsEngine.GlobalUPD;
-using Reason.rsEngine.UniqueIDGenerator;
-using Reason.rsEngine.EventLogManager;
-using Microsoft.Win32.TaskScheduler;
-using ByteFence.Classes;
-using ByteFence.BaseControls;
-using AlraVia.CommonControls;
-using ByteFence.Caching;
-using AlraVia.Features;
-using AlraVia.GUI;
+using AlraVia.BaseControls;
+using AlraVia.Managers;
 
 namespace AlraVia
 {
@@ -31,44 +19,44 @@ namespace AlraVia
         {
             try
             {
-                TopNavHome.DisplayName = Translations.Phrases.frmMainTopNavHome.ToUpper();
+                TopNavHome.DisplayName = LanguageManager.GetString("frmMainTopNavHome", "Home").ToUpper();
                 // Invalidate repaints the nav item so the new caption appears at once.
                 TopNavHome.Invalidate();
 
-                TopNavScan.DisplayName = Translations.Phrases.frmMainTopNavScan.ToUpper();
+                TopNavScan.DisplayName = LanguageManager.GetString("frmMainTopNavScan", "Scan").ToUpper();
                 TopNavScan.Invalidate();
 
-                TopNavBrowsers.DisplayName = Translations.Phrases.frmMainTopNavBrowsers.ToUpper();
+                TopNavBrowsers.DisplayName = LanguageManager.GetString("frmMainTopNavBrowsers", "Browsers").ToUpper();
                 TopNavBrowsers.Invalidate();
 
-                TopNavSettings.DisplayName = Translations.Phrases.frmMainTopNavSettings.ToUpper();
+                TopNavSettings.DisplayName = LanguageManager.GetString("frmMainTopNavSettings", "Settings").ToUpper();
                 TopNavSettings.Invalidate();
 
-                TopNavStats.DisplayName = Translations.Phrases.frmMainTopNavStats.ToUpper();
+                TopNavStats.DisplayName = LanguageManager.GetString("frmMainTopNavStats", "Stats").ToUpper();
                 TopNavStats.Invalidate();
 
                 // ToUpper uses the current culture, so the casing follows the active language.
-                lnkHeaderBuy.Text = Translations.Phrases.frmMainLnkHeaderBuy.ToUpper();
-                toolTip.SetToolTip(lnkHeaderBuy, Translations.Phrases.frmMainLnkHeaderBuyToolTip);
+                lnkHeaderBuy.Text = LanguageManager.GetString("frmMainLnkHeaderBuy", "Buy Now >").ToUpper();
+                toolTip.SetToolTip(lnkHeaderBuy, LanguageManager.GetString("frmMainLnkHeaderBuyToolTip", "Buy a subscription"));
 
-                lnkHeaderActivate.Text = Translations.Phrases.frmMainLnkHeaderActivate.ToUpper();
-                toolTip.SetToolTip(lnkHeaderActivate, Translations.Phrases.frmMainLnkHeaderActivateToolTip);
+                lnkHeaderActivate.Text = LanguageManager.GetString("frmMainLnkHeaderActivate", "Activate Now").ToUpper();
+                toolTip.SetToolTip(lnkHeaderActivate, LanguageManager.GetString("frmMainLnkHeaderActivateToolTip", "Activate your subscription"));
 
-                menuNotifyOpen.Text = Translations.Phrases.frmMainMenuNotifyOpen;
-                menuNotifyProtection.Text = Translations.Phrases.frmMainMenuNotifyProtection;
-                menuNotifyProtectionEnable.Text = Translations.Phrases.frmMainMenuNotifyProtectionEnable;
-                menuNotifyProtectionDisable.Text = Translations.Phrases.frmMainMenuNotifyProtectionDisable;
-                menuNotifyScan.Text = Translations.Phrases.frmMainMenuNotifyScan;
-                menuNotifyAbout.Text = Translations.Phrases.frmMainMenuNotifyAbout;
-                menuNotifySupport.Text = Translations.Phrases.frmMainMenuNotifySupport;
-                menuNotifyActivateBuy.Text = Translations.Phrases.frmMainMenuNotifyActivateBuy;
-                menuNotifyExit.Text = Translations.Phrases.frmMainMenuNotifyExit;
+                menuNotifyOpen.Text = LanguageManager.GetString("frmMainMenuNotifyOpen", "Open AlraVia");
+                menuNotifyProtection.Text = LanguageManager.GetString("frmMainMenuNotifyProtection", "Protection");
+                menuNotifyProtectionEnable.Text = LanguageManager.GetString("frmMainMenuNotifyProtectionEnable", "Enable Live Protection");
+                menuNotifyProtectionDisable.Text = LanguageManager.GetString("frmMainMenuNotifyProtectionDisable", "Disable Live Protection");
+                menuNotifyScan.Text = LanguageManager.GetString("frmMainMenuNotifyScan", "Scan Now");
+                menuNotifyAbout.Text = LanguageManager.GetString("frmMainMenuNotifyAbout", "About AlraVia");
+                menuNotifySupport.Text = LanguageManager.GetString("frmMainMenuNotifySupport", "AlraVia Support");
+                menuNotifyActivateBuy.Text = LanguageManager.GetString("frmMainMenuNotifyActivateBuy", "Activate / Buy Now");
+                menuNotifyExit.Text = LanguageManager.GetString("frmMainMenuNotifyExit", "E&xit");
 
                 // The menu state is refreshed after the texts are set, so enabled and visible
                 // items match the current protection state.
                 UpdateNotifyMenuState();
 
-                Tray.SetVisible(true);
+                ShowToolbarIcon();
             }
             catch (Exception exc)
             {
@@ -105,14 +93,7 @@ namespace AlraVia
 
                 RefreshCurrentView();
 
-                EventLogManager.LogEvent(new EventLog
-                {
-                    EventId = EventLog.EventIds.Application_Shutdown,
-                    ActionCategory = EventLog.ActionCategories.General,
-                    ActionType = EventLog.ActionTypes.Success,
-                    ActionSummary = Translations.Phrases.EventLogSummary__Application_Shutdown,
-                    Version = ApplicationLogic.GetApplicationPackageVersion(true)
-                });
+                EventLogManager.addQueuedEventLog(new EventLogManager.EventLog("Application_Shutdown", "General", "Success", LanguageManager.GetString("EventLogSummary__Application_Shutdown", "Application shutdown"), 0, 0, 0, 0, 0, 0, 0, Program.CurrentVersion));
             }
             catch (Exception exc)
             {
@@ -128,7 +109,7 @@ namespace AlraVia
                 // scan, update or quarantine keeps the working set as it is.
                 ShowInTaskbar = false;
 
-                if (ScanManager.IsScanRunning || UpdateManager.IsUpdateRunning || ScanManager.IsQuarantineRunning)
+                if (ScanManager.IsScanRunning || Program.SoftwareUpdating || ScanManager.IsQuarantineRunning)
                     return;
 
                 // The working set is trimmed only while the app is idle in the tray, so the memory
@@ -156,24 +137,17 @@ namespace AlraVia
 
                     // The tray notice appears once per configuration. After it is shown the stored
                     // flag is no longer 0, so later closes hide silently.
-                    if (Convert.ToInt32(ConfigManager.GetValue(ConfigKeys.TrayCloseNoticeShown)) == 0)
+                    if (Convert.ToInt32(Settings.getSettingInt32(ConfigKeys.TrayCloseNoticeShown)) == 0)
                     {
-                        Tray.ShowBalloonTip("", OSVersionInfo.IsOrHigher(WindowsVersion.Windows8) ?
-                                    Translations.Phrases.frmMainClosingMsgBoxText_Win8 : Translations.Phrases.frmMainClosingMsgBoxText_Pre_Win8,
+                        ShowBalloonTooltip("", OSVersion.IsAboveOrEqual(WindowsVersion.Windows8) ?
+                                    LanguageManager.GetString("frmMainClosingMsgBoxText_Win8", "AlraVia keeps running in the notification area.") : LanguageManager.GetString("frmMainClosingMsgBoxText_Pre_Win8", "AlraVia keeps running in the system tray."),
                                     ToolTipIcon.None, 10000);
 
-                        ConfigManager.SetValue(ConfigKeys.TrayCloseNoticeShown, ConfigKeys.TrayCloseNoticeShownValue);
+                        Settings.setSetting(ConfigKeys.TrayCloseNoticeShown, ConfigKeys.TrayCloseNoticeShownValue);
                     }
                 }
 
-                EventLogManager.LogEvent(new EventLog
-                {
-                    EventId = EventLog.EventIds.Application_Shutdown,
-                    ActionCategory = EventLog.ActionCategories.General,
-                    ActionType = EventLog.ActionTypes.Success,
-                    ActionSummary = Translations.Phrases.EventLogSummary__Application_Shutdown,
-                    Version = ApplicationLogic.GetApplicationPackageVersion(true)
-                });
+                EventLogManager.addQueuedEventLog(new EventLogManager.EventLog("Application_Shutdown", "General", "Success", LanguageManager.GetString("EventLogSummary__Application_Shutdown", "Application shutdown"), 0, 0, 0, 0, 0, 0, 0, Program.CurrentVersion));
             }
             catch (Exception exc)
             {
@@ -218,7 +192,7 @@ namespace AlraVia
                 // From Windows 7 on, the image is copied from the screen, so the window must be
                 // visible and uncovered for the dim copy to match it. Older systems use
                 // PrintWindow to have the window draw itself instead.
-                if (OSVersionInfo.IsAtLeast(WindowsVersion.Windows7))
+                if (OSVersion.IsAboveOrEqual(WindowsVersion.Windows7))
                 {
                     using (Bitmap bmp = new Bitmap(panelOverlay.Width, panelOverlay.Height))
                     {

@@ -1,12 +1,7 @@
-using ByteFence.BaseControls;
+using AlraVia.BaseControls;
 using AlraVia.Features;
 using AlraVia.GUI;
-using AlraVia.GUI.BaseControls;
-using ByteFence.Utilities;
-using rs.LiveScan.ByteFence;
-using rsEngine;
-using rsEngine.Logging;
-using rsEngine.Utils;
+using Reason.rsEngine;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -37,7 +32,7 @@ namespace AlraVia
             }
             catch (Exception ex)
             {
-                Global.HandleException(GetType().Name, ex);
+                LogManager.logError(Program.moduleName, GetType().Name, "", "", ex);
             }
         }
 
@@ -75,7 +70,7 @@ namespace AlraVia
             }
             catch (Exception ex)
             {                
-                Global.HandleException(GetType().Name, ex);
+                LogManager.logError(Program.moduleName, GetType().Name, "", "", ex);
             }
         }
         #endregion
@@ -111,7 +106,7 @@ namespace AlraVia
             }
             catch (Exception ex)
             {
-                Global.HandleException(GetType().Name, ex);
+                LogManager.logError(Program.moduleName, GetType().Name, "", "", ex);
             }
         }
 
@@ -133,7 +128,7 @@ namespace AlraVia
             }
             catch (Exception ex)
             {
-                Global.HandleException(GetType().Name, ex);
+                LogManager.logError(Program.moduleName, GetType().Name, "", "", ex);
             }
         }
         #endregion
@@ -174,7 +169,7 @@ namespace AlraVia
             }
             catch (Exception ex)
             {
-                Global.HandleException(GetType().Name, ex);
+                LogManager.logError(Program.moduleName, GetType().Name, "", "", ex);
             }
         }
         #endregion
@@ -202,7 +197,7 @@ namespace AlraVia
             }
             catch (Exception ex)
             {
-                Global.HandleException(GetType().Name, ex);
+                LogManager.logError(Program.moduleName, GetType().Name, "", "", ex);
                 check = DialogResult.Abort;
             }
             return check;
@@ -218,13 +213,13 @@ namespace AlraVia
                 // another dialog leaves the outer dimming in place.
                 if (!panelOverlay.Visible)
                 {
-                    ShowOverlay();
+                    TakeOverlayScreenshot();
                     removeOverlay = true;
                 }
                 // The dialog needs a visible owner; a hidden main window is shown first.
                 if (!Visible)
                 {
-                    ShowForm(false, GetFormIcon());
+                    ShowForm(false, false);
                 }
 
                 using (frmMessageBox fm = new frmMessageBox(text, caption, buttons, defaultButton, icon, blackedOut))
@@ -240,13 +235,13 @@ namespace AlraVia
 
                 if (removeOverlay)
                 {
-                    HideOverlay();
+                    RemoveOverlayScreenshot();
                 }
                 return ret;
             }
             catch (Exception ex)
             {
-                Global.HandleException(GetType().Name, ex);
+                LogManager.logError(Program.moduleName, GetType().Name, "", "", ex);
                 return DialogResult.Abort;
             }
         }
@@ -273,7 +268,7 @@ namespace AlraVia
             }
             catch (Exception ex)
             {
-                Global.HandleException(GetType().Name, ex);
+                LogManager.logError(Program.moduleName, GetType().Name, "", "", ex);
                 check = DialogResult.Abort;
             }
             return check;
@@ -292,12 +287,12 @@ namespace AlraVia
                 // visible before this call.
                 if (!panelOverlay.Visible || bringToFront)
                 {
-                    ShowOverlay();
+                    TakeOverlayScreenshot();
                     removeOverlay = true;
                 }
                 if (!Visible)
                 {
-                    ShowForm(false, GetFormIcon());
+                    ShowForm(false, false);
                 }
                 if (!Visible || WindowState == FormWindowState.Minimized)
                 {
@@ -310,13 +305,13 @@ namespace AlraVia
 
                 if (removeOverlay)
                 {
-                    HideOverlay();
+                    RemoveOverlayScreenshot();
                 }
                 return ret;
             }
             catch (Exception ex)
             {
-                Global.HandleException(GetType().Name, ex);
+                LogManager.logError(Program.moduleName, GetType().Name, "", "", ex);
                 return DialogResult.Abort;
             }
         }
@@ -395,7 +390,7 @@ namespace AlraVia
         {
             try
             {
-                e.Graphics.DrawImage(Global.GetImage("heading"), new Rectangle(10, 5, 60, 14));
+                e.Graphics.DrawImage(Properties.Resources.heading, new Rectangle(10, 5, 60, 14));
                 e.Graphics.TextRenderingHint = TextRenderingHint.AntiAlias;
                 using (SolidBrush sB = new SolidBrush(ColorTable.ColorWindowFrameHeaderForeColorNav))
                 {

@@ -4,10 +4,9 @@ using System.IO;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using ByteFenceGUI.Resources;
 using Microsoft.Win32;
+using Reason.garraRen;
 using Reason.rsEngine;
-using Reason.rsEngine.Subscription;
 using File = System.IO.File;
 
 namespace AlraVia {
@@ -24,31 +23,31 @@ namespace AlraVia {
         internal void UpdateNotifyIconState() {
             try {
                 var t = "ByteFence - Not Active";
-                var icon = ByteFenceGUI.Properties.Resources.icon_16_dis;
+                var icon = Properties.Resources.icon_16_dis;
                 if (SubscriptionManager.Status == SubscriptionManager.SubscriptionStatuses.Active ||
                     SubscriptionManager.Status == SubscriptionManager.SubscriptionStatuses.DemoActive) {
                     t = "ByteFence - Protecting";
-                    icon = ByteFenceGUI.Properties.Resources.icon_16;
+                    icon = Properties.Resources.icon_16;
 
                     // An active or demo subscription shows the protecting icon only while
                     // protection is running and not paused. Otherwise it falls back to the
                     // disabled icon with "Not Protecting".
-                    if (!ActiveProtection.Instance!.IsProtecting ||
-                        ActiveProtection.Instance!.IsProtecting && ActiveProtection.Instance!.ProtectionPaused) {
+                    if (!ProtectionManagerClient.IsProtecting ||
+                        ProtectionManagerClient.IsProtecting && ProtectionManagerClient.ProtectionPaused) {
                         t = "ByteFence - Not Protecting";
-                        icon = ByteFenceGUI.Properties.Resources.icon_16_dis;
+                        icon = Properties.Resources.icon_16_dis;
                     }
                 } else if (SubscriptionManager.Status == SubscriptionManager.SubscriptionStatuses.DemoInactive) {
                     // An inactive demo keeps the "Not Active" text but uses the notification icon.
                     // Every other status keeps the disabled icon.
-                    icon = ByteFenceGUI.Properties.Resources.icon_16_ntf;
+                    icon = Properties.Resources.icon_16_ntf;
                 }
 
                 this.SetNotifyIconText(t);
                 this.SetNotifyIconIcon(icon);
             }
             catch (Exception ex) {
-                ErrorHandling.AddError(0, "frmMain", "AUI01NotifyIcon", 132, ex);
+                LogManager.logError(Program.moduleName, "frmMain", "AUI01NotifyIcon", "", ex);
             }
         }
 
@@ -67,7 +66,7 @@ namespace AlraVia {
                 }
             }
             catch (Exception ex) {
-                ErrorHandling.AddError(0, "frmMain", "AUI01NotifyIconText", 132, ex);
+                LogManager.logError(Program.moduleName, "frmMain", "AUI01NotifyIconText", "", ex);
             }
         }
 
@@ -83,7 +82,7 @@ namespace AlraVia {
                 }
             }
             catch (Exception ex) {
-                ErrorHandling.AddError(0, "frmMain", "AUI01NotifyHideIcon", 132, ex);
+                LogManager.logError(Program.moduleName, "frmMain", "AUI01NotifyHideIcon", "", ex);
             }
         }
         
@@ -93,7 +92,7 @@ namespace AlraVia {
                 this.notifyIconMain.ShowBalloonTip(uid, title, text, icon);
             }
             catch (Exception ex) {
-                ErrorHandling.AddError(0, "frmMain", "AUI01NotifyNotification", 132, ex);
+                LogManager.logError(Program.moduleName, "frmMain", "AUI01NotifyNotification", "", ex);
             }
         }
 
@@ -102,7 +101,7 @@ namespace AlraVia {
                 this.notifyIconMain.Visible = false;
             }
             catch (Exception ex) {
-                ErrorHandling.AddError(0, "frmMain", "AUI01NotifyHideIcon", 132, ex);
+                LogManager.logError(Program.moduleName, "frmMain", "AUI01NotifyHideIcon", "", ex);
             }
         }
 
@@ -111,7 +110,7 @@ namespace AlraVia {
                 this.notifyIconMain.Visible = true;
             }
             catch (Exception ex) {
-                ErrorHandling.AddError(0, "frmMain", "AUI01NotifyShowIcon", 132, ex);
+                LogManager.logError(Program.moduleName, "frmMain", "AUI01NotifyShowIcon", "", ex);
             }
         }
 
@@ -127,15 +126,15 @@ namespace AlraVia {
                 // Labels and the enable/disable pair are rebuilt each time the menu opens, so they
                 // match protection state at that moment. Exactly one of Enable and Disable is
                 // clickable.
-                if (!ActiveProtection.Instance!.ProtectionPaused) {
-                    this.menuNotifyProtection.Text = Resources.SystemTray_Menu_Protection + " (" +
-                        Resources.SystemTray_Menu_Protection_Active + ")";
+                if (!ProtectionManagerClient.ProtectionPaused) {
+                    this.menuNotifyProtection.Text = Properties.Resources.SystemTray_Menu_Protection + " (" +
+                        Properties.Resources.SystemTray_Menu_Protection_Active + ")";
                     this.EnableMenuStripItem(this.menuNotifyProtectionEnable, false);
                     this.EnableMenuStripItem(this.menuNotifyProtectionDisable, true);
                 }
                 else {
-                    this.menuNotifyProtection.Text = Resources.SystemTray_Menu_Protection + " (" +
-                        Resources.SystemTray_Menu_Protection_Disabled + ")";
+                    this.menuNotifyProtection.Text = Properties.Resources.SystemTray_Menu_Protection + " (" +
+                        Properties.Resources.SystemTray_Menu_Protection_Disabled + ")";
                     this.EnableMenuStripItem(this.menuNotifyProtectionEnable, true);
                     this.EnableMenuStripItem(this.menuNotifyProtectionDisable, false);
                 }
@@ -151,11 +150,11 @@ namespace AlraVia {
 
                 // When protection is paused or in demo mode, the scan item is relabelled rather
                 // than disabled.
-                if (ActiveProtection.Instance!.ProtectionPaused || SubscriptionManager.IsInDemoMode) {
-                    this.menuNotifyScan.Text = Resources.SystemTray_Menu_Scan_Protection_Disabled;
+                if (ProtectionManagerClient.ProtectionPaused || SubscriptionManager.IsInDemoMode) {
+                    this.menuNotifyScan.Text = Properties.Resources.SystemTray_Menu_Scan_Protection_Disabled;
                 }
                 else {
-                    this.menuNotifyScan.Text = Resources.SystemTray_Menu_Scan;
+                    this.menuNotifyScan.Text = Properties.Resources.SystemTray_Menu_Scan;
                 }
 
                 // Build details are clickable only in debug mode.
@@ -177,7 +176,7 @@ namespace AlraVia {
         private void menuNotifyExit_Click(object sender, EventArgs e) {
             try {
                 // No is the default button, so pressing Enter does not close the app.
-                if (MessageBox.Show(Resources.Mbox_CloseApp_Text, Resources.Mbox_CloseApp_Title,
+                if (MessageBox.Show(Properties.Resources.Mbox_CloseApp_Text, Properties.Resources.Mbox_CloseApp_Title,
                         MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) ==
                     DialogResult.Yes) {
                     // The tray icon is hidden before the exit worker is queued, so it does not
@@ -187,7 +186,7 @@ namespace AlraVia {
                 }
             }
             catch (Exception ex) {
-                ErrorHandling.AddError(0, "frmMain", "AUI01NotifyExit", 132, ex);
+                LogManager.logError(Program.moduleName, "frmMain", "AUI01NotifyExit", "", ex);
             }
         }
 
@@ -213,13 +212,13 @@ namespace AlraVia {
                     // instance becomes null, so a request that does not take effect the first time
                     // is retried on this pool thread.
                     do {
-                        ActiveProtection.Instance?.EnableProtection(true);
+                        ProtectionManagerClient.EnableProtection(true);
                         Thread.Sleep(3000);
-                    } while (ActiveProtection.Instance is not null && ActiveProtection.Instance!.ProtectionPaused);
+                    } while (ProtectionManagerClient.ProtectionPaused);
                 });
             }
             catch (Exception ex) {
-                ErrorHandling.AddError(0, "frmMain", "AUI01NotifyIconClick", 62690, ex);
+                LogManager.logError(Program.moduleName, "frmMain", "AUI01NotifyIconClick", "", ex);
             }
         }
 
@@ -227,10 +226,10 @@ namespace AlraVia {
             try {
                 // Disabling runs once on a pool thread. As with enabling, errors inside the
                 // delegate are not caught here.
-                ThreadPool.QueueUserWorkItem(delegate { ActiveProtection.Instance.EnableProtection(false); });
+                ThreadPool.QueueUserWorkItem(delegate { ProtectionManagerClient.EnableProtection(false); });
             }
             catch (Exception ex) {
-                ErrorHandling.AddError(0, "frmMain", "AUI01NotifyIconClick", 62690, ex);
+                LogManager.logError(Program.moduleName, "frmMain", "AUI01NotifyIconClick", "", ex);
             }
         }
 
@@ -255,12 +254,12 @@ namespace AlraVia {
                     MessageBoxIcon.Exclamation);
             }
             catch (Exception ex) {
-                ErrorHandling.AddError(0, "frmMain", "AUI01NotifyDebugInfo", 132, ex);
+                LogManager.logError(Program.moduleName, "frmMain", "AUI01NotifyDebugInfo", "", ex);
             }
         }
 
         private void notifyIconMain_BalloonTipClicked(object sender, EventArgs e) {
-            UIManager.Instance.ShowMainWindow(true, true);
+            OpenMainUI(true, true);
         }
     }
 }

@@ -364,49 +364,42 @@ namespace AlraVia
 			this.menuNotifyTestMessage_TrialOffer.Name = "menuNotifyTestMessage_TrialOffer";
 			this.menuNotifyTestMessage_TrialOffer.Size = new System.Drawing.Size(224, 22);
 			this.menuNotifyTestMessage_TrialOffer.Text = "Raise Trial Offer Message";
-			this.menuNotifyTestMessage_TrialOffer.Click += new System.EventHandler(this.menuNotifyTestMessage_TrialOffer_Click);
 			// 
 			// menuNotifyTestMessage_TrialExpired
 			// 
 			this.menuNotifyTestMessage_TrialExpired.Name = "menuNotifyTestMessage_TrialExpired";
 			this.menuNotifyTestMessage_TrialExpired.Size = new System.Drawing.Size(224, 22);
 			this.menuNotifyTestMessage_TrialExpired.Text = "Raise Trial Expired Message";
-			this.menuNotifyTestMessage_TrialExpired.Click += new System.EventHandler(this.menuNotifyTestMessage_TrialExpired_Click);
 			// 
 			// menuNotifyTestMessage_TrialExpiredOffer
 			// 
 			this.menuNotifyTestMessage_TrialExpiredOffer.Name = "menuNotifyTestMessage_TrialExpiredOffer";
 			this.menuNotifyTestMessage_TrialExpiredOffer.Size = new System.Drawing.Size(224, 22);
 			this.menuNotifyTestMessage_TrialExpiredOffer.Text = "Raise Trial Expired + Offer Msg";
-			this.menuNotifyTestMessage_TrialExpiredOffer.Click += new System.EventHandler(this.menuNotifyTestMessage_TrialExpiredOffer_Click);
 			// 
 			// menuNotifyTestMessage_Survey
 			// 
 			this.menuNotifyTestMessage_Survey.Name = "menuNotifyTestMessage_Survey";
 			this.menuNotifyTestMessage_Survey.Size = new System.Drawing.Size(224, 22);
 			this.menuNotifyTestMessage_Survey.Text = "Raise Survey Message";
-			this.menuNotifyTestMessage_Survey.Click += new System.EventHandler(this.menuNotifyTestMessage_Survey_Click);
 			// 
 			// menuNotifyTestMessage_SpecialOffer
 			// 
 			this.menuNotifyTestMessage_SpecialOffer.Name = "menuNotifyTestMessage_SpecialOffer";
 			this.menuNotifyTestMessage_SpecialOffer.Size = new System.Drawing.Size(224, 22);
 			this.menuNotifyTestMessage_SpecialOffer.Text = "Raise Special Offer Message";
-			this.menuNotifyTestMessage_SpecialOffer.Click += new System.EventHandler(this.menuNotifyTestMessage_SpecialOffer_Click);
 			// 
 			// menuNotifyTestMessage_Check
 			// 
 			this.menuNotifyTestMessage_Check.Name = "menuNotifyTestMessage_Check";
 			this.menuNotifyTestMessage_Check.Size = new System.Drawing.Size(224, 22);
 			this.menuNotifyTestMessage_Check.Text = "Raise Check Message";
-			this.menuNotifyTestMessage_Check.Click += new System.EventHandler(this.menuNotifyTestMessage_Check_Click);
 			// 
 			// menuNotifyTestEvent
 			// 
 			this.menuNotifyTestEvent.Name = "menuNotifyTestEvent";
 			this.menuNotifyTestEvent.Size = new System.Drawing.Size(166, 22);
 			this.menuNotifyTestEvent.Text = "Raise Custom Message";
-			this.menuNotifyTestEvent.Click += new System.EventHandler(this.menuNotifyTestEvent_Click);
 			// 
 			// softwareUpdatesToolStripMenuItem
 			// 
@@ -423,21 +416,18 @@ namespace AlraVia
 			this.menuNotifyDEBUG_Update.Name = "menuNotifyDEBUG_Update";
 			this.menuNotifyDEBUG_Update.Size = new System.Drawing.Size(162, 22);
 			this.menuNotifyDEBUG_Update.Text = "Update Main";
-			this.menuNotifyDEBUG_Update.Click += new System.EventHandler(this.menuNotifyDEBUG_Update_Click);
 			// 
 			// menuNotifyDEBUG_Update_Required
 			// 
 			this.menuNotifyDEBUG_Update_Required.Name = "menuNotifyDEBUG_Update_Required";
 			this.menuNotifyDEBUG_Update_Required.Size = new System.Drawing.Size(162, 22);
 			this.menuNotifyDEBUG_Update_Required.Text = "Update Required";
-			this.menuNotifyDEBUG_Update_Required.Click += new System.EventHandler(this.menuNotifyDEBUG_Update_Required_Click);
 			// 
 			// menuNotifyDEBUG_Update_Silent
 			// 
 			this.menuNotifyDEBUG_Update_Silent.Name = "menuNotifyDEBUG_Update_Silent";
 			this.menuNotifyDEBUG_Update_Silent.Size = new System.Drawing.Size(162, 22);
 			this.menuNotifyDEBUG_Update_Silent.Text = "Update Silent";
-			this.menuNotifyDEBUG_Update_Silent.Click += new System.EventHandler(this.menuNotifyDEBUG_Update_Silent_Click);
 			// 
 			// menuNotifyDEBUG_Alerts
 			// 
@@ -455,28 +445,24 @@ namespace AlraVia
 			this.menuNotifyDEBUG_Alerts_ScanFirstComplete.Name = "menuNotifyDEBUG_Alerts_ScanFirstComplete";
 			this.menuNotifyDEBUG_Alerts_ScanFirstComplete.Size = new System.Drawing.Size(231, 22);
 			this.menuNotifyDEBUG_Alerts_ScanFirstComplete.Text = "Raise ScanFirst Content Change";
-			this.menuNotifyDEBUG_Alerts_ScanFirstComplete.Click += new System.EventHandler(this.menuNotifyDEBUG_Alerts_ScanFirstComplete_Click);
 			// 
 			// menuNotifyDEBUG_Alerts_PostProtectionScan
 			// 
 			this.menuNotifyDEBUG_Alerts_PostProtectionScan.Name = "menuNotifyDEBUG_Alerts_PostProtectionScan";
 			this.menuNotifyDEBUG_Alerts_PostProtectionScan.Size = new System.Drawing.Size(231, 22);
 			this.menuNotifyDEBUG_Alerts_PostProtectionScan.Text = "Raise PostProtection Content Change";
-			this.menuNotifyDEBUG_Alerts_PostProtectionScan.Click += new System.EventHandler(this.menuNotifyDEBUG_Alerts_PostProtectionScan_Click);
 			// 
 			// menuNotifyDEBUG_Alerts_DetectionRebootRequired
 			// 
 			this.menuNotifyDEBUG_Alerts_DetectionRebootRequired.Name = "menuNotifyDEBUG_Alerts_DetectionRebootRequired";
 			this.menuNotifyDEBUG_Alerts_DetectionRebootRequired.Size = new System.Drawing.Size(231, 22);
 			this.menuNotifyDEBUG_Alerts_DetectionRebootRequired.Text = "Raise Detection - Restart Event";
-			this.menuNotifyDEBUG_Alerts_DetectionRebootRequired.Click += new System.EventHandler(this.menuNotifyDEBUG_Alerts_DetectionRebootRequired_Click);
 			// 
 			// menuNotifyDEBUG_Alerts_DetectionSafeModeRequired
 			// 
 			this.menuNotifyDEBUG_Alerts_DetectionSafeModeRequired.Name = "menuNotifyDEBUG_Alerts_DetectionSafeModeRequired";
 			this.menuNotifyDEBUG_Alerts_DetectionSafeModeRequired.Size = new System.Drawing.Size(231, 22);
 			this.menuNotifyDEBUG_Alerts_DetectionSafeModeRequired.Text = "Raise Detection - Run PreScan Event";
-			this.menuNotifyDEBUG_Alerts_DetectionSafeModeRequired.Click += new System.EventHandler(this.menuNotifyDEBUG_Alerts_DetectionSafeModeRequired_Click);
 			// 
 			// searchReofferToolStripMenuItem
 			// 
@@ -493,14 +479,12 @@ namespace AlraVia
 			this.menuNotifyDEBUG_Browsers_ShowDialog.Name = "menuNotifyDEBUG_Browsers_ShowDialog";
 			this.menuNotifyDEBUG_Browsers_ShowDialog.Size = new System.Drawing.Size(201, 22);
 			this.menuNotifyDEBUG_Browsers_ShowDialog.Text = "Show Dialog";
-			this.menuNotifyDEBUG_Browsers_ShowDialog.Click += new System.EventHandler(this.menuNotifyDEBUG_Browsers_ShowDialog_Click);
 			// 
 			// menuNotifyDEBUG_Browsers_ShowDialogReset
 			// 
 			this.menuNotifyDEBUG_Browsers_ShowDialogReset.Name = "menuNotifyDEBUG_Browsers_ShowDialogReset";
 			this.menuNotifyDEBUG_Browsers_ShowDialogReset.Size = new System.Drawing.Size(201, 22);
 			this.menuNotifyDEBUG_Browsers_ShowDialogReset.Text = "Show Dialog (Reset)";
-			this.menuNotifyDEBUG_Browsers_ShowDialogReset.Click += new System.EventHandler(this.menuNotifyDEBUG_Browsers_ShowDialogReset_Click);
 			// 
 			// unckecyToolStripMenuItem
 			// 
@@ -516,14 +500,12 @@ namespace AlraVia
 			this.menuNotifyDEBUG_Unchecky_InstallSilentUnchecky.Name = "menuNotifyDEBUG_Unchecky_InstallSilentUnchecky";
 			this.menuNotifyDEBUG_Unchecky_InstallSilentUnchecky.Size = new System.Drawing.Size(215, 22);
 			this.menuNotifyDEBUG_Unchecky_InstallSilentUnchecky.Text = "Raise Unchecky Dialog";
-			this.menuNotifyDEBUG_Unchecky_InstallSilentUnchecky.Click += new System.EventHandler(this.menuNotifyDEBUG_Unchecky_InstallSilentUnchecky_Click);
 			// 
 			// menuNotifyDEBUG_Unchecky_AddUninstalEntry
 			// 
 			this.menuNotifyDEBUG_Unchecky_AddUninstalEntry.Name = "menuNotifyDEBUG_Unchecky_AddUninstalEntry";
 			this.menuNotifyDEBUG_Unchecky_AddUninstalEntry.Size = new System.Drawing.Size(215, 22);
 			this.menuNotifyDEBUG_Unchecky_AddUninstalEntry.Text = "Raise Unckecy Dialog (Reverse)";
-			this.menuNotifyDEBUG_Unchecky_AddUninstalEntry.Click += new System.EventHandler(this.menuNotifyDEBUG_Unchecky_AddUninstalEntry_Click);
 			// 
 			// HeaderDetails
 			// 
@@ -540,7 +522,6 @@ namespace AlraVia
 			this.menuNotifyDEBUG_Browsers_ViewAssets.Name = "menuNotifyDEBUG_Browsers_ViewAssets";
 			this.menuNotifyDEBUG_Browsers_ViewAssets.Size = new System.Drawing.Size(201, 22);
 			this.menuNotifyDEBUG_Browsers_ViewAssets.Text = "View Image Assets";
-			this.menuNotifyDEBUG_Browsers_ViewAssets.Click += new System.EventHandler(this.menuNotifyDEBUG_Browsers_ViewAssets_Click);
 			// 
 			// frmMain
 			// 

@@ -4,16 +4,9 @@ using System.Media;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
-using AlraVia.Utilities;
 using AlraVia.Managers;
-using AlraVia.FeatureManagers;
 using AlraVia.BaseControls;
-using AlraVia.CommonControls;
-using AlraVia.GUI;
-using AlraVia.FeatureTabsLower;
-using System.Xml.XPath;
-using System.Xml.Serialization;
-using System.Security.Cryptography;
+using Reason.garraRen;
 using Reason.rsEngine;
 #endregion
 
@@ -134,7 +127,7 @@ namespace AlraVia
                 {
                   // Invoke is synchronous, so the calling thread waits until the UI thread has run
                   // HideHeaderLinks.
-                  Invoke(new MethodInvoker(HideHeaderLinks));
+                  Invoke(new MethodInvoker(setSecurityRestrictions));
                 }
                 else
                 {
@@ -149,7 +142,7 @@ namespace AlraVia
               {
                 if (InvokeRequired)
                 {
-                  Invoke(new MethodInvoker(ShowHeaderLinks));
+                  Invoke(new MethodInvoker(resetSecurityRestrictions));
                 }
                 else
                 {
@@ -163,11 +156,7 @@ namespace AlraVia
           {
             // Any failure is logged and not rethrown. The header text may already have changed
             // while the links have not.
-            Logger.WriteToFile(Logger.SystemPaths.Errors + Logger.ErrorFilename, 
-                             Logger.ErrorTypeNames.Exception,
-                             "Error occured methods UpdateHeade", 
-                             Logger.ErrorValTypeNames.Critical, 
-                              ex);
+            LogManager.logError(Program.moduleName, "frmMain", "Error occured methods UpdateHeade", "", ex);
           }
         }
         #endregion
@@ -184,8 +173,7 @@ namespace AlraVia
           }
           catch (Exception ex)
           {
-            Logger.WriteToFile(Logger.SystemPaths.Errors + Logger.ErrorFilename, Logger.ErrorTypeNames.Exception,
-                 "Error occured methods TryResetTopNavT", Logger.ErrorValTypeNames.Critical, ex);
+            LogManager.logError(Program.moduleName, "frmMain", "Error occured methods TryResetTopNavT", "", ex);
           }
         }
         #endregion
@@ -201,8 +189,7 @@ namespace AlraVia
           }
           catch (Exception ex)
           {
-            Logger.WriteToFile(Logger.SystemPaths.Errors + Logger.ErrorFilename, Logger.ErrorTypeNames.Exception,
-                            "Error occured methods TrySettingSca", Logger.ErrorValTypeNames.Critical, ex);
+            LogManager.logError(Program.moduleName, "frmMain", "Error occured methods TrySettingSca", "", ex);
           }
         }
         #endregion
@@ -220,8 +207,7 @@ namespace AlraVia
         }
         catch (Exception ex)
         {
-          Logger.WriteToFile(Logger.SystemPaths.Errors + Logger.ErrorFilename, Logger.ErrorTypeNames.Exception,
-                         "Error occured methods UpdateTopThr", Logger.ErrorValTypeNames.Critical, ex);
+          LogManager.logError(Program.moduleName, "frmMain", "Error occured methods UpdateTopThr", "", ex);
         }
         }
         #endregion
@@ -243,13 +229,12 @@ namespace AlraVia
             else
             {
               // When called off the UI thread, the caller blocks until the indicator is hidden.
-              TopNavScanning.Invoke(new MethodInvoker(HideScanningTopNav));
+              TopNavScanning.Invoke(new MethodInvoker(setInactiveMalwareScanNav));
             }
           }
           catch (Exception ex)
           {
-            Logger.WriteToFile(Logger.SystemPaths.Errors + Logger.ErrorFilename, Logger.ErrorTypeNames.Exception,
-                            "Error occured methods SettingSca", Logger.ErrorValTypeNames.Critical, ex);
+            LogManager.logError(Program.moduleName, "frmMain", "Error occured methods SettingSca", "", ex);
           }
         }
         #endregion
@@ -267,7 +252,7 @@ namespace AlraVia
           {
             if (TopNavScanning.InvokeRequired)
             {
-              TopNavScanning.Invoke(new MethodInvoker(ShowScanningTopNav));
+              TopNavScanning.Invoke(new MethodInvoker(setActiveMalwareScanNav));
             }
             else
             {
@@ -281,8 +266,7 @@ namespace AlraVia
         }
         catch (Exception ex)
         {
-          Logger.WriteToFile(Logger.SystemPaths.Errors + Logger.ErrorFilename, Logger.ErrorTypeNames.Exception,
-                 "Error occured methods ResetTopNavT", Logger.ErrorValTypeNames.Critical,       ex);
+          LogManager.logError(Program.moduleName, "frmMain", "Error occured methods ResetTopNavT", "", ex);
         }
         }
         #endregion
@@ -300,8 +284,7 @@ namespace AlraVia
           }
           catch (Exception ex)
           {
-            Logger.WriteToFile(Logger.SystemPaths.Errors + Logger.ErrorFilename, Logger.ErrorTypeNames.Exception,
-                           "Error occured methods ScanningStarte", Logger.ErrorValTypeNames.Critical, ex);
+            LogManager.logError(Program.moduleName, "frmMain", "Error occured methods ScanningStarte", "", ex);
           }
         }
         #endregion
@@ -319,8 +302,7 @@ namespace AlraVia
           }
           catch (Exception ex)
           {
-            Logger.WriteToFile(Logger.SystemPaths.Errors + Logger.ErrorFilename, Logger.ErrorTypeNames.Exception,
-                       "Error occured methods ScanningComplete", Logger.ErrorValTypeNames.Critical, ex);
+            LogManager.logError(Program.moduleName, "frmMain", "Error occured methods ScanningComplete", "", ex);
           }
         }
         #endregion

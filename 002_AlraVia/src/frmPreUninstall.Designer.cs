@@ -47,7 +47,7 @@ namespace AlraVia
             this.cmdUninstall.Name = rsLicence.Temp_1390;
             this.cmdUninstall.Size = new System.Drawing.Size(142, 34);
             this.cmdUninstall.TabIndex = 8;
-            this.cmdUninstall.Text = rsSubstitution.GetString("btnUninstall");
+            this.cmdUninstall.Text = Managers.LanguageManager.GetString("btnUninstall", "Uninstall");
             this.cmdUninstall.Click += new System.EventHandler(this.cmdUninstall_Click);
             //
             // pictHead
@@ -69,7 +69,7 @@ namespace AlraVia
             this.lblHeader.Name = rsLicence.Temp_1033;
             this.lblHeader.Size = new System.Drawing.Size(234, 13);
             this.lblHeader.TabIndex = 14;
-            this.lblHeader.Text = rsSubstitution.GetString("HeadUPControl");
+            this.lblHeader.Text = Managers.LanguageManager.GetString("HeadUPControl", "Before you uninstall");
             this.lblHeader.MouseDown += new System.Windows.Forms.MouseEventHandler(this.Header_MouseDown);
             //
             // htmlMessage
@@ -85,7 +85,7 @@ namespace AlraVia
             this.htmlMessage.Size = new System.Drawing.Size(519, 164);
             this.htmlMessage.TabIndex = 12;
             this.htmlMessage.Text = rsLicence.Temp_1014;
-            this.htmlMessage.ImageLoad += new System.EventHandler<AlraVia.GUI.HtmlRenderer.Core.Entities.HtmlImageLoadEventArgs>(this.htmlMessage_ImageLoad);
+            this.htmlMessage.ImageLoad += new System.EventHandler<TheArtOfDev.HtmlRenderer.Core.Entities.HtmlImageLoadEventArgs>(this.htmlMessage_ImageLoad);
             //
             // cmdOK
             //
@@ -96,7 +96,7 @@ namespace AlraVia
             this.cmdOK.Name = rsLicence.Temp_537;
             this.cmdOK.Size = new System.Drawing.Size(180, 34);
             this.cmdOK.TabIndex = 7;
-            this.cmdOK.Text = rsSubstitution.GetString("btnOKControl");
+            this.cmdOK.Text = Managers.LanguageManager.GetString("btnOKControl", "Scan first");
             this.cmdOK.Click += new System.EventHandler(this.cmdOK_Click);
             //
             // pictSave

@@ -4,14 +4,26 @@ using System.Windows.Forms;
 using Reason.rsEngine;
 using Reason.rsEngine.Utilities;
 
-using ByteFence.Properties;
 using AlraVia.Managers;
-using ByteFence.BaseControls;
+using AlraVia.BaseControls;
 
 namespace AlraVia
 {
     internal partial class frmPreUninstall : frmBase
     {
+        /// <summary>Offers the suggested action (a scan before or after removal) or the plain uninstall.</summary>
+        internal frmPreUninstall(ConfigurationManager.PreUninstallActions action)
+        {
+            InitializeComponent();
+            InitialPreUninstallAction = action;
+            PreUninstallAction = action;
+        }
+
+        internal ConfigurationManager.PreUninstallActions getUserSelectedAction()
+        {
+            return PreUninstallAction;
+        }
+
         private void cmdOK_Click(object sender, EventArgs e)
         {
             try
@@ -68,7 +80,7 @@ namespace AlraVia
             }
         }
 
-        private void htmlMessage_ImageLoad(object sender, AlraVia.GUI.HtmlRenderer.Core.Entities.HtmlImageLoadEventArgs e)
+        private void htmlMessage_ImageLoad(object sender, TheArtOfDev.HtmlRenderer.Core.Entities.HtmlImageLoadEventArgs e)
         {
             try
             {
@@ -77,7 +89,7 @@ namespace AlraVia
                 {
                     // Drops the first 9 characters of Src, so the prefix checked above must be
                     // exactly that long.
-                    image = (System.Drawing.Image)Managers.ResourceManager.GetObject(e.Src.Remove(0, 9));
+                    image = (System.Drawing.Image)Properties.Resources.ResourceManager.GetObject(e.Src.Remove(0, 9));
                 }
 
                 // With no image found, the event stays unhandled and the renderer falls back to

@@ -169,4 +169,11 @@ namespace Reason.rsEngine
         public const string EVENT_TOKEN_RELOCATED = "EVENT_TOKEN_RELOCATED";
         public const string DAILY_SCAN_REQUEST_NOTIFY_USER = "DAILY_SCAN_REQUEST_NOTIFY_USER";
     }
+
+    /// <summary>Language codes of the upgrade page: the generic English code replaces the download one.</summary>
+    public static class MainConfiguration
+    {
+        public const string LANGUAGE_CODE_ENGLISH_DOWNLOAD_UPGRADE = "en-us";
+        public const string LANGUAGE_CODE_ENGLISH_NO_DOWNLOAD_UPGRADE = "en";
+    }
 }

@@ -394,6 +394,22 @@ namespace Reason.garraRen
         /// Get the current subscription status
         /// </summary>
         /// <returns></returns>
+        // The current status under the names the program's windows read it by.
+        internal static SubscriptionStatuses SubscriptionStatus { get { return getSubscriptionStatus(); } }
+        internal static SubscriptionStatuses Status { get { return getSubscriptionStatus(); } }
+        internal static bool IsInDemoMode { get { return getSubscriptionStatus() == SubscriptionStatuses.DemoActive; } }
+
+        /// <summary>Checks a stored subscription code with the server again, updating its stored state.</summary>
+        internal static void Refresh()
+        {
+            string code = getSubscriptionCode();
+            bool connectionError;
+            if (validSubscriptionCode(code))
+            {
+                validateSubscription(code, out connectionError, false);
+            }
+        }
+
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static SubscriptionStatuses getSubscriptionStatus()
         {

@@ -6,10 +6,9 @@ using System.Windows.Forms;
 using System.Media;
 using System.Security.Principal;
 
-using Reason;
-using AlraVia.GUI.BaseControls;
+using Reason.garraRen;
+using Reason.rsEngine;
 using AlraVia.Managers;
-using AlraVia.GUI;
 
 namespace AlraVia.Features
 {
@@ -27,152 +26,152 @@ namespace AlraVia.Features
             try
             {
                 string details = "";
-                Image bullet = Resources_Images.blue_check;
+                Image bullet = Properties.Resources.blue_check;
                 string action = "";
                 //protection status
-                string pStatus = rsEngine.Utilities.Nz(ctlFrame.Current.ProtectionStatusText, "");
+                string pStatus = (ProtectionManagerClient.IsActive ? LanguageManager.GetString("Protection_On", "Protection on") : "");
                 // An empty protection text falls back to the "Protection_Off" text, which is what
                 // gets put into the "&1" placeholders in RemovalTrial mode.
                 if (string.IsNullOrEmpty(pStatus))
                 {
-                    pStatus = I18n.GetKey("Protection_Off");
+                    pStatus = LanguageManager.GetString("Protection_Off", "Protection off");
                 }
-                var status = rsEngine.SubscriptionManager.CurrentStatus;
-                var mode = ConfigurationManager.CurrentLicenseMode;
-                int days = rsEngine.SubscriptionManager.Current.NumberOfDays;
-                int rDays = rsEngine.SubscriptionManager.Current.NumberOfRemovalDays;
+                var status = SubscriptionManager.getSubscriptionStatus();
+                var mode = ConfigurationManager.LicenseMode;
+                int days = SubscriptionManager.getTrialDaysRemaining();
+                int rDays = SubscriptionManager.getSubscriptionDaysRemaining();
                 // Update license details
                 if (mode == ConfigurationManager.LicenseModes.Full)
                 {
-                    if (status == rsEngine.SubscriptionManager.SubscriptionStatuses.Trial)
+                    if (status == SubscriptionManager.SubscriptionStatuses.Trial)
                     {
                         // Exactly 1 uses the singular key. Any other count, including 0, goes
                         // through the "Days" format string, e.g. 5 is passed as "5".
-                        details = I18n.GetKey("Trial_Version") + " " + (days == 1 ? I18n.GetKey("Day_Single") : String.Format(I18n.GetKey("Days"), days.ToString()));
+                        details = LanguageManager.GetString("Trial_Version", "Trial version") + " " + (days == 1 ? LanguageManager.GetString("Day_Single", "1 day left") : String.Format(LanguageManager.GetString("Days", "{0} days left"), days.ToString()));
                         // Days above 7 give a blue check, otherwise yellow. The Buy link shows
                         // below 14 days, so 10 days gives a blue check with the link and 14 or
                         // more gives no link.
-                        bullet = days > 7 ? Resources_Images.blue_check : Resources_Images.yellow_orange_round;
-                        action = days < 14 ? I18n.GetKey("Buy_Now") : "";
+                        bullet = days > 7 ? Properties.Resources.blue_check : Properties.Resources.yellow_orange_round;
+                        action = days < 14 ? LanguageManager.GetString("Buy_Now", "Buy Now") : "";
                     }
-                    else if (status == rsEngine.SubscriptionManager.SubscriptionStatuses.None)
+                    else if (status == SubscriptionManager.SubscriptionStatuses.None)
                     {
-                        details = I18n.GetKey("LicenseNotProtected");
-                        bullet = Resources_Images.yellow_orange_round;
-                        action = I18n.GetKey("Buy_Now");
+                        details = LanguageManager.GetString("LicenseNotProtected", "Not protected");
+                        bullet = Properties.Resources.yellow_orange_round;
+                        action = LanguageManager.GetString("Buy_Now", "Buy Now");
                     }
-                    else if (status == rsEngine.SubscriptionManager.SubscriptionStatuses.Removal)
+                    else if (status == SubscriptionManager.SubscriptionStatuses.Removal)
                     {
-                        details = I18n.GetKey("Mode_Removal") + " " + (rDays == 1 ? I18n.GetKey("Day_Single") : String.Format(I18n.GetKey("Days"), rDays.ToString()));
-                        bullet = rDays > 7 ? Resources_Images.blue_check : Resources_Images.yellow_orange_round;
-                        action = I18n.GetKey("Buy_Now");
+                        details = LanguageManager.GetString("Mode_Removal", "Removal mode") + " " + (rDays == 1 ? LanguageManager.GetString("Day_Single", "1 day left") : String.Format(LanguageManager.GetString("Days", "{0} days left"), rDays.ToString()));
+                        bullet = rDays > 7 ? Properties.Resources.blue_check : Properties.Resources.yellow_orange_round;
+                        action = LanguageManager.GetString("Buy_Now", "Buy Now");
                     }
-                    else if (status == rsEngine.SubscriptionManager.SubscriptionStatuses.RemovalTrial)
+                    else if (status == SubscriptionManager.SubscriptionStatuses.RemovalTrial)
                     {
-                        details = I18n.GetKey("Trial_Version") + " " + I18n.GetKey("Mode_Removal");
-                        bullet = Resources_Images.yellow_orange_round;
-                        action = I18n.GetKey("Buy_Now");
+                        details = LanguageManager.GetString("Trial_Version", "Trial version") + " " + LanguageManager.GetString("Mode_Removal", "Removal mode");
+                        bullet = Properties.Resources.yellow_orange_round;
+                        action = LanguageManager.GetString("Buy_Now", "Buy Now");
                     }
-                    else if (status == rsEngine.SubscriptionManager.SubscriptionStatuses.Expired)
+                    else if (status == SubscriptionManager.SubscriptionStatuses.Expired)
                     {
-                        details = I18n.GetKey("LicenseExpired");
-                        bullet = Resources_Images.red_round;
-                        action = I18n.GetKey("Buy_Now");
+                        details = LanguageManager.GetString("LicenseExpired", "Your license has expired");
+                        bullet = Properties.Resources.red_round;
+                        action = LanguageManager.GetString("Buy_Now", "Buy Now");
                     }
                 }
                 else if (mode == ConfigurationManager.LicenseModes.Trial)
                 {
-                    if (status == rsEngine.SubscriptionManager.SubscriptionStatuses.Trial)
+                    if (status == SubscriptionManager.SubscriptionStatuses.Trial)
                     {
-                        details = I18n.GetKey("Trial_Version") + " " + (days == 1 ? I18n.GetKey("Day_Single") : String.Format(I18n.GetKey("Days"), days.ToString()));
-                        bullet = days > 7 ? Resources_Images.blue_check : Resources_Images.yellow_orange_round;
-                        action = days < 14 ? I18n.GetKey("Buy_Now") : "";
+                        details = LanguageManager.GetString("Trial_Version", "Trial version") + " " + (days == 1 ? LanguageManager.GetString("Day_Single", "1 day left") : String.Format(LanguageManager.GetString("Days", "{0} days left"), days.ToString()));
+                        bullet = days > 7 ? Properties.Resources.blue_check : Properties.Resources.yellow_orange_round;
+                        action = days < 14 ? LanguageManager.GetString("Buy_Now", "Buy Now") : "";
                     }
-                    else if (status == rsEngine.SubscriptionManager.SubscriptionStatuses.None)
+                    else if (status == SubscriptionManager.SubscriptionStatuses.None)
                     {
-                        details = I18n.GetKey("LicenseNotProtected");
-                        bullet = Resources_Images.yellow_orange_round;
-                        action = I18n.GetKey("Buy_Now");
+                        details = LanguageManager.GetString("LicenseNotProtected", "Not protected");
+                        bullet = Properties.Resources.yellow_orange_round;
+                        action = LanguageManager.GetString("Buy_Now", "Buy Now");
                     }
-                    else if (status == rsEngine.SubscriptionManager.SubscriptionStatuses.Removal)
+                    else if (status == SubscriptionManager.SubscriptionStatuses.Removal)
                     {
-                        details = I18n.GetKey("Mode_Removal") + " " + (rDays == 1 ? I18n.GetKey("Day_Single") : String.Format(I18n.GetKey("Days"), rDays.ToString()));
-                        bullet = rDays > 7 ? Resources_Images.blue_check : Resources_Images.yellow_orange_round;
-                        action = I18n.GetKey("Buy_Now");
+                        details = LanguageManager.GetString("Mode_Removal", "Removal mode") + " " + (rDays == 1 ? LanguageManager.GetString("Day_Single", "1 day left") : String.Format(LanguageManager.GetString("Days", "{0} days left"), rDays.ToString()));
+                        bullet = rDays > 7 ? Properties.Resources.blue_check : Properties.Resources.yellow_orange_round;
+                        action = LanguageManager.GetString("Buy_Now", "Buy Now");
                     }
-                    else if (status == rsEngine.SubscriptionManager.SubscriptionStatuses.RemovalTrial)
+                    else if (status == SubscriptionManager.SubscriptionStatuses.RemovalTrial)
                     {
-                        details = I18n.GetKey("Trial_Version") + " " + I18n.GetKey("Mode_Removal");
+                        details = LanguageManager.GetString("Trial_Version", "Trial version") + " " + LanguageManager.GetString("Mode_Removal", "Removal mode");
                         // In Trial mode a RemovalTrial status shows red, while the same status in
                         // Full mode shows yellow.
-                        bullet = Resources_Images.red_round;
-                        action = I18n.GetKey("Buy_Now");
+                        bullet = Properties.Resources.red_round;
+                        action = LanguageManager.GetString("Buy_Now", "Buy Now");
                     }
-                    else if (status == rsEngine.SubscriptionManager.SubscriptionStatuses.Expired)
+                    else if (status == SubscriptionManager.SubscriptionStatuses.Expired)
                     {
-                        details = I18n.GetKey("LicenseExpired");
-                        bullet = Resources_Images.red_round;
-                        action = I18n.GetKey("Buy_Now");
+                        details = LanguageManager.GetString("LicenseExpired", "Your license has expired");
+                        bullet = Properties.Resources.red_round;
+                        action = LanguageManager.GetString("Buy_Now", "Buy Now");
                     }
                 }
                 else if (mode == ConfigurationManager.LicenseModes.Removal)
                 {
-                    if (status == rsEngine.SubscriptionManager.SubscriptionStatuses.Trial)
+                    if (status == SubscriptionManager.SubscriptionStatuses.Trial)
                     {
-                        details = I18n.GetKey("Trial_Version") + " " + (days == 1 ? I18n.GetKey("Day_Single") : String.Format(I18n.GetKey("Days"), days.ToString()));
-                        bullet = days > 7 ? Resources_Images.blue_check : Resources_Images.yellow_orange_round;
-                        action = days < 14 ? I18n.GetKey("Buy_Now") : "";
+                        details = LanguageManager.GetString("Trial_Version", "Trial version") + " " + (days == 1 ? LanguageManager.GetString("Day_Single", "1 day left") : String.Format(LanguageManager.GetString("Days", "{0} days left"), days.ToString()));
+                        bullet = days > 7 ? Properties.Resources.blue_check : Properties.Resources.yellow_orange_round;
+                        action = days < 14 ? LanguageManager.GetString("Buy_Now", "Buy Now") : "";
                     }
-                    else if (status == rsEngine.SubscriptionManager.SubscriptionStatuses.None
-                        || status == rsEngine.SubscriptionManager.SubscriptionStatuses.Removal
-                        || status == rsEngine.SubscriptionManager.SubscriptionStatuses.RemovalTrial)
+                    else if (status == SubscriptionManager.SubscriptionStatuses.None
+                        || status == SubscriptionManager.SubscriptionStatuses.Removal
+                        || status == SubscriptionManager.SubscriptionStatuses.RemovalTrial)
                     {
-                        details = I18n.GetKey("Premium_Version") + " " + I18n.GetKey("Mode_Removal");
-                        bullet = Resources_Images.blue_check;
-                        action = I18n.GetKey("Buy_Now");
+                        details = LanguageManager.GetString("Premium_Version", "Premium version") + " " + LanguageManager.GetString("Mode_Removal", "Removal mode");
+                        bullet = Properties.Resources.blue_check;
+                        action = LanguageManager.GetString("Buy_Now", "Buy Now");
                     }
-                    else if (status == rsEngine.SubscriptionManager.SubscriptionStatuses.Expired)
+                    else if (status == SubscriptionManager.SubscriptionStatuses.Expired)
                     {
-                        details = I18n.GetKey("LicenseExpired");
-                        bullet = Resources_Images.red_round;
-                        action = I18n.GetKey("Buy_Now");
+                        details = LanguageManager.GetString("LicenseExpired", "Your license has expired");
+                        bullet = Properties.Resources.red_round;
+                        action = LanguageManager.GetString("Buy_Now", "Buy Now");
                     }
                 }
                 else if (mode == ConfigurationManager.LicenseModes.RemovalTrial)
                 {
-                    if (status == rsEngine.SubscriptionManager.SubscriptionStatuses.Trial)
+                    if (status == SubscriptionManager.SubscriptionStatuses.Trial)
                     {
                         // Replace leaves the text unchanged if the localized string has no "&1".
-                        details = I18n.GetKey("ProtectionOn_Trial").Replace("&1", pStatus);
-                        bullet = Resources_Images.blue_check;
+                        details = LanguageManager.GetString("ProtectionOn_Trial", "&1 (trial version)").Replace("&1", pStatus);
+                        bullet = Properties.Resources.blue_check;
                         action = "";
                     }
-                    else if (status == rsEngine.SubscriptionManager.SubscriptionStatuses.None)
+                    else if (status == SubscriptionManager.SubscriptionStatuses.None)
                     {
-                        details = I18n.GetKey("LicenseNotProtected");
-                        bullet = Resources_Images.yellow_orange_round;
-                        action = I18n.GetKey("Buy_Now");
+                        details = LanguageManager.GetString("LicenseNotProtected", "Not protected");
+                        bullet = Properties.Resources.yellow_orange_round;
+                        action = LanguageManager.GetString("Buy_Now", "Buy Now");
                     }
-                    else if (status == rsEngine.SubscriptionManager.SubscriptionStatuses.Removal)
+                    else if (status == SubscriptionManager.SubscriptionStatuses.Removal)
                     {
                         // Days left set the icon in three bands: above 7 gives a blue check, 4 to
                         // 7 gives yellow and 3 or fewer gives red. For example, 5 days shows
                         // yellow.
-                        details = pStatus + "  " + I18n.GetKey("Premium_away1") + (rDays == 1 ? I18n.GetKey("Day_Single") : String.Format(I18n.GetKey("Days"), rDays.ToString())) + "  " + I18n.GetKey("Premium_away2");
-                        bullet = rDays > 7 ? Resources_Images.blue_check : rDays > 3 ? Resources_Images.yellow_orange_round : Resources_Images.red_round;
-                        action = I18n.GetKey("Buy_Now");
+                        details = pStatus + "  " + LanguageManager.GetString("Premium_away1", "Premium protection ends in ") + (rDays == 1 ? LanguageManager.GetString("Day_Single", "1 day left") : String.Format(LanguageManager.GetString("Days", "{0} days left"), rDays.ToString())) + "  " + LanguageManager.GetString("Premium_away2", "");
+                        bullet = rDays > 7 ? Properties.Resources.blue_check : rDays > 3 ? Properties.Resources.yellow_orange_round : Properties.Resources.red_round;
+                        action = LanguageManager.GetString("Buy_Now", "Buy Now");
                     }
-                    else if (status == rsEngine.SubscriptionManager.SubscriptionStatuses.RemovalTrial)
+                    else if (status == SubscriptionManager.SubscriptionStatuses.RemovalTrial)
                     {
-                        details = I18n.GetKey("Mode_Removal").Replace("&1", pStatus);
-                        bullet = Resources_Images.red_round;
-                        action = I18n.GetKey("Buy_Now");
+                        details = LanguageManager.GetString("Mode_Removal", "Removal mode").Replace("&1", pStatus);
+                        bullet = Properties.Resources.red_round;
+                        action = LanguageManager.GetString("Buy_Now", "Buy Now");
                     }
-                    else if (status == rsEngine.SubscriptionManager.SubscriptionStatuses.Expired)
+                    else if (status == SubscriptionManager.SubscriptionStatuses.Expired)
                     {
-                        details = I18n.GetKey("LicenseExpired").Replace("&1", pStatus);
-                        bullet = Resources_Images.red_round;
-                        action = I18n.GetKey("Buy_Now");
+                        details = LanguageManager.GetString("LicenseExpired", "Your license has expired").Replace("&1", pStatus);
+                        bullet = Properties.Resources.red_round;
+                        action = LanguageManager.GetString("Buy_Now", "Buy Now");
                     }
                 }
 
@@ -190,7 +189,7 @@ namespace AlraVia.Features
                         lnkLicense.Text = action;
                         // An empty action hides the link, as for a trial with 14 or more days
                         // left.
-                        lnkLicense.Visible = (rsEngine.Utilities.Len(action) > 0);
+                        lnkLicense.Visible = (action.Length > 0);
                     }));
                 }
                 else
@@ -198,14 +197,14 @@ namespace AlraVia.Features
                     lblLicenseDetails.Image = bullet;
                     lblLicenseDetails.Text = "        " + details;
                     lnkLicense.Text = action;
-                    lnkLicense.Visible = (rsEngine.Utilities.Len(action) > 0);
+                    lnkLicense.Visible = (action.Length > 0);
                 }
             }
             catch (Exception ex)
             {
                 // Errors raised before the UI update are reported here, and the labels keep their
                 // previous content.
-                rsEngine.clErrH.HandleError(new rsEngine.clError(ex), "Feature-Home");
+                LogManager.logError(Program.moduleName, "ctlFeature_Home", "UpdateSidebarElements", "", ex);
             }
         }
         #endregion

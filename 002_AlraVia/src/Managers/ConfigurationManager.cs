@@ -36,6 +36,16 @@ namespace AlraVia.Managers {
 
 		private static bool _EnableWLExpiredDetection = false;
 
+		private static bool _EnableOOBE = false;
+
+		private static bool _ShowTurkeyLook = false;
+
+		private static bool _AdvancedProtection = false;
+
+		private static bool _SilentMode = false;
+
+		private static bool _AutoRemoval = false;
+
 
 		internal static LicenseModes LicenseMode {
 			get {
@@ -180,6 +190,81 @@ namespace AlraVia.Managers {
 			}
 		}
 
+		internal static LicenseModes getLicenseMode() {
+			return LicenseMode;
+		}
+
+		/// <summary>The pre-uninstall offer to enhance protection is the pre-uninstall feature.</summary>
+		internal static bool showReccomendToEnhanceProtection() {
+			return EnablePreUninstall;
+		}
+
+		internal static bool Lm29QJNa9l() {
+			return EnableLanguages;
+		}
+
+		/// <summary>An upgrade of an ICB install takes the ICB helper's removal.</summary>
+		internal static bool upgradeICB() {
+			return Program.IsICB;
+		}
+
+		internal static bool isOOBEEnabled() {
+			lock (ConfigurationLock) {
+				return _EnableOOBE;
+			}
+		}
+
+		internal static bool showTurkeyLook() {
+			lock (ConfigurationLock) {
+				return _ShowTurkeyLook;
+			}
+		}
+
+		internal static void setAdvancedProtection(bool enabled) {
+			lock (ConfigurationLock) {
+				_AdvancedProtection = enabled;
+			}
+		}
+
+		internal static bool isAdvancedProtection() {
+			lock (ConfigurationLock) {
+				return _AdvancedProtection;
+			}
+		}
+
+		internal static void setSilentMode(bool enabled) {
+			lock (ConfigurationLock) {
+				_SilentMode = enabled;
+			}
+		}
+
+		internal static bool isSilentMode() {
+			lock (ConfigurationLock) {
+				return _SilentMode;
+			}
+		}
+
+		internal static void setAutoRemoval(bool enabled) {
+			lock (ConfigurationLock) {
+				_AutoRemoval = enabled;
+			}
+		}
+
+		internal static bool isAutoRemoval() {
+			lock (ConfigurationLock) {
+				return _AutoRemoval;
+			}
+		}
+
+		/// <summary>Registers this install with the API as a customer.</summary>
+		internal static bool SendAddCustomerRequest() {
+			return Reason.rsEngine.APIManager.registerUser(true);
+		}
+
+		internal static bool DeactivateSoftwareLicense() {
+			return Reason.garraRen.SubscriptionManager.deactivateSubscription();
+		}
+
 		internal static void Initialize() {
 		}
 
@@ -191,7 +276,7 @@ namespace AlraVia.Managers {
 			// bool.ToString gives "True" or "False", and ToLower turns these into "true" and
 			// "false".
 			parameters.Add(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(132702), Program.IsICB.ToString().ToLower());
-			parameters.Add(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(132710), BrowserManager.sh19t27bsG().ToString().ToLower());
+			parameters.Add(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(132710), EnableBrowserReset.ToString().ToLower());
 			parameters.Add(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(132730), Reason.rsEngine.Settings.getSettingString(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(131266)));
 			parameters.Add(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(132742), Reason.rsEngine.Settings.getSettingString(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(132758)));
 			parameters.Add(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(132776), StringCrypt.ds(Reason.rsEngine.Settings.getSettingString(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(132792))));
@@ -224,7 +309,10 @@ namespace AlraVia.Managers {
 			FeaturesTrial = 0,
 			Trial = 1,
 			Removal = 2,
-			RemovalTrial = 3
+			RemovalTrial = 3,
+			Free = 4,
+			Premium = 5,
+			Full = 6
 		}
 	}
 }

@@ -21,10 +21,6 @@ namespace AlraVia.Managers {
 		[DllImport("Kernel32.dll", EntryPoint = "GetUserPreferredUILanguages", CharSet = CharSet.Auto, SetLastError = true)]
 		private static extern bool GetUserPreferredUILanguages(uint dwFlags, out uint pulNumLanguages, StringBuilder pwszLanguagesBuffer, ref uint pcchLanguagesBuffer);
 
-		static LanguageManager() {
-			Abv9LVGLme6DnuTi2C.QG1JNMDDCVMQeEY2Tq.cTij2HGzKFu9y();
-		}
-
 		internal static string CurrentLanguage {
 			get {
 				try {
@@ -137,13 +133,27 @@ namespace AlraVia.Managers {
 			return str;
 		}
 
+		/// <summary>The text of key; the section+key form names the same flat key.</summary>
+		internal static string getMessage(string section, string key) {
+			return GetString(key, key);
+		}
+
+		internal static string getSection(string section, string key) {
+			return GetString(key, key);
+		}
+
+		/// <summary>The system's language details: culture, UI culture and preferred language, joined.</summary>
+		internal static string getCurrentLocalDetailsJoined() {
+			return string.Join("|", CultureInfo.CurrentCulture.Name, CultureInfo.CurrentUICulture.Name, GetSystemLanguage());
+		}
+
 		internal static void ChangeLanguage(string language) {
 			try {
 				// The old language and the menu states are read before the switch, so the event
 				// log gets the previous value.
 				var previousLanguage = CurrentLanguage;
-				var isEnableFile = AutomationManager.NN59fTGhK8(AutomationManager.ContentMenuTypes.File, false);
-				var isEnableFolder = AutomationManager.NN59fTGhK8(AutomationManager.ContentMenuTypes.Folder, false);
+				var isEnableFile = AutomationManager.existsRightClickContectMenu(AutomationManager.ContentMenuTypes.File);
+				var isEnableFolder = AutomationManager.existsRightClickContectMenu(AutomationManager.ContentMenuTypes.Folder);
 
 				// The setter ignores unsupported values. The log entry below still records the
 				// requested language.
@@ -153,13 +163,13 @@ namespace AlraVia.Managers {
 				// Runs after the reload, so anything these calls read through GetString sees the
 				// new language.
 				if(isEnableFile) {
-					AutomationManager.pBL9nQS4YL(AutomationManager.ContentMenuTypes.File);
-					AutomationManager.PTQ9KXF6FH(AutomationManager.ContentMenuTypes.File);
+					AutomationManager.removeRightClickContectMenu(AutomationManager.ContentMenuTypes.File);
+					AutomationManager.addRightClickContectMenu(AutomationManager.ContentMenuTypes.File);
 				}
 
 				if(isEnableFolder) {
-					AutomationManager.pBL9nQS4YL(AutomationManager.ContentMenuTypes.Folder);
-					AutomationManager.PTQ9KXF6FH(AutomationManager.ContentMenuTypes.Folder);
+					AutomationManager.removeRightClickContectMenu(AutomationManager.ContentMenuTypes.Folder);
+					AutomationManager.addRightClickContectMenu(AutomationManager.ContentMenuTypes.Folder);
 				}
 
 				EventLogManager.addQueuedEventLog(new EventLogManager.EventLog(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(133518), previousLanguage, "", language, 0, 0, 0, 0, 0, 0, 0, (string)Program.CurrentVersion));

@@ -98,6 +98,11 @@ namespace AlraVia.Managers
             }
         }
 
+        internal static void downloadUpdates(bool showDialogs, bool silent, string updateURL)
+        {
+            CheckUpdates(showDialogs, silent, updateURL);
+        }
+
         internal static void CheckUpdates(bool showDialogs, bool silent, string updateURL)
         {
             try

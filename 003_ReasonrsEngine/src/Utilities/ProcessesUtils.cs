@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Management;
+using System.Runtime.InteropServices;
 
 namespace Reason.rsEngine.Utilities
 {
@@ -14,7 +15,24 @@ namespace Reason.rsEngine.Utilities
         {
             try
             {
-                return process.MainModule.FileName;
+                string fileName = process.MainModule.FileName;
+                // Under Mono the main module is the runtime; the program is the first .exe of
+                // its command line.
+                if (Path.GetFileName(fileName).StartsWith("mono", StringComparison.Ordinal) && File.Exists("/proc/" + process.Id + "/cmdline"))
+                {
+                    foreach (string argument in File.ReadAllText("/proc/" + process.Id + "/cmdline").Split('\0'))
+                    {
+                        if (argument.EndsWith(".exe", StringComparison.OrdinalIgnoreCase))
+                        {
+                            return argument;
+                        }
+                    }
+                }
+                return fileName;
+            }
+            catch (IOException)
+            {
+                return "";
             }
             catch (Exception error) when (error is Win32Exception || error is InvalidOperationException || error is NotSupportedException)
             {
@@ -154,6 +172,18 @@ namespace Reason.rsEngine.Utilities
             }
         }
 
+        /// <summary>
+        /// Starts the file with the command line (whose first part names the program), as its own
+        /// process that outlives this one; false when it could not be started.
+        /// </summary>
+        public static bool executeProcessBreakAwayFromJob(string fileName, string commandLine)
+        {
+            string path;
+            string arguments;
+            FileSystemUtils.resolveFilePathArguments(commandLine, out path, out arguments);
+            return start(new ProcessStartInfo(fileName, arguments) { UseShellExecute = false });
+        }
+
         /// <summary>Starts the file as administrator; false when it could not be started.</summary>
         public static bool executeProcessElevated(string fileName, string arguments, ProcessWindowStyle windowStyle)
         {
@@ -268,6 +298,77 @@ namespace Reason.rsEngine.Utilities
                 }
             }
             return killed;
+        }
+
+        private static readonly HashSet<int> suspended = new HashSet<int>();
+
+        /// <summary>Whether suspendProcess stopped the process and resumeProcess has not let it go on.</summary>
+        public static bool isProcessSuspended(int pid)
+        {
+            lock (suspended)
+            {
+                return suspended.Contains(pid);
+            }
+        }
+
+        /// <summary>Stops every thread of the process (on Linux with SIGSTOP).</summary>
+        public static bool suspendProcess(int pid)
+        {
+            bool done = signalProcess(pid, true);
+            if (done)
+            {
+                lock (suspended)
+                {
+                    suspended.Add(pid);
+                }
+            }
+            return done;
+        }
+
+        /// <summary>Lets a suspended process go on (on Linux with SIGCONT).</summary>
+        public static bool resumeProcess(int pid)
+        {
+            bool done = signalProcess(pid, false);
+            lock (suspended)
+            {
+                suspended.Remove(pid);
+            }
+            return done;
+        }
+
+        private static bool signalProcess(int pid, bool stop)
+        {
+            try
+            {
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                {
+                    return NativeMethods.kill(pid, stop ? NativeMethods.SIGSTOP : NativeMethods.SIGCONT) == 0;
+                }
+                using (Process process = Process.GetProcessById(pid))
+                {
+                    return (stop ? NativeMethods.NtSuspendProcess(process.Handle) : NativeMethods.NtResumeProcess(process.Handle)) == 0;
+                }
+            }
+            catch (Exception error) when (error is ArgumentException || error is Win32Exception || error is InvalidOperationException || error is DllNotFoundException || error is EntryPointNotFoundException)
+            {
+                LogManager.logDebugEvent("ProcessesUtils", (stop ? "suspend " : "resume ") + pid + ": " + error.Message);
+                return false;
+            }
+        }
+
+        private static class NativeMethods
+        {
+            internal const int SIGSTOP = 19;
+            internal const int SIGCONT = 18;
+
+            [DllImport("libc", SetLastError = true)]
+            internal static extern int kill(int pid, int signal);
+
+            [DllImport("ntdll.dll")]
+            internal static extern int NtSuspendProcess(IntPtr processHandle);
+
+            [DllImport("ntdll.dll")]
+            internal static extern int NtResumeProcess(IntPtr processHandle);
         }
     }
 }

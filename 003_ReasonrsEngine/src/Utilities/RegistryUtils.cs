@@ -63,6 +63,24 @@ namespace Reason.rsEngine.Utilities
             return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
+        /// <summary>The program's own key, where the short forms below read and write its named values.</summary>
+        public const string PRODUCT_KEY = "SOFTWARE\\AlraVia";
+
+        public static string GetRegValue(string name)
+        {
+            return GetRegistryValue(Registry.LocalMachine, PRODUCT_KEY, name);
+        }
+
+        public static bool SetRegValue(string name, object value)
+        {
+            return SetRegistryValue(Registry.LocalMachine, PRODUCT_KEY, name, value);
+        }
+
+        public static bool DeleteRegValue(string name)
+        {
+            return DeleteRegistryValue(Registry.LocalMachine, PRODUCT_KEY, name);
+        }
+
         /// <summary>The raw value, or null.</summary>
         public static object getValueForKeyData(RegistryKey hive, string key, string name)
         {

@@ -1,0 +1,41 @@
+using System.Windows.Forms;
+
+namespace AlraVia.Managers
+{
+    /// <summary>The alerts the program raises, each shown as a tray balloon of the main window.</summary>
+    internal static class AlertManager
+    {
+        internal enum AlertTypes
+        {
+            DetectionHandled,
+            DetectionUnhandled,
+            DetectionSafemodeRequired,
+            DetectionRebootRequired,
+            Unchecky,
+            SoftwareUpdateRequired,
+            SubscriptionTrialExpired
+        }
+
+        internal static void showAlert(AlertTypes alertType, object data)
+        {
+            string text = LanguageManager.GetString("Alert_" + alertType, DefaultText(alertType));
+            if (data != null && data.ToString().Length > 0)
+                text = text + "\n" + data;
+            Program.showToolTip(Program.PRODUCT_NAME, text, alertType == AlertTypes.DetectionUnhandled ? ToolTipIcon.Warning : ToolTipIcon.Info, 5000);
+        }
+
+        private static string DefaultText(AlertTypes alertType)
+        {
+            switch (alertType)
+            {
+                case AlertTypes.DetectionHandled: return "A threat was found and removed.";
+                case AlertTypes.DetectionUnhandled: return "A threat was found.";
+                case AlertTypes.DetectionSafemodeRequired: return "Restart in safe mode to remove a threat.";
+                case AlertTypes.DetectionRebootRequired: return "Restart your computer to remove a threat.";
+                case AlertTypes.Unchecky: return "Unwanted offers were unchecked.";
+                case AlertTypes.SoftwareUpdateRequired: return "An update of AlraVia is available.";
+                default: return "Your trial has expired.";
+            }
+        }
+    }
+}
