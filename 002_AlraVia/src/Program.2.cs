@@ -610,7 +610,7 @@ namespace AlraVia
                     // than 20 hours have passed: a last run at 08:00 blocks a trigger at 03:00 the
                     // next day (19 h) but allows one at 05:00 (21 h). A clock set back gives
                     // negative hours and skips the scan, which keeps the feature chosen earlier.
-                    if (lastScheduledScan < 10 || new TimeSpan(DateTime.Now.Ticks - lastScheduledScan).TotalHours > 20)
+                    if (IsScheduledScanDue(lastScheduledScan, DateTime.Now))
                     {
                         feature = frmMain.Features.Scan;
                         result = SCHEDULED_SCAN_PARAMETER;

@@ -132,8 +132,10 @@ namespace AlraVia
                 {
                     e.Cancel = true;
 
-                    Hide();
+                    // QuitForm first: dropping the taskbar button rebuilds the window's handle,
+                    // and under Mono a rebuilt handle is shown again, so Hide must come after.
                     QuitForm();
+                    Hide();
 
                     // The tray notice appears once per configuration. After it is shown the stored
                     // flag is no longer 0, so later closes hide silently.

@@ -22,11 +22,11 @@ namespace AlraVia {
 
         internal void UpdateNotifyIconState() {
             try {
-                var t = "ByteFence - Not Active";
+                var t = Program.PRODUCT_NAME + " - Not Active";
                 var icon = Properties.Resources.icon_16_dis;
                 if (SubscriptionManager.Status == SubscriptionManager.SubscriptionStatuses.Active ||
                     SubscriptionManager.Status == SubscriptionManager.SubscriptionStatuses.DemoActive) {
-                    t = "ByteFence - Protecting";
+                    t = Program.PRODUCT_NAME + " - Protecting";
                     icon = Properties.Resources.icon_16;
 
                     // An active or demo subscription shows the protecting icon only while
@@ -34,7 +34,7 @@ namespace AlraVia {
                     // disabled icon with "Not Protecting".
                     if (!ProtectionManagerClient.IsProtecting ||
                         ProtectionManagerClient.IsProtecting && ProtectionManagerClient.ProtectionPaused) {
-                        t = "ByteFence - Not Protecting";
+                        t = Program.PRODUCT_NAME + " - Not Protecting";
                         icon = Properties.Resources.icon_16_dis;
                     }
                 } else if (SubscriptionManager.Status == SubscriptionManager.SubscriptionStatuses.DemoInactive) {
@@ -250,7 +250,7 @@ namespace AlraVia {
                 stringBuilder.Append("WARNING: This is PRE-RELEASE software." + char.ConvertFromUtf32(10) +
                     "It can have bugs and glitches!\n\n");
 
-                MessageBox.Show(stringBuilder.ToString(), "ByteFence", MessageBoxButtons.OK,
+                MessageBox.Show(stringBuilder.ToString(), Program.PRODUCT_NAME, MessageBoxButtons.OK,
                     MessageBoxIcon.Exclamation);
             }
             catch (Exception ex) {
