@@ -48,9 +48,9 @@ namespace Reason.rsEngine
 
         private static List<Exclusion> load()
         {
-            if (list != null && listLoadedFrom == ListFile) return list;
+            if (list != null && listLoadedFrom == FileScanManager.fileStamp(ListFile)) return list;
             list = new List<Exclusion>();
-            listLoadedFrom = ListFile;
+            listLoadedFrom = FileScanManager.fileStamp(ListFile);
             try
             {
                 if (File.Exists(ListFile))
@@ -76,6 +76,7 @@ namespace Reason.rsEngine
             {
                 Directory.CreateDirectory(System.IO.Path.GetDirectoryName(ListFile));
                 File.WriteAllLines(ListFile, list.Select(e => e.ObjectType + "|" + e.Path));
+                listLoadedFrom = FileScanManager.fileStamp(ListFile);
             }
             catch (Exception ex)
             {

@@ -44,16 +44,16 @@ namespace Reason.rsEngine
                     try
                     {
                         // The list drops a second entry when both sources name the same folder.
-                        // Both are lowercased first so the Contains check ignores case.
+                        // The folders keep their case, which a case-sensitive file system needs.
                         List<string> tempFolders = new List<string>();
-                        string folder = GetTempDirectory().ToLower();
+                        string folder = GetTempDirectory();
 
                         // An empty or missing folder is left out, so the loop below reports
                         // progress only for folders that exist.
                         if (folder.Length > 0 && Directory.Exists(folder) == true)
                             if (tempFolders.Contains(folder) == false) tempFolders.Add(folder);
 
-                        folder = StringLookup.Strings.Get(233406).ToLower();
+                        folder = StringLookup.Strings.Get(233406);
 
                         if (folder.Length > 0 && Directory.Exists(folder) == true)
                             if (tempFolders.Contains(folder) == false) tempFolders.Add(folder);
@@ -103,11 +103,11 @@ namespace Reason.rsEngine
                         List<string> downloadFolders = new List<string>();
                         string folder = null;
 
-                        folder = GetBrowserDownloadsDirectory().ToLower();
+                        folder = GetBrowserDownloadsDirectory();
                         if (folder.Length > 0 && Directory.Exists(folder) == true)
                             if (downloadFolders.Contains(folder) == false) downloadFolders.Add(folder);
 
-                        folder = GetInternetExplorerDownloadsDirectory().ToLower();
+                        folder = GetInternetExplorerDownloadsDirectory();
                         if (folder.Length > 0 && Directory.Exists(folder) == true)
                             if (downloadFolders.Contains(folder) == false) downloadFolders.Add(folder);
 
@@ -703,7 +703,7 @@ namespace Reason.rsEngine
                             // Keys are lowercased paths, so files already collected by an earlier
                             // gather step or caller are not fingerprinted twice. The check happens
                             // before cancel and pause, so paths already present cost no hashing.
-                            if (allFileObjects.ContainsKey(file.ToLower()) == false)
+                            if (allFileObjects.ContainsKey(fixPath(file)) == false)
                             {
                                 // Cancel and pause are checked before each new file is hashed, so
                                 // a cancel stops the pass between files.
@@ -751,10 +751,10 @@ namespace Reason.rsEngine
                                 if (includeFile == true)
                                 {
                                     fileObject.ScanObject = scanObject;
-                                    // The key and FilePath are both lowercased here, the same way
-                                    // as in the ContainsKey check above. Add would throw on a
+                                    // The key is made the same way as in the ContainsKey check
+                                    // above. Add would throw on a
                                     // duplicate key, and that check is what keeps duplicates out.
-                                    allFileObjects.Add(fileObject.FilePath.ToLower(), fileObject);
+                                    allFileObjects.Add(fixPath(fileObject.FilePath), fileObject);
 
                                     if (debug == true) sbDebug.Append(DateTime.Now.ToLongTimeString() + " - Determined: " + fileObject.ScanObject.ScanDetermination.ToString() + " for: " + fileObject.FilePath + Environment.NewLine);
 

@@ -102,7 +102,7 @@ namespace Reason.rsEngine
                                 // Keys are lower-cased paths, so a file already collected by an
                                 // earlier step, or the same path in different case, is skipped and
                                 // gets no second scan record, count or events.
-                                if (!allFileObjects.ContainsKey(filesInDirectory.ToLower()))
+                                if (!allFileObjects.ContainsKey(fixPath(filesInDirectory)))
                                 {
                                     if (FileScanManager.cancelBulkScan) { return; }
                                     if (FileScanManager.pauseBulkScan) { ScanManager.pauseBulkScanThread(); }
@@ -111,7 +111,7 @@ namespace Reason.rsEngine
 
                                     fileObject = new FileObject(filesInDirectory);
                                     fileObject.ScanObject = new ScanObject(fileObject.FilePath);
-                                    allFileObjects.Add(fileObject.FilePath.ToLower(), fileObject);
+                                    allFileObjects.Add(fixPath(fileObject.FilePath), fileObject);
 
                                     if (debug) { sbDebug.AppendLine(DateTime.Now.ToLongTimeString() + Environment.NewLine + "SignaturePaths" + ": " + fileObject.FilePath + " Scanned" + ": " + fileObject.FilePath + Environment.NewLine); }
                                     if (bulkScanFileHandler != null) { bulkScanFileHandler(fileObject, false); }

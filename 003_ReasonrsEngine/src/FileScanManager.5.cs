@@ -117,10 +117,9 @@ namespace Reason.rsEngine
                         // A failure on one file is traced and the loop moves on to the next path.
                         try
                         {
-                            // The dictionary is keyed by upper-cased path, so the lookup
-                            // upper-cases too; a file already collected is skipped and never
-                            // counted twice.
-                            if (!allFileObjects.ContainsKey(path.ToUpper()))
+                            // The dictionary is keyed by fixPath, so the lookup uses it too; a
+                            // file already collected is skipped and never counted twice.
+                            if (!allFileObjects.ContainsKey(fixPath(path)))
                             {
                                 if (cancelBulkScan) { return; }
 
@@ -137,9 +136,9 @@ namespace Reason.rsEngine
                                 // result.
                                 oFileObject.ScanObject = new ScanObject(oFileObject.ExpirationCheckSum);
 
-                                // Adding the new object means a later path that upper-cases to the
-                                // same key is skipped instead of throwing on a duplicate key.
-                                allFileObjects.Add(oFileObject.FilePath.ToUpper(), oFileObject);
+                                // Adding the new object means a later path with the same key is
+                                // skipped instead of throwing on a duplicate key.
+                                allFileObjects.Add(fixPath(oFileObject.FilePath), oFileObject);
 
                                 if (debug)
                                 {

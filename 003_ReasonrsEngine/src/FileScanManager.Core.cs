@@ -83,9 +83,12 @@ namespace Reason.rsEngine
             return path.ToLowerInvariant();
         }
 
-        internal static string GetTempDirectory() { return Path.GetTempPath(); }
-        internal static string GetBrowserDownloadsDirectory() { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads"); }
-        internal static string GetInternetExplorerDownloadsDirectory() { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Desktop"); }
+        // The user's temp folder: %TEMP% as on Windows, else the system's.
+        internal static string GetTempDirectory() { string temp = Environment.GetEnvironmentVariable("TEMP"); return string.IsNullOrEmpty(temp) ? Path.GetTempPath() : temp; }
+        // The user's profile folder: %USERPROFILE% as on Windows, else the system's home.
+        internal static string GetUserProfile() { string profile = Environment.GetEnvironmentVariable("USERPROFILE"); return string.IsNullOrEmpty(profile) ? Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) : profile; }
+        internal static string GetBrowserDownloadsDirectory() { return Path.Combine(GetUserProfile(), "Downloads"); }
+        internal static string GetInternetExplorerDownloadsDirectory() { return Path.Combine(GetUserProfile(), "Desktop"); }
         internal static string GetWindowsPath() { return Environment.GetFolderPath(Environment.SpecialFolder.Windows); }
         internal static string GetSystemDirectory() { return Environment.GetFolderPath(Environment.SpecialFolder.System); }
         internal static string GetSysWow64Path() { return Environment.GetFolderPath(Environment.SpecialFolder.SystemX86); }
@@ -107,6 +110,13 @@ namespace Reason.rsEngine
         internal static bool IsWindowsVersionAtMost(WindowsVersion version)
         {
             return Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version.Major < 6 && version >= WindowsVersion.WindowsXP;
+        }
+
+        // What a cache read from a file was read from; it is read again once the file changed
+        // (written, or removed with the data folder).
+        internal static string fileStamp(string path)
+        {
+            return path + "|" + (File.Exists(path) ? File.GetLastWriteTimeUtc(path).Ticks : 0);
         }
 
         internal static long getFileSizeFromPath(string path)
@@ -164,6 +174,8 @@ namespace Reason.rsEngine
         {
             if (cancelBulkScan || string.IsNullOrEmpty(path) || !Directory.Exists(path)) return;
             if (level > 0 && doneFolders != null && doneFolders.Contains(path.ToLower().TrimEnd('\\', '/'))) return;
+            // The quarantine keeps what it took out of reach of the scans too.
+            if (fixPath(path) == fixPath(ScanManager.Quarantine.QuarantineFolder)) return;
             if (reportProgress && bulkScanProgressHandler != null) bulkScanProgressHandler((int)scanProgress, GetDisplayPath(path));
             try
             {
@@ -198,7 +210,7 @@ namespace Reason.rsEngine
 
         #region Rescan queue
 
-        // Files waiting for a cloud verdict: path -> (checksum, when it is due).
+        // Files waiting for a cloud verdict: full path (compared without case) -> (checksum, when it is due).
         private static Dictionary<string, KeyValuePair<string, DateTime>> rescanQueue;
         private static string rescanQueueLoadedFrom;
         private static readonly object rescanLock = new object();
@@ -207,9 +219,9 @@ namespace Reason.rsEngine
 
         private static Dictionary<string, KeyValuePair<string, DateTime>> loadRescanQueue()
         {
-            if (rescanQueue != null && rescanQueueLoadedFrom == RescanQueueFile) return rescanQueue;
-            rescanQueue = new Dictionary<string, KeyValuePair<string, DateTime>>();
-            rescanQueueLoadedFrom = RescanQueueFile;
+            if (rescanQueue != null && rescanQueueLoadedFrom == fileStamp(RescanQueueFile)) return rescanQueue;
+            rescanQueue = new Dictionary<string, KeyValuePair<string, DateTime>>(StringComparer.OrdinalIgnoreCase);
+            rescanQueueLoadedFrom = fileStamp(RescanQueueFile);
             try
             {
                 if (File.Exists(RescanQueueFile))
@@ -235,6 +247,7 @@ namespace Reason.rsEngine
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(RescanQueueFile));
                 File.WriteAllLines(RescanQueueFile, rescanQueue.Select(q => q.Key + "|" + q.Value.Key + "|" + q.Value.Value.Ticks));
+                rescanQueueLoadedFrom = fileStamp(RescanQueueFile);
             }
             catch (Exception ex)
             {
@@ -246,7 +259,7 @@ namespace Reason.rsEngine
         {
             lock (rescanLock)
             {
-                loadRescanQueue()[fixPath(path)] = new KeyValuePair<string, DateTime>(sha1, due);
+                loadRescanQueue()[Path.GetFullPath(path)] = new KeyValuePair<string, DateTime>(sha1, due);
                 saveRescanQueue();
             }
         }
@@ -256,20 +269,20 @@ namespace Reason.rsEngine
         /// <summary>All queued files: path -> checksum.</summary>
         internal static Dictionary<string, string> getRescanQueue()
         {
-            lock (rescanLock) { return loadRescanQueue().ToDictionary(q => q.Key, q => q.Value.Key); }
+            lock (rescanLock) { return loadRescanQueue().ToDictionary(q => q.Key, q => q.Value.Key, StringComparer.OrdinalIgnoreCase); }
         }
 
         /// <summary>The queued files that are due now: path -> checksum.</summary>
         internal static Dictionary<string, string> readyRescanQueue()
         {
-            lock (rescanLock) { return loadRescanQueue().Where(q => q.Value.Value <= DateTime.Now).ToDictionary(q => q.Key, q => q.Value.Key); }
+            lock (rescanLock) { return loadRescanQueue().Where(q => q.Value.Value <= DateTime.Now).ToDictionary(q => q.Key, q => q.Value.Key, StringComparer.OrdinalIgnoreCase); }
         }
 
         internal static void RescanQueueRemove(string path, string sha1)
         {
             lock (rescanLock)
             {
-                if (loadRescanQueue().Remove(fixPath(path))) saveRescanQueue();
+                if (loadRescanQueue().Remove(Path.GetFullPath(path))) saveRescanQueue();
             }
         }
 

@@ -44,7 +44,7 @@ namespace Reason.rsEngine
                             // handled once, but scanned and progress still advance for repeats.
                             if (processedList.Contains(aseFilePath) == false)
                             {
-                                if (aseFilePath.Length > 0 && allFileObjects.ContainsKey(aseFilePath) == false)
+                                if (aseFilePath.Length > 0 && allFileObjects.ContainsKey(fixPath(aseFilePath)) == false)
                                 {
                                     oFileObject = new FileObject(aseFilePath);
                                     if (bulkScanProgressHandler != null) { bulkScanProgressHandler((int)scanProgress, "Adding File to FileObject Queue: " + oFileObject.FileName + ""); }
@@ -59,7 +59,7 @@ namespace Reason.rsEngine
                                     {
                                         oFileObject.ScanObject = new ScanObject(oFileObject.ExpirationCheckSum);
 
-                                        allFileObjects.Add(oFileObject.FilePath, oFileObject);
+                                        allFileObjects.Add(fixPath(oFileObject.FilePath), oFileObject);
                                         if (debug) { sbDebug.Append(DateTime.Now.ToLongTimeString() + " Adding File to FileObject Queue: " + oFileObject.ExpirationCheckSum + " - " + oFileObject.FilePath + "" + Environment.NewLine); }
 
                                         if (bulkScanFileHandler != null) { bulkScanFileHandler(oFileObject, false); }
@@ -136,7 +136,7 @@ namespace Reason.rsEngine
                             // gathered.
                             if (getFileSizeFromPath(f.FilePath) > 20971520L) { continue; }
 
-                            if (allFileObjects.ContainsKey(f.FilePath) == false)
+                            if (allFileObjects.ContainsKey(fixPath(f.FilePath)) == false)
                             {
                                 FileObject oFileObject = new FileObject(f.FilePath);
                                 oFileObject.FileSourceURL = f.URL;
@@ -145,7 +145,7 @@ namespace Reason.rsEngine
 
                                 oFileObject.ScanObject = new ScanObject(oFileObject.ExpirationCheckSum);
 
-                                allFileObjects.Add(oFileObject.FilePath, oFileObject);
+                                allFileObjects.Add(fixPath(oFileObject.FilePath), oFileObject);
 
                                 if (debug) { sbDebug.Append(DateTime.Now.ToLongTimeString() + " Adding File to rsFileObject Queue: " + oFileObject.ExpirationCheckSum + " - " + oFileObject.FilePath + "" + Environment.NewLine); }
 
@@ -221,7 +221,7 @@ namespace Reason.rsEngine
 
                         // Files already gathered from another source are dequeued, not added
                         // twice.
-                        if (allFileObjects.ContainsKey(downloadItem.Key)) { RescanQueueRemove(downloadItem.Key, downloadItem.Value); continue; }
+                        if (allFileObjects.ContainsKey(fixPath(downloadItem.Key))) { RescanQueueRemove(downloadItem.Key, downloadItem.Value); continue; }
                         oFileObject = new FileObject(downloadItem.Key);
 
                         oResultsBulkScan.statFilesCount++;
@@ -229,7 +229,7 @@ namespace Reason.rsEngine
 
                         oFileObject.ScanObject = new ScanObject(oFileObject.ExpirationCheckSum);
 
-                        allFileObjects.Add(oFileObject.FilePath, oFileObject);
+                        allFileObjects.Add(fixPath(oFileObject.FilePath), oFileObject);
 
                         if (debug) { sbDebug.Append(DateTime.Now.ToLongTimeString() + " Adding File to FileObject Queue: " + oFileObject.ExpirationCheckSum + " - " + oFileObject.FilePath + "" + Environment.NewLine); }
 

@@ -14,8 +14,8 @@ namespace Reason.rsEngine
         /// <summary>The list of known good hashes, paths and URLs that the API hands out.</summary>
         public static readonly string WhiteList = StringLookup.Strings.Get(35866);
 
-        // Keyed by the list's file, so a change of data folder reads the lists afresh.
-        private static readonly Dictionary<string, HashSet<string>> lists = new Dictionary<string, HashSet<string>>();
+        // Each list as read from its file, with the file's stamp; a changed file is read again.
+        private static readonly Dictionary<string, KeyValuePair<string, HashSet<string>>> lists = new Dictionary<string, KeyValuePair<string, HashSet<string>>>();
 
         public static string GlobalListsFilePath(string listName)
         {
@@ -24,10 +24,10 @@ namespace Reason.rsEngine
 
         private static HashSet<string> load(string listName)
         {
-            HashSet<string> items;
+            KeyValuePair<string, HashSet<string>> loaded;
             string file = GlobalListsFilePath(listName);
-            if (lists.TryGetValue(file, out items)) return items;
-            items = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            if (lists.TryGetValue(file, out loaded) && loaded.Key == FileScanManager.fileStamp(file)) return loaded.Value;
+            HashSet<string> items = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             try
             {
                 if (File.Exists(file)) items.UnionWith(File.ReadAllLines(file).Where(l => l.Length > 0));
@@ -36,7 +36,7 @@ namespace Reason.rsEngine
             {
                 LogManager.logError("GlobalLists", "GlobalLists", "load", listName, ex);
             }
-            lists[file] = items;
+            lists[file] = new KeyValuePair<string, HashSet<string>>(FileScanManager.fileStamp(file), items);
             return items;
         }
 
@@ -47,6 +47,7 @@ namespace Reason.rsEngine
                 string file = GlobalListsFilePath(listName);
                 Directory.CreateDirectory(Path.GetDirectoryName(file));
                 File.WriteAllLines(file, items);
+                lists[file] = new KeyValuePair<string, HashSet<string>>(FileScanManager.fileStamp(file), items);
             }
             catch (Exception ex)
             {
@@ -81,7 +82,6 @@ namespace Reason.rsEngine
             lock (lists)
             {
                 HashSet<string> items = new HashSet<string>(newItems.Where(i => !string.IsNullOrEmpty(i)), StringComparer.OrdinalIgnoreCase);
-                lists[GlobalListsFilePath(listName)] = items;
                 save(listName, items);
             }
         }

@@ -105,7 +105,7 @@ namespace Reason.rsEngine
                         if (!cancelled()) FileScanManager.aquireAllFileObjects_Downloads(ref allFileObjects, ref progress, false, ref sbDebug, ref scanned);
                         if (!cancelled()) FileScanManager.aquireAllFileObjects_RescanQueue(ref allFileObjects, ref progress, false, ref sbDebug, true, ref scanned);
                         if (!cancelled() && gatherType != ScanTypes.Full) FileScanManager.aquireAllFileObjects_SpecialPaths(ref allFileObjects, ref progress, 55, false, ref sbDebug, gatherType, true, ref scanned);
-                        if (!cancelled()) FileScanManager.aquireAllFileObjects_Processes(ref allFileObjects, ref progress, 60, false, ref sbDebug, false, ref scanned);
+                        if (!cancelled() && gatherType == ScanTypes.Full) FileScanManager.aquireAllFileObjects_Processes(ref allFileObjects, ref progress, 60, false, ref sbDebug, false, ref scanned);
                     }
 
                     if (!cancelled())

@@ -92,9 +92,9 @@ namespace Reason.rsEngine
 
         private static Dictionary<string, ScanObject> loadCacheFile()
         {
-            if (scanCache != null && scanCacheLoadedFrom == ScanCacheFile) return scanCache;
+            if (scanCache != null && scanCacheLoadedFrom == FileScanManager.fileStamp(ScanCacheFile)) return scanCache;
             scanCache = new Dictionary<string, ScanObject>(StringComparer.OrdinalIgnoreCase);
-            scanCacheLoadedFrom = ScanCacheFile;
+            scanCacheLoadedFrom = FileScanManager.fileStamp(ScanCacheFile);
             scanCacheChanged = false;
             try
             {
@@ -160,6 +160,7 @@ namespace Reason.rsEngine
                         lines.Add(cached.Key + "|" + (int)cached.ScanDetermination + "|" + cached.Risk + "|" + cached.DetectionName.Replace("|", "/") + "|" + cached.ScanDate.Ticks);
                     }
                     File.WriteAllLines(ScanCacheFile, lines);
+                    scanCacheLoadedFrom = FileScanManager.fileStamp(ScanCacheFile);
                     scanCacheChanged = false;
                 }
                 catch (Exception ex)

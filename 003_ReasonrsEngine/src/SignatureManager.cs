@@ -24,7 +24,8 @@ namespace Reason.rsEngine
         private static Dictionary<string, KeyValuePair<string, ScanObject.Risks>> urls = new Dictionary<string, KeyValuePair<string, ScanObject.Risks>>();
         private static readonly object signatureLock = new object();
 
-        internal static string ShippedFile { get { return Path.Combine(Path.GetDirectoryName(typeof(SignatureManager).Assembly.Location), FileName); } }
+        // Beside the engine's own file (its code base: a shadow copy is elsewhere).
+        internal static string ShippedFile { get { return Path.Combine(Path.GetDirectoryName(new Uri(typeof(SignatureManager).Assembly.CodeBase).LocalPath), FileName); } }
         internal static string UpdatedFile { get { return ScanManager.getDataPath(FileName); } }
 
         /// <summary>Reads the newest signature file there is; false when none can be read.</summary>

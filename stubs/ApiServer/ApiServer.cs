@@ -52,7 +52,7 @@ namespace AlraVia.Stubs
         public ApiServer(int port, string folder = null)
         {
             Port = port;
-            Folder = folder ?? AppDomain.CurrentDomain.BaseDirectory;
+            Folder = folder ?? Path.GetDirectoryName(new Uri(typeof(ApiServer).Assembly.CodeBase).LocalPath);
             string list = Path.Combine(Folder, "known_bad.txt");
             if (File.Exists(list))
             {

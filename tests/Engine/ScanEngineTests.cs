@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using AlraVia.Stubs;
+using Reason.rsEngine;
+using Reason.rsEngine.Utilities;
+using Xunit;
+using static Reason.rsEngine.ScanManager;
+using static Reason.rsEngine.ScanManager.Quarantine;
+using Risks = Reason.rsEngine.ScanObject.Risks;
+
+namespace AlraVia.Tests.Engine
+{
+    /// <summary>The API stand-in, started in this process on a free port.</summary>
+    public sealed class ApiServerFixture : IDisposable
+    {
+        public readonly ApiServer Server;
+
+        public ApiServerFixture()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Server = new ApiServer(port);
+            Server.Start();
+        }
+
+        public void Dispose() { Server.Dispose(); }
+    }
+
+    /// <summary>
+    /// Scans of a home folder laid out as a new user's: two downloads and a start-up program the
+    /// API stand-in knows as bad (known_bad.txt), a program a path signature names
+    /// (signatures.txt), and clean files.
+    /// </summary>
+    [Collection(Sandbox.Collection)]
+    public class ScanEngineTests : IClassFixture<ApiServerFixture>
+    {
+        private const string Trojan = "AlraVia test sample: Trojan.Agent", Adware = "AlraVia test sample: Adware.Bundler";
+        private readonly string home, downloads, startup, signed, clean;
+        private readonly ApiServer server;
+
+        public ScanEngineTests(ApiServerFixture fixture)
+        {
+            server = fixture.Server;
+            Sandbox.Reset();
+            home = Sandbox.Root;
+            Environment.SetEnvironmentVariable("USERPROFILE", home);
+            Assert.True(Manager.initialize(StringUtils.createMD5Hash(Manager.UUID)));
+            Settings.setSetting(APIManager.ServerSetting, server.Address);
+            string temp = Path.Combine(Sandbox.Root, "AppData", "Local", "Temp");
+            Environment.SetEnvironmentVariable("TEMP", temp);
+            string localData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+            string appData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+
+            downloads = write(Path.Combine(home, "Downloads", "free_player_setup.exe"), Trojan);
+            startup = write(Path.Combine(appData, "Microsoft", "Windows", "Start Menu", "Programs", "Startup", "updater.exe"), Adware);
+            signed = write(Path.Combine(localData, "QuickSearchBar", "qsbupdate.exe"), "a program of its own");
+            clean = write(Path.Combine(home, "Downloads", "editor.exe"), "a clean program");
+            write(Path.Combine(home, "Downloads", "notes.txt"), Trojan);
+            write(Path.Combine(temp, "installer.tmp.exe"), "another clean program");
+        }
+
+        private static string write(string path, string content)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, content);
+            return path;
+        }
+
+        private static List<string> found(ScanResults results)
+        {
+            return results.ScanDetectionObjects.Select(d => Path.GetFileName(d.DetectionObjectPath) + "=" + d.DetectionName + "/" + d.Risk).OrderBy(d => d).ToList();
+        }
+
+        [Fact]
+        public void QuickScanReportsExactlyTheBadFilesAndTheyStayTheLastScan()
+        {
+            ScanResults results = ScanManager.scan(ScanTypes.QuickScan, null, false);
+
+            Assert.Equal(new[] { "free_player_setup.exe=Trojan.Agent.Sample/" + Risks.Critical, "qsbupdate.exe=PUP.QuickSearchBar/" + Risks.Medium, "updater.exe=Adware.Bundler.Sample/" + Risks.High }, found(results));
+            Assert.Equal(ScanErrors.None, results.Error);
+            Assert.Contains(server.ScannedHashes, h => h == FileSystemUtils.fileSHA1(clean));
+            Assert.Equal(3, ScanManager.getThreatCount());
+
+            // After a restart the program reads the results back from the cache.
+            ScanManager.currentScanResults = null;
+            DateTime date;
+            Assert.Equal(results.ID, ScanResults.getLastScanResultsID(out date));
+            Assert.Equal(ScanTypes.Quick, ScanResults.getLastScanType());
+            Assert.Equal(found(results), found(ScanResultsCache.Load(ScanResultsCache.GetCachedResultsFile(), false)));
+            Assert.Equal(3, ScanResultsCache.getUnhandledDetectionsCount());
+        }
+
+        [Fact]
+        public void CustomScanOfAFolderReportsItsBadFilesOnly()
+        {
+            ScanResults results = ScanManager.scan(ScanTypes.LocationScan, new List<string> { home }, false);
+
+            // A custom scan looks at every file, so the bad text file is found too.
+            Assert.Equal(new[] { "free_player_setup.exe=Trojan.Agent.Sample/" + Risks.Critical, "notes.txt=Trojan.Agent.Sample/" + Risks.Critical,
+                "qsbupdate.exe=PUP.QuickSearchBar/" + Risks.Medium, "updater.exe=Adware.Bundler.Sample/" + Risks.High }, found(results));
+            Assert.Equal(ScanTypes.Custom, results.ScanType);
+        }
+
+        [Fact]
+        public void AQuarantinedDetectionLeavesItsFolderIsListedAndCanBeRestored()
+        {
+            ScanResults results = ScanManager.scan(ScanTypes.Quick, null, false);
+            List<QuarantineDetails> details = new List<QuarantineDetails>();
+            QuarantineDetailEventHandler handler = (detail, detection, message) => details.Add(detail);
+            QuarantineManager.QuarantineDetailEvent += handler;
+            try
+            {
+                QuarantineResults quarantined = QuarantineManager.quarantineObjects(results.ScanDetectionObjects.FindAll(d => d.DetectionObjectPath == downloads), false);
+                Assert.Single(quarantined.SuccessScanDetectionObjects);
+            }
+            finally
+            {
+                QuarantineManager.QuarantineDetailEvent -= handler;
+            }
+
+            Assert.Equal(QuarantineDetails.Quarantined, details.Single());
+            Assert.False(File.Exists(downloads));
+            QuarantineItem item = Quarantine.getQuarantinedItems().Single();
+            Assert.Equal(downloads, item.OriginalPath);
+            Assert.Equal("Trojan.Agent.Sample", item.DetectionName);
+            Assert.Equal(2, ScanResultsCache.getUnhandledDetectionsCount());
+
+            Assert.True(Quarantine.restore(item.ID));
+            Assert.Equal(Trojan, File.ReadAllText(downloads));
+            Assert.Empty(Quarantine.getQuarantinedItems());
+        }
+
+        [Fact]
+        public void AnExcludedPathIsNotReportedByTheNextScan()
+        {
+            ScanManager.scan(ScanTypes.Quick, null, false);
+            Exclusions.AddToList(new Exclusions.Exclusion(ScanDetectionObject.ObjectTypes.File, startup));
+            Exclusions.AddToList(new Exclusions.Exclusion(ScanDetectionObject.ObjectTypes.Folder, Path.GetDirectoryName(signed)));
+
+            ScanResults next = ScanManager.scan(ScanTypes.Quick, null, false);
+
+            Assert.Equal(new[] { "free_player_setup.exe=Trojan.Agent.Sample/" + Risks.Critical }, found(next));
+        }
+
+        [Fact]
+        public void WithoutTheCloudOnlySignatureDetectionsAreReportedAndTheScanSaysSo()
+        {
+            Settings.setSetting(APIManager.ServerSetting, "http://127.0.0.1:1/");
+            List<ScanErrors> errors = new List<ScanErrors>();
+            ScanErrorEventHandler handler = (error, message, show) => errors.Add(error);
+            ScanManager.ScanErrorEvent += handler;
+            try
+            {
+                ScanResults results = ScanManager.scan(ScanTypes.Quick, null, false);
+
+                Assert.Equal(new[] { "qsbupdate.exe=PUP.QuickSearchBar/" + Risks.Medium }, found(results));
+                Assert.Equal(ScanErrors.CloudUnavailable, results.Error);
+                Assert.Contains(ScanErrors.CloudUnavailable, errors);
+            }
+            finally
+            {
+                ScanManager.ScanErrorEvent -= handler;
+            }
+        }
+    }
+}
