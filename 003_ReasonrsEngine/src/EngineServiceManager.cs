@@ -31,9 +31,13 @@ namespace Reason.rsEngine
                     // An empty message is not sent and does not count as a failure.
                     if (message == null || message == "")
                     {
-                        if (Manager.DebugMode) { Logger.getLogger().write(Constants.DEBUGFILE, "Debug - sendMessageToEngineSync() - message is empty"); }
+                        if (Manager.DebugMode) { LogManager.logDebugEvent("EngineServiceManager", "Debug - sendMessageToEngineSync() - message is empty"); }
                         return "";
                     }
+
+                    // The folder must exist before the watcher can watch it.
+                    if(!Directory.Exists("" + Config.get_rF5_logging_dir()))
+                    { Directory.CreateDirectory("" + Config.get_rF5_logging_dir()); }
 
                     // The watcher is created once, on first use, and after that only reacts to
                     // .txt files in the logging folder itself, not in subfolders.
@@ -57,9 +61,6 @@ namespace Reason.rsEngine
                         synctokens = new Dictionary<long, string>();
                     }
 
-                    if(!Directory.Exists("" + Config.get_rF5_logging_dir()))
-                    { Directory.CreateDirectory("" + Config.get_rF5_logging_dir()); }
-
                     // The token is DateTime.Now.Ticks. tokenProcessing parses the reply file name
                     // back to this number and also uses it to judge the reply's age.
                     DateTime tokenDateTimeStart = DateTime.Now;
@@ -69,18 +70,18 @@ namespace Reason.rsEngine
                         // Guards against reusing a token whose reply or request file already
                         // exists. The stale file is removed and a fresh tick value is taken after
                         // 10 ms. The new value is not checked again.
-                        if (synctokens.ContainsKey(tokenID) || File.Exists(Path.Combine("" + Config.get_rF5_logging_dir(), (tokenID + "." + Constants.FILE_SYNC))))
+                        if (synctokens.ContainsKey(tokenID) || File.Exists(Path.Combine("" + Config.get_rF5_logging_dir(), (tokenID + "." + FILE_SYNC))))
                         {
-                            File.Delete(Path.Combine("" + Config.get_rF5_logging_dir(), (tokenID + "." + Constants.FILE_SYNC)));
+                            File.Delete(Path.Combine("" + Config.get_rF5_logging_dir(), (tokenID + "." + FILE_SYNC)));
                             Thread.Sleep(10);
                             tokenID = DateTime.Now.Ticks;
                         }
                     }
-                    catch (Exception e) { ErrorLogger.writeLog(Constants.ERRORFILE, "sendMessageToEngineSync()", "filewatcher activity failure", e); }
+                    catch (Exception e) { LogManager.logError("EngineServiceManager", "CommunicationClientManager", "sendMessageToEngineSync()", "filewatcher activity failure", e); }
 
                     // Shutdown messages go without the ClientID prefix. All others start with it.
-                    Utilities.RsFileManager.writeFile(Path.Combine("" + Config.get_rF5_logging_dir(), (tokenID + "." + Constants.FILE_SYNC)),
-                            (!message.StartsWith(Manager.shutdownmessage) ? "" + ClientID : "") + message);
+                    FileSystemUtils.writeFile(Path.Combine("" + Config.get_rF5_logging_dir(), (tokenID + "." + FILE_SYNC)),
+                            (!message.StartsWith(Manager.shutdownmessage) ? "" + ClientID : "") + message, false);
 
                     int failcounter = 0;
                     // The reply is added to synctokens by the watcher thread, not here. The loop
@@ -119,7 +120,7 @@ namespace Reason.rsEngine
                             {
                                 bool restartFailed = false;
                                 checkEngineCommunications(true, out restartFailed);
-                                if (Manager.DebugMode) { Logger.getLogger().write(Constants.DEBUGFILE, "Debug - sendMessageToEngineSync() - after restart: " + restartFailed + " (passed)"); }
+                                if (Manager.DebugMode) { LogManager.logDebugEvent("EngineServiceManager", "Debug - sendMessageToEngineSync() - after restart: " + restartFailed + " (passed)"); }
                             }
                             else
                             {
@@ -131,11 +132,11 @@ namespace Reason.rsEngine
                                     // a time five minutes ahead.
                                     failed_sendMessageToEngineSync.add("" + failCounter, DateTime.Now.AddMinutes(5));
                                 }
-                                if (Manager.DebugMode) { Logger.getLogger().write(Constants.DEBUGFILE, "Debug - sendMessageToEngineSync() - failure count (" + failed_sendMessageToEngineSync.Count() + ")"); }
+                                if (Manager.DebugMode) { LogManager.logDebugEvent("EngineServiceManager", "Debug - sendMessageToEngineSync() - failure count (" + failed_sendMessageToEngineSync.Count() + ")"); }
                             }
                         }
                     }
-                    catch (Exception e) { ErrorLogger.writeLog(Constants.ERRORFILE, "sendMessageToEngineSync()", "general failure count error", e); }
+                    catch (Exception e) { LogManager.logError("EngineServiceManager", "CommunicationClientManager", "sendMessageToEngineSync()", "general failure count error", e); }
 
                     try
                     {
@@ -146,8 +147,8 @@ namespace Reason.rsEngine
                             synctokens = new Dictionary<long, string>();
                         }
                     }
-                    catch (Exception e) { ErrorLogger.writeLog(Constants.ERRORFILE, "sendMessageToEngineSync()", "dictionary failure", e); }
-                }catch(Exception e) { ErrorLogger.writeLog(Constants.ERRORFILE, "sendMessageToEngineSync()", "failure", e); }
+                    catch (Exception e) { LogManager.logError("EngineServiceManager", "CommunicationClientManager", "sendMessageToEngineSync()", "dictionary failure", e); }
+                }catch(Exception e) { LogManager.logError("EngineServiceManager", "CommunicationClientManager", "sendMessageToEngineSync()", "failure", e); }
 
                 // Empty when no reply arrived or an exception was logged above.
                 return response;
@@ -159,7 +160,7 @@ namespace Reason.rsEngine
                 try
                 {
                     tokenProcessing(e.FullPath);
-                }catch(Exception eex) { ErrorLogger.writeLog(Constants.ERRORFILE, "fileSystemWatcherClientListenerSync_Changed()", "failure", eex); }
+                }catch(Exception eex) { LogManager.logError("EngineServiceManager", "CommunicationClientManager", "fileSystemWatcherClientListenerSync_Changed()", "failure", eex); }
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -168,7 +169,7 @@ namespace Reason.rsEngine
                 try
                 {
                     tokenProcessing(e.FullPath);
-                }catch(Exception eex) { ErrorLogger.writeLog(Constants.ERRORFILE, "fileSystemWatcherClientListenerSync_Created()", "failure", eex); }
+                }catch(Exception eex) { LogManager.logError("EngineServiceManager", "CommunicationClientManager", "fileSystemWatcherClientListenerSync_Created()", "failure", eex); }
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -205,20 +206,20 @@ namespace Reason.rsEngine
 
                     if (content == null || content == "")
                     {
-                        if (Manager.DebugMode) { Logger.getLogger().write(Constants.DEBUGFILE, "Debug - content == ''" + token); }
+                        if (Manager.DebugMode) { LogManager.logDebugEvent("EngineServiceManager", "Debug - content == ''" + token); }
                         return;
                     }
 
                     if (token == 0)
                     {
-                        if (Manager.DebugMode) { Logger.getLogger().write(Constants.DEBUGFILE, "Debug - content is empty"); }
+                        if (Manager.DebugMode) { LogManager.logDebugEvent("EngineServiceManager", "Debug - content is empty"); }
                         return;
                     }
 
                     // The first stored reply for a token wins, and later ones are discarded.
                     if (synctokens.ContainsKey(token))
                     {
-                        if (Manager.DebugMode) { Logger.getLogger().write(Constants.DEBUGFILE, "Debug - previous token exists.  " + token); }
+                        if (Manager.DebugMode) { LogManager.logDebugEvent("EngineServiceManager", "Debug - previous token exists.  " + token); }
                         return;
                     }
 
@@ -227,7 +228,7 @@ namespace Reason.rsEngine
                     TimeSpan span = new TimeSpan(DateTime.Now.Ticks - token);
                     if (span.TotalMinutes > 1)
                     {
-                        if (Manager.DebugMode) { Logger.getLogger().write(Constants.DEBUGFILE, "Debug - token is more than a min old.  " + token); }
+                        if (Manager.DebugMode) { LogManager.logDebugEvent("EngineServiceManager", "Debug - token is more than a min old.  " + token); }
                         return;
                     }
 
@@ -235,7 +236,7 @@ namespace Reason.rsEngine
                 }
                 catch (Exception e)
                 {
-                    ErrorLogger.writeLog(Constants.ERRORFILE, "tokenProcessing()", "failure", e);
+                    LogManager.logError("EngineServiceManager", "CommunicationClientManager", "tokenProcessing()", "failure", e);
                 }
             }
         }

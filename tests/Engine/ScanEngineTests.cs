@@ -168,5 +168,30 @@ namespace AlraVia.Tests.Engine
                 ScanManager.ScanErrorEvent -= handler;
             }
         }
+    
+        [Fact]
+        public void TheEngineServiceAnswersTheClientsFileDrops()
+        {
+            string folder = Path.Combine(Sandbox.Root, "EngineService");
+            Settings.setSetting("ENGINE_SERVICE_FOLDER", folder);
+            Manager.GE_SETUP = true;
+            try
+            {
+                Assert.False(EngineServiceManager.isEngineServiceIninitialized());
+                using (EngineService service = new EngineService(folder))
+                {
+                    Assert.True(EngineServiceManager.isEngineServiceIninitialized());
+                    Assert.True(EngineServiceManager.CommunicationClientManager.IsActive);
+                    EngineServiceManager.CommunicationClientManager.stop(true);
+                    Assert.True(service.Stopped.WaitOne(5000));
+                    Assert.False(EngineServiceManager.CommunicationClientManager.IsActive);
+                }
+            }
+            finally
+            {
+                Manager.GE_SETUP = false;
+                EngineServiceManager.CommunicationClientManager.stop(false);
+            }
+        }
     }
 }
