@@ -24,6 +24,9 @@ namespace AlraVia.Stubs
         private readonly FileSystemWatcher watcher;
         private readonly HashSet<string> taken = new HashSet<string>();
 
+        [System.Runtime.InteropServices.DllImport("libc", SetLastError = true)]
+        private static extern int link(string existing, string created);
+
         public EngineService(string folder)
         {
             Folder = folder;
@@ -58,8 +61,21 @@ namespace AlraVia.Stubs
             else reply = "unknown request: " + message;
             Interlocked.Increment(ref Answered);
             string answer = Path.Combine(Folder, Path.GetFileNameWithoutExtension(path) + ".txt");
-            // Written in place: the client reacts to the write (a file moved in raises no change).
-            File.WriteAllText(answer, reply);
+            // The answer appears whole: written beside the folder, linked in, then touched so the
+            // client's watcher (which listens to changes only) sees it; one written in place can
+            // be read while still empty, and the client drops an empty answer.
+            string draft = Path.Combine(Path.GetDirectoryName(Folder.TrimEnd(Path.DirectorySeparatorChar)), Path.GetFileName(answer) + ".draft");
+            File.WriteAllText(draft, reply);
+            try
+            {
+                if (link(draft, answer) != 0) throw new IOException("link failed");
+                File.Delete(draft);
+                File.SetLastWriteTimeUtc(answer, DateTime.UtcNow);
+            }
+            catch (Exception)
+            {
+                File.Move(draft, answer);
+            }
             if (stop) Stopped.Set();
         }
 

@@ -35,7 +35,7 @@ namespace AlraVia.Tests.Engine
     /// <summary>
     /// Scans of a home folder laid out as a new user's: two downloads and a start-up program the
     /// API stand-in knows as bad (known_bad.txt), a program a path signature names
-    /// (signatures.txt), and clean files.
+    /// (signatures.txt), a Firefox search engine a URL signature names, and clean files.
     /// </summary>
     [Collection(Sandbox.Collection)]
     public class ScanEngineTests : IClassFixture<ApiServerFixture>
@@ -63,6 +63,8 @@ namespace AlraVia.Tests.Engine
             clean = write(Path.Combine(home, "Downloads", "editor.exe"), "a clean program");
             write(Path.Combine(home, "Downloads", "notes.txt"), Trojan);
             write(Path.Combine(temp, "installer.tmp.exe"), "another clean program");
+            write(Path.Combine(appData, "Mozilla", "Firefox", "profiles.ini"), "[Profile0]\nName=default\nIsRelative=1\nPath=Profiles/x1.default\nDefault=1\n");
+            write(Path.Combine(appData, "Mozilla", "Firefox", "Profiles", "x1.default", "search.json"), "{\"engines\":[{\"_name\":\"Quick Search\",\"_urls\":[{\"_url\":\"http://search.quicksearchbar.example/?q={searchTerms}\"}]}]}");
         }
 
         private static string write(string path, string content)
@@ -74,7 +76,8 @@ namespace AlraVia.Tests.Engine
 
         private static List<string> found(ScanResults results)
         {
-            return results.ScanDetectionObjects.Select(d => Path.GetFileName(d.DetectionObjectPath) + "=" + d.DetectionName + "/" + d.Risk).OrderBy(d => d).ToList();
+            return results.ScanDetectionObjects.Select(d => (d is ScanDetectionObject.DetectionBrowserObject ? ((ScanDetectionObject.DetectionBrowserObject)d).BrowserName : Path.GetFileName(d.DetectionObjectPath))
+                + "=" + d.DetectionName + "/" + d.Risk).OrderBy(d => d).ToList();
         }
 
         [Fact]
@@ -82,10 +85,11 @@ namespace AlraVia.Tests.Engine
         {
             ScanResults results = ScanManager.scan(ScanTypes.QuickScan, null, false);
 
-            Assert.Equal(new[] { "free_player_setup.exe=Trojan.Agent.Sample/" + Risks.Critical, "qsbupdate.exe=PUP.QuickSearchBar/" + Risks.Medium, "updater.exe=Adware.Bundler.Sample/" + Risks.High }, found(results));
+            Assert.Equal(new[] { "free_player_setup.exe=Trojan.Agent.Sample/" + Risks.Critical, "Mozilla Firefox=QuickSearch/" + Risks.Risky,
+                "qsbupdate.exe=PUP.QuickSearchBar/" + Risks.Medium, "updater.exe=Adware.Bundler.Sample/" + Risks.High }, found(results));
             Assert.Equal(ScanErrors.None, results.Error);
             Assert.Contains(server.ScannedHashes, h => h == FileSystemUtils.fileSHA1(clean));
-            Assert.Equal(3, ScanManager.getThreatCount());
+            Assert.Equal(4, ScanManager.getThreatCount());
 
             // After a restart the program reads the results back from the cache.
             ScanManager.currentScanResults = null;
@@ -93,7 +97,7 @@ namespace AlraVia.Tests.Engine
             Assert.Equal(results.ID, ScanResults.getLastScanResultsID(out date));
             Assert.Equal(ScanTypes.Quick, ScanResults.getLastScanType());
             Assert.Equal(found(results), found(ScanResultsCache.Load(ScanResultsCache.GetCachedResultsFile(), false)));
-            Assert.Equal(3, ScanResultsCache.getUnhandledDetectionsCount());
+            Assert.Equal(4, ScanResultsCache.getUnhandledDetectionsCount());
         }
 
         [Fact]
@@ -129,7 +133,7 @@ namespace AlraVia.Tests.Engine
             QuarantineItem item = Quarantine.getQuarantinedItems().Single();
             Assert.Equal(downloads, item.OriginalPath);
             Assert.Equal("Trojan.Agent.Sample", item.DetectionName);
-            Assert.Equal(2, ScanResultsCache.getUnhandledDetectionsCount());
+            Assert.Equal(3, ScanResultsCache.getUnhandledDetectionsCount());
 
             Assert.True(Quarantine.restore(item.ID));
             Assert.Equal(Trojan, File.ReadAllText(downloads));
@@ -139,7 +143,8 @@ namespace AlraVia.Tests.Engine
         [Fact]
         public void AnExcludedPathIsNotReportedByTheNextScan()
         {
-            ScanManager.scan(ScanTypes.Quick, null, false);
+            ScanResults first = ScanManager.scan(ScanTypes.Quick, null, false);
+            Exclusions.AddToList(new Exclusions.Exclusion(ScanDetectionObject.ObjectTypes.Browser, first.ScanDetectionObjects.Single(d => d.ObjectType == ScanDetectionObject.ObjectTypes.Browser).DetectionObjectPath));
             Exclusions.AddToList(new Exclusions.Exclusion(ScanDetectionObject.ObjectTypes.File, startup));
             Exclusions.AddToList(new Exclusions.Exclusion(ScanDetectionObject.ObjectTypes.Folder, Path.GetDirectoryName(signed)));
 
@@ -159,7 +164,7 @@ namespace AlraVia.Tests.Engine
             {
                 ScanResults results = ScanManager.scan(ScanTypes.Quick, null, false);
 
-                Assert.Equal(new[] { "qsbupdate.exe=PUP.QuickSearchBar/" + Risks.Medium }, found(results));
+                Assert.Equal(new[] { "Mozilla Firefox=QuickSearch/" + Risks.Risky, "qsbupdate.exe=PUP.QuickSearchBar/" + Risks.Medium }, found(results));
                 Assert.Equal(ScanErrors.CloudUnavailable, results.Error);
                 Assert.Contains(ScanErrors.CloudUnavailable, errors);
             }
@@ -192,6 +197,19 @@ namespace AlraVia.Tests.Engine
                 Manager.GE_SETUP = false;
                 EngineServiceManager.CommunicationClientManager.stop(false);
             }
+        }
+
+        [Fact]
+        public void PEHeaderReadsAProgramsImportsAndTellsOtherFilesApart()
+        {
+            PEHeader program = new PEHeader(typeof(ApiServer).Assembly.Location, true, true, true, true);
+            PEHeader text = new PEHeader(clean, true, true, true, true);
+
+            Assert.True(program.IsPE);
+            Assert.Equal("f34d5f2d4577ed6d9ceec516c1f5a744", program.ImpHash);
+            Assert.Contains(program.SectionMD5s.Keys, name => name.StartsWith(".text"));
+            Assert.InRange(program.FileEntropy, 0.1, 8.0);
+            Assert.False(text.IsPE);
         }
     }
 }

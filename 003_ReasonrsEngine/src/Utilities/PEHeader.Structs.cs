@@ -116,9 +116,10 @@ namespace Reason.rsEngine.Utilities
             finally { handle.Free(); }
         }
 
+        // A PE32 optional header is 224 bytes at most; a PE32+ (64-bit) one is 240.
         public bool Is32BitHeader
         {
-            get { return (fileHeader.Characteristics & 0x0100) == 0x0100; }
+            get { return fileHeader.SizeOfOptionalHeader <= 224; }
         }
 
         public IMAGE_OPTIONAL_HEADER32 OptionalHeader32 { get { return optionalHeader32; } }
