@@ -133,6 +133,9 @@ namespace AlraVia
             {
                 case Features.Home:
                     return new ctlFeature_Home();
+                case Features.Settings: case Features.Settings_Protection: case Features.Settings_Schedules: case Features.Settings_Connections: return new ctlFeature_Settings(feature);
+                case Features.Stats: return new ctlFeature_Stats();
+                case Features.Subscription: case Features.Subscription_Buy: case Features.Subscription_Activate: return new ctlFeature_Subscription(feature);
                 default:
                     return null;
             }

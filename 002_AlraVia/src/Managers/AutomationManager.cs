@@ -11,7 +11,7 @@ namespace AlraVia.Managers
     /// What the program sets up to run without the user: the daily scheduled scan in the Task
     /// Scheduler and the "scan with" entries of the file and folder context menus.
     /// </summary>
-    internal static class AutomationManager
+    internal static partial class AutomationManager
     {
         internal enum ContentMenuTypes
         {
