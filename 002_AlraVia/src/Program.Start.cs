@@ -35,17 +35,11 @@ namespace AlraVia
         internal const string POST_UNINSTALL_REPORT = "POST_UNINSTALL_REPORT_";
         internal const string BF_SETTING_KEY = "Scan";
         internal const string PATH_PREFIX = "";
-        internal const string UNCHECKY_UNINSTALLER = "uninstall.exe";
         internal const string SUPPORT_PAGE_URL = "https://www.alravia.example/support";
 
-        internal const string TASK_SCHEDULER_HTTP_POST_SCAN_REPORT = "https://www.alravia.example/report?uuid=";
-        internal const string UPGRADE_PAGE_URL = "https://www.alravia.example/upgrade?uuid=";
         internal const string URL_PARAM_PARTNER = "&partner=";
         internal const string URL_PARAM_SOURCE = "&source=";
         internal const string URL_PARAM_REFERRER = "&referrer=";
-        internal const string URL_LANGUAGE_PLACEHOLDER = "{LANGUAGE}";
-        internal const string URL_LANGUAGE_PARAM = "&lang=";
-        internal const string URL_LANGUAGE_SUFFIX = "";
 
         /// <summary>Commands a second start hands to the running copy (setExplorerLock).</summary>
         internal const string INSTANCE_COMMAND_SHOW = "SHOW";
@@ -397,29 +391,6 @@ namespace AlraVia
                 EventLogManager.addQueuedEventLog(new EventLogManager.EventLog(LOG_SCHEDULED_SCAN, "", SCHEDULED_SCAN_STARTED, "", 0, 0, 0, 0, 0, 0, 0, CurrentVersion));
                 LoadFeatureEx(frmMain.Features.Scan, SCHEDULED_SCAN_PARAMETER, true);
             }
-        }
-
-        #endregion
-
-        #region Uninstall and upgrade
-
-        /// <summary>Starts the product's uninstaller elevated.</summary>
-        internal static void runUninstall()
-        {
-            ProcessesUtils.executeProcessElevated(Path.Combine(Manager.CurrentDirectory, UNCHECKY_UNINSTALLER), "", ProcessWindowStyle.Normal);
-        }
-
-        /// <summary>The report page for the given page and source, with the install's parameters.</summary>
-        internal static string getReportUrl(string page, string source)
-        {
-            return completeUrl(string.Concat(page, Manager.UUID, URL_PARAM_PARTNER, Settings.getSettingString(SETTING_INSTALL_PARTNER_NAME),
-                URL_PARAM_SOURCE, source, URL_PARAM_REFERRER, Settings.getSettingString(SETTING_REFERRER), URL_LANGUAGE_PLACEHOLDER));
-        }
-
-        /// <summary>Fills a language placeholder still in the url with the current language.</summary>
-        internal static string completeUrl(string url)
-        {
-            return url.Replace(URL_LANGUAGE_PLACEHOLDER, URL_LANGUAGE_PARAM + LanguageManager.CurrentLanguage.ToLower() + URL_LANGUAGE_SUFFIX);
         }
 
         #endregion

@@ -35,7 +35,7 @@ namespace Reason.rsEngine
         private const string DefaultServer = "http://127.0.0.1:8791/";
         private const int TimeoutMS = 30000;
 
-        private static string serverURL()
+        internal static string serverURL()
         {
             string url = Settings.getSettingString(ServerSetting);
             if (url.Length == 0) url = DefaultServer;

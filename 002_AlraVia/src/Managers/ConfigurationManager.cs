@@ -30,7 +30,7 @@ namespace AlraVia.Managers {
 
 		private static bool _EnableRegisterUser = false;
 
-		private static bool _EnablePreUninstall = false;
+		private static bool _EnablePreUninstall = true;
 
 		private static bool _EnableSilentUnchecky = false;
 
@@ -194,7 +194,11 @@ namespace AlraVia.Managers {
 			return LicenseMode;
 		}
 
-		/// <summary>The pre-uninstall offer to enhance protection is the pre-uninstall feature.</summary>
+		/// <summary>
+		/// The offer to enhance protection (the scan offered before an ICB install is removed, and the
+		/// ICB helper's background run) is the pre-uninstall feature; this build ships its dialog, so it
+		/// is on.
+		/// </summary>
 		internal static bool showReccomendToEnhanceProtection() {
 			return EnablePreUninstall;
 		}
