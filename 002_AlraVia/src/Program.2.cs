@@ -188,14 +188,15 @@ namespace AlraVia
                     {
                         if (action != ConfigurationManager.PreUninstallActions.Uninstall)
                         {
+                            ConfigurationManager.PreUninstallActions offered = action;
                             using (var l = new frmPreUninstall(action))
                             {
                                 l.ShowDialog();
                                 action = l.getUserSelectedAction();
                             }
-                            // The marker is written under the action the user picked, which may
-                            // differ from the key checked above.
-                            Settings.setSetting(POST_UNINSTALL_REPORT + action.ToString().Replace(BF_SETTING_KEY, "").ToUpper(), DateTime.Now.Ticks.ToString());
+                            // The marker is written under the offered action, the key checked
+                            // above, whatever the user picked, so the offer is made once.
+                            Settings.setSetting(POST_UNINSTALL_REPORT + offered.ToString().Replace(BF_SETTING_KEY, "").ToUpper(), DateTime.Now.Ticks.ToString());
                         }
                     }
                     else
