@@ -110,6 +110,13 @@ namespace AlraVia.Tests.Uninstall
             return copies;
         }
 
+        private void KillCopies()
+        {
+            foreach (int pid in Copies().Keys)
+                try { Process.GetProcessById(pid).Kill(); } catch (Exception ex) when (ex is ArgumentException || ex is InvalidOperationException) { }
+            WaitFor(() => Copies().Count == 0, 10);
+        }
+
         private bool Relaunched(string argument)
         {
             return WaitFor(() => Copies().Values.Any(line => line.Contains("AlraVia.exe") && line.Contains(argument)), 60);
@@ -154,9 +161,8 @@ namespace AlraVia.Tests.Uninstall
 
             Assert.True(Relaunched("/scannow"), "no scan was started");
             Assert.False(Ran("uninstaller"));
+            KillCopies();
             string offered = ReadSettings()["POST_UNINSTALL_REPORT_PRE"];
-            foreach (int pid in Copies().Keys)
-                Process.GetProcessById(pid).Kill();
 
             Exits(Start("/uninstalllate"));
             Assert.True(WaitFor(() => Ran("uninstaller"), 10), "the second time the uninstaller did not start");
@@ -186,6 +192,7 @@ namespace AlraVia.Tests.Uninstall
 
             Assert.True(Relaunched("/subscribenow"), "the subscription page was not opened");
             Assert.False(Ran("uninstaller"));
+            KillCopies();
             Assert.Equal("POST_UNINSTALL_REPORT_", ReadSettings()["RUN_POST_SCAN"]);
             Assert.Contains("page=postscanreport&from=postscanreport", File.ReadAllText(Path.Combine(data, "AlraVia", "Logs", "engine.log")));
         }
@@ -197,8 +204,7 @@ namespace AlraVia.Tests.Uninstall
             Exits(Start("/uninstallpostscan"));
             Assert.True(Relaunched("/showToUser"), "the program was not shown");
             Assert.False(Ran("uninstaller"));
-            foreach (int pid in Copies().Keys)
-                Process.GetProcessById(pid).Kill();
+            KillCopies();
 
             SetSetting("POST_UNINSTALL_REPORT_PRE", DateTime.Now.Ticks.ToString());
             Exits(Start("/uninstallpostscan"));
@@ -207,8 +213,7 @@ namespace AlraVia.Tests.Uninstall
 
         public void Dispose()
         {
-            foreach (int pid in Copies().Keys)
-                try { Process.GetProcessById(pid).Kill(); } catch (Exception ex) when (ex is ArgumentException || ex is InvalidOperationException) { }
+            KillCopies();
             try { Directory.Delete(home, true); } catch (IOException) { }
         }
 
