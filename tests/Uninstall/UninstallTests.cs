@@ -17,15 +17,38 @@ namespace AlraVia.Tests.Uninstall
     /// each run; an install from a bundle (ICB) carries its BundleId in the registry. The dialog's
     /// buttons are clicked through the X server, as a user would.
     /// </summary>
-    public class UninstallTests : IClassFixture<ApiServerFixture>, IDisposable
+    public class UninstallTests : IClassFixture<ApiServerFixture>, IClassFixture<UninstallTests.ProgramCopy>, IDisposable
     {
+        /// <summary>
+        /// The program in a folder of its own: its copies find and stop one another by their path,
+        /// so the copies of other tests stay out of these.
+        /// </summary>
+        public sealed class ProgramCopy : IDisposable
+        {
+            public readonly string Folder = Path.Combine(Path.GetTempPath(), "alravia-program-" + Guid.NewGuid().ToString("N"));
+
+            public ProgramCopy()
+            {
+                Directory.CreateDirectory(Folder);
+                foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
+                    File.Copy(file, Path.Combine(Folder, Path.GetFileName(file)));
+            }
+
+            public void Dispose()
+            {
+                try { Directory.Delete(Folder, true); } catch (IOException) { }
+            }
+        }
+
         private readonly string home = Path.Combine(Path.GetTempPath(), "alravia-uninstall-" + Guid.NewGuid().ToString("N"));
         private readonly string data;
         private readonly ApiServerFixture api;
+        private readonly string program;
 
-        public UninstallTests(ApiServerFixture api)
+        public UninstallTests(ApiServerFixture api, ProgramCopy copy)
         {
             this.api = api;
+            program = Path.Combine(copy.Folder, "AlraVia.exe");
             data = Path.Combine(home, ".local", "share");
             Directory.CreateDirectory(Path.Combine(data, "AlraVia"));
             WriteSettings(new Dictionary<string, string> { { "UNINSTALLER", Script("uninstaller") }, { "API_SERVER", api.Server.Address } });
@@ -66,7 +89,6 @@ namespace AlraVia.Tests.Uninstall
 
         private Process Start(params string[] args)
         {
-            string program = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AlraVia.exe");
             ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + program + "\" " + string.Join(" ", args)) { UseShellExecute = false };
             info.EnvironmentVariables["HOME"] = home;
             info.EnvironmentVariables["XDG_DATA_HOME"] = data;
