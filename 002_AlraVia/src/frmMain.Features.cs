@@ -133,6 +133,8 @@ namespace AlraVia
             {
                 case Features.Home:
                     return new ctlFeature_Home();
+                case Features.Browsers:
+                    return new ctlFeature_Browsers();
                 default:
                     return null;
             }

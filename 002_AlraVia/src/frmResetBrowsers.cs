@@ -5,7 +5,7 @@ namespace AlraVia {
     using System.Collections.Generic;
     using System.Drawing;
     using System.Windows.Forms;
-    using ByteFence.BaseControls;
+    using AlraVia.BaseControls;
     using AlraVia.GUI;
     using AlraVia.Managers;
     using Reason.rsEngine;
@@ -65,7 +65,7 @@ namespace AlraVia {
                 this.setFocusOffset(-4);
                 this.setEdgeRounding(5);
                 this.InitializeComponent();
-                this.Text = "ByteFence";
+                this.Text = "AlraVia";
                 this.lblHeader.Font = ResourceManager.getSystemFontBold();
                 this.lblHeader.ForeColor = ColorTable.ColorFaceOnWhiteDefault;
                 // Messages of five characters or fewer, including empty ones, fall back to the
@@ -80,7 +80,7 @@ namespace AlraVia {
                 if(risk) {
                     this.rdoProviderYahoo.ColorControlFilled = ColorTable.ColorButtonOKBackRisk;
                 }
-                this.rdoProviderYahoo.Text = string.Concat("ByteFence - ", LanguageManager.getString("WPMSP_Key1", null), "");
+                this.rdoProviderYahoo.Text = string.Concat("AlraVia - ", LanguageManager.getString("WPMSP_Key1", null), "");
                 this.rdoProviderBing.Font = ResourceManager.getSystemFont();
                 this.rdoProviderBing.ForeColor = ColorTable.ColorFaceOnWhiteDefault;
                 if(risk) {
@@ -189,7 +189,7 @@ namespace AlraVia {
             this.DialogResult = DialogResult.Cancel;
         }
 
-        private void htmlEULA_LinkClicked(object sender, AlraVia.GUI.HtmlRenderer.Core.Entities.HtmlLinkClickedEventArgs e) {
+        private void htmlEULA_LinkClicked(object sender, TheArtOfDev.HtmlRenderer.Core.Entities.HtmlLinkClickedEventArgs e) {
             try {
                 if(e.Link.StartsWith("www.")) {
                     ProcessesUtils.executeProcessWebBrowser(e.Link, true);
@@ -242,7 +242,7 @@ namespace AlraVia {
             this.rdoProviderYahoo.Size = new Size(140, 0x11);
             this.rdoProviderYahoo.TabIndex = 7;
             this.rdoProviderYahoo.TabStop = true;
-            this.rdoProviderYahoo.Text = "ByteFence - Yahoo";
+            this.rdoProviderYahoo.Text = "AlraVia - Yahoo";
             this.rdoProviderYahoo.UseVisualStyleBackColor = true;
             this.rdoProviderYahoo.CheckedChanged += new EventHandler(this.rdoProviderYahoo_CheckedChanged);
             this.rdoProviderBing.AutoSize = true;
@@ -281,7 +281,7 @@ namespace AlraVia {
             this.htmlEULA.TabIndex = 11;
             this.htmlEULA.Text = "htmlEULA";
             this.htmlEULA.Visible = false;
-            this.htmlEULA.LinkClicked += new EventHandler<AlraVia.GUI.HtmlRenderer.Core.Entities.HtmlLinkClickedEventArgs>(this.htmlEULA_LinkClicked);
+            this.htmlEULA.LinkClicked += new EventHandler<TheArtOfDev.HtmlRenderer.Core.Entities.HtmlLinkClickedEventArgs>(this.htmlEULA_LinkClicked);
             this.lblHeaderSub.AutoSize = true;
             this.lblHeaderSub.Location = new Point(0x19, 0x73);
             this.lblHeaderSub.Name = "lblHeaderSub";

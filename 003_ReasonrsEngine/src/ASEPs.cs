@@ -70,6 +70,16 @@ namespace Reason.rsEngine
     {
         public string FilePath = "";
         public string Source = "";
+        /// <summary>The auto-start type (one of the names ASEPUtils lists per browser) and the entry's name.</summary>
+        public string ASEP = "";
+        public string DisplayName = "";
+        /// <summary>What the type records beside the file (a name, a command, a location) and its class.</summary>
+        public string Data1 = "";
+        public string Data2 = "";
+        public string Data3 = "";
+        public string CLSID = "";
+        public string CLSIDName = "";
+        public FileObject FileObject;
         public List<ResourceObjectDirectoryPath> ResourceObjectDirectoryPaths = new List<ResourceObjectDirectoryPath>();
         public List<ResourceObjectFilePath> ResourceObjectFilePaths = new List<ResourceObjectFilePath>();
         public List<ResourceObjectRegistryKey> ResourceObjectRegistryKeys = new List<ResourceObjectRegistryKey>();
@@ -127,7 +137,7 @@ namespace Reason.rsEngine
             }
             foreach (string manifest in getGoogleChromeExtensions())
             {
-                ASEPObject asep = new ASEPObject { FilePath = manifest, Source = "Google Chrome Extension" };
+                ASEPObject asep = new ASEPObject { FilePath = manifest, Source = "Google Chrome Extension", ASEP = StringLookup.Strings.Get(18436), DisplayName = WebBrowserUtils.Chrome.getMaifestName(manifest) };
                 asep.ResourceObjectChromeExtensions.Add(new ResourceObjectChromeExtension { ID = Path.GetFileName(Path.GetDirectoryName(Path.GetDirectoryName(manifest))), ManifestPath = manifest });
                 aseps.Add(asep);
             }
@@ -172,6 +182,21 @@ namespace Reason.rsEngine
             foreach (ASEPObject asep in getASEPs())
             {
                 if (File.Exists(asep.FilePath) && string.Equals(new FileObject(asep.FilePath).MD5, md5, StringComparison.OrdinalIgnoreCase)) aseps.Add(asep);
+            }
+        }
+
+        /// <summary>
+        /// Adds the auto-start entries of the type (any type when asep is empty) that start a file
+        /// with this MD5 (any file when md5 is empty).
+        /// </summary>
+        public static void getASEPMatchingResourceObjects(string md5, string asep, ref List<ASEPObject> aseps)
+        {
+            if (aseps == null) aseps = new List<ASEPObject>();
+            foreach (ASEPObject item in getASEPs())
+            {
+                if (asep.Length > 0 && item.ASEP != asep) continue;
+                if (md5.Length > 0 && !(File.Exists(item.FilePath) && string.Equals(new FileObject(item.FilePath).MD5, md5, StringComparison.OrdinalIgnoreCase))) continue;
+                aseps.Add(item);
             }
         }
 

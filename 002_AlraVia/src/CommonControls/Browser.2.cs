@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Threading;
-using Reason.rsEngine.Utilities.WebBrowserUtils;
+using static Reason.rsEngine.Utilities.WebBrowserUtils;
 using AlraVia.Managers;
 using AlraVia.GUI.Utilities;
 namespace AlraVia.CommonControls

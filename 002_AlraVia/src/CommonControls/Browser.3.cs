@@ -1,5 +1,5 @@
 using Reason.rsEngine;
-using Reason.rsEngine.Utilities.WebBrowserUtils;
+using static Reason.rsEngine.Utilities.WebBrowserUtils;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -6,43 +6,32 @@ namespace AlraVia.CommonControls
 {
     internal partial class Browser : UserControl
     {
-        private sealed partial class f
+        private sealed partial class BrowserScan
         {
             /// <summary>
             /// Holds the state one progress update needs, so the update can run later, apart from
             /// the loop that checks each browser entry.
             /// </summary>
-            internal sealed class t
+            internal sealed class AsepProgress
             {
                 /// <summary>
-                /// Must be assigned before XlFJOuKeUN runs, because that method reads both the
+                /// Must be assigned before ShowProgress runs, because that method reads both the
                 /// current browser and its entry list through this reference.
                 /// </summary>
-                public f fn;
+                public BrowserScan owner;
                 /// <summary>
                 /// Position of the entry being checked in the current browser's list. It is read as
                 /// the numerator of the progress ratio.
                 /// </summary>
                 public int asepindex;
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-                public t()
-                {
-                    InitializeRuntime();
-                    a6q0rhs2Bg3yk7di9ctt(this);
-                }
-                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-                public void XlFJOuKeUN()
+                public void ShowProgress()
                 {
                     // Progress runs 0 to 60 while asepindex stays within the entry count,
                     // truncated toward zero; for example, index 7 of 9 entries gives 7 / 9 * 60 =
                     // 46.67, shown as 46. Both operands are cast to double first, since integer
                     // division would give 0 for every index below the count.
-                    fn.ey.lWUIpSnSyO((int)((double)asepindex / (double)IhI54Js2qRn0w8HnCDdx(fn.ASEPs[fn.ey.WebBrowser]) * 60d));
-                }
-                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-                internal static void InitializeRuntime()
-                {
-                    Abv9LVGLme6DnuTi2C.QG1JNMDDCVMQeEY2Tq.cTij2HGzKFu9y();
+                    owner.browser.SetProgress((int)((double)asepindex / (double)IhI54Js2qRn0w8HnCDdx(owner.ASEPs[owner.browser.WebBrowser]) * 60d));
                 }
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
                 internal static bool AlwaysTrue()
@@ -66,32 +55,21 @@ namespace AlraVia.CommonControls
             /// Holds one report line and the panel it belongs to, so the line can be added to the
             /// on-screen list in a separate call.
             /// </summary>
-            internal sealed class u
+            internal sealed class AsepEntry
             {
-                public t fo;
-                public f fp;
+                public AsepProgress progress;
+                public BrowserScan owner;
                 /// <summary>
-                /// Must be set before VVvJB2nayQ runs; it is passed to the Items collection as it
+                /// Must be set before AddToList runs; it is passed to the Items collection as it
                 /// stands.
                 /// </summary>
                 public ListViewItem oListViewItem;
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-                public u()
-                {
-                    InitializeRuntime();
-                    UG8UCws2ILvQqcnlYjZP(this);
-                }
-                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-                public void VVvJB2nayQ()
+                public void AddToList()
                 {
                     // ListView.Items.Add throws ArgumentException if this item already sits in a
                     // list view, so each captured item can be added only once.
-                    TZOEZes2ZTObgIjlDuyD(jUBtD0s2dZS5DWGlU6Md(fp.ey.listViewItems), oListViewItem);
-                }
-                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-                internal static void InitializeRuntime()
-                {
-                    Abv9LVGLme6DnuTi2C.QG1JNMDDCVMQeEY2Tq.cTij2HGzKFu9y();
+                    TZOEZes2ZTObgIjlDuyD(jUBtD0s2dZS5DWGlU6Md(owner.browser.listViewItems), oListViewItem);
                 }
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
                 internal static bool AlwaysTrue()
@@ -136,30 +114,19 @@ namespace AlraVia.CommonControls
                 }
             }
             /// <summary>
-            /// Same role as u: carries one report line and the panel reference until gBKJuv111Y
+            /// Same role as AsepEntry: carries one report line and the panel reference until AddToList
             /// adds the line to the list.
             /// </summary>
-            internal sealed class p
+            internal sealed class IeHomePageEntry
             {
-                public f fl;
+                public BrowserScan owner;
                 public ListViewItem oListViewItem;
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-                public p()
-                {
-                    InitializeRuntime();
-                    Y9KSbbs2hDBx7txvqN9K(this);
-                }
-                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-                public void gBKJuv111Y()
+                public void AddToList()
                 {
                     // The same single-add rule holds here: an item already placed in a list view
                     // makes this call throw.
-                    pBpBYfs2nUHwUN3ypcbR(X1YtAJs2ga8dfdTjr1l1(fl.ey.listViewItems), oListViewItem);
-                }
-                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-                internal static void InitializeRuntime()
-                {
-                    Abv9LVGLme6DnuTi2C.QG1JNMDDCVMQeEY2Tq.cTij2HGzKFu9y();
+                    pBpBYfs2nUHwUN3ypcbR(X1YtAJs2ga8dfdTjr1l1(owner.browser.listViewItems), oListViewItem);
                 }
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
                 internal static bool AlwaysTrue()
@@ -183,28 +150,17 @@ namespace AlraVia.CommonControls
                 }
             }
             /// <summary>
-            /// Third carrier of a report line; hTFJs3MV6v adds its item to the on-screen list the
+            /// Third carrier of a report line; AddToList adds its item to the on-screen list the
             /// same way.
             /// </summary>
-            internal sealed class q
+            internal sealed class IeSearchScopeEntry
             {
-                public f fm;
+                public BrowserScan owner;
                 public ListViewItem oListViewItem;
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-                public q()
+                public void AddToList()
                 {
-                    InitializeRuntime();
-                    oRxbOes2XeBpGUJgksZD(this);
-                }
-                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-                public void hTFJs3MV6v()
-                {
-                    wEuFaTs29BAqLeATnxyU(t19uaYs2RkBfxAqQpYZM(fm.ey.listViewItems), oListViewItem);
-                }
-                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-                internal static void InitializeRuntime()
-                {
-                    Abv9LVGLme6DnuTi2C.QG1JNMDDCVMQeEY2Tq.cTij2HGzKFu9y();
+                    wEuFaTs29BAqLeATnxyU(t19uaYs2RkBfxAqQpYZM(owner.browser.listViewItems), oListViewItem);
                 }
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
                 internal static bool AlwaysTrue()
@@ -234,19 +190,8 @@ namespace AlraVia.CommonControls
         /// </summary>
         private sealed class v
         {
-            public Browser fq;
+            public Browser browser;
             public BrowserManager.ResetBrowserProviders resetBrowserProvider;
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            public v()
-            {
-                InitializeRuntime();
-                caxdQDs28ZoGFXk7RbdB(this);
-            }
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            internal static void InitializeRuntime()
-            {
-                Abv9LVGLme6DnuTi2C.QG1JNMDDCVMQeEY2Tq.cTij2HGzKFu9y();
-            }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             internal static bool AlwaysTrue()
             {
@@ -276,12 +221,6 @@ namespace AlraVia.CommonControls
             /// before any line is added.
             /// </summary>
             public int count;
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            public w()
-            {
-                HA9DL9s2GrUEYIs1JweM();
-                sY3bkFs210mdCi7ooJVW(this);
-            }
         }
     }
 }

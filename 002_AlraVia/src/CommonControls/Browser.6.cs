@@ -7,9 +7,7 @@ using Reason;
 using Reason.rsEngine;
 using AlraVia.Managers;
 using Reason.rsEngine.Utilities;
-using Reason.rsEngine.Utilities.WebBrowserUtils;
-using AlraVia.GUI.BaseControls;
-using Label = AlraVia.GUI.BaseControls.Label;
+using static Reason.rsEngine.Utilities.WebBrowserUtils;
 
 namespace AlraVia.CommonControls
 {
@@ -56,7 +54,7 @@ namespace AlraVia.CommonControls
 									// The browser is ended again before every item, not once per
 									// pass, so it cannot hold its settings open between deletions.
 									KillProcessByFilePath(GetInternetExplorerPath(), true, false);
-									if (GetGroup(itemState.oListViewItem) != null && StringEquals(GetGroupName(GetGroup(itemState.oListViewItem)), "Homepages") && GetTag(itemState.oListViewItem) != null)
+									if (GetGroup(itemState.oListViewItem) != null && StringEquals(GetGroupName(GetGroup(itemState.oListViewItem)), GroupHomepages) && GetTag(itemState.oListViewItem) != null)
 									{
 										string homePage = GetTag(itemState.oListViewItem).ToString();
 										DeleteInternetExplorerHomePage(homePage);
@@ -66,7 +64,7 @@ namespace AlraVia.CommonControls
 									// The Tag is type-checked before the cast, so an item whose
 									// Tag is of another type is skipped with no deletion and no
 									// log entry.
-									if (GetGroup(itemState.oListViewItem) != null && StringEquals(GetGroupName(GetGroup(itemState.oListViewItem)), "Searches") && GetTag(itemState.oListViewItem) != null && GetTag(itemState.oListViewItem) is Reason.rsEngine.Utilities.WebBrowserUtils.InternetExplorer.SearchScope)
+									if (GetGroup(itemState.oListViewItem) != null && StringEquals(GetGroupName(GetGroup(itemState.oListViewItem)), GroupSearches) && GetTag(itemState.oListViewItem) != null && GetTag(itemState.oListViewItem) is Reason.rsEngine.Utilities.WebBrowserUtils.InternetExplorer.SearchScope)
 									{
 										Reason.rsEngine.Utilities.WebBrowserUtils.InternetExplorer.SearchScope searchScope = (Reason.rsEngine.Utilities.WebBrowserUtils.InternetExplorer.SearchScope)GetTag(itemState.oListViewItem);
 										DeleteInternetExplorerSearchScope(searchScope.ID);
@@ -77,7 +75,7 @@ namespace AlraVia.CommonControls
 								else if (fr.browser.WebBrowser == WebBrowsers.Firefox)
 								{
 									KillProcessByFilePath(GetFirefoxPath(), true, false);
-									if (GetGroup(itemState.oListViewItem) != null && StringEquals(GetGroupName(GetGroup(itemState.oListViewItem)), "Homepages") && GetTag(itemState.oListViewItem) != null)
+									if (GetGroup(itemState.oListViewItem) != null && StringEquals(GetGroupName(GetGroup(itemState.oListViewItem)), GroupHomepages) && GetTag(itemState.oListViewItem) != null)
 									{
 										string text = GetTag(itemState.oListViewItem).ToString();
 										// The Firefox homepage delete takes no argument; the Tag
@@ -86,7 +84,7 @@ namespace AlraVia.CommonControls
 										AddEventLog(new Reason.rsEngine.EventLogManager.EventLog("删除", text, "Mozilla Firefox", "浏览器主页", 0, 0, 0, 0, 0, 0, 0, (string)GetCurrentVersion()));
 										removedhomepage = true;
 									}
-									if (GetGroup(itemState.oListViewItem) != null && StringEquals(GetGroupName(GetGroup(itemState.oListViewItem)), "Searches") && GetTag(itemState.oListViewItem) != null && GetTag(itemState.oListViewItem) is Reason.rsEngine.Utilities.WebBrowserUtils.Firefox.SearchPlugin)
+									if (GetGroup(itemState.oListViewItem) != null && StringEquals(GetGroupName(GetGroup(itemState.oListViewItem)), GroupSearches) && GetTag(itemState.oListViewItem) != null && GetTag(itemState.oListViewItem) is Reason.rsEngine.Utilities.WebBrowserUtils.Firefox.SearchPlugin)
 									{
 										Reason.rsEngine.Utilities.WebBrowserUtils.Firefox.SearchPlugin searchPlugin = (Reason.rsEngine.Utilities.WebBrowserUtils.Firefox.SearchPlugin)GetTag(itemState.oListViewItem);
 										DeleteFirefoxSearchPlugin(searchPlugin);
@@ -97,14 +95,14 @@ namespace AlraVia.CommonControls
 								else if (fr.browser.WebBrowser == WebBrowsers.Chrome)
 								{
 									KillProcessByFilePath(GetChromePath(), true, false);
-									if (GetGroup(itemState.oListViewItem) != null && StringEquals(GetGroupName(GetGroup(itemState.oListViewItem)), "Homepages") && GetTag(itemState.oListViewItem) != null)
+									if (GetGroup(itemState.oListViewItem) != null && StringEquals(GetGroupName(GetGroup(itemState.oListViewItem)), GroupHomepages) && GetTag(itemState.oListViewItem) != null)
 									{
 										string text2 = GetTag(itemState.oListViewItem).ToString();
 										DeleteChromeHomePage(text2);
 										AddEventLog(new Reason.rsEngine.EventLogManager.EventLog("删除", text2, "Google Chrome", "浏览器主页", 0, 0, 0, 0, 0, 0, 0, (string)GetCurrentVersion()));
 										removedhomepage = true;
 									}
-									if (GetGroup(itemState.oListViewItem) != null && StringEquals(GetGroupName(GetGroup(itemState.oListViewItem)), "Searches") && GetTag(itemState.oListViewItem) != null && GetTag(itemState.oListViewItem) is Reason.rsEngine.Utilities.WebBrowserUtils.Chrome.SearchProvider)
+									if (GetGroup(itemState.oListViewItem) != null && StringEquals(GetGroupName(GetGroup(itemState.oListViewItem)), GroupSearches) && GetTag(itemState.oListViewItem) != null && GetTag(itemState.oListViewItem) is Reason.rsEngine.Utilities.WebBrowserUtils.Chrome.SearchProvider)
 									{
 										Reason.rsEngine.Utilities.WebBrowserUtils.Chrome.SearchProvider searchProvider = (Reason.rsEngine.Utilities.WebBrowserUtils.Chrome.SearchProvider)GetTag(itemState.oListViewItem);
 										DeleteChromeSearchProvider(searchProvider.SearchURL);
@@ -118,7 +116,7 @@ namespace AlraVia.CommonControls
 									// Edge is also ended by matching command lines that contain
 									// "microsoft-edge:", besides matching by file path.
 									KillProcessByCommandLine("microsoft-edge:", true, true, false);
-									if (GetGroup(itemState.oListViewItem) != null && StringEquals(GetGroupName(GetGroup(itemState.oListViewItem)), "Homepages") && GetTag(itemState.oListViewItem) != null)
+									if (GetGroup(itemState.oListViewItem) != null && StringEquals(GetGroupName(GetGroup(itemState.oListViewItem)), GroupHomepages) && GetTag(itemState.oListViewItem) != null)
 									{
 										string value = GetTag(itemState.oListViewItem).ToString();
 										// The Edge start page is cleared along with the homepage;
@@ -128,7 +126,7 @@ namespace AlraVia.CommonControls
 										AddEventLog(new Reason.rsEngine.EventLogManager.EventLog("删除", value, "Microsoft Edge", "浏览器主页", 0, 0, 0, 0, 0, 0, 0, (string)GetCurrentVersion()));
 										removedhomepage = true;
 									}
-									if (GetGroup(itemState.oListViewItem) != null && StringEquals(GetGroupName(GetGroup(itemState.oListViewItem)), "Searches") && GetTag(itemState.oListViewItem) != null && GetTag(itemState.oListViewItem) is Reason.rsEngine.Utilities.WebBrowserUtils.MicrosoftEdge.SearchScope)
+									if (GetGroup(itemState.oListViewItem) != null && StringEquals(GetGroupName(GetGroup(itemState.oListViewItem)), GroupSearches) && GetTag(itemState.oListViewItem) != null && GetTag(itemState.oListViewItem) is Reason.rsEngine.Utilities.WebBrowserUtils.MicrosoftEdge.SearchScope)
 									{
 										Reason.rsEngine.Utilities.WebBrowserUtils.MicrosoftEdge.SearchScope edgeScope = (Reason.rsEngine.Utilities.WebBrowserUtils.MicrosoftEdge.SearchScope)GetTag(itemState.oListViewItem);
 										DeleteMicrosoftEdgeSearchScope();
@@ -138,7 +136,7 @@ namespace AlraVia.CommonControls
 								}
 								// Startup entries are handled for every browser, after the
 								// browser-specific branch.
-								if (GetGroup(itemState.oListViewItem) != null && StringEquals(GetGroupName(GetGroup(itemState.oListViewItem)), "Startup/Other") && GetTag(itemState.oListViewItem) != null && GetTag(itemState.oListViewItem) is Reason.rsEngine.ASEPObject)
+								if (GetGroup(itemState.oListViewItem) != null && StringEquals(GetGroupName(GetGroup(itemState.oListViewItem)), GroupStartup) && GetTag(itemState.oListViewItem) != null && GetTag(itemState.oListViewItem) is Reason.rsEngine.ASEPObject)
 								{
 									try
 									{
@@ -154,13 +152,13 @@ namespace AlraVia.CommonControls
 												// identifier.
 												Guid quarantineId = NewGuid();
 												Reason.rsEngine.ASEPQuarantine.quarantineASEP(quarantineId.ToString(), related.FilePath, related.ASEP, new List<Reason.rsEngine.ASEPObject> { related }, false);
-												AddEventLog(new Reason.rsEngine.EventLogManager.EventLog("删除", related.DisplayName, (string)Replace(Replace(Replace(Replace(fr.browser.WebBrowser.ToString(), " ", "Internet Explorer"), "Id = ", "Google Chrome"), " (", "Mozilla Firefox"), "Id", "Microsoft Edge"), ") 删除", 0, 0, 0, 0, 0, 0, 0, (string)GetCurrentVersion()));
+												AddEventLog(new Reason.rsEngine.EventLogManager.EventLog("删除", related.DisplayName, (string)GetBrowserDisplayName(fr.browser.WebBrowser), ") 删除", 0, 0, 0, 0, 0, 0, 0, (string)GetCurrentVersion()));
 											}
 										}
 										else
 										{
 											Reason.rsEngine.ASEPQuarantine.quarantineASEP(NewGuid().ToString(), asepObject.FilePath, asepObject.ASEP, new List<Reason.rsEngine.ASEPObject> { asepObject }, false);
-											AddEventLog(new Reason.rsEngine.EventLogManager.EventLog("删除", asepObject.DisplayName, (string)Replace(Replace(Replace(Replace(fr.browser.WebBrowser.ToString(), " ", "Internet Explorer"), "Id = ", "Google Chrome"), " (", "Mozilla Firefox"), "Id", "Microsoft Edge"), ") 删除", 0, 0, 0, 0, 0, 0, 0, (string)GetCurrentVersion()));
+											AddEventLog(new Reason.rsEngine.EventLogManager.EventLog("删除", asepObject.DisplayName, (string)GetBrowserDisplayName(fr.browser.WebBrowser), ") 删除", 0, 0, 0, 0, 0, 0, 0, (string)GetCurrentVersion()));
 										}
 									}
 									catch (Exception ex)

@@ -1,8 +1,7 @@
 using AlraVia.GUI;
 using AlraVia.GUI.BaseControls;
 using AlraVia.Managers;
-using ByteFence.Properties;
-using ByteFence.Tools;
+using AlraVia.Properties;
 using Reason.rsEngine;
 using System;
 using System.Drawing;

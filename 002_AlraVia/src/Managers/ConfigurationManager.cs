@@ -208,6 +208,11 @@ namespace AlraVia.Managers {
 			return Program.IsICB;
 		}
 
+		/// <summary>The browsers' search-provider reset (after a browser's components are removed).</summary>
+		internal static bool IsEnabled() {
+			return EnableBrowserReset;
+		}
+
 		internal static bool isOOBEEnabled() {
 			lock (ConfigurationLock) {
 				return _EnableOOBE;

@@ -133,6 +133,10 @@ namespace AlraVia.Managers {
 			return str;
 		}
 
+		internal static string getString(string key, string defaultValue) {
+			return GetString(key, defaultValue);
+		}
+
 		/// <summary>The text of key; the section+key form names the same flat key.</summary>
 		internal static string getMessage(string section, string key) {
 			return GetString(key, key);

@@ -9,7 +9,7 @@ namespace AlraVia.Properties
     /// The program's one resource class. Its images and icons are blank placeholders
     /// (src/Resources) and its strings are short plain texts, all in Resources.resx.
     /// </summary>
-    internal class Resources
+    internal partial class Resources
     {
         private static ResourceManager resourceMan;
 

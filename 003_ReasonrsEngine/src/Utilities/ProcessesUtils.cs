@@ -300,6 +300,20 @@ namespace Reason.rsEngine.Utilities
             return killed;
         }
 
+        /// <summary>Kills every other process whose command line holds the text; true when any was killed.</summary>
+        public static bool killProcessByCommandLine(string commandLine, bool waitForExit, bool killTree, bool allSessions)
+        {
+            bool killed = false;
+            foreach (KeyValuePair<int, string> process in getProcessCommandLines())
+            {
+                if (process.Key != Process.GetCurrentProcess().Id && process.Value.IndexOf(commandLine, StringComparison.OrdinalIgnoreCase) >= 0)
+                {
+                    killed |= killProcess(process.Key, waitForExit, killTree);
+                }
+            }
+            return killed;
+        }
+
         private static readonly HashSet<int> suspended = new HashSet<int>();
 
         /// <summary>Whether suspendProcess stopped the process and resumeProcess has not let it go on.</summary>
