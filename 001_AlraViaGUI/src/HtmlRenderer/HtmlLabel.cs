@@ -1,6 +1,7 @@
 // Stand-in: no served package renders HTML in WinForms (HtmlRenderer.WinForms is not served), so
 // this label shows the HTML's text without its tags, and its links as clickable links that raise
-// LinkClicked with the link's href. Styles and images are not rendered.
+// LinkClicked with the link's href. Of the styles only the first text colour is used; images are
+// not rendered.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -95,8 +96,22 @@ namespace AlraVia.GUI.HtmlRenderer
         private static readonly Regex Tag = new Regex("<(/?)([a-zA-Z0-9]+)([^>]*)>", RegexOptions.Compiled);
         private static readonly Regex Href = new Regex("href\\s*=\\s*(\"([^\"]*)\"|'([^']*)'|([^\\s>]+))", RegexOptions.Compiled | RegexOptions.IgnoreCase);
 
+        private static readonly Regex TextColor = new Regex("(?<![-\\w])color\\s*:\\s*(#?[0-9a-fA-F]{6}\\b|#[0-9a-fA-F]{3}\\b|[a-zA-Z]+)", RegexOptions.Compiled);
+
         private void showHtml(string html)
         {
+            Match color = TextColor.Match(html);
+            if (color.Success)
+            {
+                try
+                {
+                    string value = color.Groups[1].Value;
+                    this.label.ForeColor = ColorTranslator.FromHtml(Regex.IsMatch(value, "^[0-9a-fA-F]{6}$") ? "#" + value : value);
+                }
+                catch (Exception)
+                {
+                }
+            }
             StringBuilder text = new StringBuilder();
             List<KeyValuePair<int, string>> openLinks = new List<KeyValuePair<int, string>>();
             List<LinkLabel.Link> links = new List<LinkLabel.Link>();
