@@ -12,6 +12,7 @@ using MessageCenter.Cork;
 using MessageCenter.Data;
 using MessageCenter.Logs;
 using MessageCenter.Util;
+using EventLog = MessageCenter.Logs.EventLog;
 using Message = MessageCenter.Data.Message;
 
 namespace MessageCenter

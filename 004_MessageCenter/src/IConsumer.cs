@@ -12,9 +12,9 @@ namespace MessageCenter
         /// SubscriptionReadable, SubscriptionMessage and SubscriptionEnd.
         /// </summary>
         void ReceiveSubscribeNak(SubscribeNak nak);
-        void ReceiveSubscription(Subscription ack);
-        void ReceiveSubscriptionReadable(uint subscriptionID, Subscription.ReadableState state);
+        void ReceiveSubscription(Data.Subscription ack);
+        void ReceiveSubscriptionReadable(uint subscriptionID, Data.Subscription.ReadableState state);
         void ReceiveSubscriptionMessage(uint subscriptionID, Message msg, bool highPriority, string hash);
-        void ReceiveSubscriptionEnd(uint subscriptionID, Subscription.ReadableState state);
+        void ReceiveSubscriptionEnd(uint subscriptionID, Data.Subscription.ReadableState state);
     }
 }

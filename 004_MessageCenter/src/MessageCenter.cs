@@ -6,6 +6,7 @@ using System.Threading;
 using MessageCenter.Data;
 using MessageCenter.Logs;
 using MessageCenter.Util;
+using EventLog = MessageCenter.Logs.EventLog;
 using Event = MessageCenter.Logs.Event;
 
 namespace MessageCenter

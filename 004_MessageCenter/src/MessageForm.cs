@@ -5,6 +5,7 @@ using MessageCenter.Data;
 using MessageCenter.Logs;
 using System.Windows.Forms;
 using Message = MessageCenter.Data.Message;
+using EventLog = MessageCenter.Logs.EventLog;
 
 namespace MessageCenter
 {

@@ -19,8 +19,8 @@ namespace MessageCenter {
             }
         }
 
-        internal readonly MessageCenter.Data.Application Application;
-        internal readonly MessageCenter.Data.User User;
+        internal readonly global::MessageCenter.Data.Application Application;
+        internal readonly global::MessageCenter.Data.User User;
 
         private static uint IdSequence = 0;
         private static readonly object IdSequenceLock = new object();
@@ -31,7 +31,7 @@ namespace MessageCenter {
         private Boolean UpstreamHigh;
         private Boolean UpstreamNormal;
         private readonly Client Client;
-        private readonly MessageCenter.Util.PersistentCredit Credit;
+        private readonly global::MessageCenter.Util.PersistentCredit Credit;
         private readonly OrderedRegistrySet MessageHistory;
         private bool _disposed;
 
@@ -47,9 +47,9 @@ namespace MessageCenter {
 
         internal Subscription(
             Client client,
-            MessageCenter.Data.Application app,
-            MessageCenter.Data.User user,
-            OrderedRegistrySet hist, MessageCenter.Util.PersistentCredit credit) {
+            global::MessageCenter.Data.Application app,
+            global::MessageCenter.Data.User user,
+            OrderedRegistrySet hist, global::MessageCenter.Util.PersistentCredit credit) {
 
             Client = client;
             Application = app;
@@ -135,7 +135,7 @@ namespace MessageCenter {
             }
         }
 
-        internal void ReceiveReadable(MessageCenter.Data.Subscription.ReadableState state, bool accumulate) {
+        internal void ReceiveReadable(global::MessageCenter.Data.Subscription.ReadableState state, bool accumulate) {
             if (state == null) { return; }
             var dispatchOnReadable = false;
             // Credit is read outside the lock to avoid holding ReadableLock while calling into the
@@ -154,12 +154,12 @@ namespace MessageCenter {
             }
         }
 
-        internal void ReceiveMessage(MessageCenter.Data.Message msg, Boolean highPriority, string hash, Boolean offline = false) {
+        internal void ReceiveMessage(global::MessageCenter.Data.Message msg, Boolean highPriority, string hash, Boolean offline = false) {
             // Offline messages skip both ack and de-duplication but still consume credit and reach
             // handlers.
             if (!offline) {
                 // Always send ack, even if dispatch was throttled
-                if (!Client.Send(new MessageCenter.Data.Subscription.Ack { SubscriptionID = ID, Hash = hash }, "Subscription.Ack")) {
+                if (!Client.Send(new global::MessageCenter.Data.Subscription.Ack { SubscriptionID = ID, Hash = hash }, "Subscription.Ack")) {
                     return;
                 }
 
@@ -181,7 +181,7 @@ namespace MessageCenter {
             }
         }
 
-        internal void ReceiveEnd(MessageCenter.Data.Subscription.ReadableState state) {
+        internal void ReceiveEnd(global::MessageCenter.Data.Subscription.ReadableState state) {
             ReceiveReadable(state, false);
         }
 
@@ -200,7 +200,7 @@ namespace MessageCenter {
                 }
             }
             if (dispatchRead) {
-                Client.Send(new MessageCenter.Data.Subscription.Read { SubscriptionID = ID, Solicited = credit }, "Subscription.Read");
+                Client.Send(new global::MessageCenter.Data.Subscription.Read { SubscriptionID = ID, Solicited = credit }, "Subscription.Read");
             }
         }
 

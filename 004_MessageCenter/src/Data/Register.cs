@@ -53,7 +53,7 @@ namespace MessageCenter.Data
         /// <summary>
         /// Opcode 10 must stay distinct from 11 and 12 so the receiver can pick the type.
         /// </summary>
-        byte IMessage.OpCode()
+        byte IMessage.GetTypePrefix()
         {
             return 10;
         }

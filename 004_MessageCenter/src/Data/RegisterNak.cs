@@ -53,12 +53,12 @@ namespace MessageCenter.Data
         /// <summary>
         /// Lets the rejection be matched to its register request by sequence number.
         /// </summary>
-        uint ISequenceMessage.Sequence()
+        uint ISequenceMessage.GetSequence()
         {
             return Sequence;
         }
 
-        byte IMessage.OpCode()
+        byte IMessage.GetTypePrefix()
         {
             return 11;
         }

@@ -38,12 +38,12 @@ namespace MessageCenter.Data
         /// <summary>
         /// Lets the accepted registration be paired with its request through the sequence number.
         /// </summary>
-        uint ISequenceMessage.Sequence()
+        uint ISequenceMessage.GetSequence()
         {
             return Sequence;
         }
 
-        byte IMessage.OpCode()
+        byte IMessage.GetTypePrefix()
         {
             return 12;
         }

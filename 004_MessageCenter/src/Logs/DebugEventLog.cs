@@ -10,7 +10,12 @@ namespace MessageCenter.Logs
         /// </summary>
         /// <inheritdoc /> 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-internal override void Log(Event @event, bool isSynchronous) { /* no op */ }
+internal override void Add(Event @event, bool isSynchronous) { /* no op */ }
+
+        /// <summary>
+        /// Do nothing.
+        /// </summary>
+        internal override void Add(ErrorEvent @event) { /* no op */ }
 
         /// <summary>
         /// Do nothing.

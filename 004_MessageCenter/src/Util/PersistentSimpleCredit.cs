@@ -173,7 +173,7 @@ private static long DateTimeToTimestamp(DateTime dateTime)
 private void LoadCreditState()
         {
             // The state is saved as two strings: the credit, then the window end in Unix seconds.
-            string[] state = (string[])RegistryKey.GetValue(RegCreditValue);
+            string[] state = RegistryKey.TryGetMultiValue(RegCreditValue);
             // A missing, malformed or unparsable value leaves the fields untouched, so the
             // constructor's refresh starts a fresh window.
             if (state == null)
@@ -217,7 +217,7 @@ private void SaveCreditState(int credit, long resetTimestamp)
                 resetTimestamp.ToString() 
             };
 
-            RegistryKey.SetValue(RegCreditValue, stateValue);
+            RegistryKey.TrySetValue(RegCreditValue, stateValue);
         }
     }
 }
