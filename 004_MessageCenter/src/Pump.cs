@@ -40,6 +40,10 @@ namespace MessageCenter
 				UIDispatcher		= Dispatcher.CurrentDispatcher;
 				UIDispatcher.UnhandledException
 									+= HandleDispatcherException;
+				// Work is posted through the WinForms loop that Application.Run drives below: a
+				// Dispatcher is not pumped by that loop under Mono, and its BeginInvoke(Delegate,
+				// DispatcherPriority) is not implemented there.
+				UIContext			= new WindowsFormsSynchronizationContext ();
 
 				// CatchException sends form exceptions to HandleFormException instead of ending
 				// the loop.
@@ -114,9 +118,9 @@ namespace MessageCenter
 		{
 			try
 			{
-				// Background priority lets input and painting go first. If the dispatcher is not
+				// Posted behind the messages already queued on the loop. If the context is not
 				// set yet, nothing is dispatched.
-				UIDispatcher?.BeginInvoke (new Action (Invoke), DispatcherPriority.Background);
+				UIContext?.Post (_ => Invoke (), null);
 			}
 			catch (Exception exception)
 			{
@@ -156,11 +160,13 @@ namespace MessageCenter
 			// is complete, there is a stable guarantee that the Dispatcher will shut itself
 			// down.
 
-			UIDispatcher?.Invoke (new Action (Application.ExitThread), DispatcherPriority.Send);
+			UIContext?.Send (_ => Application.ExitThread (), null);
+			UIContext			= null;
 			UIDispatcher		= null;
 		}
 		
 		private		Dispatcher			UIDispatcher;
+		private		SynchronizationContext	UIContext;
 		private		bool				Defer = true;
 		private		bool				IsDisposed;
 		private		Action				NextAction;
