@@ -40,10 +40,13 @@ namespace MessageCenter
 				UIDispatcher		= Dispatcher.CurrentDispatcher;
 				UIDispatcher.UnhandledException
 									+= HandleDispatcherException;
-				// Work is posted through the WinForms loop that Application.Run drives below: a
-				// Dispatcher is not pumped by that loop under Mono, and its BeginInvoke(Delegate,
-				// DispatcherPriority) is not implemented there.
-				UIContext			= new WindowsFormsSynchronizationContext ();
+				// Work is posted through the WinForms loop that Application.Run drives below, to a
+				// hidden control whose handle lives on this thread: a Dispatcher is not pumped by
+				// that loop under Mono, and its BeginInvoke(Delegate, DispatcherPriority) is not
+				// implemented there.
+				var		control		= new Control ();
+				control.CreateControl ();
+				UIControl			= control;
 
 				// CatchException sends form exceptions to HandleFormException instead of ending
 				// the loop.
@@ -120,7 +123,7 @@ namespace MessageCenter
 			{
 				// Posted behind the messages already queued on the loop. If the context is not
 				// set yet, nothing is dispatched.
-				UIContext?.Post (_ => Invoke (), null);
+				UIControl?.BeginInvoke (new Action (Invoke));
 			}
 			catch (Exception exception)
 			{
@@ -160,13 +163,13 @@ namespace MessageCenter
 			// is complete, there is a stable guarantee that the Dispatcher will shut itself
 			// down.
 
-			UIContext?.Send (_ => Application.ExitThread (), null);
-			UIContext			= null;
+			UIControl?.Invoke (new Action (Application.ExitThread));
+			UIControl			= null;
 			UIDispatcher		= null;
 		}
 		
 		private		Dispatcher			UIDispatcher;
-		private		SynchronizationContext	UIContext;
+		private		Control				UIControl;
 		private		bool				Defer = true;
 		private		bool				IsDisposed;
 		private		Action				NextAction;
