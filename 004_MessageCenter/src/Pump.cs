@@ -121,7 +121,7 @@ namespace MessageCenter
 		{
 			try
 			{
-				// Posted behind the messages already queued on the loop. If the context is not
+				// Posted behind the messages already queued on the loop. If the control is not
 				// set yet, nothing is dispatched.
 				UIControl?.BeginInvoke (new Action (Invoke));
 			}
