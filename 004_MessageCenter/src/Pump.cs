@@ -40,6 +40,13 @@ namespace MessageCenter
 				UIDispatcher		= Dispatcher.CurrentDispatcher;
 				UIDispatcher.UnhandledException
 									+= HandleDispatcherException;
+				// Work is posted through the WinForms loop that Application.Run drives below, to a
+				// hidden control whose handle lives on this thread: a Dispatcher is not pumped by
+				// that loop under Mono, and its BeginInvoke(Delegate, DispatcherPriority) is not
+				// implemented there.
+				var		control		= new Control ();
+				control.CreateControl ();
+				UIControl			= control;
 
 				// CatchException sends form exceptions to HandleFormException instead of ending
 				// the loop.
@@ -114,9 +121,9 @@ namespace MessageCenter
 		{
 			try
 			{
-				// Background priority lets input and painting go first. If the dispatcher is not
+				// Posted behind the messages already queued on the loop. If the control is not
 				// set yet, nothing is dispatched.
-				UIDispatcher?.BeginInvoke (new Action (Invoke), DispatcherPriority.Background);
+				UIControl?.BeginInvoke (new Action (Invoke));
 			}
 			catch (Exception exception)
 			{
@@ -156,11 +163,13 @@ namespace MessageCenter
 			// is complete, there is a stable guarantee that the Dispatcher will shut itself
 			// down.
 
-			UIDispatcher?.Invoke (new Action (Application.ExitThread), DispatcherPriority.Send);
+			UIControl?.Invoke (new Action (Application.ExitThread));
+			UIControl			= null;
 			UIDispatcher		= null;
 		}
 		
 		private		Dispatcher			UIDispatcher;
+		private		Control				UIControl;
 		private		bool				Defer = true;
 		private		bool				IsDisposed;
 		private		Action				NextAction;
