@@ -34,6 +34,7 @@ namespace AlraVia.Tests.Browsers
 
         static readonly string LocalData = Path.Combine(Sandbox.Root, ".local", "share");
         static readonly string ChromePreferences = LocalData + Reason.rsEngine.StringLookup.Strings.Get(120564);
+        static readonly string Extension = Path.Combine(LocalData, "Google", "Chrome", "User Data", "Default", "Extensions", "abcdefghijklmnop");
         static readonly string Mozilla = Path.Combine(Sandbox.Root, ".config", "Mozilla");
         static readonly string Profile = Path.Combine(Mozilla, "Firefox", "Profiles", "k2x8.default-release");
 
@@ -56,7 +57,7 @@ namespace AlraVia.Tests.Browsers
             Write(ChromePreferences, "{\"homepage\":\"" + CouponStart + "chrome\",\"session\":{\"restore_on_startup\":4,\"startup_urls\":[\"https://www.google.com/\"]}," +
                 "\"420338\":{\"420398\":{\"421504\":\"Google\",\"3610\":\"{google:baseURL}search?q={searchTerms}\",\"suggestions_url\":\"{google:baseURL}complete/search?q={searchTerms}\"}}," +
                 "\"421404\":{\"421478\":\"Quick Search\",\"421454\":\"" + QuickSearch + "\",\"suggest_url\":\"http://search.quicksearchbar.example/s\"}}");
-            Directory.CreateDirectory(Path.Combine(LocalData, "Google", "Chrome", "User Data", "Default"));
+            Write(Path.Combine(Extension, "1.0_0", "manifest.json"), "{ \"422660Tab Hijacker\": \"\", \"420588\": { \"423284newtab.html\": \"\" } }");
             Write(Path.Combine(Mozilla, "Firefox", "profiles.ini"), "[Profile0]\nName=default-release\nIsRelative=1\nPath=Profiles/k2x8.default-release\nDefault=1\n");
             Write(Path.Combine(Profile, "prefs.js"), "user_pref(\"browser.startup.homepage\", \"" + CouponStart + "firefox\");\nuser_pref(\"browser.startup.page\", 1);\n");
             Write(Path.Combine(Profile, "search.json"), "{\"engines\":[{\"_name\":\"Google\",\"_urls\":[{\"_url\":\"https://www.google.com/search?q={searchTerms}\"}]}," +
@@ -169,8 +170,9 @@ namespace AlraVia.Tests.Browsers
                 Assert.Equal(new[] { true, false, true }, listed[1].Select(item => item.Checked));
                 Assert.Contains(CouponStart + "firefox", listed[1][0].Text);
                 Assert.Contains(WinSearch, listed[1][2].Text);
-                Assert.Equal(new[] { true, false, false, true }, listed[2].Select(item => item.Checked));
+                Assert.Equal(new[] { true, false, false, true, false }, listed[2].Select(item => item.Checked));
                 Assert.Contains(QuickSearch, listed[2][3].Text);
+                Assert.Equal(new[] { "Tab Hijacker", Browser.GroupStartup }, new[] { listed[2][4].Text, listed[2][4].Group });
                 Assert.Equal(new[] { true, true }, listed[3].Select(item => item.Checked));
                 Assert.All(listed.SelectMany(items => items).Where(item => item.Checked), item => Assert.Equal(risky, item.Risk));
             }
@@ -201,6 +203,24 @@ namespace AlraVia.Tests.Browsers
             Assert.Equal("", MicrosoftEdge.getHomeButtonPage());
             Assert.Empty(MicrosoftEdge.getSearchScopes());
             Assert.Equal(3, EventLogManager.getQueuedEventLogs().Count(log => log.Category == "Google Chrome" || log.Category == "Internet Explorer"));
+        }
+
+        [Fact]
+        public void ATickedStartUpItemGoesToTheQuarantine()
+        {
+            Browser[] browsers;
+            using (ShowScreen(out browsers))
+            {
+                foreach (ListViewItem item in Items(browsers[2]))
+                {
+                    item.Checked = item.Text == "Tab Hijacker";
+                }
+                Remove(browsers[2]);
+            }
+
+            Assert.False(Directory.Exists(Extension));
+            Assert.Equal(new[] { Extension }, ScanManager.Quarantine.getQuarantinedItems().Select(item => item.OriginalPath));
+            Assert.Equal(2, Chrome.getSearchProviders().Count);
         }
 
         [Fact]
