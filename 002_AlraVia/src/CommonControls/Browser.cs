@@ -1,8 +1,7 @@
 using AlraVia.GUI;
 using AlraVia.GUI.BaseControls;
 using AlraVia.Managers;
-using ByteFence.Properties;
-using ByteFence.Tools;
+using AlraVia.Properties;
 using Reason.rsEngine;
 using System;
 using System.Drawing;
@@ -69,7 +68,7 @@ namespace AlraVia.CommonControls
             lblCheckedDetails.TabIndex = 13;
             lblCheckedDetails.Text = "Scan result details";
             //pictLoading
-            pictLoading.Anchor = AnchorStyles.Top;
+            pictLoading.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             pictLoading.BackgroundImage = Resources.BlueLoader;
             pictLoading.Location = new Point(21, 35);
             pictLoading.Name = "pictLoading";
