@@ -324,6 +324,15 @@ namespace Reason.rsEngine
             {
                 LogManager.logError(Source, "FileScanManager", "scanBulk", "", ex);
                 resultsPull = true;
+                // Without the cloud the files a path signature names are still detections.
+                foreach (FileObject fileObject in fileObjects.Values.Where(f => hashes.Contains(f.ExpirationCheckSum)).ToList())
+                {
+                    string localName;
+                    ScanObject.Risks localRisk;
+                    if (!fileObject.IsLocalDetection(false, out localName, out localRisk)) continue;
+                    fileObject.ScanObject.setVerdict(ScanDetermination.Detected, localRisk, localName);
+                    bulkScanDetectionHandler?.Invoke(fileObject);
+                }
                 return false;
             }
 
@@ -364,7 +373,10 @@ namespace Reason.rsEngine
             return !resultsPull;
         }
 
-        /// <summary>Reports each file to the cloud on its own and returns each checksum's status.</summary>
+        /// <summary>
+        /// Reports each file to the cloud on its own and returns each checksum's status; a verdict
+        /// with results is cached, where LoadScanCache finds it.
+        /// </summary>
         internal static Dictionary<string, ScanResultStatuses> scanFiles(List<FileObject> fileObjects, bool submitContent, bool ignoreSafes, ScanFileSources source, bool force)
         {
             Dictionary<string, ScanResultStatuses> statuses = new Dictionary<string, ScanResultStatuses>();
@@ -373,9 +385,25 @@ namespace Reason.rsEngine
                 if (cancelBulkScan) break;
                 bool skipped, rescanFile, sentFile;
                 string reply = fileObject.sendReport(submitContent, out skipped, null, out rescanFile, out sentFile);
+                if (reply.Length == 0 && !skipped) continue;
                 ScanResultStatuses status = sentFile ? ScanResultStatuses.Undefined_SendFile : rescanFile ? ScanResultStatuses.Rescan : ScanResultStatuses.Clean;
-                if (fileObject.ScanObject != null && fileObject.ScanObject.ScanDetermination > ScanDetermination.ScannedAsSafe) status = ScanResultStatuses.HasResults;
-                if (reply.Length > 0 || skipped) statuses[fileObject.ExpirationCheckSum] = status;
+                try
+                {
+                    // The API's verdict: <verdict sha1="…" status="…" name="…" risk="…" />.
+                    System.Xml.XmlDocument verdict = new System.Xml.XmlDocument();
+                    verdict.LoadXml(reply);
+                    System.Xml.XmlElement root = verdict.DocumentElement;
+                    ScanObject.Risks risk;
+                    if (!sentFile && root.HasAttribute("status")) status = (ScanResultStatuses)int.Parse(root.GetAttribute("status"));
+                    if (status == ScanResultStatuses.HasResults && Enum.TryParse(root.GetAttribute("risk"), true, out risk))
+                    {
+                        ScanObject cached = new ScanObject(fileObject.ExpirationCheckSum);
+                        cached.setVerdict(ScanDetermination.Detected, risk, root.GetAttribute("name"));
+                        ScanObject.storeScanCache(cached);
+                    }
+                }
+                catch (System.Xml.XmlException) { }
+                statuses[fileObject.ExpirationCheckSum] = status;
             }
             return statuses;
         }
