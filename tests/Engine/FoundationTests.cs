@@ -72,6 +72,7 @@ namespace AlraVia.Tests.Engine
         [Fact]
         public void EventsAreKeptQueuedUntilTheServerTakesThem()
         {
+            Settings.setSetting(APIManager.ServerSetting, "http://127.0.0.1:1/");
             EventLogManager.sendEventLog(new EventLogManager.EventLog("scan", "", "scan_completed", "Quick", 10, 1, 0, 0, 0, 0, 0, "1.0"), false);
 
             EventLogManager.EventLog queued = EventLogManager.getQueuedEventLogs().Single();

@@ -211,5 +211,26 @@ namespace AlraVia.Tests.Engine
             Assert.InRange(program.FileEntropy, 0.1, 8.0);
             Assert.False(text.IsPE);
         }
+
+        [Fact]
+        public void TheApiClientRegistersAndHandsQueuedEventsAndTheWhitelistOver()
+        {
+            File.WriteAllText(Path.Combine(server.Folder, "whitelist.txt"), FileSystemUtils.fileSHA1(clean) + "\n");
+            try
+            {
+                Assert.True(APIManager.registerUser(true));
+                EventLogManager.sendEventLog(new EventLogManager.EventLog("scan", "", "scan_completed", "Quick", 10, 1, 0, 0, 0, 0, 0, "1.0"), false);
+                Assert.True(APIManager.updateWhitelist());
+            }
+            finally
+            {
+                File.Delete(Path.Combine(server.Folder, "whitelist.txt"));
+            }
+
+            Assert.Contains(server.Registrations, r => r["uuid"] == Manager.UUID);
+            Assert.Contains(server.Events, e => e["category"] == "scan_completed" && e["value1"] == "10");
+            Assert.Empty(EventLogManager.getQueuedEventLogs());
+            Assert.True(new FileObject(clean).IsSafe());
+        }
     }
 }
