@@ -139,7 +139,8 @@ namespace Reason.rsEngine
                 {
                     hookFileScanManager(false);
                     results.ScanEndDate = DateTime.Now;
-                    if (!results.ScanCanceled) ScanResultsCache.Save(results);
+                    // A cancelled scan, or one that could not run, is not kept as the last scan.
+                    if (!results.ScanCanceled && !results.ErrorBlocking) ScanResultsCache.Save(results);
                     ScanObject.saveScanCache();
                     IsScanning = false;
                 }
