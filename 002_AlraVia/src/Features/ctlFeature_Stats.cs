@@ -26,6 +26,7 @@ namespace AlraVia.Features
             listScans.Columns.Add(LanguageManager.GetString("Stats_ScanDate", "Date"), 220);
             listScans.Columns.Add(LanguageManager.GetString("Stats_FilesScanned", "Files scanned"), 160, HorizontalAlignment.Right);
             listScans.Columns.Add(LanguageManager.GetString("Stats_Detections", "Detections"), 160, HorizontalAlignment.Right);
+            listScans.DrawSubItem += (sender, e) => e.DrawDefault = true;
             Controls.Add(listScans);
             Controls.Add(new Label { Dock = DockStyle.Top, Height = 56, Padding = new Padding(15, 0, 0, 0), TextAlign = ContentAlignment.MiddleLeft, Text = LanguageManager.GetString("Stats_LastScans", "Last scans") });
             Load += delegate { ShowScans(); };
