@@ -34,6 +34,11 @@ namespace AlraVia.Features
 
         public override void Refresh()
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new MethodInvoker(Refresh));
+                return;
+            }
             ShowScans();
             base.Refresh();
         }

@@ -75,6 +75,11 @@ namespace AlraVia.Features
 
         public override void Refresh()
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new MethodInvoker(Refresh));
+                return;
+            }
             ShowStatus();
             base.Refresh();
         }
