@@ -249,6 +249,10 @@ namespace AlraVia.GUI {
             Color.FromArgb(51, 65, 61);
         internal static Color ColorSelectionBackDefult =
             Color.FromArgb(247, 247, 247);
+        internal static Color ColorProgressBarBorder =
+            ColorControlBorderDefault;
+        internal static Color ColorListEvenDefault =
+            Color.White;
 
     }
 }

@@ -23,6 +23,7 @@ namespace AlraVia
             Scan,
             ScanResults,
             ScanResults_Unhandled,
+            Scan_Post,
             Browsers,
             Settings,
             Settings_Protection,
@@ -133,6 +134,10 @@ namespace AlraVia
             {
                 case Features.Home:
                     return new ctlFeature_Home();
+                case Features.Scan: return new ctlFeature_Scan(featureArgs);
+                case Features.ScanResults: return new ctlFeature_Scan_Results(featureArgs as ScanManager.ScanResults, false);
+                case Features.ScanResults_Unhandled: return new ctlFeature_Scan_Results(null, true);
+                case Features.Scan_Post: return new ctlFeature_Scan_Post(featureArgs as ScanManager.ScanResults);
                 default:
                     return null;
             }

@@ -16,8 +16,20 @@ namespace AlraVia.GUI.Utilities
             TopRight = 2,
             BottomLeft = 4,
             BottomRight = 8,
-            All = 15
+            All = 15,
+            // The names other screens give the same corners.
+            LeftTopLeft = TopLeft,
+            RightTopRight = TopRight,
+            LeftBottomLeft = BottomLeft,
+            RightBottomRight = BottomRight
         }
+
+        // The rounded outline under the names other screens call it by.
+        internal static GraphicsPath GetRoundedRect(Rectangle r, int radius, GraphicUtils.Corners corners) { return drawRoundRectangle(r, radius, corners); }
+        internal static GraphicsPath CreateRoundedCornersRectangle(Rectangle r, int radius, GraphicUtils.Corners corners) { return drawRoundRectangle(r, radius, corners); }
+
+        /// <summary>Adds the rounded outline to the path, so a fill of both leaves only the corners.</summary>
+        internal static void SetRoundedCorners(GraphicsPath path, GraphicsPath rounded, bool isInner) { path.AddPath(rounded, true); }
 
         /// <summary>
         /// Builds an outline with rounded corners only where the corner flags are set. A radius of

@@ -1,10 +1,11 @@
 using System;
+using Reason.garraRen;
 using System.Windows.Forms;
 using AlraVia.GUI;
 using AlraVia.GUI.Utilities;
+using static AlraVia.GUI.ColorTable;
 using AlraVia.Managers;
-using ByteFence.Services;
-using Reason.rsEngine.Utility;
+using Reason.rsEngine;
 
 namespace AlraVia.Features
 {
@@ -16,27 +17,27 @@ namespace AlraVia.Features
 		
 		#region Methods
 
-		private void lnkScanning_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+		private void lnkLicense_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
 
 			try
 			{
 				// Statuses not listed here do nothing when the link is clicked.
-				switch (SubscriptionManager.CurrentSubscriptionStatusValidated)
+				switch (SubscriptionManager.getSubscriptionStatus())
 				{
-					case Reason.rsEngine.SubscriptionManager.SubscriptionStatuses.Inactive:
+					case SubscriptionManager.SubscriptionStatuses.Inactive:
 						MainForm.ShowFeature(frmMain.Features.Subscription_Buy);
 				        break;
-					case Reason.rsEngine.SubscriptionManager.SubscriptionStatuses.Trial:
+					case SubscriptionManager.SubscriptionStatuses.Trial:
 						MainForm.ShowFeature(frmMain.Features.Subscription_Buy);
 				        break;
-                    case Reason.rsEngine.SubscriptionManager.SubscriptionStatuses.PaidNoDevice:
+                    case SubscriptionManager.SubscriptionStatuses.PaidNoDevice:
                         MainForm.ShowFeature(frmMain.Features.Subscription_Buy);
                         break;
-					case Reason.rsEngine.SubscriptionManager.SubscriptionStatuses.Offline:
+					case SubscriptionManager.SubscriptionStatuses.Offline:
 				        LaunchProgram(Utilities.GetProgramDirectory() + @"\Resources\License Requirements.pdf", true, true);
                         break;
-					case Reason.rsEngine.SubscriptionManager.SubscriptionStatuses.SuspendedAccount:
+					case SubscriptionManager.SubscriptionStatuses.SuspendedAccount:
 				        LaunchProgram(Utilities.GetProgramDirectory() + @"\Resources\License Requirements.pdf", true, true);
                         break;
                 }
@@ -141,7 +142,7 @@ namespace AlraVia.Features
 				    int hour = int.Parse(scantime[3]);
 				    int minute = int.Parse(scantime[4]);
 
-				    var lastscantime = new DateTime(year, month, day, hour, minute);
+				    var lastscantime = new DateTime(year, month, day, hour, minute, 0);
 
 				    lastModified =
 						String.Format(LocalizationManager.getInstance().GetString("Misc_ScannedDay"), lastscantime.ToString("MMM d, yyyy"), lastscantime.ToString("t"));
@@ -334,7 +335,7 @@ namespace AlraVia.Features
 		
 		//Link back to main screen to allow users to adjust schedule
 		//or start a scan
-		void lblScan_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+		void lnkScanning_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
 			try
 			{

@@ -1,12 +1,11 @@
 #region
 
 using System;
+using Reason.garraRen;
 using System.Windows.Forms;
 
 using AlraVia.Managers;
-using ByteFence.Methods;
 using Reason.rsEngine;
-using frmMain = ByteFence.frmMain;
 
 #endregion
 
@@ -184,11 +183,11 @@ namespace AlraVia.Features
 
                     if (CMN.IsNull(this) == false)
                     {
-                        // BeginInvoke queues the link handler on the UI thread without waiting for
-                        // it. The handler gets null sender and args.
+                        // BeginInvoke queues the link's target on the UI thread without waiting for
+                        // it; a click on the link acts on that target.
                         this.BeginInvoke(new MethodInvoker(delegate
                         {
-                            lnkAlert1_LinkClicked(null, null);
+                            SetLinkTarget(lnkAlert1, X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20098));
                         }));
                     }
 
@@ -225,7 +224,7 @@ namespace AlraVia.Features
                     {
                         this.BeginInvoke(new MethodInvoker(delegate
                         {
-                            lnkAlert1_LinkClicked(null, null);
+                            SetLinkTarget(lnkAlert1, X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20164));
                         }));
                     }
 
@@ -261,7 +260,7 @@ namespace AlraVia.Features
                     {
                         this.BeginInvoke(new MethodInvoker(delegate
                         {
-                            lnkAlert1_LinkClicked(null, null);
+                            SetLinkTarget(lnkAlert1, "");
                         }));
                     }
 
@@ -299,7 +298,7 @@ namespace AlraVia.Features
                     {
                         this.BeginInvoke(new MethodInvoker(delegate
                         {
-                            lnkAlert1_LinkClicked(null, null);
+                            SetLinkTarget(lnkAlert1, "");
                         }));
                     }
 
@@ -335,7 +334,7 @@ namespace AlraVia.Features
                     {
                         this.BeginInvoke(new MethodInvoker(delegate
                         {
-                            lnkAlert1_LinkClicked(null, null);
+                            SetLinkTarget(lnkAlert1, X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20110));
                         }));
                     }
 
@@ -371,7 +370,7 @@ namespace AlraVia.Features
                     {
                         this.BeginInvoke(new MethodInvoker(delegate
                         {
-                            lnkAlert1_LinkClicked(null, null);
+                            SetLinkTarget(lnkAlert1, X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20142));
                         }));
                     }
 
@@ -414,7 +413,7 @@ namespace AlraVia.Features
                         {
                             this.BeginInvoke(new MethodInvoker(delegate
                             {
-                                lnkAlert1_LinkClicked(null, null);
+                                SetLinkTarget(lnkAlert1, X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20098));
                             }));
                         }
 
@@ -457,7 +456,7 @@ namespace AlraVia.Features
                             {
                                 this.BeginInvoke(new MethodInvoker(delegate
                                 {
-                                    lnkAlert1_LinkClicked(null, null);
+                                    SetLinkTarget(lnkAlert1, X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20164));
                                 }));
                             }
 

@@ -1,5 +1,6 @@
 using AlraVia.GUI;
 using System;
+using Reason.garraRen;
 using System.Windows.Forms;
 using Reason.rsEngine;
 using System.Drawing;
@@ -24,7 +25,7 @@ namespace AlraVia.Features
                     }
                     else if (lnkAlert1.Tag.ToString() == X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20098))
                     {
-                        frmMain.Features.Scan();
+                        frmMain.LoadFeature(frmMain.Features.Scan, null);
                     }
                     else if (lnkAlert1.Tag.ToString() == X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20110))
                     {
@@ -35,11 +36,11 @@ namespace AlraVia.Features
                     }
                     else if (lnkAlert1.Tag.ToString() == X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20142))
                     {
-                        frmMain.Features.Settings_Protection();
+                        frmMain.LoadFeature(frmMain.Features.Settings_Protection, null);
                     }
                     else if (lnkAlert1.Tag.ToString() == X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20164))
                     {
-                        frmMain.Features.Settings_Connections();
+                        frmMain.LoadFeature(frmMain.Features.Settings_Connections, null);
                     }
                 }
             }
@@ -250,15 +251,15 @@ namespace AlraVia.Features
                         // The title band runs from y 46 to 86 and the subtitle band below starts
                         // at 83, so the two overlap by 3 pixels; both are centred on the full
                         // client width.
-                        e.Graphics.DrawString(GetText(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20240), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20098)), new Font(this.Font.FontFamily, fontSize, FontStyle.Bold, GraphicsUnit.Pixel), solidBrush2, new RectangleF(0f, 46f, (float)ScanButton.ClientRectangle.Width, 40f), stringFormat);
+                        e.Graphics.DrawString((string)GetText(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20240), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20098)), new Font(this.Font.FontFamily, fontSize, FontStyle.Bold, GraphicsUnit.Pixel), solidBrush2, new RectangleF(0f, 46f, (float)ScanButton.ClientRectangle.Width, 40f), stringFormat);
                         // The subtitle text depends on whether a licence is present.
                         if (IsLicensed())
                         {
-                            e.Graphics.DrawString(GetText(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20388), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20468)), new Font(this.Font.FontFamily, 14f, FontStyle.Regular, GraphicsUnit.Pixel), solidBrush2, new RectangleF(0f, 83f, (float)ScanButton.ClientRectangle.Width, 20f), stringFormat);
+                            e.Graphics.DrawString((string)GetText(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20388), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20468)), new Font(this.Font.FontFamily, 14f, FontStyle.Regular, GraphicsUnit.Pixel), solidBrush2, new RectangleF(0f, 83f, (float)ScanButton.ClientRectangle.Width, 20f), stringFormat);
                         }
                         else
                         {
-                            e.Graphics.DrawString(GetText(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20304), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20374)), new Font(this.Font.FontFamily, 14f, FontStyle.Regular, GraphicsUnit.Pixel), solidBrush2, new RectangleF(0f, 83f, (float)ScanButton.ClientRectangle.Width, 20f), stringFormat);
+                            e.Graphics.DrawString((string)GetText(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20304), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20374)), new Font(this.Font.FontFamily, 14f, FontStyle.Regular, GraphicsUnit.Pixel), solidBrush2, new RectangleF(0f, 83f, (float)ScanButton.ClientRectangle.Width, 20f), stringFormat);
                         }
                     }
                     finally
@@ -284,7 +285,7 @@ namespace AlraVia.Features
 
         private void btnScanResults_Click(object sender, EventArgs e)
         {
-            frmMain.Features.ScanResults_Unhandled();
+            frmMain.LoadFeature(frmMain.Features.ScanResults_Unhandled, null);
         }
 
         private void ScanButton_MouseEnter(object sender, EventArgs e)
@@ -319,7 +320,7 @@ namespace AlraVia.Features
         {
             // The button always starts a quick scan, unlike the alert link, which calls Scan with
             // no scan type.
-            frmMain.Features.Scan(ScanManager.ScanTypes.QuickScan);
+            frmMain.LoadFeature(frmMain.Features.Scan, ScanManager.ScanTypes.QuickScan);
         }
     }
 }

@@ -315,12 +315,6 @@ namespace AlraVia.Features
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResourceManager()
-		{
-			return ResourceManager.GetInstance();
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void SetFont(object b, object e)
 		{
 			((System.Windows.Forms.Control)b).Font = (System.Drawing.Font)e;
@@ -394,39 +388,10 @@ namespace AlraVia.Features
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetButtonImage()
-		{
-			return Resources.GetButtonImage();
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetButtonImage(object b, object e)
-		{
-			((AlraVia.GUI.BaseControls.Button)b).setImage((System.Drawing.Image)e);
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void SetButtonImageAlign(object b, System.Drawing.ContentAlignment e)
 		{
 			((AlraVia.GUI.BaseControls.Button)b).ImageAlign = e;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetButtonImageOffsetX(object b, int e)
-		{
-			((AlraVia.GUI.BaseControls.Button)b).ImageOffsetX = e;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetButtonTextOffsetX(object b, int e)
-		{
-			((AlraVia.GUI.BaseControls.Button)b).TextOffsetX = e;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetButtonUnhandledDetections(object b)
-		{
-			((AlraVia.GUI.BaseControls.Button)b).setButtonUnhandledDetections();
-		}
 	}
 }

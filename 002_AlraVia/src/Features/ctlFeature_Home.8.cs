@@ -1,9 +1,8 @@
 using Reason;
 using AlraVia;
-using ByteFence.Connectivity;
-using AlraVia.Features.UI.ModalForms;
 using AlraVia.Managers;
 using System;
+using Reason.garraRen;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -45,36 +44,6 @@ internal partial class ctlFeature_Home : UserControl
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static void ProgramAction1(object argument)
-	{
-		Program.cGySAXwaaU(argument);
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static void ProgramAction2(object argument)
-	{
-		Program.hKISrZpxsb(argument);
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static void ProgramAction3(object argument)
-	{
-		Program.XuNS0mXCZs(argument);
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static void ProgramAction4(object argument)
-	{
-		Program.Yf4S75w6N3(argument);
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static void ProgramAction5(object argument)
-	{
-		Program.D0NSJ4emAs(argument);
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
 	internal static bool AlwaysTrue()
 	{
 		return true;
@@ -101,36 +70,6 @@ internal partial class ctlFeature_Home : UserControl
 		((Component)component).Dispose();
 	}
 
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static void ProgramAction6(object argument)
-	{
-		Program.U1jStOqUEf(argument);
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static void ProgramAction7(object argument)
-	{
-		Program.jJjShk5w4i(argument);
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static void ProgramAction8(object argument)
-	{
-		Program.s4rSVIOhpq(argument);
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static void ProgramAction9(object argument)
-	{
-		Program.dsSSSNu0TL(argument);
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static void ProgramAction10(object argument)
-	{
-		Program.zKiSwIFu5K(argument);
-	}
-
 	/// <summary>
 	/// Calls the protected Dispose(bool). Passing true also releases managed members and child
 	/// controls. Passing false only frees unmanaged state.
@@ -139,12 +78,6 @@ internal partial class ctlFeature_Home : UserControl
 	internal static void DisposeContainer(object container, bool disposing)
 	{
 		((ctlFeature_Home)container).Dispose(disposing);
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static int ProgramIntValue1()
-	{
-		return Program.zcEjyE4wYt();
 	}
 
 	/// <summary>
@@ -207,7 +140,7 @@ internal partial class ctlFeature_Home : UserControl
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	internal static object FormatLocalizedDate(DateTime date)
 	{
-		return LanguageManager.Rj80wNEOWJ(date);
+		return LanguageManager.FormatDate(date);
 	}
 
 	/// <summary>
@@ -242,18 +175,6 @@ internal partial class ctlFeature_Home : UserControl
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static ScanManager.ScanTypes GetProgramScanType()
-	{
-		return Program.Oo47gM9p0P();
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static object GetProgramValue()
-	{
-		return Program.kZTjRBBMGh();
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
 	internal static int GetLength(object text)
 	{
 		return ((string)text).Length;
@@ -268,7 +189,7 @@ internal partial class ctlFeature_Home : UserControl
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	internal static ConfigurationManager.LicenseModes GetLicenseMode()
 	{
-		return ConfigurationManager.DT69MMijhF();
+		return ConfigurationManager.LicenseMode;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -292,7 +213,7 @@ internal partial class ctlFeature_Home : UserControl
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	internal static bool IsAutoRenew(bool flag, object value)
 	{
-		return SubscriptionManager.isAutoRenew(flag, (string)value);
+		return SubscriptionManager.isAutoRenew(flag);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -324,12 +245,6 @@ internal partial class ctlFeature_Home : UserControl
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static object ProgramFunction(object first, object second)
-	{
-		return Program.E857KyOv46(first, second);
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
 	internal static void OpenWebBrowser(object url, bool flag1, bool flag2)
 	{
 		ProcessesUtils.executeProcessWebBrowser((string)url, flag1, flag2);
@@ -339,18 +254,6 @@ internal partial class ctlFeature_Home : UserControl
 	internal static void ShowFeature(frmMain.Features feature, object argument)
 	{
 		Program.OK8jZSVd5J(feature, argument);
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static bool ProgramFlag2()
-	{
-		return Program.vMv7vklqTe();
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static int ProgramIntValue2()
-	{
-		return Program.C2O7LGnTiR();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -573,39 +476,15 @@ internal partial class ctlFeature_Home : UserControl
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static bool ProgramFlag3()
-	{
-		return Program.I1b7XZLkwx();
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static bool ProgramFlag4()
-	{
-		return Program.UVS7GQpeQN();
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
 	internal static object GetSettingString(object key)
 	{
 		return Settings.getSettingString((string)key);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static bool ProgramFlag5()
-	{
-		return Program.pxn7CSaVAo();
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
 	internal static bool CanConnectToApi(bool flag)
 	{
 		return APIManager.canConnectToAPI(flag);
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static bool AutomationCheck(bool flag)
-	{
-		return AutomationManager.wcPhzdBnjL(flag);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -618,24 +497,6 @@ internal partial class ctlFeature_Home : UserControl
 	internal static bool RequiresWebProxy()
 	{
 		return NetUtils.requiresWebProxy();
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static object GetProxyFilePath()
-	{
-		return NetUtils.getProxyFilePath();
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static bool IsProxyFileDetected(object path, bool flag)
-	{
-		return LocalDetectionManager.isProxyFileDetected((string)path, flag);
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static void UpdateAction(bool flag1, bool flag2, object argument)
-	{
-		UpdateManager.WjxVbHmg2p(flag1, flag2, argument);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -816,9 +677,4 @@ internal partial class ctlFeature_Home : UserControl
 		((Control)control).Paint += (PaintEventHandler)handler;
 	}
 
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static object GetResourceImage()
-	{
-		return AlraVia.Properties.Resources.kZZSCECuuo();
-	}
 }

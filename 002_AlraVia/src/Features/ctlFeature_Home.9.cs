@@ -107,12 +107,6 @@ internal partial class ctlFeature_Home : UserControl
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    internal static object GetResourceImageA()
-    {
-        return Properties.Resources.NGxJUnbiDU();
-    }
-
-    [MethodImpl(MethodImplOptions.NoInlining)]
     internal static void AddMouseDownHandler(object b, object e)
     {
         ((Control)b).MouseDown += (MouseEventHandler)e;
@@ -137,18 +131,6 @@ internal partial class ctlFeature_Home : UserControl
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    internal static object GetResourceImageB()
-    {
-        return Properties.Resources.VgOJ7aotI2();
-    }
-
-    [MethodImpl(MethodImplOptions.NoInlining)]
-    internal static object GetResourceImageC()
-    {
-        return Properties.Resources.QI8SyJg69a();
-    }
-
-    [MethodImpl(MethodImplOptions.NoInlining)]
     internal static void SetWrapContents(object b, bool e)
     {
         ((FlowLayoutPanel)b).WrapContents = e;
@@ -161,12 +143,6 @@ internal partial class ctlFeature_Home : UserControl
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    internal static object GetResourceImageD()
-    {
-        return Properties.Resources.T5JJVj9Lhr();
-    }
-
-    [MethodImpl(MethodImplOptions.NoInlining)]
     internal static void SetAutoEllipsis(object b, bool e)
     {
         ((Label)b).AutoEllipsis = e;
@@ -176,26 +152,6 @@ internal partial class ctlFeature_Home : UserControl
     internal static void SetAutoScaleMode(object b, AutoScaleMode e)
     {
         ((ContainerControl)b).AutoScaleMode = e;
-    }
-
-    [MethodImpl(MethodImplOptions.NoInlining)]
-    internal static object GetControls(object b)
-    {
-        // This is the control's live collection, so adding to it changes the control's children at
-        // once.
-        return ((Control)b).Controls;
-    }
-
-    [MethodImpl(MethodImplOptions.NoInlining)]
-    internal static void SetName(object b, object e)
-    {
-        ((Control)b).Name = (string)e;
-    }
-
-    [MethodImpl(MethodImplOptions.NoInlining)]
-    internal static void SetSize(object b, Size e)
-    {
-        ((Control)b).Size = e;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -533,7 +489,7 @@ internal partial class ctlFeature_Home : UserControl
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object Translate(object b, object e)
 		{
-			return LanguageManager.Lf407BO0gj(b, e);
+			return LanguageManager.GetString((string)b, (string)e);
 		}
 
 		/// <summary>

@@ -1,8 +1,7 @@
 using System;
+using Reason.garraRen;
 using System.Windows.Forms;
-using AlraVia.Classes;
-using Reason;
-using fNbnB4Km7q3s7dP30Sr;
+using rsEngine = Reason.rsEngine;
 
 namespace AlraVia.Features
 {
@@ -37,13 +36,13 @@ namespace AlraVia.Features
                             lblLastScanFull.Invoke((MethodInvoker)delegate
                             {
                                 cmdUnhandledDetections.Text = display + X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(4802);
-                                cmdUnhandledDetections.Enabled = true;
+                                cmdUnhandledDetections.Visible = true;
                             });
                         }
                         else
                         {
                             cmdUnhandledDetections.Text = display + X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(4802);
-                            cmdUnhandledDetections.Enabled = true;
+                            cmdUnhandledDetections.Visible = true;
                         }
                     }
                     else if (cmdUnhandledDetections.InvokeRequired)
@@ -54,7 +53,7 @@ namespace AlraVia.Features
                     }
                     else
                     {
-                        cmdUnhandledDetections.Enabled = false;
+                        cmdUnhandledDetections.Visible = false;
                     }
                 }
                 catch (Exception ex)
@@ -94,20 +93,20 @@ namespace AlraVia.Features
                     {
                         display = (string)Xw3YdAHpkFmI9LKBxHZ(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15210), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15290));
                     }
-                    // The label is enabled on every path that reaches here, whichever text was
+                    // The label is shown on every path that reaches here, whichever text was
                     // chosen.
                     if (lblLastScanQuick.InvokeRequired)
                     {
                         lblLastScanQuick.Invoke((MethodInvoker)delegate
                         {
                             lblLastScanQuick.Text = display;
-                            lblLastScanQuick.Enabled = true;
+                            lblLastScanQuick.Visible = true;
                         });
                     }
                     else
                     {
                         lblLastScanQuick.Text = display;
-                        lblLastScanQuick.Enabled = true;
+                        lblLastScanQuick.Visible = true;
                     }
 
                     dateTime = Ioe1HhAnS74M9cayiaM(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14942) + rsEngine.ScanManager.ScanTypes.FullScan.ToString());
@@ -140,13 +139,13 @@ namespace AlraVia.Features
                         lblLastScanFull.Invoke((MethodInvoker)delegate
                         {
                             lblLastScanFull.Text = display;
-                            lblLastScanFull.Enabled = true;
+                            lblLastScanFull.Visible = true;
                         });
                     }
                     else
                     {
                         lblLastScanFull.Text = display;
-                        lblLastScanFull.Enabled = true;
+                        lblLastScanFull.Visible = true;
                     }
                 }
                 catch (Exception ex2)

@@ -170,7 +170,7 @@ namespace AlraVia.Features {
             this.htmlBanner.Size = new System.Drawing.Size(780, 90);
             this.htmlBanner.TabIndex = 2;
             this.htmlBanner.Text = null;
-            this.htmlBanner.ImageLoad += new System.EventHandler<AlraVia.GUI.HtmlRenderer.Core.Entities.HtmlImageLoadEventArgs>(this.htmlBanner_ImageLoad);
+            this.htmlBanner.ImageLoad += new System.EventHandler<TheArtOfDev.HtmlRenderer.Core.Entities.HtmlImageLoadEventArgs>(this.htmlBanner_ImageLoad);
             //
             // lblScanDetections
             //

@@ -147,7 +147,7 @@ namespace AlraVia.Features
 							Program.SetParameter("scan_count", "1");
 						}
 					}
-					Program.ofrmMain.LoadScreen(frmMain.Features.ScanResults, ScanManager.currentScanResults);
+					frmMain.LoadScreen(frmMain.Features.ScanResults, ScanManager.currentScanResults);
 					return;
 				}
 				// A scan that is not complete and safe is still logged as "scan_completed", with
@@ -273,11 +273,11 @@ namespace AlraVia.Features
 					}
 					if (!IsSilentScan() && !IsBackgroundScan() && !this.ScheduledScan)
 					{
-						// A hidden window shows no message box. The full results are queued on the
+						// A visible window shows the summary. A hidden one has the summary queued on the
 						// thread pool only on the first-scan condition.
 						if (Program.ofrmMain.Visible)
 						{
-							frmMessageBox.Show(Program.ofrmMain, value + value2, "Scan Results", MessageBoxButtons.OK, MessageBoxDefaultButton.Button1, flag2 ? MessageBoxIcon.Exclamation : MessageBoxIcon.Information, false, 250);
+							frmMain.LoadScreen(frmMain.Features.Scan_Post, ScanManager.currentScanResults);
 						}
 						else if (flag)
 						{

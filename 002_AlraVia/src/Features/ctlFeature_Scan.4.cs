@@ -1,9 +1,9 @@
 using System;
+using Reason.garraRen;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using rsEngine.ScanReport;
+using Reason.rsEngine;
 using AlraVia.GUI;
-using rsEngine.subs_generic;
 
 namespace AlraVia.Features
 {
@@ -26,12 +26,12 @@ namespace AlraVia.Features
                 else
                 {
                     // Neither buy banner is offered during the grace period.
-                    if (subsInfo.ReadCurrentStatus() != Reason.rsEngine.SubscriptionManager.SubscriptionStatuses.Grace)
+                    if (subsInfo.ReadCurrentStatus() != SubscriptionManager.SubscriptionStatuses.Grace)
                     {
                         this.cycleBanners.Add(Banners.BuySaveTimelimit);
                     }
 
-                    if (subsInfo.ReadCurrentStatus() != Reason.rsEngine.SubscriptionManager.SubscriptionStatuses.Grace)
+                    if (subsInfo.ReadCurrentStatus() != SubscriptionManager.SubscriptionStatuses.Grace)
                     {
                         this.cycleBanners.Add(Banners.BuyProtection);
                     }
@@ -39,7 +39,7 @@ namespace AlraVia.Features
                     // The support banner needs an active subscription, at least 7 days since
                     // install, no grace period, and showSupportTFNBanner() returning true.
                     if (isSubscribedCurrently() && daysSinceInstall() >= 7 &&
-                        subsInfo.ReadCurrentStatus() != Reason.rsEngine.SubscriptionManager.SubscriptionStatuses.Grace &&
+                        subsInfo.ReadCurrentStatus() != SubscriptionManager.SubscriptionStatuses.Grace &&
                         showSupportTFNBanner())
                     {
                         this.cycleBanners.Add(Banners.SupportTFN);

@@ -2,6 +2,7 @@ using AlraVia;
 using AlraVia.Managers;
 using Reason.rsEngine;
 using System;
+using Reason.garraRen;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;

@@ -89,11 +89,10 @@ namespace AlraVia.Features
 
                 this.drawScanProgress();
 
-                //Start Scan Asynchronously
-                ThreadPool.QueueUserWorkItem(delegate
-                {
-                    ScanManager.startScan(ScanType, Paths);
-                });
+                SelectedScanType = ScanType;
+                ScanPaths = Paths;
+                //Start Scan Asynchronously, through the start worker's checks
+                ThreadPool.QueueUserWorkItem(ScanStart);
             }
             catch (Exception ex)
             {
@@ -114,7 +113,7 @@ namespace AlraVia.Features
 
                     // The default button is No, so pressing Enter does not cancel. Answering No
                     // resumes the scan, even if it was already paused before the click.
-                    if (MessageBox.Show(this.ParentForm, LanguageManager.getString(ctlLanguageManager.FormControls.ctlFeature_Scan, "DoYouCancelText", ctlLanguageManager.Tooltips.NA), LanguageManager.getString(ctlLanguageManager.FormControls.ctlFeature_Scan, "DoYouCancelTitle", ctlLanguageManager.Tooltips.NA), MessageBoxButtons.YesNo, MessageBoxDefaultButton.Button2, MessageBoxIcon.Question, false) == DialogResult.Yes)
+                    if (Program.Pop(this.ParentForm, LanguageManager.getString(ctlLanguageManager.FormControls.ctlFeature_Scan, "DoYouCancelText", ctlLanguageManager.Tooltips.NA), LanguageManager.getString(ctlLanguageManager.FormControls.ctlFeature_Scan, "DoYouCancelTitle", ctlLanguageManager.Tooltips.NA), MessageBoxButtons.YesNo, MessageBoxDefaultButton.Button2, MessageBoxIcon.Question, false) == DialogResult.Yes)
                         do_scan_cancel();
                     else
                         do_scan_unpause();

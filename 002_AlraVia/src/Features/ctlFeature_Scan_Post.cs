@@ -1,4 +1,5 @@
 using System;
+using Reason.garraRen;
 
 #region "Imports"
 using System.Drawing;
@@ -150,7 +151,7 @@ namespace AlraVia.Features
                 }
 
                 // Only offer the subscription when the user does not have an active one
-                bool showBanner = !(Reason.rsEngine.SubscriptionManager.getSubscriptionStatus() == Reason.rsEngine.SubscriptionManager.SubscriptionStatuses.Active);
+                bool showBanner = !(SubscriptionManager.getSubscriptionStatus() == SubscriptionManager.SubscriptionStatuses.Active);
 
                 // Build the banner text
                 StringBuilder html = new StringBuilder("");

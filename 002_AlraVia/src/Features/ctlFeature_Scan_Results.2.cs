@@ -6,7 +6,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Reason.rsEngine;
-using Reason.rsEngine.ScanManager;
+using static Reason.rsEngine.ScanManager;
 using static X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ;
 using AlraVia.GUI;
 using AlraVia.GUI.BaseControls;
@@ -86,12 +86,6 @@ internal partial class ctlFeature_Scan_Results : UserControl
 	{
 		try
 		{
-			// Cells are painted only during the list's own paint pass. Draw requests at other
-			// times leave the cell untouched.
-			if (!listScanResults.isInWmPaintEvent)
-			{
-				return;
-			}
 			// Selected rows are painted in the plain list back colour, so no selection highlight
 			// ever shows.
 			if ((e.State & ListViewItemStates.Selected) != 0)
@@ -113,7 +107,7 @@ internal partial class ctlFeature_Scan_Results : UserControl
 	{
 		try
 		{
-			if (!listScanResults.isInWmPaintEvent || e.ColumnIndex <= -1)
+			if (e.ColumnIndex <= -1)
 			{
 				return;
 			}

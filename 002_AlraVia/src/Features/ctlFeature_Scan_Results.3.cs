@@ -2,10 +2,11 @@ namespace AlraVia.Features
 {
 	using AlraVia.Managers;
 	using Reason.rsEngine;
-	using Reason.rsEngine.ScanManager;
-	using Reason.rsEngine.ScanManager.Quarantine;
+	using static Reason.rsEngine.ScanManager;
+	using static Reason.rsEngine.ScanManager.Quarantine;
 	using Reason.rsEngine.Utilities;
 	using System;
+	using Reason.garraRen;
 	using System.Collections;
 	using System.Collections.Generic;
 	using System.Linq;

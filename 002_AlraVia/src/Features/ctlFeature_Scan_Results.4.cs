@@ -6,10 +6,7 @@ using System.Windows.Forms;
 using AlraVia.GUI.BaseControls;
 
 using Reason.rsEngine;
-using Reason.rsEngine.ScanManager;
-using Reason.rsEngine.ScanManager.ActiveProtection;
-using Reason.rsEngine.ScanManager.Scanner;
-using Reason.rsEngine.ScanManager.WhiteList;
+using static Reason.rsEngine.ScanManager;
 
 using System.Linq;
 
@@ -62,7 +59,7 @@ namespace AlraVia.Features
                         bool bRequestReboot = false;
                         if( sdo != null)
                         {
-                            if( sdo.RebootRequired(false) == false)
+                            if( sdo.RebootRequired == false)
                             {
                                 bRequestReboot = true;
                             }
@@ -97,7 +94,7 @@ namespace AlraVia.Features
 		                    bool bShowWarning = false;
 		                    if( sdo != null)
 		                    {
-		                        if( sdo.RebootRequired(false) == false)
+		                        if( sdo.RebootRequired == false)
 		                        {
 		                            bShowWarning = true;
 		                        }
@@ -107,7 +104,7 @@ namespace AlraVia.Features
 		                    {
 		                        mi = delegate()
 		                        {
-		                            Reason.rsEngine.WarningManager.ShowScanResultsMarkedForQuarantine();
+		                            WarningManager.ShowScanResultsMarkedForQuarantine();
 		                        };
 		                
 		                        this.Invoke( mi, null);

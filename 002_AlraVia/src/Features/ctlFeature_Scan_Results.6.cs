@@ -4,10 +4,10 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using AlraVia.GUI;
-using AlraVia.GUI.HtmlRenderer.Core.Entities;
+using TheArtOfDev.HtmlRenderer.Core.Entities;
 using Reason.rsEngine;
-using Reason.rsEngine.Exclusions;
-using Reason.rsEngine.ScanManager;
+using static Reason.rsEngine.Exclusions;
+using static Reason.rsEngine.ScanManager;
 
 namespace AlraVia.Features
 {

@@ -1,4 +1,5 @@
 using System;
+using Reason.garraRen;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -8,7 +9,6 @@ using System.Windows.Forms;
 using AlraVia.GUI.Utilities;
 using AlraVia.Managers;
 using Reason.rsEngine;
-using Microsoft.Win32.TaskScheduler;
 
 namespace AlraVia.Features
 {
@@ -85,12 +85,6 @@ namespace AlraVia.Features
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static bool GetConfigurationOption()
-		{
-			return ConfigurationManager.oBK9i3IaVx();
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static bool GetIsICB()
 		{
 			return Program.IsICB;
@@ -102,12 +96,6 @@ namespace AlraVia.Features
 			// Appends Environment.NewLine after the text, and a null line adds only the newline.
 			// Returns the same builder.
 			return ((StringBuilder)builder).AppendLine((string)line);
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetResourceById(int id)
-		{
-			return ResourceManager.E8D0e3ZjKW(id);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -428,12 +416,6 @@ namespace AlraVia.Features
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static bool GetConfigurationSetting()
-		{
-			return ConfigurationManager.aKl9ROUhfk();
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object GetSettingString(object key)
 		{
 			return Reason.rsEngine.Settings.getSettingString((string)key);
@@ -442,7 +424,7 @@ namespace AlraVia.Features
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static SubscriptionManager.SubscriptionStatuses GetSubscriptionStatus()
 		{
-			return Reason.rsEngine.SubscriptionManager.getSubscriptionStatus();
+			return SubscriptionManager.getSubscriptionStatus();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -464,12 +446,6 @@ namespace AlraVia.Features
 		{
 			// ParentForm is null while the control sits on no form.
 			return ((ContainerControl)control).ParentForm;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static DialogResult ShowDialogMessage(object owner, object text, bool first, bool second, bool third)
-		{
-			return Program.aJYjuj3aHl(owner, text, first, second, third);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -631,27 +607,15 @@ namespace AlraVia.Features
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetQuarantineItem(object id, bool value)
-		{
-			return Reason.rsEngine.Quarantine.getQuarantineItem((string)id, value);
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object FormatDate(DateTime date)
 		{
-			return LanguageManager.uVu0Jo2MwA(date);
+			return LanguageManager.FormatDate(date);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object GetCertificateIssuer(object certificate)
 		{
 			return ((System.Security.Cryptography.X509Certificates.X509Certificate)certificate).Issuer;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object ParseCertificateName(object name)
-		{
-			return Reason.rsEngine.Utilities.CertificateUtils.parseNamePropery((string)name);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -8,16 +8,14 @@ using System.Windows.Forms;
 using AlraVia.GUI;
 using AlraVia.Managers;
 
-using Microsoft.Win32.TaskScheduler;
 
 using Reason.rsEngine;
-using Reason.rsEngine.EventLogManager;
-using Reason.rsEngine.ScanManager;
-using Reason.rsEngine.ScanManager.Quarantine;
+using static Reason.rsEngine.EventLogManager;
+using static Reason.rsEngine.ScanManager;
+using static Reason.rsEngine.ScanManager.Quarantine;
 using Reason.rsEngine.Utilities;
-using Reason.rsEngine.Utilities.WebBrowserUtils;
+using static Reason.rsEngine.Utilities.WebBrowserUtils;
 
-using WindowsUtils = ByteFence.Utility.WindowsUtils;
 
 #endregion
 

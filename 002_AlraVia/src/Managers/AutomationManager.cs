@@ -13,6 +13,21 @@ namespace AlraVia.Managers
     /// </summary>
     internal static class AutomationManager
     {
+        /// <summary>
+        /// A value the program keeps under its registry key for an automation, e.g. the time of
+        /// the last scan ("year,month,day,hour,minute") under the scheduled scan's name.
+        /// </summary>
+        internal static bool GetRegistryValue(string name, out string value)
+        {
+            value = Convert.ToString(RegistryUtils.GetRegValue(name));
+            return value.Length > 0;
+        }
+
+        internal static void SetRegistryValue(string name, string value)
+        {
+            RegistryUtils.SetRegValue(name, value);
+        }
+
         internal enum ContentMenuTypes
         {
             File,

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Reason;
 
 namespace AlraVia.Managers {
-	internal class ConfigurationManager {
+	internal partial class ConfigurationManager {
 		/// <summary>
 		/// One lock guards every flag below, so each single get or set is atomic. Reading one flag
 		/// and then setting another is not, so code in this class must hold ConfigurationLock
@@ -312,7 +312,8 @@ namespace AlraVia.Managers {
 			RemovalTrial = 3,
 			Free = 4,
 			Premium = 5,
-			Full = 6
+			Full = 6,
+			Standard = 7
 		}
 	}
 }

@@ -12,7 +12,7 @@ using Reason.rsEngine;
 using Reason.rsEngine.Utilities;
 
 namespace AlraVia.Managers {
-	internal class LanguageManager {
+	internal partial class LanguageManager {
 		private const uint MUI_LANGUAGE_NAME = 0x8;
 		private static string _CurrentLanguage = "";
 		private static Dictionary<string, string> LanguageStrings = null;

@@ -102,5 +102,19 @@ namespace AlraVia.Properties
         internal static string AreYouSureDeactivateAlraVia { get { return ResourceManager.GetString("AreYouSureDeactivateAlraVia", resourceCulture); } }
 
         internal static string UAC_WINDOW_TITLE { get { return ResourceManager.GetString("UAC_WINDOW_TITLE", resourceCulture); } }
+
+        // The feature screens' images and the download page of the scan banners.
+        internal static Bitmap protect_on { get { return (Bitmap)ResourceManager.GetObject("protect_on", resourceCulture); } }
+        internal static Bitmap protect_on_scan { get { return (Bitmap)ResourceManager.GetObject("protect_on_scan", resourceCulture); } }
+        internal static Bitmap protect_off { get { return (Bitmap)ResourceManager.GetObject("protect_off", resourceCulture); } }
+        internal static Bitmap scan_progress { get { return (Bitmap)ResourceManager.GetObject("scan_progress", resourceCulture); } }
+        internal static Bitmap scan_custom { get { return (Bitmap)ResourceManager.GetObject("scan_custom", resourceCulture); } }
+        internal static Bitmap scan_quick { get { return (Bitmap)ResourceManager.GetObject("scan_quick", resourceCulture); } }
+        internal static Bitmap scan_full { get { return (Bitmap)ResourceManager.GetObject("scan_full", resourceCulture); } }
+        internal static Bitmap puzzlePiece { get { return (Bitmap)ResourceManager.GetObject("puzzlePiece", resourceCulture); } }
+        internal static Bitmap favIcon13 { get { return (Bitmap)ResourceManager.GetObject("favIcon13", resourceCulture); } }
+        internal static Bitmap check_icon { get { return (Bitmap)ResourceManager.GetObject("check_icon", resourceCulture); } }
+        internal static Bitmap _base { get { return (Bitmap)ResourceManager.GetObject("_base", resourceCulture); } }
+        internal static string Interface_WebsiteDownlaod { get { return ResourceManager.GetString("Interface_WebsiteDownlaod", resourceCulture); } }
     }
 }

@@ -70,6 +70,25 @@ namespace Reason.rsEngine.Utilities
             return path.Substring(0, 25) + "..." + path.Substring(path.Length - (DISPLAY_PATH_MAX - 28));
         }
 
+        /// <summary>
+        /// A span in its largest whole unit, e.g. "3 days"; with ago, "3 days ago". Under a minute
+        /// reads "less than a minute"; a negative span counts as none.
+        /// </summary>
+        public static string FormatTimeSpanDisplay(TimeSpan span, bool ago)
+        {
+            string text;
+            if (span.TotalDays >= 1) text = plural((int)span.TotalDays, "day");
+            else if (span.TotalHours >= 1) text = plural((int)span.TotalHours, "hour");
+            else if (span.TotalMinutes >= 1) text = plural((int)span.TotalMinutes, "minute");
+            else return "less than a minute" + (ago ? " ago" : "");
+            return ago ? text + " ago" : text;
+        }
+
+        private static string plural(int count, string unit)
+        {
+            return count + " " + unit + (count == 1 ? "" : "s");
+        }
+
         public static bool IsNullOrWhiteSpace(string text)
         {
             return string.IsNullOrWhiteSpace(text);

@@ -27,6 +27,27 @@ namespace Reason.rsEngine.Utilities
         [return: MarshalAs(UnmanagedType.Bool)]
         private static extern bool GlobalMemoryStatusEx([In, Out] MEMORYSTATUSEX buffer);
 
+        /// <summary>A System Restore point (WMI); false where System Restore is not available.</summary>
+        public static bool createRestorePoint(string description)
+        {
+            try
+            {
+                using (System.Management.ManagementClass restore = new System.Management.ManagementClass(@"\\.\root\default", "SystemRestore", null))
+                {
+                    System.Management.ManagementBaseObject input = restore.GetMethodParameters("CreateRestorePoint");
+                    input["Description"] = description;
+                    input["RestorePointType"] = 12;
+                    input["EventType"] = 100;
+                    return Convert.ToInt32(restore.InvokeMethod("CreateRestorePoint", input, null)["ReturnValue"]) == 0;
+                }
+            }
+            catch (Exception ex)
+            {
+                LogManager.logError("SystemUtils", "SystemUtils", "createRestorePoint", description, ex);
+                return false;
+            }
+        }
+
         public static bool is64Bit()
         {
             return Environment.Is64BitOperatingSystem;
