@@ -57,13 +57,13 @@ namespace AlraVia
             if (defaultIndex >= created.Length)
                 defaultIndex = 0;
             this.AcceptButton = created[defaultIndex];
-            this.ActiveControl = created[defaultIndex];
             this.CancelButton = created[created.Length - 1];
 
             this.Controls.Add(this.lblCaption);
             this.Controls.Add(this.pictIcon);
             this.Controls.Add(this.lblText);
             this.Controls.Add(this.panelButtons);
+            this.ActiveControl = created[defaultIndex];
         }
 
         internal static DialogResult[] GetResults(MessageBoxButtons buttons)

@@ -92,6 +92,7 @@ namespace AlraVia.Features
         {
             BackColor = Color.White;
             panelFooter.BackColor = Color.White;
+            cmdUnhandledDetections.setButtonCancel();
         }
 
         private void UpdateLayout()
@@ -224,7 +225,7 @@ namespace AlraVia.Features
         {
             private static readonly LocalizationManager instance = new LocalizationManager();
             internal static LocalizationManager getInstance() { return instance; }
-            internal string GetString(string key) { return LanguageManager.GetString(key, key); }
+            internal string GetString(string key) { return LanguageManager.screenText(key); }
         }
 
         private static class RegistrationManager
@@ -236,7 +237,7 @@ namespace AlraVia.Features
         /// <summary>The protection row's and the alerts' texts and bullets.</summary>
         private static class Resources
         {
-            internal static string Get(string key) { return LanguageManager.GetString(key, key); }
+            internal static string Get(string key) { return LanguageManager.screenText(key); }
             internal static string Get(string section, string key) { return Get(section + "." + key); }
             internal static string Get(string key, string value, bool withValue = true) { return Get(key).Replace("{0}", value); }
             internal static Image GetImage(string name) { return Properties.Resources.ResourceManager.GetObject(name) as Image; }

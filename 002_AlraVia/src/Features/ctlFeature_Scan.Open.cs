@@ -61,6 +61,10 @@ namespace AlraVia.Features
         private void ctlFeature_Scan_Load(object sender, EventArgs e)
         {
             panelScan.Visible = false;
+            cmdScanPause.setButtonCancel();
+            cmdScanCancel.setButtonCancel();
+            cmdBanner.setButtonCancel();
+            cmdUnhandledDetections.setButtonCancel();
             ScanManager.ScanProgressEvent += ScanManager_ScanProgressEvent;
             ScanManager.ScanCategoryEvent += ScanManager_ScanCategoryEvent;
             ScanManager.ScanErrorEvent += ScanForm_ScanError;

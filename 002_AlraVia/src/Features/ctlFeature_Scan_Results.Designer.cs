@@ -60,9 +60,6 @@ namespace AlraVia.Features
             // listScanResults: owner-drawn, with the checkboxes its code draws and counts
             //
             this.listScanResults.CheckBoxes = true;
-            this.listScanResults.Columns.Add("", 300);
-            this.listScanResults.Columns.Add("", 120);
-            this.listScanResults.Columns.Add("", 340);
             this.listScanResults.ContextMenuStrip = this.menuScanResult;
             this.listScanResults.Dock = System.Windows.Forms.DockStyle.Fill;
             this.listScanResults.FullRowSelect = true;
@@ -70,6 +67,7 @@ namespace AlraVia.Features
             this.listScanResults.MultiSelect = false;
             this.listScanResults.OwnerDraw = true;
             this.listScanResults.ShowItemToolTips = true;
+            this.listScanResults.SmallImageList = new System.Windows.Forms.ImageList(this.components) { ImageSize = new System.Drawing.Size(1, 33) };
             this.listScanResults.View = System.Windows.Forms.View.Details;
             this.listScanResults.DrawItem += new System.Windows.Forms.DrawListViewItemEventHandler(this.listScanResults_DrawItem);
             this.listScanResults.DrawSubItem += new System.Windows.Forms.DrawListViewSubItemEventHandler(this.listScanResults_DrawSubItem);

@@ -115,7 +115,27 @@ namespace AlraVia.Features
             return description.Length > 0 ? description : risk.ToString();
         }
 
-        private void DoLayout() { FinishLoadingResults(); }
+        /// <summary>
+        /// The list's three columns (name, risk, details) across its width: loading clears the
+        /// list, columns and all, before it fills it.
+        /// </summary>
+        private void DoLayout()
+        {
+            listScanResults.SafeInvoke(delegate
+            {
+                if (listScanResults.Columns.Count == 0)
+                {
+                    listScanResults.Columns.Add("", 10);
+                    listScanResults.Columns.Add("", 10);
+                    listScanResults.Columns.Add("", 10);
+                }
+                int width = listScanResults.ClientSize.Width;
+                listScanResults.Columns[0].Width = width * 35 / 100;
+                listScanResults.Columns[1].Width = width * 15 / 100;
+                listScanResults.Columns[2].Width = width - listScanResults.Columns[0].Width - listScanResults.Columns[1].Width;
+            });
+            FinishLoadingResults();
+        }
 
         /// <summary>The list is filled: the counts show and the load bar goes.</summary>
         private void VFidAd1b1O()

@@ -9,7 +9,7 @@ namespace AlraVia.Managers
     /// </summary>
     internal partial class LanguageManager
     {
-        private static string screenText(string key)
+        internal static string screenText(string key)
         {
             return GetString(key, Resources.ResourceManager.GetString(key) ?? key);
         }
