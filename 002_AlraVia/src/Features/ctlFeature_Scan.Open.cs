@@ -65,6 +65,11 @@ namespace AlraVia.Features
             cmdScanCancel.setButtonCancel();
             cmdBanner.setButtonCancel();
             cmdUnhandledDetections.setButtonCancel();
+            lblScanQuickHeader.Text = LanguageManager.getString(ctlLanguageManager.FormControls.ctlFeature_Scan, "QuickScanText").ToUpper();
+            lblScanQuickHeaderRecommended.Text = LanguageManager.getString(ctlLanguageManager.FormControls.ctlFeature_Scan, "RecommendedText");
+            lblScanFullHeader.Text = LanguageManager.getString(ctlLanguageManager.FormControls.ctlFeature_Scan, "DeepScanText").ToUpper();
+            lblScanCustomHeader.Text = LanguageManager.getString(ctlLanguageManager.FormControls.ctlFeature_Scan, "CustomScanText").ToUpper();
+            lblScanCustomDetails.Text = LanguageManager.getString(ctlLanguageManager.FormControls.ctlFeature_Scan, "CustomScanDetailsText");
             ScanManager.ScanProgressEvent += ScanManager_ScanProgressEvent;
             ScanManager.ScanCategoryEvent += ScanManager_ScanCategoryEvent;
             ScanManager.ScanErrorEvent += ScanForm_ScanError;

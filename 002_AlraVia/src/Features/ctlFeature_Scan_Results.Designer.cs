@@ -60,7 +60,6 @@ namespace AlraVia.Features
             // listScanResults: owner-drawn, with the checkboxes its code draws and counts
             //
             this.listScanResults.CheckBoxes = true;
-            this.listScanResults.ContextMenuStrip = this.menuScanResult;
             this.listScanResults.Dock = System.Windows.Forms.DockStyle.Fill;
             this.listScanResults.FullRowSelect = true;
             this.listScanResults.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.None;
