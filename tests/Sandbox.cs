@@ -5,6 +5,9 @@ using System.Reflection;
 using Microsoft.Win32;
 using Xunit;
 
+// WinForms on two test threads at once can deadlock under Mono, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace AlraVia.Tests
 {
     /// <summary>

@@ -12,8 +12,6 @@ namespace AlraVia
     /// </summary>
     internal static partial class Program
     {
-        private const string SITE_URL = "https://www.alravia.example/";
-
         /// <summary>Whether the running scan was started by the schedule.</summary>
         internal static bool ScheduledScanRunning { get; set; }
 
@@ -71,7 +69,7 @@ namespace AlraVia
         internal static SubscriptionManager.SubscriptionStatuses GetSubscriptionStatus() { return SubscriptionManager.getSubscriptionStatus(); }
 
         /// <summary>A page of the product's site, with this installation's details.</summary>
-        internal static string GetMyWeb(string page, string source) { return getReportUrl(SITE_URL + page + "?uuid=", source); }
+        internal static string GetMyWeb(string page, string source) { return getReportUrl(page, source); }
         internal static string GetWebsiteUrl(string page, string source) { return GetMyWeb(page, source); }
 
         /// <summary>Whether a modal form of the program is open over the screens.</summary>

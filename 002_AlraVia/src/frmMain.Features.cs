@@ -138,6 +138,8 @@ namespace AlraVia
                 case Features.ScanResults: return new ctlFeature_Scan_Results(featureArgs as ScanManager.ScanResults, false);
                 case Features.ScanResults_Unhandled: return new ctlFeature_Scan_Results(null, true);
                 case Features.Scan_Post: return new ctlFeature_Scan_Post(featureArgs as ScanManager.ScanResults);
+                case Features.Browsers:
+                    return new ctlFeature_Browsers();
                 default:
                     return null;
             }

@@ -230,34 +230,6 @@ namespace AlraVia.Features
             }
         }
 
-        /// <summary>
-        /// The browser reset around a removal. The reset dialog and the providers are the Browsers
-        /// part's (issue 7): until they are joined here no provider is chosen, so the removal asks
-        /// its Yes/No question, as it does whenever browser reset is off (the default).
-        /// </summary>
-        internal static class BrowserManager
-        {
-            internal enum ResetBrowserProviders { None, Yahoo, Bing, Google, Cancel, HomePages, Skip }
-
-            /// <summary>The browsers whose settings the detections name.</summary>
-            internal static List<WebBrowsers> GetHijackedWebBrowsers(List<ScanDetectionObject> detections)
-            {
-                List<WebBrowsers> browsers = new List<WebBrowsers>();
-                foreach (ScanDetectionObject.DetectionBrowserObject detection in detections.OfType<ScanDetectionObject.DetectionBrowserObject>())
-                {
-                    WebBrowsers browser;
-                    if (Enum.TryParse(detection.BrowserName.Replace(" ", ""), true, out browser) && !browsers.Contains(browser))
-                        browsers.Add(browser);
-                }
-                return browsers;
-            }
-
-            internal static ResetBrowserProviders PromptResetBrowserProvider(Form owner, List<WebBrowsers> browsers, string title, string message, bool cancel, string source, bool risk) { return ResetBrowserProviders.None; }
-            internal static void ResetWebBrowsers(ResetBrowserProviders provider, List<WebBrowsers> browsers) { }
-            internal static void ResetBrowsers(ResetBrowserProviders provider, List<WebBrowsers> browsers) { ResetWebBrowsers(provider, browsers); }
-            internal static void OpenResetWizard(List<ScanDetectionObject> detections) { }
-        }
-
         /// <summary>The registration the removal asks for when it is on: it registers this installation with the API.</summary>
         private sealed class frmRegisterUser : Form
         {

@@ -1,30 +1,36 @@
 using System.Drawing;
-using Reason.rsEngine;
 
 namespace AlraVia.Managers
 {
-    /// <summary>The screens' fonts, images by name, hidden UI strings and HTML wrapping.</summary>
-    internal static class ResourceManager
+    /// <summary>
+    /// The program's shared look: the system fonts its dialogs use, HTML texts wrapped in the
+    /// colour they are shown in, and UI texts by key (from the language table).
+    /// </summary>
+    internal static partial class ResourceManager
     {
-        internal static readonly Font rsHeader1Font = new Font("Segoe UI", 12f, FontStyle.Bold, GraphicsUnit.Point);
-        internal static readonly Font rsNormalFontSmallFont = new Font("Segoe UI", 9f, FontStyle.Regular, GraphicsUnit.Point);
+        private static Font systemFont;
+        private static Font systemFontBold;
 
-        /// <summary>An image of the program's resources, null when it holds none of that name.</summary>
-        internal static Image EcZ0TjJYKj(object name)
+        internal static Font getSystemFont()
         {
-            return Properties.Resources.ResourceManager.GetObject((string)name) as Image;
+            return systemFont ?? (systemFont = new Font("Segoe UI", 9f, FontStyle.Regular));
         }
 
-        /// <summary>A UI string of the string table the repository does not hold.</summary>
-        internal static string UI(int id)
+        internal static Font getSystemFontBold()
         {
-            return Reason.rsEngine.StringLookup.Strings.Get(id);
+            return systemFontBold ?? (systemFontBold = new Font("Segoe UI", 9f, FontStyle.Bold));
         }
 
-        /// <summary>The HTML in the given text colour (hex), after the style sheet if any.</summary>
-        internal static string FormatHTML(string html, string styleSheet, string colorHex)
+        /// <summary>The HTML in a body of the colour (an HTML colour) and the style sheet css.</summary>
+        internal static string formatHTML(string html, string css, string color)
         {
-            return (styleSheet.Length > 0 ? "<style>" + styleSheet + "</style>" : "") + "<div style=\"color:#" + colorHex + "\">" + html + "</div>";
+            return "<html><head><style>" + css + "</style></head><body style=\"color:#" + color + "\">" + html + "</body></html>";
+        }
+
+        /// <summary>The UI text of the key; the key itself when the language table has none.</summary>
+        internal static string GetString(object key)
+        {
+            return LanguageManager.GetString((string)key, (string)key);
         }
     }
 }
