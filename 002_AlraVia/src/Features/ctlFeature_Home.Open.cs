@@ -35,6 +35,25 @@ namespace AlraVia.Features
         {
             InitializeView();
             UpdateAlerts();
+            Program.ScanProgressEvent += Program_ScanProgressEvent;
+            Program.ScanCompletedEvent += Program_ScanCompletedEvent;
+        }
+
+        private int shownScanProgress = -1;
+
+        /// <summary>The scanning row follows a running scan's percent.</summary>
+        private void Program_ScanProgressEvent(int progress)
+        {
+            if (progress == shownScanProgress || IsDisposed || !IsHandleCreated)
+                return;
+            shownScanProgress = progress;
+            BeginInvoke(new MethodInvoker(UpdateScanState));
+        }
+
+        private void Program_ScanCompletedEvent()
+        {
+            if (!IsDisposed && IsHandleCreated)
+                BeginInvoke(new MethodInvoker(RefreshStatus));
         }
 
         public override void Refresh()
@@ -45,6 +64,8 @@ namespace AlraVia.Features
 
         protected override void Dispose(bool disposing)
         {
+            Program.ScanProgressEvent -= Program_ScanProgressEvent;
+            Program.ScanCompletedEvent -= Program_ScanCompletedEvent;
             if (disposing && toolTip != null)
                 toolTip.Dispose();
             base.Dispose(disposing);
