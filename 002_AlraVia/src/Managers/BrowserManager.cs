@@ -10,7 +10,7 @@ namespace AlraVia.Managers
     /// The web browsers' search-provider reset: the dialog that asks which provider to use
     /// (frmResetBrowsers) and the reset that makes it each browser's default search.
     /// </summary>
-    internal static class BrowserManager
+    internal static partial class BrowserManager
     {
         /// <summary>
         /// The choices of the reset dialog. None is a chosen "no provider", Cancel a dismissed
