@@ -81,7 +81,7 @@ namespace AlraVia.Tests.MoreScreens
                     Assert.IsType(screen, panel.Controls[0]);
                 };
 
-                Invoke(Field<Control>(window, "panelFeature").Controls[0], "lnkProtection_LinkClicked", new LinkLabelLinkClickedEventArgs(null));
+                Invoke(panel.Controls[0], "lnkProtection_LinkClicked", new LinkLabelLinkClickedEventArgs(null));
                 opened(frmMain.Features.Settings_Protection, typeof(ctlFeature_Settings));
                 Invoke(window, "navStats_Click", EventArgs.Empty);
                 opened(frmMain.Features.Stats, typeof(ctlFeature_Stats));
@@ -91,11 +91,17 @@ namespace AlraVia.Tests.MoreScreens
                 opened(frmMain.Features.Subscription_Activate, typeof(ctlFeature_Subscription));
                 Invoke(window, "menuNotifySubscription_Click", EventArgs.Empty);
                 opened(frmMain.Features.Subscription, typeof(ctlFeature_Subscription));
-                foreach (frmMain.Features alertAction in new[] { frmMain.Features.Settings_Schedules, frmMain.Features.Settings_Connections })
+                foreach (int alert in new[] { 20142, 20164 })
                 {
-                    frmMain.LoadFeature(alertAction, null);
-                    opened(alertAction, typeof(ctlFeature_Settings));
+                    Invoke(window, "navHome_Click", EventArgs.Empty);
+                    Field<LinkLabel>(panel.Controls[0], "lnkAlert1").Tag = X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(alert);
+                    Invoke(panel.Controls[0], "lnkAlert1_LinkClicked", new LinkLabelLinkClickedEventArgs(null));
+                    opened(alert == 20142 ? frmMain.Features.Settings_Protection : frmMain.Features.Settings_Connections, typeof(ctlFeature_Settings));
                 }
+                Invoke(window, "navHome_Click", EventArgs.Empty);
+                Field<LinkLabel>(panel.Controls[0], "lnkScanning").Text = LanguageManager.GetString("SettingAlert05", "SettingAlert05");
+                Invoke(panel.Controls[0], "lnkScanning_LinkClicked", new LinkLabelLinkClickedEventArgs(null));
+                opened(frmMain.Features.Settings_Schedules, typeof(ctlFeature_Settings));
             }
             finally
             {
