@@ -12,9 +12,10 @@
 //   GET  /signatures?version=N       -> its signatures.txt when that is newer than N, else ""
 //   GET  /update?version=V           -> an update URL when LatestVersion is newer than V, else ""
 //   GET  /installer?name=N           -> the download URL of installer N
+//   GET  /download/<name>            -> that installer: a small unsigned file
 //   GET  /token, /time               -> a fresh token; the time in seconds since 1970
 // Known-bad hashes come from known_bad.txt beside it (sha1|name|risk) and AddKnownBad.
-// Usage: ApiServer.exe [port] (default 8791). The engine finds it through its API_SERVER setting.
+// Usage: ApiServer.exe [port] [latest version] (default 8791, no newer version). The engine finds it through its API_SERVER setting.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -123,7 +124,9 @@ namespace AlraVia.Stubs
                     case "installer": reply = Address + "download/" + Uri.EscapeDataString(query["name"] ?? ""); break;
                     case "token": reply = Guid.NewGuid().ToString("N"); break;
                     case "time": reply = ((long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds).ToString(CultureInfo.InvariantCulture); break;
-                    default: status = 404; reply = "not found"; break;
+                    default:
+                        if (path.StartsWith("download/")) { reply = "MZ unsigned installer stand-in: " + path.Substring(9); break; }
+                        status = 404; reply = "not found"; break;
                 }
             }
             catch (Exception ex)
@@ -206,6 +209,7 @@ namespace AlraVia.Stubs
             int port = args.Length > 0 ? int.Parse(args[0]) : 8791;
             using (ApiServer server = new ApiServer(port))
             {
+                if (args.Length > 1) server.LatestVersion = args[1];
                 server.Start();
                 Console.WriteLine("listening on 127.0.0.1:" + port);
                 Thread.Sleep(Timeout.Infinite);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
@@ -208,6 +209,31 @@ namespace Reason.rsEngine.Utilities
         {
             return FileCreationDate(path);
         }
+
+        /// <summary>
+        /// Whether the file came from the internet, as the browser that saved it noted: here the
+        /// origin URL attribute (user.xdg.origin.url), on Windows zone 3 or 4 in the
+        /// Zone.Identifier stream.
+        /// </summary>
+        public static bool isFileFromInternet(string path)
+        {
+            try
+            {
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                {
+                    return getxattr(path, "user.xdg.origin.url", null, UIntPtr.Zero).ToInt64() > 0;
+                }
+                string zone = File.ReadAllText(path + ":Zone.Identifier");
+                return zone.Contains("ZoneId=3") || zone.Contains("ZoneId=4");
+            }
+            catch (Exception error) when (error is IOException || error is NotSupportedException || error is UnauthorizedAccessException || error is ArgumentException || error is DllNotFoundException || error is EntryPointNotFoundException)
+            {
+                return false;
+            }
+        }
+
+        [DllImport("libc", SetLastError = true)]
+        private static extern IntPtr getxattr(string path, string name, byte[] value, UIntPtr size);
 
         public static DateTime getdirectoryCreationDate(string folder)
         {

@@ -336,7 +336,32 @@ namespace Reason.rsEngine.Utilities
             return done;
         }
 
-        private static bool signalProcess(int pid, bool stop)
+        /// <summary>suspendProcess through ntdll's Zw entry point (on Linux the same SIGSTOP).</summary>
+        public static bool suspendProcessZw(int pid)
+        {
+            bool done = signalProcess(pid, true, true);
+            if (done)
+            {
+                lock (suspended)
+                {
+                    suspended.Add(pid);
+                }
+            }
+            return done;
+        }
+
+        /// <summary>resumeProcess through ntdll's Zw entry point (on Linux the same SIGCONT).</summary>
+        public static bool resumeProcessZw(int pid)
+        {
+            bool done = signalProcess(pid, false, true);
+            lock (suspended)
+            {
+                suspended.Remove(pid);
+            }
+            return done;
+        }
+
+        private static bool signalProcess(int pid, bool stop, bool zw = false)
         {
             try
             {
@@ -346,6 +371,10 @@ namespace Reason.rsEngine.Utilities
                 }
                 using (Process process = Process.GetProcessById(pid))
                 {
+                    if (zw)
+                    {
+                        return (stop ? NativeMethods.ZwSuspendProcess(process.Handle) : NativeMethods.ZwResumeProcess(process.Handle)) == 0;
+                    }
                     return (stop ? NativeMethods.NtSuspendProcess(process.Handle) : NativeMethods.NtResumeProcess(process.Handle)) == 0;
                 }
             }
@@ -369,6 +398,12 @@ namespace Reason.rsEngine.Utilities
 
             [DllImport("ntdll.dll")]
             internal static extern int NtResumeProcess(IntPtr processHandle);
+
+            [DllImport("ntdll.dll")]
+            internal static extern int ZwSuspendProcess(IntPtr processHandle);
+
+            [DllImport("ntdll.dll")]
+            internal static extern int ZwResumeProcess(IntPtr processHandle);
         }
     }
 }
