@@ -627,6 +627,7 @@ namespace AlraVia
             }
 
             ProtectionManagerClient.ProtectionEvent += new ProtectionManagerClient.ProtectionEventHandler(eventHander);
+            RTPSupplementManager.subscribe_RTPInputEventsHandlers();
             MainThreadId = Thread.CurrentThread.ManagedThreadId;
 
             try
@@ -661,6 +662,8 @@ namespace AlraVia
             // Arguments are in milliseconds: 120000 is 2 minutes, 30000 is 30 seconds.
             TasksManager.createDelayRTPTask(120000);
             HeartbeatManager.startHeartbeat(30000);
+            // The first update check once the window is up, then one a day.
+            TasksManager.createUpdateCheckTask(30000, 86400000);
 
             if (getCachedSubscriptionStatus() == SubscriptionManager.SubscriptionStatuses.trial)
             {

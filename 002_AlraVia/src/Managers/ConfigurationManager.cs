@@ -203,6 +203,15 @@ namespace AlraVia.Managers {
 			return EnableLanguages;
 		}
 
+		internal static bool zZ60KuuTsf() {
+			return EnableSilentUnchecky;
+		}
+
+		/// <summary>The RTP supplement is the real-time protection the program itself adds.</summary>
+		internal static bool isRealTimeProtectionEnabled() {
+			return EnableRTPSupplement;
+		}
+
 		/// <summary>An upgrade of an ICB install takes the ICB helper's removal.</summary>
 		internal static bool upgradeICB() {
 			return Program.IsICB;

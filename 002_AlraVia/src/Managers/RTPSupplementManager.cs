@@ -203,6 +203,9 @@ namespace AlraVia.Managers
             }
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static internal void ECUVaQ4vYP(int PID) { unsuspendProcess(PID); }
+
         #endregion
 
         #region Locking Helpers

@@ -8,6 +8,7 @@ namespace AlraVia.Managers
     internal static class TasksManager
     {
         private static Timer delayRTPTimer;
+        private static Timer updateCheckTimer;
 
         /// <summary>
         /// Checks every interval milliseconds whether the hold on real-time protection
@@ -19,6 +20,17 @@ namespace AlraVia.Managers
             if (delayRTPTimer != null)
                 delayRTPTimer.Dispose();
             delayRTPTimer = new Timer(delegate { endDelayRTP(DateTime.Now); }, null, interval, interval);
+        }
+
+        /// <summary>
+        /// Checks for a newer version of the program (UpdateManager.CheckUpdates) dueTime
+        /// milliseconds from now, then every interval milliseconds.
+        /// </summary>
+        internal static void createUpdateCheckTask(int dueTime, int interval)
+        {
+            if (updateCheckTimer != null)
+                updateCheckTimer.Dispose();
+            updateCheckTimer = new Timer(delegate { UpdateManager.CheckUpdates(); }, null, dueTime, interval);
         }
 
         internal static bool endDelayRTP(DateTime now)

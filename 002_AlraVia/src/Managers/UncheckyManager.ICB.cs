@@ -25,5 +25,9 @@ namespace AlraVia.Managers
                 LogManager.logError(Program.moduleName, "UncheckyManager", "uninstallUncheckyICB", "", e);
             }
         }
+
+        internal static void eTWVpTsJg1() { DeleteUninstallRegistryKeys(); }
+
+        internal static void xThViyFXRC(bool recheck) { WriteUninstallRegistryKeys(recheck); }
     }
 }

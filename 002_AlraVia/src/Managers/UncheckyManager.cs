@@ -472,11 +472,6 @@ internal partial class UncheckyManager
 		return result;
 	}
 
-	public UncheckyManager()
-	{
-		Ei8ri5sfKilGuY1Fwb9S(this);
-	}
-
 	static UncheckyManager()
 	{
 		SilentUncheckyServiceName = X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(116762);

@@ -98,6 +98,12 @@ namespace AlraVia.Managers
             }
         }
 
+        /// <summary>Whether the last check found an update for the running version (its "update=" or "safe-update=" marker).</summary>
+        internal static bool getUpdatesFoundForCurrent()
+        {
+            return Settings.getSettingString("UPDATE_hash") == "1" || Settings.getSettingString("UPDATE_url") == "1";
+        }
+
         internal static void downloadUpdates(bool showDialogs, bool silent, string updateURL)
         {
             CheckUpdates(showDialogs, silent, updateURL);
