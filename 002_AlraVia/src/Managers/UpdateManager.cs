@@ -11,12 +11,6 @@ namespace AlraVia.Managers
 {
     internal class UpdateManager
     {
-        /// <summary>Whether the last check found an update of this version (CheckUpdates notes it).</summary>
-        internal static bool getUpdatesFoundForCurrent()
-        {
-            return Settings.getSettingString("UPDATE_differs") == "1";
-        }
-
         internal static void CheckUpdates()
         {
             string updateURL;
