@@ -11,12 +11,6 @@ namespace AlraVia.Managers
 {
     internal class UpdateManager
     {
-        /// <summary>Whether the last check found an update of this version (CheckUpdates notes it).</summary>
-        internal static bool getUpdatesFoundForCurrent()
-        {
-            return Settings.getSettingString("UPDATE_differs") == "1";
-        }
-
         internal static void CheckUpdates()
         {
             string updateURL;
@@ -102,6 +96,12 @@ namespace AlraVia.Managers
                 // We could not details, the server didn't reply...
                 LogManager.logError("dbg", "UpdateManager", "CheckUpdates()", "", ex);
             }
+        }
+
+        /// <summary>Whether the last check found an update for the running version (its "update=" or "safe-update=" marker).</summary>
+        internal static bool getUpdatesFoundForCurrent()
+        {
+            return Settings.getSettingString("UPDATE_hash") == "1" || Settings.getSettingString("UPDATE_url") == "1";
         }
 
         internal static void downloadUpdates(bool showDialogs, bool silent, string updateURL)
