@@ -11,6 +11,7 @@ using System.Threading;
 using System.Windows.Forms;
 using AlraVia.Features;
 using AlraVia.Managers;
+using AlraVia.Stubs;
 using Microsoft.Win32.TaskScheduler;
 using Reason;
 using Reason.garraRen;
@@ -260,6 +261,65 @@ namespace AlraVia.Tests.MoreScreens
                     proxy.Stop();
                 }
             }
+        }
+
+        /// <summary>The switch against the protection core stand-in; turning it off asks first (No keeps it on).</summary>
+        [Fact]
+        public void TheProtectionSwitchTurnsTheCoreOnAndOnceConfirmedOff()
+        {
+            using (ProtectionCore core = new ProtectionCore(FreePort()))
+            {
+                core.Start();
+                Settings.setSetting(ProtectionManagerClient.CoreSetting, core.Address);
+                SubscriptionManager.setInstallDate();
+                SubscriptionManager.setTrialStart(false);
+                frmMain window = new frmMain(frmMain.Features.Settings_Protection, null, true, false);
+                P.ofrmMain = window;
+                ProtectionManagerClient.ProtectionEventHandler handler = P.eventHander;
+                ProtectionManagerClient.ProtectionEvent += handler;
+                DialogResult answer = DialogResult.No;
+                System.Windows.Forms.Timer answering = new System.Windows.Forms.Timer { Interval = 200 };
+                answering.Tick += delegate
+                {
+                    foreach (frmMessageBox box in Application.OpenForms.OfType<frmMessageBox>().ToList())
+                        box.DialogResult = answer;
+                };
+                try
+                {
+                    window.Show();
+                    Application.DoEvents();
+                    CheckBox protection = Field<CheckBox>(Field<Control>(window, "panelFeature").Controls[0], "chkProtection");
+                    Assert.False(protection.Checked);
+                    protection.Checked = true;
+                    Assert.True(core.Protecting);
+                    Assert.True(protection.Checked);
+
+                    answering.Start();
+                    protection.Checked = false;
+                    Assert.True(core.Protecting);
+                    Assert.True(protection.Checked);
+                    answer = DialogResult.Yes;
+                    protection.Checked = false;
+                    Assert.True(WaitFor(() => !core.Protecting && !protection.Checked, 10), "protection is still on");
+                }
+                finally
+                {
+                    answering.Dispose();
+                    ProtectionManagerClient.stop();
+                    ProtectionManagerClient.ProtectionEvent -= handler;
+                    P.ofrmMain = null;
+                    window.Dispose();
+                }
+            }
+        }
+
+        private static int FreePort()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
         }
 
         [Fact]
