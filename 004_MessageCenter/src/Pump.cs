@@ -46,7 +46,14 @@ namespace MessageCenter
 				// implemented there.
 				var		control		= new Control ();
 				control.CreateControl ();
-				UIControl			= control;
+				// A Dispose that ran while the control was made found no control to stop the loop
+				// through, so the loop is not started.
+				lock (DisposeLock)
+				{
+					if (IsDisposed)
+						return;
+					UIControl		= control;
+				}
 
 				// CatchException sends form exceptions to HandleFormException instead of ending
 				// the loop.
@@ -154,8 +161,13 @@ namespace MessageCenter
 			lock (InvokeLock)
 				NextAction		= null;
 
+			Control		control;
 			lock (DisposeLock)
+			{
 				IsDisposed		= true;
+				control			= UIControl;
+				UIControl		= null;
+			}
 
 			// Invoking Application.ExitThread will stop the current message loop on
 			// the thread -- the threads dispatch and application are directly tied together
@@ -163,8 +175,7 @@ namespace MessageCenter
 			// is complete, there is a stable guarantee that the Dispatcher will shut itself
 			// down.
 
-			UIControl?.Invoke (new Action (Application.ExitThread));
-			UIControl			= null;
+			control?.Invoke (new Action (Application.ExitThread));
 			UIDispatcher		= null;
 		}
 		

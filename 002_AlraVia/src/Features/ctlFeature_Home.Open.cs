@@ -288,7 +288,8 @@ namespace AlraVia.Features
         /// <summary>What the alerts ask of the subscription, settings and updates.</summary>
         private static class StatusManager
         {
-            internal static int getAlertCount(string kind) { return Settings.getSettingInt32(kind); }
+            /// <summary>The essential alerts are the detections protection raised (Program's counter).</summary>
+            internal static int getAlertCount(string kind) { return kind == "alerts.essential" ? Program.ThreatCount : Settings.getSettingInt32(kind); }
             internal static SubscriptionManager.SubscriptionStatuses GetSubscriptionStatus() { return SubscriptionManager.getSubscriptionStatus(); }
             internal static bool isActivated() { return SubscriptionManager.getSubscriptionStatus() == SubscriptionManager.SubscriptionStatuses.Active; }
             internal static bool isSubscribed() { return isActivated(); }
