@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using System.Windows.Forms;
 using AlraVia.GUI;
 using Xunit;
 
@@ -13,13 +12,16 @@ namespace AlraVia.Tests.GUI
             public int Width { get; set; }
         }
 
+        // The manager's timer tick is driven here directly: a WinForms timer on the test thread
+        // only fires while no other thread of the test process holds the X connection.
         private static void RunUntilIdle(AnimationManager manager)
         {
+            System.Reflection.MethodInfo tick = typeof(AnimationManager).GetMethod("timer1_Tick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
             DateTime until = DateTime.Now.AddSeconds(5);
             while (manager.Animating && DateTime.Now < until)
             {
-                Application.DoEvents();
-                Thread.Sleep(10);
+                Thread.Sleep(manager.PulseInterval);
+                tick.Invoke(manager, new object[] { null, EventArgs.Empty });
             }
         }
 
