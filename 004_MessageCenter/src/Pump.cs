@@ -41,11 +41,13 @@ namespace MessageCenter
 				UIDispatcher.UnhandledException
 									+= HandleDispatcherException;
 				// Work is posted through the WinForms loop that Application.Run drives below, to a
-				// hidden control whose handle lives on this thread: a Dispatcher is not pumped by
+				// hidden form whose handle lives on this thread: a Dispatcher is not pumped by
 				// that loop under Mono, and its BeginInvoke(Delegate, DispatcherPriority) is not
-				// implemented there.
-				var		control		= new Control ();
-				control.CreateControl ();
+				// implemented there. The form is the loop's main form, so ExitThread ends this
+				// loop even where another thread of the host made the first window (Mono then
+				// posts the quit of a loop without a main form to that thread).
+				var		control		= new LoopForm ();
+				var		handle		= control.Handle;
 				// A Dispose that ran while the control was made found no control to stop the loop
 				// through, so the loop is not started.
 				lock (DisposeLock)
@@ -60,7 +62,7 @@ namespace MessageCenter
 				Application.SetUnhandledExceptionMode (UnhandledExceptionMode.CatchException);
 				Application.ThreadException	+= HandleFormException;
 				Application.Idle	+= HandleReady;
-				Application.Run ();
+				Application.Run (new ApplicationContext (control));
 			}));
 
 			thread.SetApartmentState	(ApartmentState.STA);
@@ -161,7 +163,7 @@ namespace MessageCenter
 			lock (InvokeLock)
 				NextAction		= null;
 
-			Control		control;
+			Form		control;
 			lock (DisposeLock)
 			{
 				IsDisposed		= true;
@@ -179,8 +181,15 @@ namespace MessageCenter
 			UIDispatcher		= null;
 		}
 		
+		/// <summary>The loop's main form; it never shows.</summary>
+		private sealed class LoopForm : Form
+		{
+			protected override void SetVisibleCore (bool value)
+				{ base.SetVisibleCore (false); }
+		}
+
 		private		Dispatcher			UIDispatcher;
-		private		Control				UIControl;
+		private		Form				UIControl;
 		private		bool				Defer = true;
 		private		bool				IsDisposed;
 		private		Action				NextAction;

@@ -288,7 +288,8 @@ namespace AlraVia.Tests.Screens
             {
                 answer = f => DialogResult.Yes;
                 Click(Screen<ctlFeature_Scan_Results>(), "cmdQuarantine_Click");
-                Pump(1000);
+                WaitFor(() => dialogs.Count(d => d != "Threat Alert") >= 2, 30);
+                Pump(300);
             }
             finally
             {
