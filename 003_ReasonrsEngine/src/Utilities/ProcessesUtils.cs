@@ -24,7 +24,8 @@ namespace Reason.rsEngine.Utilities
                     {
                         if (argument.EndsWith(".exe", StringComparison.OrdinalIgnoreCase))
                         {
-                            return argument;
+                            // A relative path is the process's own working folder's.
+                            return Path.Combine(readLink("/proc/" + process.Id + "/cwd"), argument);
                         }
                     }
                 }
@@ -38,6 +39,17 @@ namespace Reason.rsEngine.Utilities
             {
                 return "";
             }
+        }
+
+        [System.Runtime.InteropServices.DllImport("libc", SetLastError = true)]
+        private static extern int readlink(string path, byte[] buffer, int size);
+
+        /// <summary>The target of a symbolic link (Linux), or "" when it can't be read.</summary>
+        private static string readLink(string path)
+        {
+            byte[] buffer = new byte[4096];
+            int length = readlink(path, buffer, buffer.Length);
+            return length > 0 ? System.Text.Encoding.UTF8.GetString(buffer, 0, length) : "";
         }
 
         private static bool samePath(string first, string second)
