@@ -22,6 +22,8 @@ namespace AlraVia.Managers
             if (data != null && data.ToString().Length > 0)
                 text = text + "\n" + data;
             Program.showToolTip(Program.PRODUCT_NAME, text, alertType == AlertTypes.DetectionUnhandled ? ToolTipIcon.Warning : ToolTipIcon.Info, 5000);
+            // The window's view shows what the alert announced (Home's protection alerts).
+            Program.RefreshStatus(false);
         }
 
         private static string DefaultText(AlertTypes alertType)
