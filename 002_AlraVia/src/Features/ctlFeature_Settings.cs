@@ -33,9 +33,9 @@ namespace AlraVia.Features
             this.page = page;
             BackColor = Color.White;
             Size = new Size(780, 459);
-            Panel connections = AddRow(LanguageManager.GetString("Settings_Connections", "Connection"));
-            Panel schedules = AddRow(LanguageManager.GetString("Settings_Schedules", "Scheduled scan"));
-            Panel protection = AddRow(LanguageManager.GetString("Settings_Protection", "Real-time protection"));
+            Panel connections = AddRow(this, LanguageManager.GetString("Settings_Connections", "Connection"));
+            Panel schedules = AddRow(this, LanguageManager.GetString("Settings_Schedules", "Scheduled scan"));
+            Panel protection = AddRow(this, LanguageManager.GetString("Settings_Protection", "Real-time protection"));
 
             chkProtection = new CheckBox { AutoSize = true, Location = new Point(214, 19), Text = LanguageManager.GetString("Settings_ProtectionOn", "Protect this computer in real time") };
             chkProtection.CheckedChanged += chkProtection_CheckedChanged;
@@ -64,7 +64,9 @@ namespace AlraVia.Features
             Program.ProtectionUpdateEvent += ShowProtection;
         }
 
-        private Panel AddRow(string header)
+        /// <summary>One row of a settings-like screen: its header on the left, a separator below; the
+        /// Subscription screen lays out its rows the same way.</summary>
+        internal static Panel AddRow(Control screen, string header)
         {
             GUI.BaseControls.Panel row = new GUI.BaseControls.Panel { Dock = DockStyle.Top, Size = new Size(780, 56) };
             row.Controls.Add(new Label { AutoSize = true, Location = new Point(15, 22), Text = header });
@@ -73,7 +75,7 @@ namespace AlraVia.Features
                 using (Pen pen = new Pen(ColorTable.ColorSeparatorLightDefault, 1f))
                     e.Graphics.DrawLine(pen, 0, row.Height - 1, row.Width, row.Height - 1);
             };
-            Controls.Add(row);
+            screen.Controls.Add(row);
             return row;
         }
 

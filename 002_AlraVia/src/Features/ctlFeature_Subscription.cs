@@ -30,8 +30,8 @@ namespace AlraVia.Features
             this.page = page;
             BackColor = Color.White;
             Size = new Size(780, 459);
-            Panel activation = AddRow(LanguageManager.GetString("Subscription_Activation", "Activation code"));
-            Panel status = AddRow(LanguageManager.GetString("Subscription_Status", "Subscription"));
+            Panel activation = ctlFeature_Settings.AddRow(this, LanguageManager.GetString("Subscription_Activation", "Activation code"));
+            Panel status = ctlFeature_Settings.AddRow(this, LanguageManager.GetString("Subscription_Status", "Subscription"));
 
             lblStatus = new Label { AutoSize = true, Location = new Point(214, 22), ForeColor = ColorTable.ColorFaceOnWhiteMedium };
             GUI.BaseControls.Button cmdBuy = new GUI.BaseControls.Button { Text = LanguageManager.GetString("Buy_Now", "Buy Now"), Location = new Point(588, 11), Size = new Size(170, 34), Anchor = AnchorStyles.Top | AnchorStyles.Right };
@@ -49,19 +49,6 @@ namespace AlraVia.Features
             activation.Controls.Add(lblResult);
 
             Load += ctlFeature_Subscription_Load;
-        }
-
-        private Panel AddRow(string header)
-        {
-            GUI.BaseControls.Panel row = new GUI.BaseControls.Panel { Dock = DockStyle.Top, Size = new Size(780, 56) };
-            row.Controls.Add(new Label { AutoSize = true, Location = new Point(15, 22), Text = header });
-            row.Paint += (sender, e) =>
-            {
-                using (Pen pen = new Pen(ColorTable.ColorSeparatorLightDefault, 1f))
-                    e.Graphics.DrawLine(pen, 0, row.Height - 1, row.Width, row.Height - 1);
-            };
-            Controls.Add(row);
-            return row;
         }
 
         private void ctlFeature_Subscription_Load(object sender, EventArgs e)
