@@ -9,6 +9,7 @@ using AlraVia.Features;
 using AlraVia.Managers;
 using Microsoft.Win32;
 using Reason.rsEngine;
+using Reason.rsEngine.Utilities;
 using Xunit;
 using static Reason.rsEngine.Utilities.WebBrowserUtils;
 
@@ -31,6 +32,8 @@ namespace AlraVia.Tests.Browsers
         const string CouponStart = "http://startpage.couponprinter.example/";
         const string QuickSearch = "http://search.quicksearchbar.example/?q={searchTerms}";
         const string WinSearch = "http://find.winsearchtools.example/?q={searchTerms}";
+        const string QuickTab = "http://search.quicksearchbar.example/tab";
+        const string ExtensionTab = "chrome-extension://abcdefghijklmnop/newtab.html";
 
         static readonly string LocalData = Path.Combine(Sandbox.Root, ".local", "share");
         static readonly string ChromePreferences = LocalData + Reason.rsEngine.StringLookup.Strings.Get(120564);
@@ -41,6 +44,7 @@ namespace AlraVia.Tests.Browsers
         public BrowsersScreenTests()
         {
             Sandbox.Reset();
+            Manager.initialize(StringUtils.createMD5Hash(Manager.UUID));
             if (Directory.Exists(Mozilla)) { Directory.Delete(Mozilla, true); }
             Set(Registry.LocalMachine, @"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\IEXPLORE.EXE", "", @"C:\Program Files\Internet Explorer\iexplore.exe");
             Set(Registry.CurrentUser, IEMain, "Start Page", "http://go.microsoft.com/fwlink/p/?LinkId=255141");
@@ -50,16 +54,19 @@ namespace AlraVia.Tests.Browsers
             Set(Registry.CurrentUser, IEScopes + BingScope, "URL", "http://www.bing.com/search?q={searchTerms}&FORM=IE8SRC");
             Set(Registry.CurrentUser, IEScopes + HijackScope, "DisplayName", "Quick Search");
             Set(Registry.CurrentUser, IEScopes + HijackScope, "URL", QuickSearch);
+            Set(Registry.CurrentUser, @"Software\Microsoft\Internet Explorer\AboutURLs", "Tabs", CouponStart + "tab");
             Set(Registry.CurrentUser, EdgeStorage + @"\Main", "HomeButtonPage", CouponStart + "edge");
             Set(Registry.CurrentUser, EdgeStorage + @"\SearchScopes", "DefaultScope", HijackScope);
             Set(Registry.CurrentUser, EdgeStorage + @"\SearchScopes\" + HijackScope, "DisplayName", "Win Search");
             Set(Registry.CurrentUser, EdgeStorage + @"\SearchScopes\" + HijackScope, "URL", WinSearch);
             Write(ChromePreferences, "{\"homepage\":\"" + CouponStart + "chrome\",\"session\":{\"restore_on_startup\":4,\"startup_urls\":[\"https://www.google.com/\"]}," +
                 "\"420338\":{\"420398\":{\"421504\":\"Google\",\"3610\":\"{google:baseURL}search?q={searchTerms}\",\"suggestions_url\":\"{google:baseURL}complete/search?q={searchTerms}\"}}," +
-                "\"421404\":{\"421478\":\"Quick Search\",\"421454\":\"" + QuickSearch + "\",\"suggest_url\":\"http://search.quicksearchbar.example/s\"}}");
+                "\"421404\":{\"421478\":\"Quick Search\",\"421454\":\"" + QuickSearch + "\",\"suggest_url\":\"http://search.quicksearchbar.example/s\"}," +
+                "\"120630\":{\"120654\":{\"abcdefghijklmnop\":{\"state\":1}}}}");
             Write(Path.Combine(Extension, "1.0_0", "manifest.json"), "{ \"422660Tab Hijacker\": \"\", \"420588\": { \"423284newtab.html\": \"\" } }");
             Write(Path.Combine(Mozilla, "Firefox", "profiles.ini"), "[Profile0]\nName=default-release\nIsRelative=1\nPath=Profiles/k2x8.default-release\nDefault=1\n");
             Write(Path.Combine(Profile, "prefs.js"), "user_pref(\"browser.startup.homepage\", \"" + CouponStart + "firefox\");\nuser_pref(\"browser.startup.page\", 1);\n");
+            Write(Path.Combine(Profile, "user.js"), "user_pref(\"browser.newtab.url\", \"" + QuickTab + "\");\n");
             Write(Path.Combine(Profile, "search.json"), "{\"engines\":[{\"_name\":\"Google\",\"_urls\":[{\"_url\":\"https://www.google.com/search?q={searchTerms}\"}]}," +
                 "{\"_name\":\"Win Search\",\"_urls\":[{\"_url\":\"" + WinSearch + "\"}]}],\"metaData\":{\"current\":\"Win Search\"}}");
         }
@@ -153,7 +160,7 @@ namespace AlraVia.Tests.Browsers
         }
 
         [Fact]
-        public void EachInstalledBrowserListsItsHomePagesAndSearchesWithTheirRisksTheRiskyOnesTicked()
+        public void EachInstalledBrowserListsItsHomePagesSearchesAndNewTabsWithTheirRisksTheRiskyOnesTicked()
         {
             Browser[] browsers;
             using (ShowScreen(out browsers))
@@ -162,17 +169,19 @@ namespace AlraVia.Tests.Browsers
                 string risky = EncodedStrings.Get(12234);
                 var listed = browsers.Select(browser => Items(browser).Select(item => new { item.Text, item.Checked, Risk = item.SubItems[1].Text, Group = item.Group == null ? "" : item.Group.Name }).ToArray()).ToArray();
 
-                Assert.Equal(5, listed[0].Length);
-                Assert.Equal(new[] { CouponStart, QuickSearch }, listed[0].Where(item => item.Checked).Select(item => item.Text.Substring(EncodedStrings.Get(160542).Length).Replace(EncodedStrings.Get(1492), "")));
+                Assert.Equal(6, listed[0].Length);
+                Assert.Equal(new[] { CouponStart, QuickSearch, CouponStart + "tab" }, listed[0].Where(item => item.Checked).Select(item => item.Text.Substring(EncodedStrings.Get(160542).Length).Replace(EncodedStrings.Get(1492), "")));
                 Assert.All(listed[0], item => Assert.Equal(item.Checked ? risky : "", item.Risk));
-                Assert.Equal(new[] { Browser.GroupHomepages, Browser.GroupHomepages, Browser.GroupHomepages, Browser.GroupSearches, Browser.GroupSearches }, listed[0].Select(item => item.Group));
+                Assert.Equal(new[] { Browser.GroupHomepages, Browser.GroupHomepages, Browser.GroupHomepages, Browser.GroupSearches, Browser.GroupSearches, Browser.GroupNewTabs }, listed[0].Select(item => item.Group));
 
-                Assert.Equal(new[] { true, false, true }, listed[1].Select(item => item.Checked));
+                Assert.Equal(new[] { true, false, true, true }, listed[1].Select(item => item.Checked));
+                Assert.Contains(QuickTab, listed[1][3].Text);
                 Assert.Contains(CouponStart + "firefox", listed[1][0].Text);
                 Assert.Contains(WinSearch, listed[1][2].Text);
-                Assert.Equal(new[] { true, false, false, true, false }, listed[2].Select(item => item.Checked));
+                Assert.Equal(new[] { true, false, false, true, false, false }, listed[2].Select(item => item.Checked));
                 Assert.Contains(QuickSearch, listed[2][3].Text);
-                Assert.Equal(new[] { "Tab Hijacker", Browser.GroupStartup }, new[] { listed[2][4].Text, listed[2][4].Group });
+                Assert.Equal(new[] { ExtensionTab, "", Browser.GroupNewTabs }, new[] { listed[2][4].Text, listed[2][4].Risk, listed[2][4].Group });
+                Assert.Equal(new[] { "Tab Hijacker", Browser.GroupStartup }, new[] { listed[2][5].Text, listed[2][5].Group });
                 Assert.Equal(new[] { true, true }, listed[3].Select(item => item.Checked));
                 Assert.All(listed.SelectMany(items => items).Where(item => item.Checked), item => Assert.Equal(risky, item.Risk));
             }
@@ -187,6 +196,8 @@ namespace AlraVia.Tests.Browsers
                 Item(browsers[0], "http://www.msn.com/").Checked = true;
                 Item(browsers[0], QuickSearch).Checked = false;
                 Item(browsers[2], CouponStart).Checked = false;
+                Item(browsers[1], QuickTab).Checked = false;
+                Item(browsers[2], ExtensionTab).Checked = true;
                 foreach (Browser browser in browsers)
                 {
                     Remove(browser);
@@ -196,13 +207,17 @@ namespace AlraVia.Tests.Browsers
 
             Assert.Equal(new[] { "http://go.microsoft.com/fwlink/p/?LinkId=255141" }, InternetExplorer.getHomePageURLs());
             Assert.Equal(2, InternetExplorer.getSearchScopes().Count);
+            Assert.Equal("", InternetExplorer.getNewTabURL());
+            Assert.Equal(QuickTab, Firefox.getNewTabURL());
+            Assert.Empty(Chrome.getNewTabs());
             Assert.Equal("", Firefox.getHomePageURL());
             Assert.Equal(new[] { "Google" }, Firefox.getSearchPlugins().Select(plugin => plugin.ShortName));
             Assert.Equal(new[] { CouponStart + "chrome", "https://www.google.com/" }, Chrome.getHomePageURLs());
             Assert.Equal(new[] { "Google" }, Chrome.getSearchProviders().Select(provider => provider.Name));
             Assert.Equal("", MicrosoftEdge.getHomeButtonPage());
             Assert.Empty(MicrosoftEdge.getSearchScopes());
-            Assert.Equal(3, EventLogManager.getQueuedEventLogs().Count(log => log.Category == "Google Chrome" || log.Category == "Internet Explorer"));
+            Assert.Equal(5, EventLogManager.getQueuedEventLogs().Count(log => log.Category == "Google Chrome" || log.Category == "Internet Explorer"));
+            Assert.Equal(new[] { CouponStart + "tab", ExtensionTab }, EventLogManager.getQueuedEventLogs().Where(log => log.Type == "浏览器新标签页").Select(log => log.Description));
         }
 
         [Fact]

@@ -167,6 +167,9 @@ namespace AlraVia.CommonControls
 									list.Add(key);
 								}
 							}
+							// The new tab page is listed like a home page, under its own group.
+							string newTabURL = InternetExplorer.getNewTabURL();
+							this.AddNewTab(new IeNewTabEntry(), newTabURL, "", newTabURL);
 						}
 						else if (this.browser.WebBrowser == WebBrowsers.FIREFOX)
 						{
@@ -278,6 +281,9 @@ namespace AlraVia.CommonControls
 									list.Add(name);
 								}
 							}
+							// The new tab page is listed like a home page, under its own group.
+							string newTabURL = Firefox.getNewTabURL();
+							this.AddNewTab(new FirefoxNewTabEntry(), newTabURL, "", newTabURL);
 						}
 						else if (this.browser.WebBrowser == WebBrowsers.CHROME)
 						{
@@ -377,6 +383,10 @@ namespace AlraVia.CommonControls
 									}
 									list.Add(provider.Name);
 								}
+							}
+							foreach (Chrome.NewTab newTab in Chrome.getNewTabs())
+							{
+								this.AddNewTab(new ChromeNewTabEntry(), newTab.URL, newTab.Source, newTab);
 							}
 						}
 						else if (this.browser.WebBrowser == WebBrowsers.EDGE)

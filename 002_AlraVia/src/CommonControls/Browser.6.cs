@@ -71,6 +71,13 @@ namespace AlraVia.CommonControls
 										AddEventLog(new Reason.rsEngine.EventLogManager.EventLog("删除", searchScope.URL, "Internet Explorer", "浏览器搜索", 0, 0, 0, 0, 0, 0, 0, (string)GetCurrentVersion()));
 										removedsearch = true;
 									}
+									// The new tab is reset to the browser's own page; the Tag
+									// text is used only for the log entry.
+									if (GetGroup(itemState.oListViewItem) != null && StringEquals(GetGroupName(GetGroup(itemState.oListViewItem)), GroupNewTabs) && GetTag(itemState.oListViewItem) != null)
+									{
+										ResetInternetExplorerNewTab();
+										AddEventLog(new Reason.rsEngine.EventLogManager.EventLog("删除", GetTag(itemState.oListViewItem).ToString(), "Internet Explorer", "浏览器新标签页", 0, 0, 0, 0, 0, 0, 0, (string)GetCurrentVersion()));
+									}
 								}
 								else if (fr.browser.WebBrowser == WebBrowsers.Firefox)
 								{
@@ -91,6 +98,11 @@ namespace AlraVia.CommonControls
 										AddEventLog(new Reason.rsEngine.EventLogManager.EventLog("删除", searchPlugin.SearchForm, "Mozilla Firefox", "浏览器搜索", 0, 0, 0, 0, 0, 0, 0, (string)GetCurrentVersion()));
 										removedsearch = true;
 									}
+									if (GetGroup(itemState.oListViewItem) != null && StringEquals(GetGroupName(GetGroup(itemState.oListViewItem)), GroupNewTabs) && GetTag(itemState.oListViewItem) != null)
+									{
+										ResetFirefoxNewTab();
+										AddEventLog(new Reason.rsEngine.EventLogManager.EventLog("删除", GetTag(itemState.oListViewItem).ToString(), "Mozilla Firefox", "浏览器新标签页", 0, 0, 0, 0, 0, 0, 0, (string)GetCurrentVersion()));
+									}
 								}
 								else if (fr.browser.WebBrowser == WebBrowsers.Chrome)
 								{
@@ -108,6 +120,12 @@ namespace AlraVia.CommonControls
 										DeleteChromeSearchProvider(searchProvider.SearchURL);
 										AddEventLog(new Reason.rsEngine.EventLogManager.EventLog("删除", searchProvider.SearchURL, "Google Chrome", "浏览器搜索", 0, 0, 0, 0, 0, 0, 0, (string)GetCurrentVersion()));
 										removedsearch = true;
+									}
+									if (GetGroup(itemState.oListViewItem) != null && StringEquals(GetGroupName(GetGroup(itemState.oListViewItem)), GroupNewTabs) && GetTag(itemState.oListViewItem) != null && GetTag(itemState.oListViewItem) is Reason.rsEngine.Utilities.WebBrowserUtils.Chrome.NewTab)
+									{
+										Reason.rsEngine.Utilities.WebBrowserUtils.Chrome.NewTab newTab = (Reason.rsEngine.Utilities.WebBrowserUtils.Chrome.NewTab)GetTag(itemState.oListViewItem);
+										ResetChromeNewTab(newTab);
+										AddEventLog(new Reason.rsEngine.EventLogManager.EventLog("删除", newTab.URL, "Google Chrome", "浏览器新标签页", 0, 0, 0, 0, 0, 0, 0, (string)GetCurrentVersion()));
 									}
 								}
 								else if (fr.browser.WebBrowser == WebBrowsers.MicrosoftEdge)

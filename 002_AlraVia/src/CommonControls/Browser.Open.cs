@@ -14,9 +14,10 @@ using static Reason.rsEngine.Utilities.WebBrowserUtils;
 namespace AlraVia.CommonControls
 {
     /// <summary>
-    /// One web browser's found components: its home pages, searches and start-up items, each
-    /// with a tick box, the risky ones ticked. Load runs the scan (BrowserScan.Scan, Browser.3)
-    /// on a worker; Remove runs the removal of the ticked ones (w.fs, Browser.6) on a worker.
+    /// One web browser's found components: its home pages, searches, new tabs and start-up
+    /// items, each with a tick box, the risky ones ticked. Load runs the scan (BrowserScan.Scan,
+    /// Browser.3) on a worker; Remove runs the removal of the ticked ones (w.fs, Browser.6) on a
+    /// worker.
     /// </summary>
     internal partial class Browser : UserControl
     {
@@ -27,6 +28,11 @@ namespace AlraVia.CommonControls
         internal static readonly string GroupHomepages = EncodedStrings.Get(9808);
         internal static readonly string GroupSearches = EncodedStrings.Get(9906);
         internal static readonly string GroupStartup = EncodedStrings.Get(10024);
+        /// <summary>
+        /// The new tabs: their own group, since the removal takes every item of the home pages'
+        /// group for a home page.
+        /// </summary>
+        internal static readonly string GroupNewTabs = "NewTabs";
 
         private const int CheckBoxSize = 14;
         private const int CheckBoxLeft = 6;
@@ -66,6 +72,7 @@ namespace AlraVia.CommonControls
             listViewItems.Groups.Add(new ListViewGroup(GroupHomepages, "Homepages"));
             listViewItems.Groups.Add(new ListViewGroup(GroupSearches, "Searches"));
             listViewItems.Groups.Add(new ListViewGroup(GroupStartup, "Startup/Other"));
+            listViewItems.Groups.Add(new ListViewGroup(GroupNewTabs, "New tabs"));
         }
 
         protected override void Dispose(bool disposing)
@@ -292,6 +299,40 @@ namespace AlraVia.CommonControls
             internal sealed class EdgeHomePageEntry : ScanEntry { }
             internal sealed class EdgeDefaultHomePageEntry : ScanEntry { }
             internal sealed class EdgeSearchScopeEntry : ScanEntry { }
+            internal sealed class IeNewTabEntry : ScanEntry { }
+            internal sealed class FirefoxNewTabEntry : ScanEntry { }
+            internal sealed class ChromeNewTabEntry : ScanEntry { }
+
+            /// <summary>
+            /// Lists a new tab page as the home pages are listed: rated by its URL as the
+            /// browser-hijack scan rates new tabs, labelled and ticked unless Trusted. The Tag is
+            /// what the removal resets.
+            /// </summary>
+            internal void AddNewTab(ScanEntry entry, string url, string source, object tag)
+            {
+                if (string.IsNullOrWhiteSpace(url))
+                {
+                    return;
+                }
+                entry.owner = this;
+                string fingerprint = "";
+                string provider = "";
+                ScanObject.Risks risks = SignatureManager.getRisk_Provider(url, out fingerprint, out provider);
+                entry.oListViewItem = new ListViewItem(browser.listViewItems.Groups[GroupNewTabs]);
+                entry.oListViewItem.Text = (risks != ScanObject.Risks.Trusted) ? ((provider == EncodedStrings.Get(50710) || provider == EncodedStrings.Get(50844)) ? (EncodedStrings.Get(160580) + url + EncodedStrings.Get(1492)) : (EncodedStrings.Get(160542) + url + EncodedStrings.Get(1492))) : url;
+                entry.oListViewItem.SubItems.Add((risks == ScanObject.Risks.Risky || risks == ScanObject.Risks.Suspicious) ? EncodedStrings.Get(12234) : ((risks == ScanObject.Risks.Unknown) ? EncodedStrings.Get(12278) : ""));
+                entry.oListViewItem.Tag = tag;
+                entry.oListViewItem.ToolTipText = Localize("Browser_NewTab", "New tab page") + ((source.Length > 0) ? (Environment.NewLine + EncodedStrings.Get(160726) + source) : "") + Environment.NewLine + EncodedStrings.Get(160672) + url;
+                if (risks != ScanObject.Risks.Trusted)
+                {
+                    entry.oListViewItem.Checked = true;
+                    countdetections++;
+                }
+                if (!browser.IsDisposed)
+                {
+                    browser.listViewItems.Invoke(new MethodInvoker(entry.AddToList));
+                }
+            }
 
             internal static string GetDomain(string url)
             {

@@ -125,6 +125,12 @@ namespace AlraVia.CommonControls
             internal static bool DeleteMicrosoftEdgeStartPage() { return MicrosoftEdge.resetHomePages(); }
 
             internal static bool DeleteMicrosoftEdgeSearchScope() { return MicrosoftEdge.resetSearchScopes(); }
+
+            internal static bool ResetInternetExplorerNewTab() { return InternetExplorer.resetNewTab(); }
+
+            internal static bool ResetFirefoxNewTab() { return Firefox.resetNewTab(); }
+
+            internal static bool ResetChromeNewTab(Chrome.NewTab tab) { return Chrome.resetNewTab(tab); }
         }
     }
 }

@@ -201,19 +201,47 @@ namespace Reason.rsEngine.Utilities
                 return Directory.Exists(extensions) ? Directory.GetFiles(extensions, "manifest.json", SearchOption.AllDirectories) : new string[0];
             }
 
-            /// <summary>The new tab pages that installed extensions set.</summary>
+            /// <summary>The new tab pages that installed extensions set, those turned off left out.</summary>
             internal static List<NewTab> getNewTabs()
             {
                 List<NewTab> tabs = new List<NewTab>();
+                List<KeyValuePair<string, JSONNode>> preferences = loadPreferences();
                 foreach (string manifest in extensionManifests())
                 {
                     Maifest info = loadMaifest(manifest);
-                    if (info != null && info.newTabOverride.Length > 0)
+                    if (info != null && info.newTabOverride.Length > 0 && !preferences.Any(file => jsonText(extensionSettings(file.Value, getMaifestID(manifest)), "state") == "0"))
                     {
                         tabs.Add(new NewTab { URL = "chrome-extension://" + getMaifestID(manifest) + "/" + info.newTabOverride.TrimStart('/'), Source = info.Name, IsExtension = true });
                     }
                 }
                 return tabs;
+            }
+
+            /// <summary>The extension's entry in the Preferences file's extension settings, or null.</summary>
+            private static JSONNode extensionSettings(JSONNode root, string id)
+            {
+                JSONNode settings = root[StringLookup.Strings.D75ygOBQH(120630)] == null ? null : root[StringLookup.Strings.D75ygOBQH(120630)][StringLookup.Strings.D75ygOBQH(120654)];
+                return settings == null ? null : settings[id];
+            }
+
+            /// <summary>
+            /// Takes the new tab back to Chrome's own, as Chrome's own "change it back" does: the
+            /// extension that sets it is turned off (by the user) in each Preferences file that
+            /// lists it. True when one was turned off.
+            /// </summary>
+            internal static bool resetNewTab(NewTab tab)
+            {
+                string id = tab.URL.StartsWith("chrome-extension://") ? tab.URL.Substring("chrome-extension://".Length).Split('/')[0] : "";
+                bool reset = false;
+                foreach (KeyValuePair<string, JSONNode> file in loadPreferences())
+                {
+                    JSONNode extension = id.Length == 0 ? null : extensionSettings(file.Value, id);
+                    if (extension == null) { continue; }
+                    extension["state"] = JSON.Parse("0");
+                    extension["disable_reasons"] = JSON.Parse("1");
+                    reset |= FileSystemUtils.writeFile(file.Key, file.Value.ToString(), false);
+                }
+                return reset;
             }
 
             internal static string getActiveNewTabURL()

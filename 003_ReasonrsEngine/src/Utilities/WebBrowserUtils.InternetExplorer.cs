@@ -15,6 +15,7 @@ namespace Reason.rsEngine.Utilities
         {
             internal const string searchScopesPath = @"Software\Microsoft\Internet Explorer\SearchScopes\";
             private const string mainPath = @"Software\Microsoft\Internet Explorer\Main";
+            private const string aboutURLsPath = @"Software\Microsoft\Internet Explorer\AboutURLs";
             private static readonly RegistryKey[] hives = { Registry.CurrentUser, Registry.LocalMachine };
 
             internal sealed class SearchScope
@@ -135,7 +136,13 @@ namespace Reason.rsEngine.Utilities
             /// <summary>The page a new tab opens, or "".</summary>
             internal static string getNewTabURL()
             {
-                return RegistryUtils.GetRegistryValue(Registry.CurrentUser, @"Software\Microsoft\Internet Explorer\AboutURLs", "Tabs");
+                return RegistryUtils.GetRegistryValue(Registry.CurrentUser, aboutURLsPath, "Tabs");
+            }
+
+            /// <summary>Takes the new tab back to IE's own page: the user's value goes. True when one was set.</summary>
+            internal static bool resetNewTab()
+            {
+                return RegistryUtils.DeleteRegistryValue(Registry.CurrentUser, aboutURLsPath, "Tabs");
             }
         }
     }
