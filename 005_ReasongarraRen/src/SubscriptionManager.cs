@@ -402,12 +402,8 @@ namespace Reason.garraRen
         /// <summary>Checks a stored subscription code with the server again, updating its stored state.</summary>
         internal static void Refresh()
         {
-            string code = getSubscriptionCode();
             bool connectionError;
-            if (validSubscriptionCode(code))
-            {
-                validateSubscription(code, out connectionError, false);
-            }
+            validateSubscription(getSubscriptionCode(), out connectionError, false);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
