@@ -390,10 +390,6 @@ namespace Reason.garraRen
             return false;
         }
 
-        /// <summary>
-        /// Get the current subscription status
-        /// </summary>
-        /// <returns></returns>
         // The current status under the names the program's windows read it by.
         internal static SubscriptionStatuses SubscriptionStatus { get { return getSubscriptionStatus(); } }
         internal static SubscriptionStatuses Status { get { return getSubscriptionStatus(); } }
@@ -406,6 +402,10 @@ namespace Reason.garraRen
             validateSubscription(getSubscriptionCode(), out connectionError, false);
         }
 
+        /// <summary>
+        /// Get the current subscription status
+        /// </summary>
+        /// <returns></returns>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static SubscriptionStatuses getSubscriptionStatus()
         {
