@@ -340,35 +340,38 @@ namespace Reason.rsEngine.Utilities
         /// <summary>Stops every thread of the process (on Linux with SIGSTOP).</summary>
         public static bool suspendProcess(int pid)
         {
-            bool done = signalProcess(pid, true);
-            if (done)
-            {
-                lock (suspended)
-                {
-                    suspended.Add(pid);
-                }
-            }
-            return done;
+            return signalProcess(pid, true);
         }
 
         /// <summary>Lets a suspended process go on (on Linux with SIGCONT).</summary>
         public static bool resumeProcess(int pid)
         {
-            bool done = signalProcess(pid, false);
-            lock (suspended)
-            {
-                suspended.Remove(pid);
-            }
-            return done;
+            return signalProcess(pid, false);
         }
 
         /// <summary>suspendProcess through ntdll's Zw entry point (on Linux the same SIGSTOP).</summary>
         public static bool suspendProcessZw(int pid)
         {
-            bool done = signalProcess(pid, true, true);
-            if (done)
+            return signalProcess(pid, true, true);
+        }
+
+        /// <summary>resumeProcess through ntdll's Zw entry point (on Linux the same SIGCONT).</summary>
+        public static bool resumeProcessZw(int pid)
+        {
+            return signalProcess(pid, false, true);
+        }
+
+        /// <summary>Stops or resumes the process and notes which ones stand stopped.</summary>
+        private static bool signalProcess(int pid, bool stop, bool zw = false)
+        {
+            bool done = sendSignal(pid, stop, zw);
+            lock (suspended)
             {
-                lock (suspended)
+                if (!stop)
+                {
+                    suspended.Remove(pid);
+                }
+                else if (done)
                 {
                     suspended.Add(pid);
                 }
@@ -376,18 +379,7 @@ namespace Reason.rsEngine.Utilities
             return done;
         }
 
-        /// <summary>resumeProcess through ntdll's Zw entry point (on Linux the same SIGCONT).</summary>
-        public static bool resumeProcessZw(int pid)
-        {
-            bool done = signalProcess(pid, false, true);
-            lock (suspended)
-            {
-                suspended.Remove(pid);
-            }
-            return done;
-        }
-
-        private static bool signalProcess(int pid, bool stop, bool zw = false)
+        private static bool sendSignal(int pid, bool stop, bool zw)
         {
             try
             {
