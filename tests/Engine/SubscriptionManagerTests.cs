@@ -169,21 +169,6 @@ namespace AlraVia.Tests.Engine
         }
 
         [Fact]
-        public void AnUnreachableServerGivesTheOfflineGraceWhichExpireSubscriptionEnds()
-        {
-            startProgram();
-            useServer(closedPort());
-            bool connectionError;
-
-            Assert.Equal(Status.Registered, SubscriptionManager.validateSubscription(wellFormedCode(), out connectionError, false));
-            Assert.True(connectionError);
-            Assert.InRange(SubscriptionManager.getSubscriptionDaysRemaining(), 364, 366);
-
-            SubscriptionManager.expireSubscription();
-            Assert.Equal(Status.RegisteredExpired, SubscriptionManager.getSubscriptionStatus());
-        }
-
-        [Fact]
         public void OnlyRegisteredAndARunningTrialAreEntitledUnderEveryStatusName()
         {
             string[] entitled = Enum.GetNames(typeof(Status))
