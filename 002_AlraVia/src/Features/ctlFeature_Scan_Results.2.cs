@@ -138,7 +138,7 @@ internal partial class ctlFeature_Scan_Results : UserControl
 				else
 				{
 					// File detections use FontRebootPending while live monitoring is on.
-					e.Graphics.DrawString(e.SubItem.Text, (scanDetectionObject.ObjectType == ScanDetectionObject.ObjectTypes.File && ByteFenceGUI.IsLiveMonitoringEnabled) ? ByteFenceGUI.FontRebootPending : base.Font, brush, bounds, format);
+					e.Graphics.DrawString(e.SubItem.Text, (scanDetectionObject.ObjectType == ScanDetectionObject.ObjectTypes.File && AlraViaGUI.IsLiveMonitoringEnabled) ? AlraViaGUI.FontRebootPending : base.Font, brush, bounds, format);
 				}
 				Rectangle bounds3 = e.Bounds;
 				Rectangle rect = new Rectangle(bounds3.X + 23, e.Bounds.Y + 8, 17, 17);
@@ -173,7 +173,7 @@ internal partial class ctlFeature_Scan_Results : UserControl
 				format2.FormatFlags = StringFormatFlags.NoWrap;
 				format2.Alignment = StringAlignment.Center;
 				format2.LineAlignment = StringAlignment.Near;
-				e.Graphics.DrawString(e.SubItem.Text, (scanDetectionObject.ObjectType == ScanDetectionObject.ObjectTypes.File && ByteFenceGUI.IsLiveMonitoringEnabled) ? ByteFenceGUI.FontRebootPending : base.Font, brush2, bounds, format2);
+				e.Graphics.DrawString(e.SubItem.Text, (scanDetectionObject.ObjectType == ScanDetectionObject.ObjectTypes.File && AlraViaGUI.IsLiveMonitoringEnabled) ? AlraViaGUI.FontRebootPending : base.Font, brush2, bounds, format2);
 			}
 			else if (e.ColumnIndex == 2)
 			{
@@ -184,7 +184,7 @@ internal partial class ctlFeature_Scan_Results : UserControl
 				format3.Alignment = StringAlignment.Center;
 				format3.LineAlignment = StringAlignment.Near;
 				// Column 2 uses the unchanged cell bounds. Columns above 2 draw nothing.
-				e.Graphics.DrawString(e.SubItem.Text, (scanDetectionObject.ObjectType == ScanDetectionObject.ObjectTypes.File && ByteFenceGUI.IsLiveMonitoringEnabled) ? ByteFenceGUI.FontRebootPending : base.Font, brush3, bounds, format3);
+				e.Graphics.DrawString(e.SubItem.Text, (scanDetectionObject.ObjectType == ScanDetectionObject.ObjectTypes.File && AlraViaGUI.IsLiveMonitoringEnabled) ? AlraViaGUI.FontRebootPending : base.Font, brush3, bounds, format3);
 			}
 		}
 		catch
@@ -228,7 +228,7 @@ internal partial class ctlFeature_Scan_Results : UserControl
 		}
 		catch (Exception ex)
 		{
-			ByteFenceGUI.MessageBoxEx(VaIJlV3URr(92), VaIJlV3URr(12506), VaIJlV3URr(12556), VaIJlV3URr(132), ex);
+			AlraViaGUI.MessageBoxEx(VaIJlV3URr(92), VaIJlV3URr(12506), VaIJlV3URr(12556), VaIJlV3URr(132), ex);
 		}
 	}
 
@@ -245,7 +245,7 @@ internal partial class ctlFeature_Scan_Results : UserControl
 		}
 		catch (Exception ex)
 		{
-			ByteFenceGUI.MessageBoxEx(VaIJlV3URr(92), VaIJlV3URr(12506), VaIJlV3URr(51246), VaIJlV3URr(132), ex);
+			AlraViaGUI.MessageBoxEx(VaIJlV3URr(92), VaIJlV3URr(12506), VaIJlV3URr(51246), VaIJlV3URr(132), ex);
 		}
 	}
 
@@ -269,7 +269,7 @@ internal partial class ctlFeature_Scan_Results : UserControl
 		}
 		catch (Exception ex)
 		{
-			ByteFenceGUI.MessageBoxEx(VaIJlV3URr(92), VaIJlV3URr(12506), VaIJlV3URr(51296), VaIJlV3URr(132), ex);
+			AlraViaGUI.MessageBoxEx(VaIJlV3URr(92), VaIJlV3URr(12506), VaIJlV3URr(51296), VaIJlV3URr(132), ex);
 		}
 	}
 
@@ -293,7 +293,7 @@ internal partial class ctlFeature_Scan_Results : UserControl
 		}
 		catch (Exception ex)
 		{
-			ByteFenceGUI.MessageBoxEx(VaIJlV3URr(92), VaIJlV3URr(12506), VaIJlV3URr(51338), VaIJlV3URr(132), ex);
+			AlraViaGUI.MessageBoxEx(VaIJlV3URr(92), VaIJlV3URr(12506), VaIJlV3URr(51338), VaIJlV3URr(132), ex);
 		}
 		return count;
 	}
@@ -317,7 +317,7 @@ internal partial class ctlFeature_Scan_Results : UserControl
 		}
 		catch (Exception ex)
 		{
-			ByteFenceGUI.MessageBoxEx(VaIJlV3URr(92), VaIJlV3URr(12506), VaIJlV3URr(51368), VaIJlV3URr(132), ex);
+			AlraViaGUI.MessageBoxEx(VaIJlV3URr(92), VaIJlV3URr(12506), VaIJlV3URr(51368), VaIJlV3URr(132), ex);
 		}
 		return count;
 	}
@@ -337,7 +337,7 @@ internal partial class ctlFeature_Scan_Results : UserControl
 		}
 		catch (Exception ex)
 		{
-			ByteFenceGUI.MessageBoxEx(VaIJlV3URr(92), VaIJlV3URr(12506), VaIJlV3URr(51402), VaIJlV3URr(132), ex);
+			AlraViaGUI.MessageBoxEx(VaIJlV3URr(92), VaIJlV3URr(12506), VaIJlV3URr(51402), VaIJlV3URr(132), ex);
 		}
 	}
 }

@@ -116,7 +116,7 @@ namespace AlraVia.Features
 		                }
 		                catch( Exception rtne)
                         {
-                            RooTrapper.ExceptionManager.RTExceptionLogger.ReportException(RooTrapper.ExceptionManager.RTExceptionLogger.ApplicationComponent.BytefenceProtectionCore, "Bytefence.Features.ctl_feature_scan_results", "PerformQuarantine", "", rtne);
+                            RooTrapper.ExceptionManager.RTExceptionLogger.ReportException(RooTrapper.ExceptionManager.RTExceptionLogger.ApplicationComponent.AlraViaProtectionCore, "Bytefence.Features.ctl_feature_scan_results", "PerformQuarantine", "", rtne);
 		                }
 		            }
 		            
@@ -140,7 +140,7 @@ namespace AlraVia.Features
 		    }
 		    catch( Exception ex)
             {
-                RooTrapper.ExceptionManager.RTExceptionLogger.ReportException(RooTrapper.ExceptionManager.RTExceptionLogger.ApplicationComponent.BytefenceProtectionCore, "ByteFence.Features.ctlFeature_Scan_Results", "PerformQuarantine", "", ex);
+                RooTrapper.ExceptionManager.RTExceptionLogger.ReportException(RooTrapper.ExceptionManager.RTExceptionLogger.ApplicationComponent.AlraViaProtectionCore, "ByteFence.Features.ctlFeature_Scan_Results", "PerformQuarantine", "", ex);
             }
 		}
 		
@@ -172,7 +172,7 @@ namespace AlraVia.Features
             }
 		    catch( Exception ex)
             {
-                RooTrapper.ExceptionManager.RTExceptionLogger.ReportException(RooTrapper.ExceptionManager.RTExceptionLogger.ApplicationComponent.BytefenceProtectionCore, "ByteFence.Features.ctlFeature_Scan_Results", "CompleteSDOToList", "", ex);
+                RooTrapper.ExceptionManager.RTExceptionLogger.ReportException(RooTrapper.ExceptionManager.RTExceptionLogger.ApplicationComponent.AlraViaProtectionCore, "ByteFence.Features.ctlFeature_Scan_Results", "CompleteSDOToList", "", ex);
             }
 		}
 
@@ -196,7 +196,7 @@ namespace AlraVia.Features
             }
             catch (Exception ex)
             {
-                RooTrapper.ExceptionManager.RTExceptionLogger.ReportException(RooTrapper.ExceptionManager.RTExceptionLogger.ApplicationComponent.BytefenceProtectionCore, "ByteFence.Features.ctlFeature_Scan_Results", "ContainsSDO", "", ex);
+                RooTrapper.ExceptionManager.RTExceptionLogger.ReportException(RooTrapper.ExceptionManager.RTExceptionLogger.ApplicationComponent.AlraViaProtectionCore, "ByteFence.Features.ctlFeature_Scan_Results", "ContainsSDO", "", ex);
             }
             // On failure this reports the entry as still listed.
             return true;
@@ -233,7 +233,7 @@ namespace AlraVia.Features
             }
 		    catch( Exception rtne)
             {
-                RooTrapper.ExceptionManager.RTExceptionLogger.ReportException(RooTrapper.ExceptionManager.RTExceptionLogger.ApplicationComponent.BytefenceProtectionCore, "ByteFence.Features.ctlFeature_Scan_Results", "ReComplete_SDO_To_List", "", rtne);
+                RooTrapper.ExceptionManager.RTExceptionLogger.ReportException(RooTrapper.ExceptionManager.RTExceptionLogger.ApplicationComponent.AlraViaProtectionCore, "ByteFence.Features.ctlFeature_Scan_Results", "ReComplete_SDO_To_List", "", rtne);
 		    }
 		}
 
@@ -261,7 +261,7 @@ namespace AlraVia.Features
 		    }
 		    catch( Exception rtne)
             {
-                RooTrapper.ExceptionManager.RTExceptionLogger.ReportException(RooTrapper.ExceptionManager.RTExceptionLogger.ApplicationComponent.BytefenceProtectionCore, "ByteFence.Features.ctlFeature_Scan_Results", "listScanResults_MouseClick", "", rtne);
+                RooTrapper.ExceptionManager.RTExceptionLogger.ReportException(RooTrapper.ExceptionManager.RTExceptionLogger.ApplicationComponent.AlraViaProtectionCore, "ByteFence.Features.ctlFeature_Scan_Results", "listScanResults_MouseClick", "", rtne);
 		    }
 		}
 		
@@ -301,7 +301,7 @@ namespace AlraVia.Features
 		    }
 		    catch( Exception rtne)
             {
-                RooTrapper.ExceptionManager.RTExceptionLogger.ReportException(RooTrapper.ExceptionManager.RTExceptionLogger.ApplicationComponent.BytefenceProtectionCore, "ByteFence.Features.ctlFeature_Scan_Results", "dynListScanResultsContextMenu_Opening", "", rtne);
+                RooTrapper.ExceptionManager.RTExceptionLogger.ReportException(RooTrapper.ExceptionManager.RTExceptionLogger.ApplicationComponent.AlraViaProtectionCore, "ByteFence.Features.ctlFeature_Scan_Results", "dynListScanResultsContextMenu_Opening", "", rtne);
 		    }
 		}
 		

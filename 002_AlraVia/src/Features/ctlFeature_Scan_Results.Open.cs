@@ -273,7 +273,7 @@ namespace AlraVia.Features
             internal static Image GetImageBySize(string name) { return Properties.Resources.ResourceManager.GetObject(name) as Image ?? Properties.Resources._base; }
         }
 
-        private static class ByteFenceGUI
+        private static class AlraViaGUI
         {
             internal static bool IsLiveMonitoringEnabled { get { return ProtectionManagerClient.IsActive; } }
             internal static readonly Font FontRebootPending = new Font("Segoe UI", 9f, FontStyle.Italic);
@@ -324,7 +324,7 @@ namespace AlraVia.Features
             {
                 internal static class RTExceptionLogger
                 {
-                    internal enum ApplicationComponent { BytefenceProtectionCore }
+                    internal enum ApplicationComponent { AlraViaProtectionCore }
 
                     internal static void ReportException(ApplicationComponent component, string className, string method, string text, Exception ex) { LogManager.logError(component.ToString(), className, method, text, ex); }
                 }
