@@ -151,6 +151,18 @@ namespace AlraVia.Tests.Screens
         }
 
         [Fact]
+        public void AnAlertThatCountsDaysShowsTheCountInItsText()
+        {
+            ScanManager.ScanResultsCache.Save(new ScanResults(ScanTypes.Quick, null) { ID = DateTime.Now.ToString("yyyyMMddHHmmssfff"), ScanDate = DateTime.Now });
+            Settings.setSetting("SubscriptionState", "Expired");
+            window.LoadFeature(frmMain.Features.Home, null, true);
+            ctlFeature_Home homeScreen = Screen<ctlFeature_Home>();
+            WaitFor(() => Field<Control>(homeScreen, "panelAlert1").Visible);
+            string days = Math.Max(0, Reason.garraRen.SubscriptionManager.getSubscriptionDaysRemaining()).ToString();
+            Assert.Equal(LanguageManager.screenText("Features.Home.Alerts.Essential.4.Details").Replace("{0}", days), Field<Control>(homeScreen, "lblAlert1Details").Text);
+        }
+
+        [Fact]
         public void AScanShowsItsProgressAndPausesResumesAndCancelsAfterConfirming()
         {
             for (int i = 0; i < 300; i++)

@@ -259,8 +259,16 @@ namespace AlraVia.Features
         private static class Resources
         {
             internal static string Get(string key) { return LanguageManager.screenText(key); }
-            internal static string Get(string section, string key) { return Get(section + "." + key); }
-            internal static string Get(string key, string value, bool withValue = true) { return Get(key).Replace("{0}", value); }
+
+            /// <summary>
+            /// The callers use two forms: a key and the value for the {0} of its text (the alerts'
+            /// day counts), or a section and a key within it (the protection row).
+            /// </summary>
+            internal static string Get(string first, string second)
+            {
+                string text = Get(first);
+                return text.Contains("{0}") ? text.Replace("{0}", second) : Get(first + "." + second);
+            }
             internal static Image GetImage(string name) { return Properties.Resources.ResourceManager.GetObject(name) as Image; }
         }
 
