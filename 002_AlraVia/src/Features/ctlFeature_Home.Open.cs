@@ -325,10 +325,7 @@ namespace AlraVia.Features
 
         private static class OSManager
         {
-            internal static bool getOperatingSystemIsWindows10OrHigher()
-            {
-                return Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version.Major >= 10;
-            }
+            internal static bool getOperatingSystemIsWindows10OrHigher() { return OSVersion.IsAboveOrEqual(WindowsVersion.Windows10); }
         }
 
         /// <summary>The system's proxy, from the Internet Settings the browsers share.</summary>
