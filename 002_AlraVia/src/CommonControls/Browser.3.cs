@@ -169,7 +169,7 @@ namespace AlraVia.CommonControls
 							}
 							// The new tab page is listed like a home page, under its own group.
 							string newTabURL = InternetExplorer.getNewTabURL();
-							this.AddNewTab(new IeNewTabEntry(), newTabURL, "", newTabURL);
+							this.AddNewTab(newTabURL, "", newTabURL);
 						}
 						else if (this.browser.WebBrowser == WebBrowsers.FIREFOX)
 						{
@@ -283,7 +283,7 @@ namespace AlraVia.CommonControls
 							}
 							// The new tab page is listed like a home page, under its own group.
 							string newTabURL = Firefox.getNewTabURL();
-							this.AddNewTab(new FirefoxNewTabEntry(), newTabURL, "", newTabURL);
+							this.AddNewTab(newTabURL, "", newTabURL);
 						}
 						else if (this.browser.WebBrowser == WebBrowsers.CHROME)
 						{
@@ -386,7 +386,7 @@ namespace AlraVia.CommonControls
 							}
 							foreach (Chrome.NewTab newTab in Chrome.getNewTabs())
 							{
-								this.AddNewTab(new ChromeNewTabEntry(), newTab.URL, newTab.Source, newTab);
+								this.AddNewTab(newTab.URL, newTab.Source, newTab);
 							}
 						}
 						else if (this.browser.WebBrowser == WebBrowsers.EDGE)

@@ -299,21 +299,19 @@ namespace AlraVia.CommonControls
             internal sealed class EdgeHomePageEntry : ScanEntry { }
             internal sealed class EdgeDefaultHomePageEntry : ScanEntry { }
             internal sealed class EdgeSearchScopeEntry : ScanEntry { }
-            internal sealed class IeNewTabEntry : ScanEntry { }
-            internal sealed class FirefoxNewTabEntry : ScanEntry { }
-            internal sealed class ChromeNewTabEntry : ScanEntry { }
 
             /// <summary>
             /// Lists a new tab page as the home pages are listed: rated by its URL as the
             /// browser-hijack scan rates new tabs, labelled and ticked unless Trusted. The Tag is
             /// what the removal resets.
             /// </summary>
-            internal void AddNewTab(ScanEntry entry, string url, string source, object tag)
+            internal void AddNewTab(string url, string source, object tag)
             {
                 if (string.IsNullOrWhiteSpace(url))
                 {
                     return;
                 }
+                ScanEntry entry = new ScanEntry();
                 entry.owner = this;
                 string fingerprint = "";
                 string provider = "";
