@@ -68,7 +68,7 @@ namespace AlraVia.CommonControls
             lblCheckedDetails.TabIndex = 13;
             lblCheckedDetails.Text = "Scan result details";
             //pictLoading
-            pictLoading.Anchor = AnchorStyles.Top | AnchorStyles.Left;
+            pictLoading.Anchor = AnchorStyles.Top;
             pictLoading.BackgroundImage = Resources.BlueLoader;
             pictLoading.Location = new Point(21, 35);
             pictLoading.Name = "pictLoading";
