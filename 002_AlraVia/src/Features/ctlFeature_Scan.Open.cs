@@ -276,12 +276,7 @@ namespace AlraVia.Features
                 Program.RefreshStatus(true);
         }
 
-        private static void FinishBackgroundScan(bool saveResults, bool refresh, string source)
-        {
-            LogManager.logDebugEvent(Program.moduleName, source);
-            if (refresh)
-                Program.RefreshStatus(true);
-        }
+        private static void FinishBackgroundScan(bool saveResults, bool refresh, string source) { FinishSilentScan(saveResults, false, refresh, source); }
 
         /// <summary>The pre-scan footer (its unhandled-detections button) shows or hides.</summary>
         private void ShowMenu(bool visible) { panelPreScanFooter.Visible = visible; }
