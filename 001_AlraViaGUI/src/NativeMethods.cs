@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace AlraVia
+namespace AlraVia.GUI
 {
     /// <summary>
     /// The user32 calls and structures that the controls send to native windows.
