@@ -1,17 +1,14 @@
 using System;
-using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using MessageCenter;
 using MessageCenter.Data;
 using MessageCenter.Logs;
 using MessageCenter.Util;
-using Microsoft.Win32;
 using Stubs;
 using Xunit;
 using Op = MessageCenter.Data.Constraint.OperatorEnum;
@@ -20,14 +17,7 @@ using Type = MessageCenter.Data.Constraint.TypeEnum;
 
 namespace AlraVia.Tests.Messages
 {
-    // Runs alone: Mono's WinForms can deadlock when another test builds controls while the
-    // message center's pump thread starts its message loop.
-    [CollectionDefinition("MessageCenter", DisableParallelization = true)]
-    public class MessageCenterCollection
-    {
-    }
-
-    [Collection("MessageCenter")]
+    [Collection(Sandbox.Collection)]
     public class MessageCenterTests
     {
         // The host's side: constraint and template values, and the events the library logs.
@@ -58,19 +48,9 @@ namespace AlraVia.Tests.Messages
             }
         }
 
-        // Mono reads HOME once and keeps its registry folders from their first use, so the
-        // stores are pointed into a temp folder directly.
-        static MessageCenterTests()
+        public MessageCenterTests()
         {
-            string root = Path.Combine(Path.GetTempPath(), "mc-tests-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("HOME", root);
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(root, "registry"));
-            System.Type keyHandler = typeof(Registry).Assembly.GetType("Microsoft.Win32.KeyHandler", true);
-            BindingFlags statics = BindingFlags.Static | BindingFlags.NonPublic;
-            keyHandler.GetField("user_store", statics).SetValue(null, Path.Combine(root, ".mono", "registry"));
-            keyHandler.GetField("machine_store", statics).SetValue(null, Path.Combine(root, "registry"));
-            ((Hashtable)keyHandler.GetField("key_to_handler", statics).GetValue(null)).Clear();
-            ((Hashtable)keyHandler.GetField("dir_to_handler", statics).GetValue(null)).Clear();
+            Sandbox.Reset();
         }
 
         private static string NewKey()
