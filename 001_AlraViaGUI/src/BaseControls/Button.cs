@@ -17,9 +17,9 @@ namespace AlraVia.GUI.BaseControls
             this.setButtonOK();
         }
 
-        private Color colorFace = ColorTable.ColorButtonOKFaceDefault;
-        private Color colorFaceHot = ColorTable.ColorButtonOKFaceHotDefault;
-        private Color colorFacePressed = ColorTable.ColorButtonOKFacePressedDefault;
+        private Color colorFace;
+        private Color colorFaceHot;
+        private Color colorFacePressed;
 
         private void setColors(Color back, Color backHot, Color backPressed, Color face, Color faceHot, Color facePressed)
         {
