@@ -4,20 +4,14 @@ namespace AlraVia.GUI.BaseControls
 {
     public class PictureBox : System.Windows.Forms.PictureBox
     {
-        private Image imageAsset;
-
         /// <summary>
         /// The image asset shown; callers compare it with the asset they mean to show so that the
         /// picture is swapped only when it changes.
         /// </summary>
         public Image ImageAsset
         {
-            get { return this.imageAsset; }
-            set
-            {
-                this.imageAsset = value;
-                this.Image = value;
-            }
+            get { return this.Image; }
+            set { this.Image = value; }
         }
     }
 }
