@@ -73,7 +73,7 @@ namespace MessageCenter
 		void		HandleReady	(object sender, EventArgs e)
 		{
 			// Runs once, on the first idle. Until then Defer holds back dispatch, because
-			// UIDispatcher is not ready yet.
+			// UIControl may not be set yet.
 			Application.Idle	-= HandleReady;
 
 			bool shouldDispatch;
