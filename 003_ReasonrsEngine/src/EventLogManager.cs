@@ -62,19 +62,6 @@ namespace Reason.rsEngine
                 Version = version;
                 Date = DateTime.Now;
             }
-
-            /// <summary>Records this event; with send, also sends the queue now.</summary>
-            public void SaveObject(bool send = false)
-            {
-                if (send)
-                {
-                    sendEventLog(this, false);
-                }
-                else
-                {
-                    addQueuedEventLog(this);
-                }
-            }
         }
 
         private static readonly object queueLock = new object();

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text;
 
 namespace Reason.rsEngine
 {
@@ -13,7 +12,6 @@ namespace Reason.rsEngine
         public const string REPORT_ERROR = "Error";
         public const string OBJECT_SbUserControl = "SbUserControl";
 
-        private const int DIAGNOSTICS_MAX_CHARS = 64 * 1024;
         private static readonly object logLock = new object();
 
         public static string LogFilePath
@@ -54,29 +52,9 @@ namespace Reason.rsEngine
             write("DEBUG", source + " | " + message);
         }
 
-        public static void debugLog(string source, string method, string type, string message, Exception error)
-        {
-            write("DEBUG", source + " | " + method + " | " + type + " | " + message + " | " + (error != null ? error.ToString() : ""));
-        }
-
         public static void LogException(Exception error, string where)
         {
             logError("", "", where, "", error);
-        }
-
-        /// <summary>The end of the log (up to 64K characters), for diagnostic reports.</summary>
-        public static string generateDiagnostics()
-        {
-            lock (logLock)
-            {
-                string path = LogFilePath;
-                if (!File.Exists(path))
-                {
-                    return "";
-                }
-                string text = File.ReadAllText(path, Encoding.UTF8);
-                return text.Length > DIAGNOSTICS_MAX_CHARS ? text.Substring(text.Length - DIAGNOSTICS_MAX_CHARS) : text;
-            }
         }
     }
 }

@@ -97,16 +97,6 @@ namespace Reason.rsEngine
             get { return Settings.getSettingString("APIKEY"); }
         }
 
-        public static string getWBSID()
-        {
-            return Settings.getSettingString("WBSID");
-        }
-
-        public static string getAFFID()
-        {
-            return Settings.getSettingString("AFFID");
-        }
-
         public static void setProduct(Products product)
         {
             Product = product.ToString();

@@ -124,18 +124,6 @@ namespace Reason
             return sum % CODE_ALPHABET.Length == 0;
         }
 
-        /// <summary>Encrypts text for a request body.</summary>
-        public static byte[] cc(string text)
-        {
-            return cb(Encoding.UTF8.GetBytes(text ?? ""));
-        }
-
-        /// <summary>Encrypts bytes for a request body.</summary>
-        public static byte[] cb(byte[] data)
-        {
-            return encrypt(data ?? new byte[0], ENGINE_PASSPHRASE);
-        }
-
         /// <summary>Encrypts a report as Base64 text, GZip-compressing it first when compress.</summary>
         public static string e(string text, bool compress)
         {
@@ -151,7 +139,7 @@ namespace Reason
                     data = buffer.ToArray();
                 }
             }
-            return Convert.ToBase64String(cb(data));
+            return Convert.ToBase64String(encrypt(data, ENGINE_PASSPHRASE));
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
@@ -60,14 +59,9 @@ namespace Reason.rsEngine.Utilities
         /// <summary>The file's text, or "" when it can't be read.</summary>
         public static string readFile(string path)
         {
-            return readFile(path, Encoding.UTF8);
-        }
-
-        public static string readFile(string path, Encoding encoding)
-        {
             try
             {
-                return File.ReadAllText(path, encoding);
+                return File.ReadAllText(path, Encoding.UTF8);
             }
             catch (Exception error) when (error is IOException || error is UnauthorizedAccessException || error is ArgumentException || error is NotSupportedException)
             {
@@ -164,11 +158,6 @@ namespace Reason.rsEngine.Utilities
             }
         }
 
-        public static byte[] getFileBytes(string path)
-        {
-            return File.ReadAllBytes(path);
-        }
-
         public static bool isScriptExtension(string path)
         {
             return Array.IndexOf(SCRIPT_EXTENSIONS, (Path.GetExtension(path ?? "") ?? "").ToLowerInvariant()) >= 0;
@@ -238,12 +227,6 @@ namespace Reason.rsEngine.Utilities
         public static DateTime getdirectoryCreationDate(string folder)
         {
             return directoryExists(folder) ? Directory.GetCreationTime(folder) : DateTime.MinValue;
-        }
-
-        /// <summary>The file version from the version resource, "" when none.</summary>
-        public static string getFileVersion(string path)
-        {
-            return FileExists(path) ? (FileVersionInfo.GetVersionInfo(path).FileVersion ?? "") : "";
         }
 
         /// <summary>The long form of a path given with 8.3 short names.</summary>

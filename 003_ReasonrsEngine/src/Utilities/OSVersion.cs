@@ -5,16 +5,13 @@ namespace Reason.rsEngine.Utilities
     /// <summary>Windows versions as major * 100 + minor; the spellings the callers use share a value.</summary>
     public enum WindowsVersion
     {
-        Windows2000 = 500,
         WindowsXP = 501,
         WinXP = 501,
         WindowsXp = 501,
         WindowsVista = 600,
         Windows7 = 601,
         Windows8 = 602,
-        Win8 = 602,
-        Windows81 = 603,
-        Windows10 = 1000
+        Win8 = 602
     }
 
     /// <summary>

@@ -202,35 +202,6 @@ namespace Reason.rsEngine.Utilities
             return start(new ProcessStartInfo(fileName, arguments) { Verb = "runas", UseShellExecute = true, WindowStyle = windowStyle });
         }
 
-        /// <summary>Runs the file and returns what it wrote, waiting at most maxWaitMS.</summary>
-        public static string executeProcessWaitOutput(string fileName, string arguments, bool elevate, int maxWaitMS)
-        {
-            ProcessStartInfo startInfo = new ProcessStartInfo(fileName, arguments)
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                CreateNoWindow = true
-            };
-            if (elevate)
-            {
-                startInfo.Verb = "runas";
-            }
-            try
-            {
-                using (Process process = Process.Start(startInfo))
-                {
-                    System.Threading.Tasks.Task<string> output = process.StandardOutput.ReadToEndAsync();
-                    process.WaitForExit(maxWaitMS);
-                    return output.Wait(maxWaitMS) ? output.Result : "";
-                }
-            }
-            catch (Exception error) when (error is Win32Exception || error is InvalidOperationException)
-            {
-                LogManager.logDebugEvent("ProcessesUtils", "executeProcessWaitOutput " + fileName + ": " + error.Message);
-                return "";
-            }
-        }
-
         /// <summary>Runs the file and waits up to maxWaitMS; true when it ended in time (and, with checkExitCode, with 0).</summary>
         public static bool executeProcessWait(string fileName, string arguments, bool elevate, ProcessWindowStyle windowStyle, int maxWaitMS, bool checkExitCode)
         {
@@ -292,21 +263,6 @@ namespace Reason.rsEngine.Utilities
                 if (pid != exceptPID)
                 {
                     killed |= killProcess(pid, waitForExit, killTree);
-                }
-            }
-            return killed;
-        }
-
-        /// <summary>Kills every process whose image (file) name is the given one.</summary>
-        public static bool killProcessByImageName(string imageName, bool waitForExit = true, bool killTree = false, bool allSessions = false)
-        {
-            bool killed = false;
-            string name = Path.GetFileNameWithoutExtension(imageName ?? "");
-            foreach (Process process in Process.GetProcessesByName(name))
-            {
-                if (process.Id != Process.GetCurrentProcess().Id)
-                {
-                    killed |= killProcess(process.Id, waitForExit, killTree);
                 }
             }
             return killed;

@@ -82,11 +82,6 @@ namespace Reason.rsEngine.Utilities
         }
 
         /// <summary>The raw value, or null.</summary>
-        public static object getValueForKeyData(RegistryKey hive, string key, string name)
-        {
-            return getValue(hive, key, name);
-        }
-
         public static object getContent(RegistryKey hive, string key, string name)
         {
             return getValue(hive, key, name);
@@ -142,11 +137,6 @@ namespace Reason.rsEngine.Utilities
             {
                 return new string[0];
             }
-        }
-
-        public static string[] getSubKeyValues(RegistryKey hive, string key)
-        {
-            return EnumRegistryValueNames(hive, key);
         }
 
         /// <summary>Writes the value, creating the key; an int is a DWORD, a long a QWORD.</summary>
@@ -241,12 +231,6 @@ namespace Reason.rsEngine.Utilities
             {
                 return false;
             }
-        }
-
-        /// <summary>The hive's name, such as HKEY_LOCAL_MACHINE.</summary>
-        public static string getHiveText(RegistryKey hive)
-        {
-            return hive == null ? "" : hive.Name;
         }
     }
 }

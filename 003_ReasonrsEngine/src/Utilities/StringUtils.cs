@@ -28,11 +28,6 @@ namespace Reason.rsEngine.Utilities
             return EPOCH.AddMilliseconds(milliseconds).ToLocalTime();
         }
 
-        public static string combineStrings(string[] parts)
-        {
-            return string.Concat(parts);
-        }
-
         /// <summary>Lower-case hex MD5 of the text's UTF-8 bytes.</summary>
         public static string createMD5Hash(string text)
         {
@@ -87,11 +82,6 @@ namespace Reason.rsEngine.Utilities
         private static string plural(int count, string unit)
         {
             return count + " " + unit + (count == 1 ? "" : "s");
-        }
-
-        public static bool IsNullOrWhiteSpace(string text)
-        {
-            return string.IsNullOrWhiteSpace(text);
         }
     }
 }
