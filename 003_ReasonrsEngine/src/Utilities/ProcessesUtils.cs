@@ -296,75 +296,69 @@ namespace Reason.rsEngine.Utilities
         /// <summary>Stops every thread of the process (on Linux with SIGSTOP).</summary>
         public static bool suspendProcess(int pid)
         {
-            bool done = signalProcess(pid, true);
-            if (done)
-            {
-                lock (suspended)
-                {
-                    suspended.Add(pid);
-                }
-            }
-            return done;
+            return signalProcess(pid, true);
         }
 
         /// <summary>Lets a suspended process go on (on Linux with SIGCONT).</summary>
         public static bool resumeProcess(int pid)
         {
-            bool done = signalProcess(pid, false);
-            lock (suspended)
-            {
-                suspended.Remove(pid);
-            }
-            return done;
+            return signalProcess(pid, false);
         }
 
         /// <summary>suspendProcess through ntdll's Zw entry point (on Linux the same SIGSTOP).</summary>
         public static bool suspendProcessZw(int pid)
         {
-            bool done = signalProcess(pid, true, true);
-            if (done)
-            {
-                lock (suspended)
-                {
-                    suspended.Add(pid);
-                }
-            }
-            return done;
+            return signalProcess(pid, true, true);
         }
 
         /// <summary>resumeProcess through ntdll's Zw entry point (on Linux the same SIGCONT).</summary>
         public static bool resumeProcessZw(int pid)
         {
-            bool done = signalProcess(pid, false, true);
-            lock (suspended)
-            {
-                suspended.Remove(pid);
-            }
-            return done;
+            return signalProcess(pid, false, true);
         }
 
+        /// <summary>Stops or resumes the process and keeps isProcessSuspended's record: a stop that worked adds it, any resume drops it.</summary>
         private static bool signalProcess(int pid, bool stop, bool zw = false)
         {
+            bool done;
             try
             {
                 if (Environment.OSVersion.Platform == PlatformID.Unix)
                 {
-                    return NativeMethods.kill(pid, stop ? NativeMethods.SIGSTOP : NativeMethods.SIGCONT) == 0;
+                    done = NativeMethods.kill(pid, stop ? NativeMethods.SIGSTOP : NativeMethods.SIGCONT) == 0;
                 }
-                using (Process process = Process.GetProcessById(pid))
+                else
                 {
-                    if (zw)
+                    using (Process process = Process.GetProcessById(pid))
                     {
-                        return (stop ? NativeMethods.ZwSuspendProcess(process.Handle) : NativeMethods.ZwResumeProcess(process.Handle)) == 0;
+                        if (zw)
+                        {
+                            done = (stop ? NativeMethods.ZwSuspendProcess(process.Handle) : NativeMethods.ZwResumeProcess(process.Handle)) == 0;
+                        }
+                        else
+                        {
+                            done = (stop ? NativeMethods.NtSuspendProcess(process.Handle) : NativeMethods.NtResumeProcess(process.Handle)) == 0;
+                        }
                     }
-                    return (stop ? NativeMethods.NtSuspendProcess(process.Handle) : NativeMethods.NtResumeProcess(process.Handle)) == 0;
                 }
             }
             catch (Exception error) when (error is ArgumentException || error is Win32Exception || error is InvalidOperationException || error is DllNotFoundException || error is EntryPointNotFoundException)
             {
                 LogManager.logDebugEvent("ProcessesUtils", (stop ? "suspend " : "resume ") + pid + ": " + error.Message);
-                return false;
+                done = false;
             }
+            lock (suspended)
+            {
+                if (!stop)
+                {
+                    suspended.Remove(pid);
+                }
+                else if (done)
+                {
+                    suspended.Add(pid);
+                }
+            }
+            return done;
         }
 
         private static class NativeMethods
