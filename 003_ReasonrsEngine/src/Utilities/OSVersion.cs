@@ -5,7 +5,6 @@ namespace Reason.rsEngine.Utilities
     /// <summary>Windows versions as major * 100 + minor; the spellings the callers use share a value.</summary>
     public enum WindowsVersion
     {
-        Windows2000 = 500,
         WindowsXP = 501,
         WinXP = 501,
         WindowsXp = 501,
@@ -13,7 +12,6 @@ namespace Reason.rsEngine.Utilities
         Windows7 = 601,
         Windows8 = 602,
         Win8 = 602,
-        Windows81 = 603,
         Windows10 = 1000
     }
 

@@ -202,35 +202,6 @@ namespace Reason.rsEngine.Utilities
             return start(new ProcessStartInfo(fileName, arguments) { Verb = "runas", UseShellExecute = true, WindowStyle = windowStyle });
         }
 
-        /// <summary>Runs the file and returns what it wrote, waiting at most maxWaitMS.</summary>
-        public static string executeProcessWaitOutput(string fileName, string arguments, bool elevate, int maxWaitMS)
-        {
-            ProcessStartInfo startInfo = new ProcessStartInfo(fileName, arguments)
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                CreateNoWindow = true
-            };
-            if (elevate)
-            {
-                startInfo.Verb = "runas";
-            }
-            try
-            {
-                using (Process process = Process.Start(startInfo))
-                {
-                    System.Threading.Tasks.Task<string> output = process.StandardOutput.ReadToEndAsync();
-                    process.WaitForExit(maxWaitMS);
-                    return output.Wait(maxWaitMS) ? output.Result : "";
-                }
-            }
-            catch (Exception error) when (error is Win32Exception || error is InvalidOperationException)
-            {
-                LogManager.logDebugEvent("ProcessesUtils", "executeProcessWaitOutput " + fileName + ": " + error.Message);
-                return "";
-            }
-        }
-
         /// <summary>Runs the file and waits up to maxWaitMS; true when it ended in time (and, with checkExitCode, with 0).</summary>
         public static bool executeProcessWait(string fileName, string arguments, bool elevate, ProcessWindowStyle windowStyle, int maxWaitMS, bool checkExitCode)
         {
@@ -292,21 +263,6 @@ namespace Reason.rsEngine.Utilities
                 if (pid != exceptPID)
                 {
                     killed |= killProcess(pid, waitForExit, killTree);
-                }
-            }
-            return killed;
-        }
-
-        /// <summary>Kills every process whose image (file) name is the given one.</summary>
-        public static bool killProcessByImageName(string imageName, bool waitForExit = true, bool killTree = false, bool allSessions = false)
-        {
-            bool killed = false;
-            string name = Path.GetFileNameWithoutExtension(imageName ?? "");
-            foreach (Process process in Process.GetProcessesByName(name))
-            {
-                if (process.Id != Process.GetCurrentProcess().Id)
-                {
-                    killed |= killProcess(process.Id, waitForExit, killTree);
                 }
             }
             return killed;
@@ -381,26 +337,45 @@ namespace Reason.rsEngine.Utilities
 
         private static bool sendSignal(int pid, bool stop, bool zw)
         {
+            bool done;
             try
             {
                 if (Environment.OSVersion.Platform == PlatformID.Unix)
                 {
-                    return NativeMethods.kill(pid, stop ? NativeMethods.SIGSTOP : NativeMethods.SIGCONT) == 0;
+                    done = NativeMethods.kill(pid, stop ? NativeMethods.SIGSTOP : NativeMethods.SIGCONT) == 0;
                 }
-                using (Process process = Process.GetProcessById(pid))
+                else
                 {
-                    if (zw)
+                    using (Process process = Process.GetProcessById(pid))
                     {
-                        return (stop ? NativeMethods.ZwSuspendProcess(process.Handle) : NativeMethods.ZwResumeProcess(process.Handle)) == 0;
+                        if (zw)
+                        {
+                            done = (stop ? NativeMethods.ZwSuspendProcess(process.Handle) : NativeMethods.ZwResumeProcess(process.Handle)) == 0;
+                        }
+                        else
+                        {
+                            done = (stop ? NativeMethods.NtSuspendProcess(process.Handle) : NativeMethods.NtResumeProcess(process.Handle)) == 0;
+                        }
                     }
-                    return (stop ? NativeMethods.NtSuspendProcess(process.Handle) : NativeMethods.NtResumeProcess(process.Handle)) == 0;
                 }
             }
             catch (Exception error) when (error is ArgumentException || error is Win32Exception || error is InvalidOperationException || error is DllNotFoundException || error is EntryPointNotFoundException)
             {
                 LogManager.logDebugEvent("ProcessesUtils", (stop ? "suspend " : "resume ") + pid + ": " + error.Message);
-                return false;
+                done = false;
             }
+            lock (suspended)
+            {
+                if (!stop)
+                {
+                    suspended.Remove(pid);
+                }
+                else if (done)
+                {
+                    suspended.Add(pid);
+                }
+            }
+            return done;
         }
 
         private static class NativeMethods
