@@ -21,22 +21,12 @@ namespace AlraVia
         internal static bool Quarantining { get; private set; }
         internal static bool bIsSafemode;
 
-        private static bool relayingScanProgress;
-
-        /// <summary>
-        /// A scan under way: the window's SCAN tab and the program's listeners hear of its start,
-        /// and of its progress from then on, whichever screen is shown.
-        /// </summary>
+        /// <summary>A scan under way: the window's SCAN tab and the program's listeners hear of its start.</summary>
         internal static void SetScanInProgress(bool inProgress)
         {
             ScanInProgress = inProgress;
             if (!inProgress)
                 return;
-            if (!relayingScanProgress)
-            {
-                relayingScanProgress = true;
-                ScanManager.ScanProgressEvent += (percent, message) => { RaiseScanProgress(percent); frmMain.UpdateProgress(); };
-            }
             RaiseScanStarted(CurrentScanType);
             if (ofrmMain != null && !ofrmMain.IsDisposed)
                 ofrmMain.ScanningStarted();

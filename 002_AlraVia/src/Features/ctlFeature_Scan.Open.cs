@@ -178,6 +178,8 @@ namespace AlraVia.Features
                 string text = LanguageManager.getString(ctlLanguageManager.FormControls.ctlFeature_Scan, "DetectionsFoundText").Replace("[COUNT]", currentCountDetections.Count.ToString());
                 BeginInvoke(new MethodInvoker(delegate { lblScanDetections.Text = text; }));
             }
+            Program.RaiseScanProgress(percent);
+            frmMain.UpdateProgress();
         }
 
         private void ScanManager_ScanCategoryEvent(ScanManager.ScanCategories category)
