@@ -294,6 +294,7 @@ namespace AlraVia.Tests.Screens
         public void TheLicenceModeRefusesRemovalWithoutAnActiveSubscription()
         {
             Scan(ScanTypes.Quick, frmMain.Features.ScanResults);
+            Assert.Equal(2, ResultRows().Count);
             ConfigurationManager.LicenseModes mode = ConfigurationManager.LicenseMode;
             ConfigurationManager.LicenseMode = ConfigurationManager.LicenseModes.Removal;
             try
