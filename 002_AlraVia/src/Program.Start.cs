@@ -371,19 +371,18 @@ namespace AlraVia
 
         /// <summary>
         /// Acts, in the running copy, on a command a second start handed over: show the window,
-        /// scan the path given, or run the scheduled scan when it is due.
+        /// scan the path given, or run the scheduled scan when it is due. LoadFeatureEx brings
+        /// the window to the front.
         /// </summary>
         internal static void RunInstanceCommand(string command)
         {
             if (command == INSTANCE_COMMAND_SHOW)
             {
                 LoadFeatureEx(ofrmMain.LoadedFeature, ofrmMain.LoadedFeatureArgs, false);
-                ofrmMain.ShowForm(true, true);
             }
             else if (command.StartsWith(INSTANCE_COMMAND_SCAN) && command.Length > INSTANCE_COMMAND_SCAN.Length)
             {
                 LoadFeatureEx(frmMain.Features.Scan, command.Substring(INSTANCE_COMMAND_SCAN.Length), true);
-                ofrmMain.ShowForm(true, true);
             }
             else if (command == INSTANCE_COMMAND_SCHEDULED_SCAN && IsScheduledScanDue(Settings.getSettingInt64(SETTING_LAST_SCHEDULED_SCAN), DateTime.Now))
             {
