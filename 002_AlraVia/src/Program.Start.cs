@@ -293,12 +293,10 @@ namespace AlraVia
                 ofrmMain.Invoke(new MethodInvoker(delegate { ofrmMain.ShowForm(true, false); }));
         }
 
+        /// <summary>On the loading form's own thread CloseLoadingForm closes it directly.</summary>
         private static void CloseLoadingFormOnOwnerThread()
         {
-            ofrmLoading.Hide();
-            ofrmLoading.Close();
-            ofrmLoading.Dispose();
-            ofrmLoading = null;
+            CloseLoadingForm();
         }
 
         #endregion
