@@ -75,12 +75,10 @@ namespace AlraVia
 
         internal static bool QueueWorkItem(WaitCallback callback) { return ThreadPool.QueueUserWorkItem(callback); }
 
+        /// <summary>The queued refresh (UpdateStatus): noEvents decides whether its events are raised.</summary>
         internal static void QueueStatusRefresh(bool refresh, bool noEvents)
         {
-            if (noEvents)
-                RefreshStatusInBackground(true);
-            else
-                RefreshMainForm(ofrmMain);
+            RefreshStatusInBackground(noEvents);
         }
 
         internal static bool IsFormDisposed(Form form) { return form == null || form.IsDisposed; }
