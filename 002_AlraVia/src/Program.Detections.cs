@@ -65,8 +65,7 @@ namespace AlraVia
 
         internal static void RefreshStatus(bool refresh)
         {
-            if (refresh || ofrmMain != null)
-                RefreshMainForm(ofrmMain);
+            RefreshMainForm(ofrmMain);
         }
 
         internal static void RefreshProtectionState() { RaiseProtectionUpdate(); }
