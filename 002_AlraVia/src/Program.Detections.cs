@@ -30,8 +30,6 @@ namespace AlraVia
         internal static event LanguageChangeEventHandler LanguageChangeEvent;
         internal static event StatusUpdatedEventHandler StatusUpdatedEvent;
 
-        private const string SETTING_THREAT_COUNT = "THREAT_COUNT";
-
         #region Scan state
 
         internal static bool ScanRunning { get; private set; }

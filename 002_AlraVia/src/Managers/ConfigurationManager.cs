@@ -244,12 +244,6 @@ namespace AlraVia.Managers {
 			}
 		}
 
-		internal static bool isAdvancedProtection() {
-			lock (ConfigurationLock) {
-				return _AdvancedProtection;
-			}
-		}
-
 		internal static void setSilentMode(bool enabled) {
 			lock (ConfigurationLock) {
 				_SilentMode = enabled;
@@ -265,12 +259,6 @@ namespace AlraVia.Managers {
 		internal static void setAutoRemoval(bool enabled) {
 			lock (ConfigurationLock) {
 				_AutoRemoval = enabled;
-			}
-		}
-
-		internal static bool isAutoRemoval() {
-			lock (ConfigurationLock) {
-				return _AutoRemoval;
 			}
 		}
 

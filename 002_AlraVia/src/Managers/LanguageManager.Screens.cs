@@ -23,8 +23,6 @@ namespace AlraVia.Managers
 
         internal static string rsText(string section, string key) { return screenText(section + "_" + key); }
 
-        internal static object GetTranslation(Enum key) { return screenText(key.ToString()); }
-
         internal static string Translate(object key, string defaultText) { return GetString(Convert.ToString(key), defaultText); }
 
         internal static object GetText(object key, object defaultText) { return GetString((string)key, (string)defaultText); }
