@@ -85,13 +85,11 @@ namespace Microsoft.Win32.TaskScheduler
 
         public string Name { get; private set; }
         public TaskDefinition Definition { get; private set; }
-        public bool Enabled { get { return Definition.Settings.Enabled; } }
 
         internal void Save(string file)
         {
             new XElement("Task", new XAttribute("Name", Name),
                 new XElement("Description", Definition.RegistrationInfo.Description ?? ""),
-                new XElement("Enabled", Definition.Settings.Enabled),
                 new XElement("Triggers", Definition.Triggers.Select(t => t.ToXml())),
                 new XElement("Actions", Definition.Actions.Select(a => a.ToXml()))).Save(file);
         }
@@ -101,7 +99,6 @@ namespace Microsoft.Win32.TaskScheduler
             XElement x = XElement.Load(file);
             TaskDefinition definition = new TaskDefinition();
             definition.RegistrationInfo.Description = (string)x.Element("Description");
-            definition.Settings.Enabled = (bool)x.Element("Enabled");
             foreach (XElement t in x.Element("Triggers").Elements())
                 definition.Triggers.Add(Trigger.FromXml(t));
             foreach (XElement a in x.Element("Actions").Elements())
@@ -113,7 +110,6 @@ namespace Microsoft.Win32.TaskScheduler
     public sealed class TaskDefinition
     {
         public TaskRegistrationInfo RegistrationInfo { get; } = new TaskRegistrationInfo();
-        public TaskSettings Settings { get; } = new TaskSettings();
         public TriggerCollection Triggers { get; } = new TriggerCollection();
         public ActionCollection Actions { get; } = new ActionCollection();
     }
@@ -121,11 +117,6 @@ namespace Microsoft.Win32.TaskScheduler
     public sealed class TaskRegistrationInfo
     {
         public string Description { get; set; }
-    }
-
-    public sealed class TaskSettings
-    {
-        public bool Enabled { get; set; } = true;
     }
 
     public sealed class TriggerCollection : Collection<Trigger>
@@ -149,18 +140,16 @@ namespace Microsoft.Win32.TaskScheduler
     public abstract class Trigger
     {
         public DateTime StartBoundary { get; set; } = DateTime.Now;
-        public bool Enabled { get; set; } = true;
 
         internal virtual XElement ToXml()
         {
-            return new XElement(GetType().Name, new XAttribute("StartBoundary", StartBoundary.ToString("s")), new XAttribute("Enabled", Enabled));
+            return new XElement(GetType().Name, new XAttribute("StartBoundary", StartBoundary.ToString("s")));
         }
 
         internal static Trigger FromXml(XElement x)
         {
             Trigger trigger = new DailyTrigger((short)(int)x.Attribute("DaysInterval"));
             trigger.StartBoundary = DateTime.Parse((string)x.Attribute("StartBoundary"));
-            trigger.Enabled = (bool)x.Attribute("Enabled");
             return trigger;
         }
     }
