@@ -30,8 +30,6 @@ namespace AlraVia
         internal static event LanguageChangeEventHandler LanguageChangeEvent;
         internal static event StatusUpdatedEventHandler StatusUpdatedEvent;
 
-        private const string SETTING_THREAT_COUNT = "THREAT_COUNT";
-
         #region Scan state
 
         internal static bool ScanRunning { get; private set; }
@@ -65,8 +63,7 @@ namespace AlraVia
 
         internal static void RefreshStatus(bool refresh)
         {
-            if (refresh || ofrmMain != null)
-                RefreshMainForm(ofrmMain);
+            RefreshMainForm(ofrmMain);
         }
 
         internal static void RefreshProtectionState() { RaiseProtectionUpdate(); }
@@ -75,12 +72,10 @@ namespace AlraVia
 
         internal static bool QueueWorkItem(WaitCallback callback) { return ThreadPool.QueueUserWorkItem(callback); }
 
+        /// <summary>The queued refresh (UpdateStatus): noEvents decides whether its events are raised.</summary>
         internal static void QueueStatusRefresh(bool refresh, bool noEvents)
         {
-            if (noEvents)
-                RefreshStatusInBackground(true);
-            else
-                RefreshMainForm(ofrmMain);
+            RefreshStatusInBackground(noEvents);
         }
 
         internal static bool IsFormDisposed(Form form) { return form == null || form.IsDisposed; }
