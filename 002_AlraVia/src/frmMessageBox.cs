@@ -18,6 +18,12 @@ namespace AlraVia
         private readonly PictureBox pictIcon;
         private readonly FlowLayoutPanel panelButtons;
 
+        /// <summary>The box as the scan screen calls it, as a static; the width is the box's own.</summary>
+        internal static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool risk, int width = 0)
+        {
+            return Program.Pop(owner, text, caption, buttons, defaultButton, icon, risk);
+        }
+
         internal frmMessageBox(string text, string caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool risk)
         {
             this.ShowInTaskbar = false;

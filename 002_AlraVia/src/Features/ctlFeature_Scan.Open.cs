@@ -381,33 +381,6 @@ namespace AlraVia.Features
             internal string Get(int id) { return Reason.rsEngine.StringLookup.Strings.Get(id); }
         }
 
-        /// <summary>The program's message box, which the scan screen calls as a static.</summary>
-        private static class frmMessageBox
-        {
-            internal static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool risk, int width = 0)
-            {
-                return Program.Pop(owner, text, caption, buttons, defaultButton, icon, risk);
-            }
-        }
-
-        /// <summary>The detections sound plays only while the window is hidden.</summary>
-        private static class AlertManager
-        {
-            internal enum AlertTypes { ScanDetections }
-
-            internal static void PlaySound(AlertTypes alertType, int count)
-            {
-                try
-                {
-                    System.Media.SystemSounds.Exclamation.Play();
-                }
-                catch (Exception ex)
-                {
-                    LogManager.logError(Program.moduleName, "ctlFeature_Scan", "PlaySound", alertType.ToString(), ex);
-                }
-            }
-        }
-
         private static class Tools
         {
             internal static void OpenExternalPage(string url, bool shellExecute, bool wait) { ProcessesUtils.executeProcessWebBrowser(url, shellExecute, wait); }

@@ -13,7 +13,21 @@ namespace AlraVia.Managers
             DetectionRebootRequired,
             Unchecky,
             SoftwareUpdateRequired,
-            SubscriptionTrialExpired
+            SubscriptionTrialExpired,
+            ScanDetections
+        }
+
+        /// <summary>The detections sound, which the scan screen plays while the window is hidden.</summary>
+        internal static void PlaySound(AlertTypes alertType, int count)
+        {
+            try
+            {
+                System.Media.SystemSounds.Exclamation.Play();
+            }
+            catch (System.Exception ex)
+            {
+                Reason.rsEngine.LogManager.logError(Program.moduleName, "AlertManager", "PlaySound", alertType.ToString(), ex);
+            }
         }
 
         internal static void showAlert(AlertTypes alertType, object data)
