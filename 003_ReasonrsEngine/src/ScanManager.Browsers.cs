@@ -35,7 +35,8 @@ namespace Reason.rsEngine
                     return browserName(browser) + "|" + objectType + "|" + (id ?? "") + "|" + (provider ?? "") + (withoutURL ? "" : "|" + (url ?? ""));
                 }
 
-                private static string browserName(WebBrowsers browser)
+                /// <summary>The browser's name as the program shows and logs it, and as its paths hold it.</summary>
+                internal static string browserName(WebBrowsers browser)
                 {
                     switch (browser)
                     {

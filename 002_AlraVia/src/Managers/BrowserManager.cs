@@ -27,17 +27,10 @@ namespace AlraVia.Managers
             Skip
         }
 
-        /// <summary>The browser's name as the program shows and logs it.</summary>
+        /// <summary>The browser's name as the program shows and logs it: the engine's, which its detection paths hold.</summary>
         internal static string GetBrowserDisplayName(WebBrowsers browser)
         {
-            switch (browser)
-            {
-                case WebBrowsers.InternetExplorer: return "Internet Explorer";
-                case WebBrowsers.Firefox: return "Mozilla Firefox";
-                case WebBrowsers.Chrome: return "Google Chrome";
-                case WebBrowsers.MicrosoftEdge: return "Microsoft Edge";
-            }
-            return "";
+            return ScanManager.ScanDetectionObject.DetectionBrowserObject.browserName(browser);
         }
 
         /// <summary>
