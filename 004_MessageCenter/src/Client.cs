@@ -103,7 +103,8 @@ namespace MessageCenter {
 		private async Task ReceiveLoop(ClientWebSocket socket) {
 			var buffer = new byte[8192];
 			using (var frame = new MemoryStream()) {
-				while (socket.State == WebSocketState.Open) {
+				// A close this side sent (CloseSent) still waits for the server's answer.
+				while (socket.State == WebSocketState.Open || socket.State == WebSocketState.CloseSent) {
 					var result = await socket.ReceiveAsync(new ArraySegment<byte>(buffer), Cancel.Token);
 					if (result.MessageType == WebSocketMessageType.Close) {
 						// Answers the server's close, or completes one this side started.

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using MessageCenter;
@@ -126,12 +127,19 @@ namespace AlraVia.Tests.Messages
                     new User("u2", "en-US", "test"), new OrderedRegistrySet(registry, "MessageHistory", 10), credit))
                 {
                     Func<MatchCollection> subscribes = () => Regex.Matches(output.ToString(), @"subscribe seq=(\d+)");
+                    // The first subscribe is refused on the client's own thread, as a nak from the
+                    // server is handled.
+                    bool refused = false;
+                    client.OnOpen += delegate
+                    {
+                        if (refused)
+                            return;
+                        refused = true;
+                        uint seq = (uint)typeof(Subscription).GetProperty("ID", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(subscription);
+                        global::MessageCenter.Encoder.Receive(global::MessageCenter.Encoder.Encode(
+                            new SubscribeNak { Seq = seq, Code = SubscribeNak.NakCode.UNAVAILABLE }, "SubscribeNak"), client);
+                    };
                     client.ConnectAsync();
-                    Assert.True(WaitFor(() => subscribes().Count == 1));
-
-                    uint seq = uint.Parse(subscribes()[0].Groups[1].Value);
-                    global::MessageCenter.Encoder.Receive(global::MessageCenter.Encoder.Encode(
-                        new SubscribeNak { Seq = seq, Code = SubscribeNak.NakCode.UNAVAILABLE }, "SubscribeNak"), client);
 
                     Assert.True(WaitFor(() => subscribes().Count == 2));
                     Assert.Contains("close 4000 UNAVAILABLE", output.ToString());
