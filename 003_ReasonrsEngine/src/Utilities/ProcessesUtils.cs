@@ -364,17 +364,6 @@ namespace Reason.rsEngine.Utilities
                 LogManager.logDebugEvent("ProcessesUtils", (stop ? "suspend " : "resume ") + pid + ": " + error.Message);
                 done = false;
             }
-            lock (suspended)
-            {
-                if (!stop)
-                {
-                    suspended.Remove(pid);
-                }
-                else if (done)
-                {
-                    suspended.Add(pid);
-                }
-            }
             return done;
         }
 
