@@ -204,6 +204,9 @@ namespace MessageCenter {
 			var socket = Socket;
 			try {
 				socket?.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None).Wait(1000);
+				// The receive loop takes the server's answer to the close before it is cancelled.
+				if (socket != null)
+					Loop.Wait(1000);
 			} catch (Exception) {
 				// The connection is going away either way.
 			}
