@@ -127,13 +127,13 @@ internal static void CloseApplication(bool forceExit)
 }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-internal static DialogResult Pop(object owner, object text, object caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool risk)
+internal static DialogResult Pop(object owner, object text, object caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool risk, int width = 0)
 {
   // Abort means no dialog result was obtained, including when showing failed.
   DialogResult result = DialogResult.Abort;
   try
   {
-    result = PopInternal(owner, text, caption, buttons, defaultButton, icon, risk);
+    result = PopInternal(owner, text, caption, buttons, defaultButton, icon, risk, width);
   }
   catch (Exception ex)
   {
@@ -143,7 +143,7 @@ internal static DialogResult Pop(object owner, object text, object caption, Mess
 }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-private static DialogResult PopInternal(object ownerWindow, object text, object caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool risk)
+private static DialogResult PopInternal(object ownerWindow, object text, object caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool risk, int width)
 {
   IWin32Window owner = (IWin32Window)ownerWindow;
   DialogResult result = DialogResult.Abort;
@@ -196,13 +196,13 @@ private static DialogResult PopInternal(object ownerWindow, object text, object 
       {
         ofrmMain.BringToFront();
       }
-      result = PopEx(ofrmMain, text, caption, buttons, defaultButton, icon, risk);
+      result = PopEx(ofrmMain, text, caption, buttons, defaultButton, icon, risk, width);
     }
     else if (owner == null)
     {
       // text and caption must be strings here; any other type throws, is reported, and the method
       // returns Abort.
-      using (frmMessageBox messageBox = new frmMessageBox((string)text, (string)caption, buttons, defaultButton, icon, risk))
+      using (frmMessageBox messageBox = new frmMessageBox((string)text, (string)caption, buttons, defaultButton, icon, risk, width))
       {
         messageBox.StartPosition = FormStartPosition.CenterScreen;
         messageBox.TopMost = true;
@@ -211,7 +211,7 @@ private static DialogResult PopInternal(object ownerWindow, object text, object 
     }
     else
     {
-      using (frmMessageBox messageBox = new frmMessageBox((string)text, (string)caption, buttons, defaultButton, icon, risk))
+      using (frmMessageBox messageBox = new frmMessageBox((string)text, (string)caption, buttons, defaultButton, icon, risk, width))
       {
         messageBox.StartPosition = FormStartPosition.CenterParent;
         messageBox.TopMost = true;

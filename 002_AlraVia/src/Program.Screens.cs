@@ -89,7 +89,7 @@ namespace AlraVia
         internal static bool Jlf7HQbV2V() { return ScanRunning; }
         internal static DialogResult MessageBoxShow(object owner, object text, object caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool risk) { return Pop(owner, text, caption, buttons, defaultButton, icon, risk); }
         internal static DialogResult ShowMessage(object owner, object text, object caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool risk) { return Pop(owner, text, caption, buttons, defaultButton, icon, risk); }
-        internal static DialogResult ShowMessagebox(object owner, object text, object caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool risk, int width = 0) { return Pop(owner, text, caption, buttons, defaultButton, icon, risk); }
+        internal static DialogResult ShowMessagebox(object owner, object text, object caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool risk, int width = 0) { return Pop(owner, text, caption, buttons, defaultButton, icon, risk, width); }
         internal static DialogResult dJEjmoGdjp(object owner, object text, object caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool risk) { return Pop(owner, text, caption, buttons, defaultButton, icon, risk); }
     }
 }

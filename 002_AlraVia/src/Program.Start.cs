@@ -278,12 +278,12 @@ namespace AlraVia
         #region Windows
 
         /// <summary>A message box over owner: the main window dims behind its own; any other owner gets Pop's.</summary>
-        internal static DialogResult PopEx(IWin32Window owner, object text, object caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool risk)
+        internal static DialogResult PopEx(IWin32Window owner, object text, object caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool risk, int width = 0)
         {
             frmMain window = owner as frmMain;
             if (window != null)
-                return window.ShowMessageBox((string)text, (string)caption, buttons, defaultButton, icon, risk);
-            return Pop(owner, text, caption, buttons, defaultButton, icon, risk);
+                return window.ShowMessageBox((string)text, (string)caption, buttons, defaultButton, icon, risk, width);
+            return Pop(owner, text, caption, buttons, defaultButton, icon, risk, width);
         }
 
         /// <summary>Shows the main window, from any thread.</summary>

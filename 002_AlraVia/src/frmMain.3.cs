@@ -175,7 +175,7 @@ namespace AlraVia
         #endregion
 
         #region ShowMessageBox
-        internal DialogResult ShowMessageBox(string text, string caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool blackedOut)
+        internal DialogResult ShowMessageBox(string text, string caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool blackedOut, int width = 0)
         {
             // Abort is also returned when the form is disposed or showing the box fails, so
             // callers cannot tell those cases from a user choosing Abort.
@@ -188,11 +188,11 @@ namespace AlraVia
                 }
                 else if (InvokeRequired)
                 {
-                    check = (DialogResult)Invoke(new DelegateShowMessageBox(DialogShowCommon), new object[] { text, caption, buttons, defaultButton, icon, blackedOut });
+                    check = (DialogResult)Invoke(new DelegateShowMessageBox(DialogShowCommon), new object[] { text, caption, buttons, defaultButton, icon, blackedOut, width });
                 }
                 else
                 {
-                    check = DialogShowCommon(text, caption, buttons, defaultButton, icon, blackedOut);
+                    check = DialogShowCommon(text, caption, buttons, defaultButton, icon, blackedOut, width);
                 }
             }
             catch (Exception ex)
@@ -203,7 +203,7 @@ namespace AlraVia
             return check;
         }
 
-        private DialogResult DialogShowCommon(string text, string caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool blackedOut)
+        private DialogResult DialogShowCommon(string text, string caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool blackedOut, int width)
         {
             try
             {
@@ -222,7 +222,7 @@ namespace AlraVia
                     ShowForm(false, false);
                 }
 
-                using (frmMessageBox fm = new frmMessageBox(text, caption, buttons, defaultButton, icon, blackedOut))
+                using (frmMessageBox fm = new frmMessageBox(text, caption, buttons, defaultButton, icon, blackedOut, width))
                 {
                     // A dialog owned by a minimized or hidden window could open behind other
                     // applications, so it is forced on top.

@@ -36,7 +36,7 @@ namespace AlraVia
             UI
         }
 
-        internal delegate DialogResult DelegateShowMessageBox(string text, string caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool blackedOut);
+        internal delegate DialogResult DelegateShowMessageBox(string text, string caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool blackedOut, int width);
         internal delegate DialogResult DelegateShowDialog(Form f, bool bringToFront);
 
         /// <summary>How often the window looks for a command a second start handed over (ms).</summary>

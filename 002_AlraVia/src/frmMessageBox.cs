@@ -7,27 +7,29 @@ using AlraVia.GUI;
 namespace AlraVia
 {
     /// <summary>
-    /// The program's own message box: the caption in the header, an icon, the text and one button
-    /// per result that the MessageBoxButtons value names. With risk the first button takes the
-    /// risk colours.
+    /// The program's own message box: the caption in the header, an icon, the text (HTML) and one
+    /// button per result that the MessageBoxButtons value names. With risk the first button takes
+    /// the risk colours; a width above 0 is the text's width, and the box grows to it.
     /// </summary>
     internal class frmMessageBox : frmBase
     {
         private readonly Label lblCaption;
-        private readonly Label lblText;
+        private readonly AlraVia.GUI.HtmlRenderer.HtmlLabel lblText;
         private readonly PictureBox pictIcon;
         private readonly FlowLayoutPanel panelButtons;
 
-        /// <summary>The box as the scan screen calls it, as a static; the width is the box's own.</summary>
+        /// <summary>The box as the scan screen calls it, as a static.</summary>
         internal static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool risk, int width = 0)
         {
-            return Program.Pop(owner, text, caption, buttons, defaultButton, icon, risk);
+            return Program.Pop(owner, text, caption, buttons, defaultButton, icon, risk, width);
         }
 
-        internal frmMessageBox(string text, string caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool risk)
+        internal frmMessageBox(string text, string caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool risk, int width = 0)
         {
+            if (width <= 0)
+                width = 345;
             this.ShowInTaskbar = false;
-            this.ClientSize = new Size(420, 170);
+            this.ClientSize = new Size(width + 75, 170);
             this.Text = caption;
 
             this.lblCaption = new Label { Text = caption, AutoSize = false, Location = new Point(12, 8), Size = new Size(360, 18), ForeColor = ColorTable.ColorFaceOnWhiteDefault };
@@ -41,7 +43,7 @@ namespace AlraVia
             else
                 this.pictIcon.Visible = false;
 
-            this.lblText = new Label { Text = text, AutoSize = false, Location = new Point(60, 40), Size = new Size(345, 80), ForeColor = ColorTable.ColorFaceOnWhiteMedium };
+            this.lblText = new AlraVia.GUI.HtmlRenderer.HtmlLabel { Location = new Point(60, 40), Size = new Size(width, 80), ForeColor = ColorTable.ColorFaceOnWhiteMedium, Text = text };
 
             this.panelButtons = new FlowLayoutPanel { FlowDirection = FlowDirection.RightToLeft, Dock = DockStyle.Bottom, Height = 46, Padding = new Padding(8) };
 

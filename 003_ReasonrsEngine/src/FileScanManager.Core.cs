@@ -308,10 +308,12 @@ namespace Reason.rsEngine
         /// <summary>
         /// Asks the cloud for the verdicts of one group of checksums, caches them and gives them
         /// to every file with that checksum; a file a path signature names is a detection even
-        /// when the cloud calls it clean. Checksums the cloud did not answer set resultsPull.
+        /// when the cloud calls it clean. Checksums the cloud did not answer set resultsPull. A
+        /// file that could not be read has no checksum ("") and is not asked about.
         /// </summary>
         internal static bool scanBulk(ref Dictionary<string, FileObject> fileObjects, List<string> hashes, out List<string> scanned, out List<string> detections, ref float scanProgress, int endScanProgress, bool debug, ref StringBuilder sbDebug, out bool resultsPull, ScanManager.ScanTypes scanType)
         {
+            hashes = hashes.Where(h => !string.IsNullOrEmpty(h)).ToList();
             scanned = new List<string>();
             detections = new List<string>();
             resultsPull = false;

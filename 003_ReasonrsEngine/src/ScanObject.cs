@@ -35,8 +35,8 @@ namespace Reason.rsEngine
             Foundation,
             Low, PotentialRisk = Low, Infectable = Low,
             Medium, Suspicious = Medium, Vulnerability = Medium, Cookies = Medium,
-            High, VerySuspicious = High, Threat = High, grayware = High,
-            Critical, Risky = Critical, Malware = Critical, ConfirmedThreat = Critical, Positive = Critical
+            High, Risky = High, Threat = High, grayware = High,
+            Critical, VerySuspicious = Critical, Malware = Critical, ConfirmedThreat = Critical, Positive = Critical
         }
 
         // Cached cloud verdicts live this long before a scan asks again.

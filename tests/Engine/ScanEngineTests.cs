@@ -103,12 +103,16 @@ namespace AlraVia.Tests.Engine
         [Fact]
         public void CustomScanOfAFolderReportsItsBadFilesOnly()
         {
+            // A file that can't be read (here a link to nothing) has no checksum to ask the cloud
+            // about, and is no sign that the cloud is down.
+            System.Diagnostics.Process.Start("ln", "-s " + Path.Combine(home, "gone") + " " + Path.Combine(home, "Downloads", "unreadable.exe")).WaitForExit();
             ScanResults results = ScanManager.scan(ScanTypes.LocationScan, new List<string> { home }, false);
 
             // A custom scan looks at every file, so the bad text file is found too.
             Assert.Equal(new[] { "free_player_setup.exe=Trojan.Agent.Sample/" + Risks.Critical, "notes.txt=Trojan.Agent.Sample/" + Risks.Critical,
                 "qsbupdate.exe=PUP.QuickSearchBar/" + Risks.Medium, "updater.exe=Adware.Bundler.Sample/" + Risks.High }, found(results));
             Assert.Equal(ScanTypes.Custom, results.ScanType);
+            Assert.Equal(ScanErrors.None, results.Error);
         }
 
         [Fact]

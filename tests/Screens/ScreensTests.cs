@@ -29,6 +29,7 @@ namespace AlraVia.Tests.Screens
         private readonly frmMain window;
         private readonly System.Windows.Forms.Timer answerer = new System.Windows.Forms.Timer { Interval = 100 };
         private readonly List<string> dialogs = new List<string>();
+        private readonly List<string> messages = new List<string>();
         private Func<Form, DialogResult> answer = f => DialogResult.OK;
 
         public ScreensTests(ApiServerFixture fixture)
@@ -54,6 +55,7 @@ namespace AlraVia.Tests.Screens
                 foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f != window && f.Visible && f.Modal).ToList())
                 {
                     dialogs.Add(dialog.Text);
+                    messages.AddRange(dialog.Controls.OfType<AlraVia.GUI.HtmlRenderer.HtmlLabel>().Select(html => html.Width + ": " + html.Controls[0].Text));
                     dialog.DialogResult = answer(dialog);
                 }
             };
@@ -139,7 +141,14 @@ namespace AlraVia.Tests.Screens
             List<ListViewItem> rows = ResultRows();
             Assert.Equal(new[] { downloads, startup }.OrderBy(p => p), rows.Select(PathOf).OrderBy(p => p));
             Assert.All(rows, row => Assert.True(row.Checked));
+            Assert.Equal("Very high", rows.Single(row => PathOf(row) == downloads).SubItems[1].Text);
+            Assert.Equal("High", rows.Single(row => PathOf(row) == startup).SubItems[1].Text);
             Assert.Equal(1, dialogs.Count(d => d == "Threat Alert"));
+            // The alert's HTML is shown as text, as wide as the scan screen asks.
+            Assert.StartsWith("500: We found 2 threats on this system.", messages.Single());
+            Assert.DoesNotContain("<", messages.Single());
+            // The cloud phase reports progress with an empty message, which the screen shows as it is.
+            Assert.DoesNotContain("update_ScanProgress", File.ReadAllText(LogManager.LogFilePath));
 
             window.LoadFeature(frmMain.Features.Home, null, true);
             homeScreen = Screen<ctlFeature_Home>();

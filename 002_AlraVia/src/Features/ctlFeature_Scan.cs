@@ -228,9 +228,9 @@ namespace AlraVia.Features
                     return;
                 int pos = 0;
                 // Find the last backslash so only the file name part is shown. For example,
-                // "C:\a\b.exe" gives pos 4, which shows "...\b.exe". A message with no backslash
-                // keeps pos 0 and is shown whole.
-                for (; msg.IndexOf("\\", pos + 1) > -1; )
+                // "C:\a\b.exe" gives pos 4, which shows "...\b.exe". A message with no backslash,
+                // or an empty one, keeps pos 0 and is shown whole.
+                for (; pos < msg.Length && msg.IndexOf("\\", pos + 1) > -1; )
                 {
                     pos = msg.IndexOf("\\", pos + 1);
                 }
