@@ -221,6 +221,8 @@ namespace AlraVia
 
         private void frmMain_Load(object sender, EventArgs e)
         {
+            // Once per window: under Mono a handle rebuilt by ShowInTaskbar raises Load again.
+            Load -= frmMain_Load;
             ApplyTranslations();
             UpdateNotifyIconState();
             LoadFeature(initialFeature, initialFeatureArgs, initialForceLoad);

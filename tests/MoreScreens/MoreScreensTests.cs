@@ -103,6 +103,15 @@ namespace AlraVia.Tests.MoreScreens
                 Field<LinkLabel>(panel.Controls[0], "lnkScanning").Text = LanguageManager.GetString("SettingAlert05", "SettingAlert05");
                 Invoke(panel.Controls[0], "lnkScanning_LinkClicked", new LinkLabelLinkClickedEventArgs(null));
                 opened(frmMain.Features.Settings_Schedules, typeof(ctlFeature_Settings));
+
+                // Closed to the tray and opened again, the window keeps its screen.
+                window.Close();
+                Application.DoEvents();
+                Assert.False(window.Visible);
+                Invoke(window, "menuNotifyOpen_Click", EventArgs.Empty);
+                Application.DoEvents();
+                Assert.True(window.Visible);
+                opened(frmMain.Features.Settings_Schedules, typeof(ctlFeature_Settings));
             }
             finally
             {
