@@ -95,14 +95,14 @@ namespace AlraVia
 
         /// <summary>
         /// Shows the feature in panelFeature. The one shown is kept unless forceLoad or a new
-        /// argument asks for it again. A feature whose screen is not in the program leaves the
+        /// argument asks for it again (SHOW passes the one it was opened with). A feature whose screen is not in the program leaves the
         /// window as it is.
         /// </summary>
         internal void LoadFeature(Features feature, object featureArgs, bool forceLoad)
         {
             try
             {
-                if (!forceLoad && feature == LoadedFeature && featureArgs == null && panelFeature.Controls.Count > 0)
+                if (!forceLoad && feature == LoadedFeature && (featureArgs == null || featureArgs == LoadedFeatureArgs) && panelFeature.Controls.Count > 0)
                     return;
                 Control screen = CreateScreen(feature, featureArgs);
                 if (screen == null)

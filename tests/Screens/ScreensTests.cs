@@ -150,6 +150,16 @@ namespace AlraVia.Tests.Screens
             // The cloud phase reports progress with an empty message, which the screen shows as it is.
             Assert.DoesNotContain("update_ScanProgress", File.ReadAllText(LogManager.LogFilePath));
 
+            // Closed to the tray and shown again by a second start, the screen is kept as it was:
+            // its rows listed once and no load bar.
+            ctlFeature_Scan_Results shown = Screen<ctlFeature_Scan_Results>();
+            window.Close();
+            P.RunInstanceCommand(P.INSTANCE_COMMAND_SHOW);
+            Pump(1000);
+            Assert.Same(shown, Screen<ctlFeature_Scan_Results>());
+            Assert.Equal(2, ResultRows().Count);
+            Assert.False(Field<Control>(shown, "pictLoading").Visible);
+
             window.LoadFeature(frmMain.Features.Home, null, true);
             homeScreen = Screen<ctlFeature_Home>();
             Assert.NotEqual(never, Field<Control>(homeScreen, "lblLastScanQuick").Text);

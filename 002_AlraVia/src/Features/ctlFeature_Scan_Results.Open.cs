@@ -53,9 +53,13 @@ namespace AlraVia.Features
             menuExclude.Text = LanguageManager.GetString("ScanResults_MenuExclude", "Ignore (exclude)");
         }
 
-        /// <summary>The list fills off the UI thread; its rows reach the list through Invoke.</summary>
+        /// <summary>
+        /// The list fills off the UI thread; its rows reach the list through Invoke. Under Mono Load
+        /// comes again each time the window's handle is rebuilt (tray and back), so it runs once.
+        /// </summary>
         private void ctlFeature_Scan_Results_Load(object sender, EventArgs e)
         {
+            Load -= ctlFeature_Scan_Results_Load;
             pictLoading.Visible = true;
             ThreadPool.QueueUserWorkItem(delegate { FormScanDetections_Load(); });
         }
