@@ -95,8 +95,8 @@ namespace AlraVia
 
         /// <summary>
         /// Shows the feature in panelFeature. The one shown is kept unless forceLoad or a new
-        /// argument asks for it again (SHOW passes the one it was opened with). A feature whose screen is not in the program leaves the
-        /// window as it is.
+        /// argument asks for it again (SHOW passes the one it was opened with). A feature whose
+        /// screen is not in the program leaves the window as it is.
         /// </summary>
         internal void LoadFeature(Features feature, object featureArgs, bool forceLoad)
         {
