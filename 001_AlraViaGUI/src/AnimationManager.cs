@@ -114,7 +114,7 @@ namespace AlraVia.GUI
                     this.activeAnimations.Add(animation);
                 }
             }
-            catch { }
+            catch { throw; }
         }
 
         /// <summary>
@@ -165,11 +165,22 @@ namespace AlraVia.GUI
                     List<Animation> completed = null;
                     foreach (Animation an in this.activeAnimations)
                     {
-                        TimeSpan elapsed = DateTime.Now - an.StartTime;
-                        an.Pulse(elapsed);
-                        if (an.IsComplete)
+                        try
                         {
-                            an.End();
+                            TimeSpan elapsed = DateTime.Now - an.StartTime;
+                            an.Pulse(elapsed);
+                            if (an.IsComplete)
+                            {
+                                an.End();
+                                if (completed == null)
+                                {
+                                    completed = new List<Animation>();
+                                }
+                                completed.Add(an);
+                            }
+                        }
+                        catch
+                        {
                             if (completed == null)
                             {
                                 completed = new List<Animation>();
