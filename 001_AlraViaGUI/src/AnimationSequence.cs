@@ -46,6 +46,7 @@ namespace AlraVia.GUI
                     }
 
                     this.currentAnimation.End();
+                    this.currentAnimation = null;
                 }
             }
             catch { }

@@ -9,7 +9,9 @@ namespace AlraVia.Tests.GUI
     {
         private class Target
         {
-            public int Width { get; set; }
+            private int width;
+            public int Sets;
+            public int Width { get { return width; } set { width = value; Sets++; } }
         }
 
         // The manager's timer tick is driven here directly: a WinForms timer on the test thread
@@ -45,9 +47,13 @@ namespace AlraVia.Tests.GUI
             AnimationManager manager = new AnimationManager();
             manager.Add(new AnimationSequence());
             manager.Add(new PropertyAnimation("Width", target, 42));
+            // A sequence whose last child completes in Begin ends that child once.
+            Target inSequence = new Target();
+            manager.Add(new AnimationSequence(new PropertyAnimation("Width", inSequence, 42)));
             RunUntilIdle(manager);
             Assert.False(manager.Animating);
             Assert.Equal(42, target.Width);
+            Assert.Equal(1, inSequence.Sets);
         }
 
         [Fact]
