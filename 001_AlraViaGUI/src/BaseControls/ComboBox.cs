@@ -103,9 +103,12 @@ namespace AlraVia.GUI.BaseControls
 				SolidBrush solidBrush = new SolidBrush(this.Enabled ? this.ForeColor : Color.LightGray);
 				try
 				{
-					// Index is -1 when the edit portion paints with nothing selected, so item 0 is
-					// drawn there; an empty Items list throws, which the catch swallows.
-					e.Graphics.DrawString(this.Items[(e.Index >= 0) ? e.Index : 0].ToString(), this.Font, solidBrush, e.Bounds, StringFormat.GenericDefault);
+					// Index is -1 when the edit portion paints with nothing selected, so no text is
+					// drawn there.
+					if (e.Index >= 0)
+					{
+						e.Graphics.DrawString(this.Items[e.Index].ToString(), this.Font, solidBrush, e.Bounds, StringFormat.GenericDefault);
+					}
 				}
 				finally
 				{
