@@ -16,11 +16,12 @@ namespace AlraVia.GUI.BaseControls
 		}
 
 		/// <summary>
-		/// The container argument is not used; the strip is not added to it.
+		/// The strip is added to the given container.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ContextMenuStrip(IContainer container)
 		{
+			if (container != null) container.Add(this);
 			InitializeComponent();
 		}
 
