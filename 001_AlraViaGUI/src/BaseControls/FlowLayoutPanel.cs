@@ -59,14 +59,14 @@ namespace AlraVia.GUI.BaseControls
                 if (message.Msg == 0x20a)
                 {
                     MouseButtons middle = MouseButtons.None;
-                    int x = message.LParam.ToInt32() & 0xffff;
+                    int x = unchecked((int)message.LParam.ToInt64()) & 0xffff;
                     // The high word of WParam is the signed wheel delta, usually 120 per notch:
                     // one notch toward the user gives -120. The shift on an int keeps the sign.
-                    int y = message.LParam.ToInt32() >> 16;
-                    int wheelClicks = message.WParam.ToInt32() >> 16;
+                    int y = unchecked((int)message.LParam.ToInt64()) >> 16;
+                    int wheelClicks = unchecked((int)message.WParam.ToInt64()) >> 16;
                     // The low word holds the key-state flags. Only an exact single flag of 1, 2 or
                     // 16 maps to a button; any other combination reports None.
-                    int linesToScrollH = message.WParam.ToInt32() & 65535;                    
+                    int linesToScrollH = unchecked((int)message.WParam.ToInt64()) & 65535;                    
                     if (linesToScrollH == 2)
                     {
                         middle = MouseButtons.Right;
