@@ -13,6 +13,7 @@ namespace AlraVia.Tests.GUI
         {
             string root = Path.Combine(Path.GetTempPath(), "fb" + Path.GetRandomFileName());
             Directory.CreateDirectory(Path.Combine(root, "a", "deep"));
+            Directory.CreateDirectory(Path.Combine(root, "a", "other"));
             Directory.CreateDirectory(Path.Combine(root, "b"));
             Directory.CreateDirectory(Path.Combine(root, "System Volume Information"));
             try
@@ -35,6 +36,11 @@ namespace AlraVia.Tests.GUI
 
                     a.Checked = false;
                     Assert.Equal(new[] { Path.Combine(root, "b") }, browser.SelectedFolders.ToArray());
+
+                    // Unticking one child of a ticked folder lists its ticked siblings instead.
+                    a.Checked = true;
+                    a.Nodes.Cast<TreeNode>().First(n => n.Text == "deep").Checked = false;
+                    Assert.Equal(new[] { Path.Combine(root, "a", "other"), Path.Combine(root, "b") }, browser.SelectedFolders.OrderBy(p => p).ToArray());
                 }
             }
             finally

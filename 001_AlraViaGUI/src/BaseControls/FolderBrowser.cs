@@ -290,14 +290,24 @@ namespace AlraVia.GUI.BaseControls
                            child.Checked = false;
                        }
                    }
-                   // When a child is unticked, the ticked parent is unticked too. IgnoreCheck
+                   // When a child is unticked, each ticked ancestor is unticked too. IgnoreCheck
                    // keeps the parent's own event from running, so its other children keep their
                    // ticks.
-                   if (e.Node.Parent != null && e.Node.Parent.Checked)
+                   TreeNode current = e.Node;
+                   while (current.Parent != null && current.Parent.Checked)
                    {
                        IgnoreCheck = true;
-                       e.Node.Parent.Checked = false;
+                       current.Parent.Checked = false;
                        IgnoreCheck = false;
+                       selectedfolders.Remove(current.Parent.Tag.ToString());
+                       foreach (TreeNode sibling in current.Parent.Nodes)
+                       {
+                           if (sibling != current && sibling.Checked && !selectedfolders.Contains(sibling.Tag.ToString()))
+                           {
+                               selectedfolders.Add(sibling.Tag.ToString());
+                           }
+                       }
+                       current = current.Parent;
                    }
                    
                }
