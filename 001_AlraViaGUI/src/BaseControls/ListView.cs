@@ -319,14 +319,15 @@ namespace AlraVia.GUI.BaseControls
 
                         // Only column 0 is shifted right by Column0XOffset. Its width is kept, so
                         // the text can run past the right edge before it is trimmed.
+                        using (Font boldFont = new Font(this.Font, FontStyle.Bold))
                         if (e.ColumnIndex == 0 && Column0XOffset != 0)
                         {
-                            e.Graphics.DrawString(this.Columns[e.ColumnIndex].Text, new Font(this.Font, FontStyle.Bold), foreBrush,
+                            e.Graphics.DrawString(this.Columns[e.ColumnIndex].Text, boldFont, foreBrush,
                                 new Rectangle(e.Bounds.X + Column0XOffset, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height), format);
                         }
                         else
                         {
-                            e.Graphics.DrawString(this.Columns[e.ColumnIndex].Text, new Font(this.Font, FontStyle.Bold), foreBrush, e.Bounds, format);
+                            e.Graphics.DrawString(this.Columns[e.ColumnIndex].Text, boldFont, foreBrush, e.Bounds, format);
                         }
                     }
                 }
@@ -814,7 +815,7 @@ namespace AlraVia.GUI.BaseControls
                             // The row is rounded to the nearest one, with halves going up. For
                             // example, y 45 with 18px rows gives 2.5, which becomes 3.
                             int index = (int)Math.Round(((double)y / (double)itemheight), 0, MidpointRounding.AwayFromZero);
-                            this.TopItem = this.Items[index + 1];
+                            this.TopItem = this.Items[Math.Min(index, this.Items.Count - 1)];
                         }
                     }
                 }
