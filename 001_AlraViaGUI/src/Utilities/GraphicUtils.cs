@@ -125,9 +125,11 @@ namespace AlraVia.GUI.Utilities
                     // Matrix33 scales the alpha channel, so 1 leaves the image unchanged and 0.5
                     // halves each pixel's opacity. Returns null on failure.
                     colorMatrix.Matrix33 = opacity;
-                    ImageAttributes imageAttributes = new ImageAttributes();
-                    imageAttributes.SetColorMatrix(colorMatrix, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
-                    graphics.DrawImage(image, new Rectangle(0, 0, bitmap.Width, bitmap.Height), 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, imageAttributes);
+                    using (ImageAttributes imageAttributes = new ImageAttributes())
+                    {
+                        imageAttributes.SetColorMatrix(colorMatrix, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
+                        graphics.DrawImage(image, new Rectangle(0, 0, bitmap.Width, bitmap.Height), 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, imageAttributes);
+                    }
                 }
                 finally
                 {
@@ -172,13 +174,13 @@ namespace AlraVia.GUI.Utilities
             try
             {
                 byte[] array = Convert.FromBase64String(base64String);
-                using (MemoryStream memoryStream = new MemoryStream(array, 0, array.Length))
+                MemoryStream memoryStream = new MemoryStream(array, 0, array.Length);
                 {
                     // The stream already holds the bytes from its constructor. Writing them again
                     // does not change its contents.
                     memoryStream.Write(array, 0, array.Length);
                     // Image.FromStream needs its stream to stay open for as long as the image is
-                    // used, but this stream is disposed on return. Returns null when the text is
+                    // used, so this stream is left open for the image. Returns null when the text is
                     // not valid base64 or not an image.
                     return Image.FromStream(memoryStream, true);
                 }
