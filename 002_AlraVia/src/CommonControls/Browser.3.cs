@@ -789,7 +789,7 @@ namespace AlraVia.CommonControls
 											// This type keeps DisplayName as its text. It is
 											// skipped when its path is global-listed or when Data2
 											// or Data3 is blank.
-											if (Program.IsInGlobalList(item4.FileObject.FilePath, globalLists, false))
+											if (Program.IsInGlobalList(item4.FilePath, globalLists, false))
 											{
 												skip = true;
 											}
