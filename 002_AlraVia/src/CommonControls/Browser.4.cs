@@ -130,9 +130,13 @@ namespace AlraVia.CommonControls
                 catch (Exception ex)
                 {
                     // Any exception stops the rest of the population, and rows already added stay
-                    // in the list. The resets for scrolling, the loading picture and the remove
-                    // button sit inside the try, so after a failure they keep their busy state.
+                    // in the list. Scrolling, the loading picture and the remove button are reset
+                    // here as well, so a failure does not leave them in their busy state.
                     LogManager.logError(ResourceManager.GetAllLanguagesName("ERRORDATAPOPLBROWASEPS"), ResourceManager.GetAllLanguagesName("ERRORDATAPOPLBROWASEPS"), ex.Message, ex.GetType().ToString(), ex);
+                    this.listViewItems.Scrollable = true;
+                    this.pictLoading.Visible = false;
+                    this.lblCheckedDetails.Visible = true;
+                    this.cmdRemove.Enabled = true;
                 }
 
             });
