@@ -37,16 +37,20 @@ namespace AlraVia.CommonControls
                     var count = 0;
                     // The count is read on the UI thread and is the progress denominator. When it
                     // is zero the loop below never runs, so there is no division by zero.
-                    listViewSearchProviders.Invoke(new Action(delegate { count = listViewSearchProviders.Items.Count; }));
+                    var rows = new List<ListViewItem>();
+                    listViewSearchProviders.Invoke(new Action(delegate { count = listViewSearchProviders.Items.Count; rows = listViewSearchProviders.Items.Cast<ListViewItem>().ToList(); }));
                     var item = 0;
                     // Iterates a snapshot so rows can be removed from the control during the loop.
-                    foreach (var lvItem in listViewSearchProviders.Items.Cast<ListViewItem>().ToList())
+                    foreach (var lvItem in rows)
                     {
+                        var unrecognised = false;
+                        var name = string.Empty;
+                        listViewSearchProviders.Invoke(new Action(delegate { unrecognised = string.IsNullOrEmpty(lvItem.SubItems[1].Text) || string.IsNullOrEmpty(lvItem.SubItems[2].Text); name = lvItem.Text; }));
                         // A row with an empty second or third column counts as unrecognised and is
                         // deleted.
-                        if (string.IsNullOrEmpty(lvItem.SubItems[1].Text) || string.IsNullOrEmpty(lvItem.SubItems[2].Text))
+                        if (unrecognised)
                         {
-                            if (InternetExplorer.deleteSearchScope(InternetExplorer.searchScopesPath + lvItem.Text))
+                            if (InternetExplorer.deleteSearchScope(InternetExplorer.searchScopesPath + name))
                             {
                                 // The row is removed only when the delete succeeded, so failed
                                 // deletions stay visible.
@@ -83,13 +87,17 @@ namespace AlraVia.CommonControls
                     else
                     {
                         var count = 0;
-                        listViewSearchProviders.Invoke(new Action(delegate { count = listViewSearchProviders.Items.Count; }));
+                        var rows = new List<ListViewItem>();
+                        listViewSearchProviders.Invoke(new Action(delegate { count = listViewSearchProviders.Items.Count; rows = listViewSearchProviders.Items.Cast<ListViewItem>().ToList(); }));
                         var item = 0;
-                        foreach (var lvItem in listViewSearchProviders.Items.Cast<ListViewItem>().ToList())
+                        foreach (var lvItem in rows)
                         {
-                            if (string.IsNullOrEmpty(lvItem.SubItems[1].Text) || string.IsNullOrEmpty(lvItem.SubItems[2].Text))
+                            var unrecognised = false;
+                            object tag = null;
+                            listViewSearchProviders.Invoke(new Action(delegate { unrecognised = string.IsNullOrEmpty(lvItem.SubItems[1].Text) || string.IsNullOrEmpty(lvItem.SubItems[2].Text); tag = lvItem.Tag; }));
+                            if (unrecognised)
                             {
-                                if (Firefox.deleteSearchPlugin((Firefox.SearchPlugin)lvItem.Tag))
+                                if (Firefox.deleteSearchPlugin((Firefox.SearchPlugin)tag))
                                 {
                                     listViewSearchProviders.Invoke(new Action(delegate { listViewSearchProviders.Items.Remove(lvItem); }));
                                 }
@@ -108,15 +116,19 @@ namespace AlraVia.CommonControls
                         {
                             ProcessesUtils.killProcessByImageName(Path.GetFileName(filePath));
                             var count = 0;
-                            listViewHomePages.Invoke(new Action(delegate { count = listViewHomePages.Items.Count; }));
+                            var rows = new List<ListViewItem>();
+                            listViewHomePages.Invoke(new Action(delegate { count = listViewHomePages.Items.Count; rows = listViewHomePages.Items.Cast<ListViewItem>().ToList(); }));
                             var item = 0;
-                            foreach (var lvItem in listViewHomePages.Items.Cast<ListViewItem>().ToList())
+                            foreach (var lvItem in rows)
                             {
+                                var unrecognised = false;
+                                var page = string.Empty;
+                                listViewHomePages.Invoke(new Action(delegate { unrecognised = string.IsNullOrEmpty(lvItem.SubItems[1].Text); page = lvItem.SubItems[2].Text; }));
                                 // Home pages are judged only by the second column. The third
                                 // column holds the page passed to deleteHomePage.
-                                if (string.IsNullOrEmpty(lvItem.SubItems[1].Text))
+                                if (unrecognised)
                                 {
-                                    if (Chrome.deleteHomePage(lvItem.SubItems[2].Text))
+                                    if (Chrome.deleteHomePage(page))
                                     {
                                         listViewHomePages.Invoke(new Action(delegate { listViewHomePages.Items.Remove(lvItem); }));
                                     }
@@ -129,15 +141,19 @@ namespace AlraVia.CommonControls
                     else
                     {
                         var count = 0;
-                        listViewSearchProviders.Invoke(new Action(delegate { count = listViewSearchProviders.Items.Count; }));
+                        var rows = new List<ListViewItem>();
+                        listViewSearchProviders.Invoke(new Action(delegate { count = listViewSearchProviders.Items.Count; rows = listViewSearchProviders.Items.Cast<ListViewItem>().ToList(); }));
                         var item = 0;
-                        foreach (var lvItem in listViewSearchProviders.Items.Cast<ListViewItem>().ToList())
+                        foreach (var lvItem in rows)
                         {
-                            if (string.IsNullOrEmpty(lvItem.SubItems[1].Text) || string.IsNullOrEmpty(lvItem.SubItems[2].Text))
+                            var unrecognised = false;
+                            object tag = null;
+                            listViewSearchProviders.Invoke(new Action(delegate { unrecognised = string.IsNullOrEmpty(lvItem.SubItems[1].Text) || string.IsNullOrEmpty(lvItem.SubItems[2].Text); tag = lvItem.Tag; }));
+                            if (unrecognised)
                             {
                                 // The row's Tag carries the provider key handed to
                                 // Chrome.deleteSearchProvider.
-                                if (Chrome.deleteSearchProvider(lvItem.Tag.ToString()))
+                                if (Chrome.deleteSearchProvider(tag.ToString()))
                                 {
                                     listViewSearchProviders.Invoke(new Action(delegate { listViewSearchProviders.Items.Remove(lvItem); }));
 
