@@ -342,7 +342,7 @@ namespace AlraVia.Features
 				Pen pen = new Pen(ColorTable.ColorSeparatorLightDefault, 1f);
 				try
 				{
-					e.Graphics.DrawLine(pen, 20, this.panelPreScanFull.Height - 1, this.panelPreScanFull.Width - 20, this.panelPreScanFull.Height - 1);
+					e.Graphics.DrawLine(pen, 20, ((Control)sender).Height - 1, ((Control)sender).Width - 20, ((Control)sender).Height - 1);
 				}
 				finally
 				{
