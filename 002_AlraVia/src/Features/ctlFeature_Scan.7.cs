@@ -533,7 +533,14 @@ namespace AlraVia.Features
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void DisposeContainer(object b, bool e)
 		{
-			((ContainerControl)b).Dispose(e);
+			((ctlFeature_Scan)b).DisposeBase(e);
+		}
+
+		// UserControl's Dispose(bool), called non-virtually so that an override which routes here
+		// does not recurse.
+		private void DisposeBase(bool e)
+		{
+			base.Dispose(e);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
