@@ -164,7 +164,8 @@ namespace AlraVia.Features
                         bool whitelistDue = true;
                         // If no .icb file exists, the whitelist is always due, whatever the stored
                         // date.
-                        if (File.Exists(GlobalLists.GlobalListsFilePath("*.icb")))
+                        string icbDir = Path.GetDirectoryName(GlobalLists.GlobalListsFilePath("*.icb"));
+                        if (Directory.Exists(icbDir) && Directory.GetFiles(icbDir, "*.icb").Length > 0)
                         {
                             DateTime lastCheck = DateTime.Now;
                             var diff = lastCheck.Ticks - Settings.getSettingDateTime("LastWhiteListUpdate").Ticks;
