@@ -236,9 +236,9 @@ namespace AlraVia.Features
                 }
                 if (currentScanMaxCount > 0)
                 {
-                    // With a known total, each report adds 2, capped at the total. For example,
+                    // With a known total, each report adds 1, capped at the total. For example,
                     // with a total of 10 and a count of 9, the count becomes 10.
-                    currentScanCount += 2;
+                    currentScanCount++;
 
                     currentScanCount = Math.Min(currentScanMaxCount, currentScanCount);
                 }
