@@ -127,7 +127,7 @@ namespace AlraVia.Features
                 }
                 else
                 {
-                    lblScanTime.Text = LanguageManager.rsText("ScanPost", "ScanTime").Replace("{time}", string.Format("{0:00}:{1:00}:{2:00}", duration.Hours, duration.Minutes, duration.Seconds));
+                    lblScanTime.Text = LanguageManager.rsText("ScanPost", "ScanTime").Replace("{time}", string.Format("{0:00}:{1:00}:{2:00}", (long)duration.TotalHours, duration.Minutes, duration.Seconds));
                 }
 
                 // Set up the continue button
