@@ -233,7 +233,7 @@ namespace AlraVia.Features
                 // EndsWith here is case-sensitive, so ".PNG" sources are left to the renderer.
                 if (e.Src.EndsWith(".png"))
                 {
-                    var img = Image.FromFile(e.Src.Substring(0, 9));
+                    var img = Image.FromFile(e.Src);
                     if (img != null)
                     {
                         // Handled tells the renderer not to load the image itself.
