@@ -50,7 +50,7 @@ namespace AlraVia.Features
 
             foreach (RemovalObject removal in RemovalHistory)
             {
-                sb.Append(String.Format("Removal %1//%2///", removal.TimeStamp,
+                sb.Append(String.Format("Removal {0}//{1}///", removal.TimeStamp,
                     ResourceManager.PipeTextRecordSeparator));
             }
 
@@ -291,7 +291,9 @@ namespace AlraVia.Features
 
         internal void Refresh_Scan_Results_List()
         {
+            var pendingRemoval = ScanResultsPendingRemoval;
             ResetListScanResults();
+            ScanResultsPendingRemoval = pendingRemoval;
 
             // The scroll list stays shown while the list is rebuilt. listScanResults is shown only
             // once the scanner reports removal completed.
@@ -480,15 +482,15 @@ namespace AlraVia.Features
 
         private void listActiveScan_ColumnReordered(Object sender, ColumnReorderedEventArgs e)
         {
-            // Cancelling any move to position 0 keeps the select column first. This keeps the
+            // Cancelling any move to or from position 0 keeps the select column first. This keeps the
             // 20-pixel click area over it.
-            if (e.NewDisplayIndex == 0)
+            if (e.NewDisplayIndex == 0 || e.OldDisplayIndex == 0)
                 e.Cancel = true;
         }
 
         private void listScanResults_ColumnReordered(Object sender, ColumnReorderedEventArgs e)
         {
-            if (e.NewDisplayIndex == 0)
+            if (e.NewDisplayIndex == 0 || e.OldDisplayIndex == 0)
                 e.Cancel = true;
         }
 
