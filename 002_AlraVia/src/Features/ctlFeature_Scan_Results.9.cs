@@ -305,6 +305,9 @@ e);
                 // restarts scanning and cleanup.
                 Program.stopScanFM(false);
                 Program.stopCleanupManager(false);
+                QuarantineManager.QuarantineDetailEvent -= new QuarantineDetailEventHandler(QuarantineManager_QuarantineDetailEvent);
+                QuarantineManager.QuarantineObjectCompleteEvent -= new QuarantineObjectCompleteEventHandler(QuarantineManager_QuarantineObjectCompleteEvent);
+                Program.setQuarantining(false);
             }
         }
     }
