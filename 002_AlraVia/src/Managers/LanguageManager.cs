@@ -189,8 +189,8 @@ namespace AlraVia.Managers {
 			if(!Monitor.TryEnter(lockerLoad, new TimeSpan(0, 0, 5)))
 				return;
 
+			var loadedStrings = new Dictionary<string, string>();
 			try {
-				LanguageStrings = new Dictionary<string, string>();
 				string loadingLanguage = CurrentLanguage.ToLower();
 
 				Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(133584));
@@ -212,13 +212,13 @@ namespace AlraVia.Managers {
 
 								// Every key gets an entry, even without a translation for this
 								// language. GetString treats "" as missing.
-								if(!LanguageStrings.ContainsKey(key))
-									LanguageStrings.Add(key, "");
+								if(!loadedStrings.ContainsKey(key))
+									loadedStrings.Add(key, "");
 
 								// For this language each key maps to itself, so the UI shows key
 								// names.
 								if(loadingLanguage == X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(67732)) {
-									LanguageStrings[key] = key;
+									loadedStrings[key] = key;
 									continue;
 								}
 
@@ -233,7 +233,7 @@ namespace AlraVia.Managers {
 										if(language != loadingLanguage)
 											continue;
 
-										LanguageStrings[key] =
+										loadedStrings[key] =
 											translationNode.InnerText;
 									}
 							}
@@ -250,6 +250,7 @@ namespace AlraVia.Managers {
 				LogManager.logError(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(92), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(133278), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(133706), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(132), ex);
 			}
 			finally {
+				LanguageStrings = loadedStrings;
 				Monitor.Exit(lockerLoad);
 			}
 		}
