@@ -54,7 +54,6 @@ namespace AlraVia.Managers
         {
             try
             {
-                if (ConfigurationManager.isRealTimeProtectionEnabled())
                 {
 
                     //EVENTS USED for supplementing RTP (Real-Time Protection). Event Name: ProcessStartedFirstSeenNotDetected
@@ -163,6 +162,7 @@ namespace AlraVia.Managers
         {
             try
             {
+                lock (locker_LockedProcesses)
                 if (isPIDlocked(PID) == false)
                 {
                     // The PID is recorded before the suspend call. From that point, isPIDlocked
