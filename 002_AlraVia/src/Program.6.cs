@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Diagnostics;
 using System.Threading;
+using System.Text.RegularExpressions;
 using Reason.rsEngine;
 
 namespace AlraVia
@@ -35,7 +36,7 @@ internal static void AlternativeStart(bool elevated, bool removePeanuts, object 
         {
           // Each argument is wrapped in quotes with inner quotes backslash-escaped, and null
           // becomes an empty argument: a"b is passed as "a\"b".
-          oProcessStartInfo.Arguments = oProcessStartInfo.Arguments + " " + "\"" + (arg ?? "").Replace("\"", "\\\"") + "\"";
+          oProcessStartInfo.Arguments = oProcessStartInfo.Arguments + " " + "\"" + Regex.Replace((arg ?? "").Replace("\"", "\\\""), @"(\\+)\z", "$1$1") + "\"";
         }
       }
     }
@@ -378,14 +379,14 @@ internal static DialogResult PopForm(object form, object ownerWindow, bool topMo
     }
     else
     {
-      if (ofrmMain.InvokeRequired)
+      if (ofrmMain != null && ofrmMain.InvokeRequired)
       {
         ofrmMain.BeginInvoke((MethodInvoker)delegate
         {
           ofrmMain.BringToFront();
         });
       }
-      else
+      else if (ofrmMain != null)
       {
         ofrmMain.BringToFront();
       }
