@@ -24,7 +24,7 @@ namespace AlraVia
                 if (strReg.Length == 0)
                 {
                     strReg = (string)BrowserManager.GetIELevel();
-                    AlraVia.Shared.RegistryManager.Writestring("QuiteMode", (strReg.Length > 0 ? "" : BrowserManager.GetIELevelName(strReg)));
+                    AlraVia.Shared.RegistryManager.Writestring("QuiteMode", (strReg.Length > 0 ? BrowserManager.GetIELevelName(strReg) : ""));
                 }
 
                 string InsessionFixer = "";
@@ -173,8 +173,8 @@ namespace AlraVia
             bool blCheck = false;
 
             // Lowercased first, so the "NoChrome" test below ignores case.
-            strProperty = ((string)strProperty).ToLower();
-            if ((string)strProperty == "NoChrome".ToLower())
+            string strLower = ((string)strProperty).ToLower();
+            if (strLower == "NoChrome".ToLower())
             {
                 blCheck = true;
             }
