@@ -62,8 +62,8 @@ namespace AlraVia
 
                             if (File.Exists(ioutput))
                             {
-                                esitems.Add(ioutput);
-                                espath = Path.GetDirectoryName(ioutput);
+                                esitems.Add(ioutput.ToLower());
+                                espath = Path.GetDirectoryName(ioutput).ToLower();
 
                                 if (espath.ToLower().EndsWith(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(152532)) ||
                                     espath.ToLower().EndsWith(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(152548)))
@@ -215,16 +215,15 @@ namespace AlraVia
                             return _BFReportPath;
                         }
 
-                        // Retries continue only while calls come less than an hour apart. A call
-                        // more than an hour after the last attempt returns "" without updating the
-                        // timestamp, which stops lookups for good. For example, an attempt at
-                        // 10:00 followed by a call at 11:30 (1.5 h) returns "". Duration() makes a
+                        // Retries happen at most once an hour. A call less than an hour after the
+                        // last attempt returns "" without a lookup. For example, an attempt at
+                        // 10:00 followed by a call at 10:30 (0.5 h) returns "". Duration() makes a
                         // clock moved backwards count as elapsed time too.
                         if (_BFReportPathCheck > 0)
                         {
                             TimeSpan diff = new TimeSpan(DateTime.Now.Ticks - _BFReportPathCheck);
                             TimeSpan difff = diff.Duration();
-                            if (difff.TotalHours > 1)
+                            if (difff.TotalHours < 1)
                             {
                                 return "";
                             }
