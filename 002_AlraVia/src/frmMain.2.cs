@@ -283,7 +283,7 @@ namespace AlraVia
                     panelOverlay.Invoke(invoker ?? (invoker = delegate
                                                 {
                                                     if (panelOverlay != null)
-                                                        TakeOverlayScreenshot();
+                                                        RemoveOverlayScreenshot();
                                                 }));
                 else
                     panelOverlay.Visible = false;
