@@ -59,7 +59,7 @@ namespace AlraVia
 
         void showOverlay()
         {
-            this.panelOverlay.Visible = false;
+            this.panelOverlay.Visible = true;
         }
 
         #endregion
