@@ -145,14 +145,15 @@ namespace Reason.rsEngine
                 {
                     foreach (string subKeyName in lstSubKeys)
                     {
-                        // Any value that is not a string, or a null result, makes this cast or the
-                        // ToLower below throw. The catch then ends the entire section, including
-                        // the "No items found." line.
+                        // A null result here makes the loop below throw. The catch then ends the
+                        // entire section, including the "No items found." line.
                         string[] lstValues = (string[])RegistryUtils.getSubKeyValues(key, subKeyName);
                         foreach (string currValue in lstValues)
                         {
                             tmpValueName = currValue;
-                            tmpValue = (string)RegistryUtils.getValueForKeyData(key, subKeyName, tmpValueName);
+                            tmpValue = RegistryUtils.getValueForKeyData(key, subKeyName, tmpValueName) as string;
+                            if (tmpValue == null)
+                                continue;
                             // Matching is on substrings of the lower-cased data, so any path that
                             // contains "cmd.exe" matches, wherever it appears. The "Rundll32"
                             // check can never match after ToLower and adds nothing beyond
