@@ -583,7 +583,7 @@ namespace Reason.rsEngine
                                 string risk = "", rProvider = "", riskName = "";
                                 SignatureManager.getRisk_Provider(homepage, out rProvider, out riskName);
                                 addNewLine(String.Concat(Strings.Get(138434), homepage, risk),
-                                    new ScanResult(homepage, ScanResult.PathTypes.EdgeSearch), ref tbxReport, ref scanLinksCache);
+                                    new ScanResult(homepage, ScanResult.PathTypes.EdgeHomepage), ref tbxReport, ref scanLinksCache);
                             }
                         }
 
