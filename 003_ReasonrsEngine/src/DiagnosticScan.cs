@@ -24,7 +24,7 @@ namespace Reason.rsEngine
                 // Check Internet Settings Proxy
                 try
                 {
-                    if (anetutils.TestSys32Restrictions(State.SystemRegistryAccess))
+                    if (checkBrowserProxySettings && anetutils.TestSys32Restrictions(State.SystemRegistryAccess))
                     {
                         var proxySettings = (WebProxy)WebRequest.GetSystemWebProxy();
                         if (proxySettings != null)
