@@ -239,11 +239,11 @@ namespace Reason.rsEngine
                                         // is not sent.
                                         if ((!sentFile && FileName.Equals(StringLookup.Strings.Get(7382), StringComparison.OrdinalIgnoreCase))
                                             || (FileName.Equals(StringLookup.Strings.Get(121530), StringComparison.OrdinalIgnoreCase)
-                                            || FileName.EndsWith(StringLookup.Strings.Get(149050), StringComparison.CurrentCulture)
-                                            || FileName.EndsWith(StringLookup.Strings.Get(149062), StringComparison.CurrentCulture)
-                                            || FileName.EndsWith(StringLookup.Strings.Get(149074), StringComparison.CurrentCulture)
-                                            || FileName.EndsWith(StringLookup.Strings.Get(147866), StringComparison.CurrentCulture)
-                                            || FileName.EndsWith(StringLookup.Strings.Get(149086), StringComparison.CurrentCulture)
+                                            || FileName.EndsWith(StringLookup.Strings.Get(149050), StringComparison.OrdinalIgnoreCase)
+                                            || FileName.EndsWith(StringLookup.Strings.Get(149062), StringComparison.OrdinalIgnoreCase)
+                                            || FileName.EndsWith(StringLookup.Strings.Get(149074), StringComparison.OrdinalIgnoreCase)
+                                            || FileName.EndsWith(StringLookup.Strings.Get(147866), StringComparison.OrdinalIgnoreCase)
+                                            || FileName.EndsWith(StringLookup.Strings.Get(149086), StringComparison.OrdinalIgnoreCase)
                                             || (FilePath.ToLower().Contains(StringLookup.Strings.Get(149098)) && FileName.ToLower().EndsWith(StringLookup.Strings.Get(149132))))
                                         )
                                         {
