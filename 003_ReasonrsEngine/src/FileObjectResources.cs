@@ -598,13 +598,11 @@ namespace Reason.rsEngine
             {
                 if (oResourceObjectFilePath == null) return false;
                 if (ResourceObjectFilePaths == null) return false;
-                // An empty list returns false before the own-path check, so the file's own path is
-                // treated as new when it is the first file offered.
-                if (ResourceObjectFilePaths.Count == 0) return false;
                 // The examined file's own path counts as already present, so it is never listed
-                // among its own resources. This check comes after the empty-list check, so while
-                // the list is still empty the file's own path is accepted.
+                // among its own resources. This check comes before the empty-list check, so the
+                // file's own path is refused even when it is the first file offered.
                 if (oResourceObjectFilePath.FilePath.Equals(this.FileObject.FilePath, StringComparison.OrdinalIgnoreCase)) return true;
+                if (ResourceObjectFilePaths.Count == 0) return false;
                 return
                     ResourceObjectFilePaths.Find(
                         r => r.FilePath.Equals(oResourceObjectFilePath.FilePath, StringComparison.OrdinalIgnoreCase)) !=
