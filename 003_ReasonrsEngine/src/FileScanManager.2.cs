@@ -766,11 +766,11 @@ namespace Reason.rsEngine
                                     if (fileObject.ScanObject != null && (int)fileObject.ScanObject.ScanDetermination > 0 && bulkScanDetectionHandler != null)
                                         bulkScanDetectionHandler(fileObject);
 
-                                    // The post-increment compares the count before this file is
-                                    // added, so the break comes only once the count has gone past
-                                    // maxcount. Only files that were kept count toward the limit;
-                                    // files skipped as cached or protected do not.
-                                    if (maxCount++ > maxcount) break;
+                                    // The pre-increment counts this file first, so the break comes
+                                    // once maxcount files have been kept. Only files that were kept
+                                    // count toward the limit; files skipped as cached or protected
+                                    // do not.
+                                    if (++maxCount >= maxcount) break;
                                 }
 
                                 // Progress moves forward for every new path that gets a
