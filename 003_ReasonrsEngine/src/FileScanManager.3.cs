@@ -41,7 +41,7 @@ namespace Reason.rsEngine
                                 // can't be checked with Directory.Exists or File.Exists, so they
                                 // are skipped.
                                 if (path.Key == "*") { continue; }
-                                else if (path.Key.StartsWith(@"\Device\HarddiskVolume.+?", StringComparison.OrdinalIgnoreCase)) { continue; }
+                                else if (path.Key.StartsWith(@"\Device\HarddiskVolume", StringComparison.OrdinalIgnoreCase)) { continue; }
                                 else if (path.Key.StartsWith(@"\systemroot", StringComparison.OrdinalIgnoreCase)) { continue; }
 
                                 if (Directory.Exists(path.Key))
