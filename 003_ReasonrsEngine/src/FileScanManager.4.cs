@@ -65,10 +65,7 @@ namespace Reason.rsEngine
                         {
                             foreach (string folder in Directory.GetDirectories(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData)))
                             {
-                                // GetFileNameWithoutExtension drops everything after the last dot,
-                                // so a folder named "app.v2" is tested as "app". The checks that
-                                // build file names from this value use the shortened name.
-                                string folderNameLower = Path.GetFileNameWithoutExtension(folder).ToLower();
+                                string folderNameLower = Path.GetFileName(folder).ToLower();
 
                                 //  -=[{GUID}]=- format
                                 if (folderNameLower.Length > 35 && folderNameLower.Contains(StringLookup.Strings.Get(108)) && folder.Count(f => f == '-') > 3 && !dict.ContainsKey(folder))
@@ -190,7 +187,7 @@ namespace Reason.rsEngine
                                 // a check is logged and the loop moves on to the next one.
                                 try
                                 {
-                                    string folderNameLower = Path.GetFileNameWithoutExtension(_folderScan).ToLower();
+                                    string folderNameLower = Path.GetFileName(_folderScan).ToLower();
 
                                     // The test runs on the whole lowercased path. A match in the
                                     // root part of the path counts as well as one in the folder
@@ -549,7 +546,7 @@ namespace Reason.rsEngine
                             // reached are never checked.
                             foreach (string _folderScan in Directory.GetDirectories(_folder))
                             {
-                                string folderNameLower = Path.GetFileNameWithoutExtension(_folderScan).ToLower();
+                                string folderNameLower = Path.GetFileName(_folderScan).ToLower();
 
                                 if (FileSystemUtils.folderExistsEx(Path.Combine(_folderScan, StringLookup.Strings.Get(238338))) && !dict.ContainsKey(_folderScan.ToLower()))
                                 {

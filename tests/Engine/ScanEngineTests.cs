@@ -101,6 +101,20 @@ namespace AlraVia.Tests.Engine
         }
 
         [Fact]
+        public void AQuickScanKnowsASpecialFolderByItsWholeName()
+        {
+            // An AppData folder is listed when it holds the marker file named after the folder
+            // (placeholder 236916); a dot in the folder's name is part of that name.
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "app.v2");
+            write(Path.Combine(folder, "app.v2236916"), "marker");
+            Dictionary<string, FileObject> all = new Dictionary<string, FileObject>();
+            float progress = 0;
+            int scanned = 0;
+            System.Text.StringBuilder log = new System.Text.StringBuilder();
+            Assert.Contains(folder.ToLower(), FileScanManager.aquireAllFileObjects_SpecialPaths(ref all, ref progress, 55, false, ref log, ScanTypes.Quick, false, ref scanned).Keys);
+        }
+
+        [Fact]
         public void CustomScanOfAFolderReportsItsBadFilesOnly()
         {
             // A file that can't be read (here a link to nothing) has no checksum to ask the cloud
