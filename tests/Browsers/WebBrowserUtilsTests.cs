@@ -230,6 +230,11 @@ namespace AlraVia.Tests.Browsers
 
             Assert.Equal(new[] { "Bing" }, Firefox.getSearchPlugins().Select(plugin => plugin.ShortName));
             Assert.StartsWith("{\"engines\"", File.ReadAllText(Path.Combine(Profile, "search.json")));
+
+            // A URL that already holds a query gets the params after an "&".
+            Write(Path.Combine(Profile, "search.json"), "{\"engines\":[{\"_name\":\"Amazon\",\"_urls\":[{\"_url\":\"https://www.amazon.com/s?tag=ff\",\"params\":[{\"name\":\"k\",\"value\":\"{searchTerms}\"}]}]}],\"metaData\":{\"current\":\"Amazon\"}}");
+            Assert.Equal("https://www.amazon.com/s?tag=ff&k={searchTerms}", Firefox.getDefaultSearchPlugin().Template);
+            Assert.Equal("https://www.amazon.com/s?tag=ff&k={searchTerms}", Firefox.getSearchPlugins().Single().Template);
         }
     }
 }

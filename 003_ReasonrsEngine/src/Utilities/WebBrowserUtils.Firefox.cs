@@ -54,7 +54,8 @@ namespace Reason.rsEngine.Utilities
 													template = urlNode["_url"].Value;
 													if (urlNode["params"] != null && urlNode["params"].Count > 0)
 													{
-														if (template.EndsWith("?") == false) template += "?";
+														if (template.Contains("?") == false) template += "?";
+														else if (template.EndsWith("?") == false && template.EndsWith("&") == false) template += "&";
 														foreach (JSONNode pNode in urlNode["params"].Childs)
 														{
 															if (pNode["name"] == null) continue;
