@@ -25,9 +25,9 @@ namespace Reason.rsEngine.Utilities
                         if (manifestpath.FileExists())
                         {
                             var json = System.IO.File.ReadAllText(manifestpath);
-                            // This tests the length of the path, not of the file contents, so any
-                            // short path is skipped even when the file exists and has text.
-                            if (manifestpath.Length > 20)
+                            // This tests the length of the file contents, so a near-empty file is
+                            // skipped.
+                            if (json.Length > 20)
                             {
                                 // Content keeps the raw text with its line breaks. The search text
                                 // below is a copy with CR and LF removed.
@@ -136,10 +136,9 @@ namespace Reason.rsEngine.Utilities
                                         var s = json.Substring(pos1 + val.Length, pos2 - (pos1 + val.Length)).Trim();
                                         if (s.StartsWith("\"")) { s = s.Remove(0, 1); }
                                         if (s.EndsWith("\"")) { s = s.Remove(s.Length - 1, 1); }
-                                        // Versions of 3 characters or fewer, such as "1.0", are
-                                        // rejected by this length rule and Version keeps its
-                                        // default.
-                                        if (s.Length > 3 && !s.Contains("__MSG_"))
+                                        // Empty versions and placeholders are rejected and Version
+                                        // keeps its default.
+                                        if (s.Length > 0 && !s.Contains("__MSG_"))
                                         {
                                             Version = s;
                                         }
@@ -183,11 +182,10 @@ namespace Reason.rsEngine.Utilities
 
                                 #region pathIcon48
 
-                                // Matches only when "48" is the first key in "icons". Since 16 is
-                                // normally listed first, this pattern rarely matches in practice.
-                                val = "icons\":{\"48\":\"";
+                                // Matches the first "48" key with a string value, in any position.
+                                val = "\"48\":\"";
                                 pos1 = json.ToLower().IndexOf(val.ToLower());
-                                if (pos1 < 0) { val = "icons\": {\"48\": \""; pos1 = json.ToLower().IndexOf(val.ToLower()); }
+                                if (pos1 < 0) { val = "\"48\": \""; pos1 = json.ToLower().IndexOf(val.ToLower()); }
                                 if (pos1 > 0)
                                 {
                                     pos2 = json.IndexOf("\"", pos1 + val.Length);
@@ -208,10 +206,10 @@ namespace Reason.rsEngine.Utilities
 
                                 #region pathIcon128
 
-                                // Matches only when "128" is the first key in "icons".
-                                val = "icons\":{\"128\":\"";
+                                // Matches the first "128" key with a string value, in any position.
+                                val = "\"128\":\"";
                                 pos1 = json.ToLower().IndexOf(val.ToLower());
-                                if (pos1 < 0) { val = "icons\": {\"128\": \""; pos1 = json.ToLower().IndexOf(val.ToLower()); }
+                                if (pos1 < 0) { val = "\"128\": \""; pos1 = json.ToLower().IndexOf(val.ToLower()); }
                                 if (pos1 > 0)
                                 {
                                     pos2 = json.IndexOf("\"", pos1 + val.Length);
@@ -259,15 +257,16 @@ namespace Reason.rsEngine.Utilities
                                 // leaves the earlier fields set and lets the later blocks run.
                                 try
                                 {
-                                    // This is an exact-case, exact-spacing match with one space
-                                    // after the colon. A compact manifest will not match it.
-                                    pos1 = json.IndexOf("\"background\": {");
+                                    // This is an exact-case match with no space or one space
+                                    // after the colon.
+                                    pos1 = json.IndexOf("\"background\":{");
+                                    if (pos1 < 0) pos1 = json.IndexOf("\"background\": {");
                                     if (pos1 > 0)
                                     {
-                                        // The search starts 15 characters on, which is the length
-                                        // of the "background" pattern. The next marker must then
-                                        // appear within 200 characters of the block start.
-                                        pos2 = json.IndexOf(StringLookup.Strings.Get(423050), pos1 + 15);
+                                        // The search starts 14 characters on, which is the length
+                                        // of the compact "background" pattern. The next marker must
+                                        // then appear within 200 characters of the block start.
+                                        pos2 = json.IndexOf(StringLookup.Strings.Get(423050), pos1 + 14);
                                         if ((pos2 > pos1) && (pos2 - pos1 < 200))
                                         {
                                             pos1 = json.IndexOf(StringLookup.Strings.Get(127374), pos2 + 3);
@@ -449,10 +448,9 @@ namespace Reason.rsEngine.Utilities
 
                                 try
                                 {
-                                    // The pattern has no leading quote, so it also matches keys
-                                    // ending in "permissions", such as optional_permissions, if
-                                    // they appear first.
-                                    pos1 = json.IndexOf("permissions\":");
+                                    // The pattern includes the leading quote, so keys merely
+                                    // ending in "permissions" are not matched.
+                                    pos1 = json.IndexOf("\"permissions\":");
                                     if (pos1 > 0)
                                     {
                                         pos1 = json.IndexOf(StringLookup.Strings.Get(127374), pos1 + 3);
@@ -482,12 +480,11 @@ namespace Reason.rsEngine.Utilities
                                                 }
                                                 else
                                                 {
-                                                    // An empty array adds one empty-string permission,
-                                                    // because that text is not yet in the list.
+                                                    // An empty array adds no permission.
                                                     var y = ar.Trim();
                                                     if (y.StartsWith("\"")) { y = y.Remove(0, 1).Trim(); }
                                                     if (y.EndsWith("\"")) { y = y.Remove(y.Length - 1, 1).Trim(); }
-                                                    if (!Permissions.Contains(y))
+                                                    if (y.Length > 0 && !Permissions.Contains(y))
                                                         Permissions.Add(y);
                                                 }
                                             }
