@@ -67,8 +67,8 @@ namespace Reason.rsEngine.Utilities
                                             root.RemoveNode(StringLookup.Strings.D75ygOBQH(421404));
 
                                             fileUpdated = true;
-                                            // Only this removal and the override removal below set
-                                            // the return value.
+                                            // This removal, the nested removal and the override
+                                            // removal below all set the return value.
                                             result = true;
                                             EventLogManager.EventLogEntryCreateActionCompleted(new EventLogManager.EventLog(StringLookup.Strings.D75ygOBQH(256128), defaultProvider, StringLookup.Strings.D75ygOBQH(6586), StringLookup.Strings.D75ygOBQH(255024), 0, 0, 0, 0, 0, 0, 0, ""));
                                         }
@@ -90,9 +90,10 @@ namespace Reason.rsEngine.Utilities
                                         {
                                             (root[StringLookup.Strings.D75ygOBQH(420338)] as JSONUtils.JSONNode).RemoveNode(StringLookup.Strings.D75ygOBQH(420398));
 
-                                            // This removal marks the file for saving and is
-                                            // logged, but it leaves the return value unchanged.
+                                            // This removal marks the file for saving, is logged
+                                            // and sets the return value.
                                             fileUpdated = true;
+                                            result = true;
                                             EventLogManager.EventLogEntryCreateActionCompleted(new EventLogManager.EventLog(StringLookup.Strings.D75ygOBQH(256128), defaultProvider, StringLookup.Strings.D75ygOBQH(6586), StringLookup.Strings.D75ygOBQH(255024), 0, 0, 0, 0, 0, 0, 0, ""));
                                         }
                                     }
