@@ -41,6 +41,7 @@ namespace MessageCenter.Animation {
 
                 if(this.currentAnimation.IsComplete) {
                     this.currentAnimation.End();
+                    this.currentAnimation = null;
                     continue;
                 }
 
