@@ -21,8 +21,10 @@ namespace MessageCenter {
         }
 
         public T[] ToArray() {
-            // Not taken under Lock, unlike the other members.
-            return Queue.ToArray();
+            // Taken under Lock, like the other members.
+            lock (Lock) {
+                return Queue.ToArray();
+            }
         }
 
         public bool Contains(T item) {
