@@ -113,8 +113,11 @@ namespace MessageCenter.Util {
 			// A timestamp already past or under 5 seconds away still waits MIN_RATE_WINDOW; 2
 			// seconds remaining gives a 5000 ms interval.
 			long secsRemaining = Math.Max(MIN_RATE_WINDOW, ts - UnixSeconds());
-			ResetTimer.Interval = secsRemaining * 1000L;
-			ResetTimer.Enabled  = true;
+			lock(DisposedLock) {
+				if(_disposed) { return; }
+				ResetTimer.Interval = secsRemaining * 1000L;
+				ResetTimer.Enabled  = true;
+			}
 		}
 
 		private static long UnixSeconds() => ToEPOCHTimeTime(DateTime.Now.ToUniversalTime());
