@@ -121,6 +121,23 @@ namespace MessageCenter.Util {
                         } catch(Exception err) {
                             Log?.Add(new ErrorEvent(err, nameof(PriorityQueue<object>) + "#" + nameof(OnDrainAsync)));
                         }
+
+                        // An item pushed before IsDrained was set back raised no OnReadable, so
+                        // raise it here when items are waiting and no Push has raised it since.
+                        bool readable = false;
+                        if(Count > 0)
+                            lock(IsDrainedLock)
+                                if(IsDrained) {
+                                    IsDrained = false;
+                                    readable = true;
+                                }
+                        if(readable) {
+                            try {
+                                OnReadable.Emit(this, EventArgs.Empty);
+                            } catch(Exception err) {
+                                Log?.Add(new ErrorEvent(err, nameof(PriorityQueue<object>) + "#" + nameof(OnReadable)));
+                            }
+                        }
                     });
             }
             return result;
