@@ -200,6 +200,15 @@ namespace AlraVia.Tests.Messages
         }
 
         [Fact]
+        public void EventJsonKeepsBackslashesAndCutsNoEscapeInHalf()
+        {
+            var json = new System.Text.StringBuilder();
+            StringUtils.AppendJSONKeyValue(json, "Path", @"C:\dir", 0);
+            StringUtils.AppendJSONKeyValue(json, "Cut", @"aaaa\b", 5);
+            Assert.Equal(@"""Path"":""C:\\dir"",""Cut"":""aaaa"",", json.ToString());
+        }
+
+        [Fact]
         public void CreditAndMessageHistoryPersistInTheRegistry()
         {
             using (RegistryWrapper registry = new RegistryWrapper("HKCU", NewKey(), new ExternalEventLog()))

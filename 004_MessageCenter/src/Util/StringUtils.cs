@@ -22,7 +22,13 @@ namespace MessageCenter.Util {
             if(maxLength <= 0)
                 return value;
 
-            return TrimString(value, maxLength, "");
+            string trimmed = TrimString(value, maxLength, "");
+            int slashes = 0;
+            while(slashes < trimmed.Length && trimmed[trimmed.Length - 1 - slashes] == '\\')
+                slashes++;
+            if(slashes % 2 == 1)
+                trimmed = trimmed.Substring(0, trimmed.Length - 1);
+            return trimmed;
         }
         private static string CleanJSONString(string value) {
             if(value == null)
@@ -32,7 +38,7 @@ namespace MessageCenter.Util {
             // Double quotes are dropped, not escaped.
             return value
                 .Replace("\"", "")
-                .Replace(@"\", @"\/")
+                .Replace(@"\", @"\\")
                 .Replace("\r\n", @"\n")
                 .Replace("\r", @"\n")
                 .Replace("\n", @"\n")
