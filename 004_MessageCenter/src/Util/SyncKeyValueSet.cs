@@ -36,6 +36,10 @@ namespace MessageCenter.Util {
         /// </summary>
         public void Set(TKey key, TVal val) {
             lock(Lock) {
+                TVal old;
+                if(forward.TryGetValue(key, out old))
+                    reverse.Remove(old);
+
                 if(reverse.ContainsKey(val))
                     forward.Remove(reverse[val]);
 
