@@ -77,7 +77,14 @@ internal partial class ctlFeature_Home : UserControl
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	internal static void DisposeContainer(object container, bool disposing)
 	{
-		((ctlFeature_Home)container).Dispose(disposing);
+		((ctlFeature_Home)container).DisposeBase(disposing);
+	}
+
+	// UserControl's Dispose(bool), called non-virtually so that an override which routes here
+	// does not recurse.
+	private void DisposeBase(bool disposing)
+	{
+		base.Dispose(disposing);
 	}
 
 	/// <summary>
