@@ -505,9 +505,9 @@ namespace AlraVia.GUI.BaseControls
                             // 0xFF880000 read as an int gives -120 after division by 65536, which
                             // is one notch toward the user. x and y are the packed coordinates as
                             // carried by the message.
-                            int delta = message.WParam.ToInt32() / 65536;
-                            int x = lParam.ToInt32() & ushort.MaxValue;
-                            int y = message.LParam.ToInt32() / 65536;
+                            int delta = unchecked((int)message.WParam.ToInt64()) / 65536;
+                            int x = unchecked((int)lParam.ToInt64()) & ushort.MaxValue;
+                            int y = unchecked((int)message.LParam.ToInt64()) / 65536;
                             OnMouseWheelScroll(new MouseEventArgs(b, 0, x, y, delta));
                         }
                         catch { }
