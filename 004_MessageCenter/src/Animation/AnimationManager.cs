@@ -38,10 +38,15 @@ namespace MessageCenter.Animation {
             // Elapsed time is measured per animation from its own StartTime. Completed animations
             // are removed after the loop, because removing while enumerating would throw.
             List<Animation> completed = null;
+            // One that throws is retired, so the others are still removed and ended only once.
             foreach(Animation animation in activeAnimations) {
-                animation.Pulse(DateTime.Now - animation.StartTime);
-                if(animation.IsComplete) {
-                    animation.End();
+                try {
+                    animation.Pulse(DateTime.Now - animation.StartTime);
+                    if(animation.IsComplete) {
+                        animation.End();
+                        (completed = completed ?? new List<Animation>()).Add(animation);
+                    }
+                } catch {
                     (completed = completed ?? new List<Animation>()).Add(animation);
                 }
             }
