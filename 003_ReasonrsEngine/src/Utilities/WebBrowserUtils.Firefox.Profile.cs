@@ -208,7 +208,8 @@ namespace Reason.rsEngine.Utilities
                     template = url["_url"].Value;
                     if (url["params"] != null && url["params"].Count > 0)
                     {
-                        if (!template.EndsWith("?")) { template += "?"; }
+                        if (!template.Contains("?")) { template += "?"; }
+                        else if (!template.EndsWith("?") && !template.EndsWith("&")) { template += "&"; }
                         foreach (JSONNode param in url["params"].Childs.Where(param => jsonText(param, "name").Length > 0 && jsonText(param, "value").Length > 0))
                         {
                             template += param["name"].Value + "=" + param["value"].Value + "&";
