@@ -11,8 +11,8 @@ using Reason.rsEngine.Utilities;
 namespace AlraVia
 {
     /// <summary>
-    /// The scan state, the status refresh and the detection handling that Program.4 relies on:
-    /// mostly joins to the engine's and the program's members that do the work.
+    /// The scan state, the status refresh and the detection handling that Program.EventsAndStatus
+    /// relies on: mostly joins to the engine's and the program's members that do the work.
     /// </summary>
     static partial class Program
     {
