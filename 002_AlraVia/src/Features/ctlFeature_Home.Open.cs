@@ -98,7 +98,7 @@ namespace AlraVia.Features
 
         private void UpdateAlerts() { UpdateAlertState(); }
 
-        // The four parts of the status under the names Home.7's worker gives them.
+        // The four parts of the status under the names Home.AlertTypes' worker gives them.
         private void UpdateProtectionState() { updateProtectionStatus(); }
         private void UpdateAlertState() { AlertLoader(); }
         private void UpdateDetectionsState() { MoGf7duGQs(); }
@@ -202,7 +202,7 @@ namespace AlraVia.Features
 
         #endregion
 
-        #region Names Home.cs and Home.7 call the proxies by
+        #region Names Home.cs and Home.AlertTypes call the proxies by
 
         private static void oCXqw0AVgKWF2AVYMMf(object a, object b, object c, object d, object ex) { LogError(a, b, c, d, ex); }
         private static object Xw3YdAHpkFmI9LKBxHZ(object key, object defaultText) { return GetText(key, defaultText); }
