@@ -184,7 +184,7 @@ namespace AlraVia.Features
 
         #endregion
 
-        #region Names Results.3 calls the proxies by
+        #region Names Results.Quarantine calls the proxies by
 
         private static object GetListItems(object listView) { return GetListViewItems(listView); }
         private static bool MoveNextItem(object enumerator) { return EnumeratorMoveNext(enumerator); }
