@@ -16,8 +16,8 @@ namespace AlraVia.CommonControls
     /// <summary>
     /// One web browser's found components: its home pages, searches, new tabs and start-up
     /// items, each with a tick box, the risky ones ticked. Load runs the scan (BrowserScan.Scan,
-    /// Browser.3) on a worker; Remove runs the removal of the ticked ones (w.fs, Browser.6) on a
-    /// worker.
+    /// Browser.Scan) on a worker; Remove runs the removal of the ticked ones (w.fs,
+    /// Browser.RemovalPass) on a worker.
     /// </summary>
     internal partial class Browser : UserControl
     {
