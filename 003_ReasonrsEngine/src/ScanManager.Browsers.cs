@@ -13,7 +13,7 @@ namespace Reason.rsEngine
             internal const string AUTO_ES = "AUTO_ES";
         }
 
-        // The browser settings that signatures name become detections of the scan (ScanManager.2.cs).
+        // The browser settings that signatures name become detections of the scan (ScanManager.SignaturePaths.cs).
         static partial void scanBrowsers(ScanResults results)
         {
             foreach (ScanDetectionObject detection in scanBrowserObjects())
