@@ -101,7 +101,6 @@ namespace AlraVia.Features
         // The four parts of the status under the names Home.AlertTypes' worker gives them.
         private void UpdateProtectionState() { updateProtectionStatus(); }
         private void UpdateAlertState() { AlertLoader(); }
-        private void UpdateDetectionsState() { MoGf7duGQs(); }
 
         private void UpdateScanState()
         {

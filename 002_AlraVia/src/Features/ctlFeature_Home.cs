@@ -11,7 +11,7 @@ namespace AlraVia.Features
         /// Refreshes the unhandled-detections button and the quick and full last-scan labels. It
         /// may run off the UI thread, so every control change goes through Invoke when required.
         /// </summary>
-        private void MoGf7duGQs()
+        private void UpdateDetectionsState()
         {
             try
             {
