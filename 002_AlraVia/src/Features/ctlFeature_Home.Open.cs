@@ -203,18 +203,6 @@ namespace AlraVia.Features
 
         #region Names Home.cs and Home.AlertTypes call the proxies by
 
-        private static void oCXqw0AVgKWF2AVYMMf(object a, object b, object c, object d, object ex) { LogError(a, b, c, d, ex); }
-        private static object Xw3YdAHpkFmI9LKBxHZ(object key, object defaultText) { return GetText(key, defaultText); }
-        private static object jwl3vVA4mcB7YgO9fTy(object text, object oldValue, object newValue) { return ReplaceText(text, oldValue, newValue); }
-        private static object gysGTSA9DcuuR4eQpnS(object text, object oldValue, object newValue) { return ReplaceText(text, oldValue, newValue); }
-        private static DateTime Ioe1HhAnS74M9cayiaM(object key) { return GetSettingDateTime(key); }
-        private static bool tFbLwKAuXs62Epqv3C1(object text, object other) { return StringEquals(text, other); }
-        private static object njDZnZHL4tF2OZ4kdwo() { return GetCurrentLanguage(); }
-        private static DateTime fwJvmsAXmcyHapaP8Ri() { return GetNow(); }
-        private static object ior7IbARyEPVEqEoura(TimeSpan span, bool flag) { return FormatTimeSpan(span, flag); }
-        private static object CrCfZTADpBRA4uQACw4(DateTime date) { return FormatLocalizedDate(date); }
-        private static bool MrFMiPAo3E7qpPHKESt() { return ProgramFlag1(); }
-        private void H7xfivdGJR() { HideUnhandledDetectionsButton(); }
         private static void SetLinkTarget(object control, object target) { SetTag(control, target); }
         private static void SetToolTip(object toolTip, object control, object text) { SetToolTipText(toolTip, control, text); }
         private static object ComposeText(object first, object second, object third) { return Concat3(first, second, third); }

@@ -24,12 +24,12 @@ namespace AlraVia.Features
                     int unhandledDetectionsCount = clsCloudUTL.getUnhandledDetectionsCount();
                     if (unhandledDetectionsCount > 0)
                     {
-                        string display = (string)jwl3vVA4mcB7YgO9fTy(Xw3YdAHpkFmI9LKBxHZ(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14622), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14702)), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14750), unhandledDetectionsCount.ToString());
+                        string display = (string)ReplaceText(GetText(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14622), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14702)), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14750), unhandledDetectionsCount.ToString());
                         // A count of exactly 1 replaces the formatted text with a separate string
                         // that has no count inserted.
                         if (unhandledDetectionsCount == 1)
                         {
-                            display = (string)Xw3YdAHpkFmI9LKBxHZ(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14772), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14866));
+                            display = (string)GetText(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14772), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14866));
                         }
                         if (lblLastScanFull.InvokeRequired)
                         {
@@ -47,9 +47,9 @@ namespace AlraVia.Features
                     }
                     else if (cmdUnhandledDetections.InvokeRequired)
                     {
-                        // Off the UI thread, H7xfivdGJR runs through Invoke in place of the direct
-                        // assignment below.
-                        cmdUnhandledDetections.Invoke(new MethodInvoker(H7xfivdGJR));
+                        // Off the UI thread, HideUnhandledDetectionsButton runs through Invoke in place of
+                        // the direct assignment below.
+                        cmdUnhandledDetections.Invoke(new MethodInvoker(HideUnhandledDetectionsButton));
                     }
                     else
                     {
@@ -58,7 +58,7 @@ namespace AlraVia.Features
                 }
                 catch (Exception ex)
                 {
-                    oCXqw0AVgKWF2AVYMMf(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(92), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14532), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(10408), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14892), ex);
+                    LogError(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(92), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14532), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(10408), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14892), ex);
                 }
                 // Quick and full share this try, so a failure on the quick label also skips the
                 // full label.
@@ -66,32 +66,32 @@ namespace AlraVia.Features
                 {
                     // The key is a fixed prefix plus the enum name, so quick and full times are
                     // read under different keys.
-                    dateTime = Ioe1HhAnS74M9cayiaM(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14942) + rsEngine.ScanManager.ScanTypes.QuickScan.ToString());
+                    dateTime = GetSettingDateTime(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14942) + rsEngine.ScanManager.ScanTypes.QuickScan.ToString());
                     string display = "";
                     // DateTime.MinValue means no time is stored for this scan type.
                     if (dateTime != DateTime.MinValue)
                     {
                         string text;
-                        if (tFbLwKAuXs62Epqv3C1(njDZnZHL4tF2OZ4kdwo(), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(10376)))
+                        if (StringEquals(GetCurrentLanguage(), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(10376)))
                         {
-                            DateTime now = fwJvmsAXmcyHapaP8Ri();
+                            DateTime now = GetNow();
                             // Ticks are 100 ns each, so a scan one hour ago gives 36,000,000,000
                             // ticks. A stored time later than now gives a negative span.
-                            text = (string)ior7IbARyEPVEqEoura(new TimeSpan(now.Ticks - dateTime.Ticks), true);
+                            text = (string)FormatTimeSpan(new TimeSpan(now.Ticks - dateTime.Ticks), true);
                         }
                         else
                         {
-                            text = (string)CrCfZTADpBRA4uQACw4(dateTime);
+                            text = (string)FormatLocalizedDate(dateTime);
                         }
-                        display = (string)gysGTSA9DcuuR4eQpnS(Xw3YdAHpkFmI9LKBxHZ(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14958), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15026)), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(1878), text);
+                        display = (string)ReplaceText(GetText(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14958), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15026)), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(1878), text);
                     }
-                    else if (MrFMiPAo3E7qpPHKESt() && rsEngine.ScanManager.ScanResults.getLastScanType() == rsEngine.ScanManager.ScanTypes.QuickScan)
+                    else if (ProgramFlag1() && rsEngine.ScanManager.ScanResults.getLastScanType() == rsEngine.ScanManager.ScanTypes.QuickScan)
                     {
-                        display = (string)Xw3YdAHpkFmI9LKBxHZ(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15062), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15146));
+                        display = (string)GetText(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15062), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15146));
                     }
                     else
                     {
-                        display = (string)Xw3YdAHpkFmI9LKBxHZ(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15210), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15290));
+                        display = (string)GetText(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15210), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15290));
                     }
                     // The label is shown on every path that reaches here, whichever text was
                     // chosen.
@@ -109,30 +109,30 @@ namespace AlraVia.Features
                         lblLastScanQuick.Visible = true;
                     }
 
-                    dateTime = Ioe1HhAnS74M9cayiaM(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14942) + rsEngine.ScanManager.ScanTypes.FullScan.ToString());
+                    dateTime = GetSettingDateTime(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14942) + rsEngine.ScanManager.ScanTypes.FullScan.ToString());
                     // Reset so that the quick-scan text can never carry over to the full label.
                     display = "";
                     if (dateTime != DateTime.MinValue)
                     {
                         string text2;
-                        if (tFbLwKAuXs62Epqv3C1(njDZnZHL4tF2OZ4kdwo(), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(10376)))
+                        if (StringEquals(GetCurrentLanguage(), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(10376)))
                         {
-                            DateTime now2 = fwJvmsAXmcyHapaP8Ri();
-                            text2 = (string)ior7IbARyEPVEqEoura(new TimeSpan(now2.Ticks - dateTime.Ticks), true);
+                            DateTime now2 = GetNow();
+                            text2 = (string)FormatTimeSpan(new TimeSpan(now2.Ticks - dateTime.Ticks), true);
                         }
                         else
                         {
-                            text2 = (string)CrCfZTADpBRA4uQACw4(dateTime);
+                            text2 = (string)FormatLocalizedDate(dateTime);
                         }
-                        display = (string)gysGTSA9DcuuR4eQpnS(Xw3YdAHpkFmI9LKBxHZ(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15342), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15408)), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(1878), text2);
+                        display = (string)ReplaceText(GetText(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15342), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15408)), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(1878), text2);
                     }
-                    else if (MrFMiPAo3E7qpPHKESt() && rsEngine.ScanManager.ScanResults.getLastScanType() == rsEngine.ScanManager.ScanTypes.FullScan)
+                    else if (ProgramFlag1() && rsEngine.ScanManager.ScanResults.getLastScanType() == rsEngine.ScanManager.ScanTypes.FullScan)
                     {
-                        display = (string)Xw3YdAHpkFmI9LKBxHZ(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15456), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15538));
+                        display = (string)GetText(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15456), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15538));
                     }
                     else
                     {
-                        display = (string)Xw3YdAHpkFmI9LKBxHZ(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15614), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15692));
+                        display = (string)GetText(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15614), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15692));
                     }
                     if (lblLastScanFull.InvokeRequired)
                     {
@@ -150,12 +150,12 @@ namespace AlraVia.Features
                 }
                 catch (Exception ex2)
                 {
-                    oCXqw0AVgKWF2AVYMMf(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(92), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14532), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(10408), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15756), ex2);
+                    LogError(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(92), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14532), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(10408), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15756), ex2);
                 }
             }
             catch (Exception ex3)
             {
-                oCXqw0AVgKWF2AVYMMf(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(92), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14532), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(10408), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(132), ex3);
+                LogError(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(92), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14532), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(10408), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(132), ex3);
             }
             // Exceptions are caught above, so this runs even when any step failed.
             loaded = true;
