@@ -178,7 +178,7 @@ internal partial class ctlFeature_Home : UserControl
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	internal static bool ProgramFlag1()
 	{
-		return Program.Jlf7HQbV2V();
+		return Program.ScanRunning;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
