@@ -176,7 +176,7 @@ internal partial class ctlFeature_Home : UserControl
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static bool ProgramFlag1()
+	internal static bool GetScanRunning()
 	{
 		return Program.ScanRunning;
 	}

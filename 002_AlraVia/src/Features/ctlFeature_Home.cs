@@ -85,7 +85,7 @@ namespace AlraVia.Features
                         }
                         display = (string)ReplaceText(GetText(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(14958), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15026)), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(1878), text);
                     }
-                    else if (ProgramFlag1() && rsEngine.ScanManager.ScanResults.getLastScanType() == rsEngine.ScanManager.ScanTypes.QuickScan)
+                    else if (GetScanRunning() && rsEngine.ScanManager.ScanResults.getLastScanType() == rsEngine.ScanManager.ScanTypes.QuickScan)
                     {
                         display = (string)GetText(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15062), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15146));
                     }
@@ -126,7 +126,7 @@ namespace AlraVia.Features
                         }
                         display = (string)ReplaceText(GetText(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15342), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15408)), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(1878), text2);
                     }
-                    else if (ProgramFlag1() && rsEngine.ScanManager.ScanResults.getLastScanType() == rsEngine.ScanManager.ScanTypes.FullScan)
+                    else if (GetScanRunning() && rsEngine.ScanManager.ScanResults.getLastScanType() == rsEngine.ScanManager.ScanTypes.FullScan)
                     {
                         display = (string)GetText(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15456), X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(15538));
                     }
