@@ -412,7 +412,7 @@ namespace AlraVia.Features
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static DialogResult ShowMessage(object owner, object text, object caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton, MessageBoxIcon icon, bool flag)
 		{
-			return Program.dJEjmoGdjp(owner, text, caption, buttons, defaultButton, icon, flag);
+			return Program.Pop(owner, text, caption, buttons, defaultButton, icon, flag);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
