@@ -24,7 +24,6 @@ namespace AlraVia
         // The removal-progress overlay under the names the results screen calls it by.
         internal void StartProgress(string detailsText, int totalItems) { UpdateStatus(detailsText, totalItems); }
         internal void appendStatus(string detailsText, int totalItems, int currentItems) { UpdateStatusSimple(detailsText, totalItems, currentItems); }
-        internal void IDoPXayatH(string detailsText, int totalItems, int currentItems) { UpdateStatusSimple(detailsText, totalItems, currentItems); }
 
         /// <summary>The removal is over: the overlay goes and the window comes to the front.</summary>
         internal void show200()

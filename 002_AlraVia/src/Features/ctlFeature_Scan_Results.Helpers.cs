@@ -465,7 +465,7 @@ namespace AlraVia.Features
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void NotifyMainForm(object mainForm, object text, int first, int second)
 		{
-			((frmMain)mainForm).IDoPXayatH((string)text, first, second);
+			((frmMain)mainForm).UpdateStatusSimple((string)text, first, second);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
