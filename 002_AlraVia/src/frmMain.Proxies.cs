@@ -378,7 +378,7 @@ namespace AlraVia
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object GetResource(object name)
         {
-            return ResourceManager.EcZ0TjJYKj(name);
+            return ResourceManager.GetImage(name);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

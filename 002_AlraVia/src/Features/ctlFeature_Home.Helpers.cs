@@ -242,7 +242,7 @@ internal partial class ctlFeature_Home : UserControl
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	internal static object GetResource(object key)
 	{
-		return ResourceManager.EcZ0TjJYKj(key);
+		return ResourceManager.GetImage(key);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

@@ -322,7 +322,7 @@ internal partial class ctlFeature_Home : UserControl
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object GetImage(object b)
 		{
-			return ResourceManager.EcZ0TjJYKj(b);
+			return ResourceManager.GetImage(b);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -388,7 +388,7 @@ internal partial class ctlFeature_Home : UserControl
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object GetImage(object b)
 		{
-			return ResourceManager.EcZ0TjJYKj(b);
+			return ResourceManager.GetImage(b);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -459,7 +459,7 @@ internal partial class ctlFeature_Home : UserControl
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object GetImage(object b)
 		{
-			return ResourceManager.EcZ0TjJYKj(b);
+			return ResourceManager.GetImage(b);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -384,7 +384,7 @@ namespace AlraVia.Features
 
 		internal static object GetResourceByName(object b)
 		{
-			return ResourceManager.EcZ0TjJYKj(b);
+			return ResourceManager.GetImage(b);
 		}
 
 		/// <summary>

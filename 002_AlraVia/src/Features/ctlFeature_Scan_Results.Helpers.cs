@@ -336,7 +336,7 @@ namespace AlraVia.Features
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static object GetResourceObject(object name)
 		{
-			return ResourceManager.EcZ0TjJYKj(name);
+			return ResourceManager.GetImage(name);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -9,7 +9,7 @@ namespace AlraVia.Managers
         internal static readonly Font rsNormalFontSmallFont = new Font("Segoe UI", 9f, FontStyle.Regular, GraphicsUnit.Point);
 
         /// <summary>An image of the program's resources, null when it holds none of that name.</summary>
-        internal static Image EcZ0TjJYKj(object name)
+        internal static Image GetImage(object name)
         {
             return Properties.Resources.ResourceManager.GetObject((string)name) as Image;
         }
