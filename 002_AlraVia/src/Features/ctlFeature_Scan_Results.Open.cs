@@ -142,7 +142,7 @@ namespace AlraVia.Features
         }
 
         /// <summary>The list is filled: the counts show and the load bar goes.</summary>
-        private void VFidAd1b1O()
+        private void ShowLoadedResults()
         {
             pictLoading.Visible = false;
             F85dvv8rkC();

@@ -331,7 +331,7 @@ internal partial class ctlFeature_Scan_Results : UserControl
 			ctlFeature_Scan_Results control = this;
 			if (value == null)
 			{
-				value = new MethodInvoker(VFidAd1b1O);
+				value = new MethodInvoker(ShowLoadedResults);
 			}
 			control.SafeInvoke(value);
 		}
