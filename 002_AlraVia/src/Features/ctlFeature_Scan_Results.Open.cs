@@ -145,11 +145,11 @@ namespace AlraVia.Features
         private void ShowLoadedResults()
         {
             pictLoading.Visible = false;
-            F85dvv8rkC();
+            ShowCheckedCounts();
         }
 
         /// <summary>The checked and listed rows, under the "all" checkbox.</summary>
-        private void F85dvv8rkC()
+        private void ShowCheckedCounts()
         {
             lblCheckedCounts.Text = LanguageManager.GetString("ScanResults_CheckedCounts", "{0} of {1} selected").Replace("{0}", listScanResults.CheckedItems.Count.ToString()).Replace("{1}", listScanResults.Items.Count.ToString());
         }

@@ -262,7 +262,7 @@ internal partial class ctlFeature_Scan_Results : UserControl
 				Label label = lblCheckedCounts;
 				if (method == null)
 				{
-					method = new MethodInvoker(F85dvv8rkC);
+					method = new MethodInvoker(ShowCheckedCounts);
 				}
 				label.SafeInvoke(method);
 			}
