@@ -26,11 +26,11 @@ namespace AlraVia
         internal void appendStatus(string detailsText, int totalItems, int currentItems) { UpdateStatusSimple(detailsText, totalItems, currentItems); }
 
         /// <summary>The removal is over: the overlay goes and the window comes to the front.</summary>
-        internal void show200()
+        internal void EndRemovalProgress()
         {
             if (InvokeRequired)
             {
-                Invoke(new MethodInvoker(show200));
+                Invoke(new MethodInvoker(EndRemovalProgress));
                 return;
             }
             FeatureShutdown();

@@ -180,7 +180,7 @@ rme);
                 /*
                  * Get the window handle for our main and bring it to the front
                  */
-                Program.ofrmMain.show200();
+                Program.ofrmMain.EndRemovalProgress();
 
                 // Browser reset failures are logged and swallowed so the safe-mode and reboot
                 // prompts below still run.
