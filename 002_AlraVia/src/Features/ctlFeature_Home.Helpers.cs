@@ -252,9 +252,9 @@ internal partial class ctlFeature_Home : UserControl
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static void OpenWebBrowser(object url, bool flag1, bool flag2)
+	internal static void OpenWebBrowser(object url, bool newWindow, bool activate)
 	{
-		ProcessesUtils.executeProcessWebBrowser((string)url, flag1, flag2);
+		ProcessesUtils.executeProcessWebBrowser((string)url, newWindow, activate);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

@@ -156,9 +156,9 @@ namespace AlraVia.Features
 
         private static frmMain MainForm { get { return Program.MainForm; } }
 
-        private static void LaunchProgram(string path, bool shellExecute, bool wait)
+        private static void LaunchProgram(string path, bool newWindow, bool activate)
         {
-            ProcessesUtils.executeProcessWebBrowser(path, shellExecute, wait);
+            ProcessesUtils.executeProcessWebBrowser(path, newWindow, activate);
         }
 
         #endregion

@@ -383,7 +383,7 @@ namespace AlraVia.Features
 
         private static class Tools
         {
-            internal static void OpenExternalPage(string url, bool shellExecute, bool wait) { ProcessesUtils.executeProcessWebBrowser(url, shellExecute, wait); }
+            internal static void OpenExternalPage(string url, bool newWindow, bool activate) { ProcessesUtils.executeProcessWebBrowser(url, newWindow, activate); }
         }
 
         private static class Msg
