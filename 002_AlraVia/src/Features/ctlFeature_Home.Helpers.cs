@@ -161,9 +161,9 @@ internal partial class ctlFeature_Home : UserControl
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static object FormatTimeSpan(TimeSpan span, bool flag)
+	internal static object FormatTimeSpan(TimeSpan span, bool ago)
 	{
-		return StringUtils.FormatTimeSpanDisplay(span, flag);
+		return StringUtils.FormatTimeSpanDisplay(span, ago);
 	}
 
 	/// <summary>
@@ -489,9 +489,9 @@ internal partial class ctlFeature_Home : UserControl
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static bool CanConnectToApi(bool flag)
+	internal static bool CanConnectToApi(bool noProxies)
 	{
-		return APIManager.canConnectToAPI(flag);
+		return APIManager.canConnectToAPI(noProxies);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
