@@ -214,24 +214,24 @@ namespace AlraVia
 
         #region Functions -
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        internal static bool ArgumentExists(object b, object e)
+        internal static bool ArgumentExists(object argument, object args)
         {
             bool retVal = false;
-            if (e == null) return false;
+            if (args == null) return false;
             try
             {
-                if (((Array)e).Length > 0)
+                if (((Array)args).Length > 0)
                 {
                     string strArg = "";
 
-                    foreach (var strItg in (string[])e)
+                    foreach (var strItg in (string[])args)
                     {
                         strArg = strItg;
 
                         // This is a case-insensitive prefix match, so "/sil" also matches
-                        // "/SILENT". A null b, or e that is not a string[], throws here and is
-                        // logged; the result is then false.
-                        if (strArg.StartsWith((string)b, StringComparison.OrdinalIgnoreCase))
+                        // "/SILENT". A null argument, or args that is not a string[], throws here
+                        // and is logged; the result is then false.
+                        if (strArg.StartsWith((string)argument, StringComparison.OrdinalIgnoreCase))
                         {
                             retVal = true;
                             break;
@@ -241,34 +241,34 @@ namespace AlraVia
             }
             catch (Exception ex)
             {
-                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "ArgumentExists", "Argument: " + b, ex);
+                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "ArgumentExists", "Argument: " + argument, ex);
             }
             return retVal;
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        internal static string GetArgumentValue(object b, object e)
+        internal static string GetArgumentValue(object argument, object args)
         {
             string retVal = "";
-            if (e == null) return retVal;
+            if (args == null) return retVal;
             try
             {
-                if (((Array)e).Length > 0)
+                if (((Array)args).Length > 0)
                 {
                     string strArg = "";
 
-                    foreach (var strItg in (string[])e)
+                    foreach (var strItg in (string[])args)
                     {
                         strArg = strItg;
 
                         // "/start" never yields a value, even when it is present.
-                        if (strArg.StartsWith((string)b, StringComparison.OrdinalIgnoreCase) &&
-                            (string)b != "/start")
+                        if (strArg.StartsWith((string)argument, StringComparison.OrdinalIgnoreCase) &&
+                            (string)argument != "/start")
                         {
-                            // Returns the text after the prefix: for b = "/mode:" and the argument
+                            // Returns the text after the prefix: for argument = "/mode:" and the entry
                             // "/MODE:scan" that is 9 - 6 = 3 characters, "scan". If nothing
                             // matches, the result is an empty string.
-                            retVal = strArg.Substring(((string)b).Length, strArg.Length - ((string)b).Length);
+                            retVal = strArg.Substring(((string)argument).Length, strArg.Length - ((string)argument).Length);
                             break;
                         }
                     }
@@ -276,7 +276,7 @@ namespace AlraVia
             }
             catch (Exception ex)
             {
-                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "GetArgumentValue", "Argument: " + b, ex);
+                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "GetArgumentValue", "Argument: " + argument, ex);
             }
             return retVal;
         }
