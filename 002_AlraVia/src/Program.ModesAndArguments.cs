@@ -214,24 +214,24 @@ namespace AlraVia
 
         #region Functions -
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        internal static bool ArgumentExists(object argument, object args)
+        internal static bool ArgumentExists(string argument, string[] args)
         {
             bool retVal = false;
             if (args == null) return false;
             try
             {
-                if (((Array)args).Length > 0)
+                if (args.Length > 0)
                 {
                     string strArg = "";
 
-                    foreach (var strItg in (string[])args)
+                    foreach (var strItg in args)
                     {
                         strArg = strItg;
 
                         // This is a case-insensitive prefix match, so "/sil" also matches
-                        // "/SILENT". A null argument, or args that is not a string[], throws here
-                        // and is logged; the result is then false.
-                        if (strArg.StartsWith((string)argument, StringComparison.OrdinalIgnoreCase))
+                        // "/SILENT". A null argument throws here and is logged; the result is
+                        // then false.
+                        if (strArg.StartsWith(argument, StringComparison.OrdinalIgnoreCase))
                         {
                             retVal = true;
                             break;
@@ -247,28 +247,28 @@ namespace AlraVia
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        internal static string GetArgumentValue(object argument, object args)
+        internal static string GetArgumentValue(string argument, string[] args)
         {
             string retVal = "";
             if (args == null) return retVal;
             try
             {
-                if (((Array)args).Length > 0)
+                if (args.Length > 0)
                 {
                     string strArg = "";
 
-                    foreach (var strItg in (string[])args)
+                    foreach (var strItg in args)
                     {
                         strArg = strItg;
 
                         // "/start" never yields a value, even when it is present.
-                        if (strArg.StartsWith((string)argument, StringComparison.OrdinalIgnoreCase) &&
-                            (string)argument != "/start")
+                        if (strArg.StartsWith(argument, StringComparison.OrdinalIgnoreCase) &&
+                            argument != "/start")
                         {
                             // Returns the text after the prefix: for argument = "/mode:" and the entry
                             // "/MODE:scan" that is 9 - 6 = 3 characters, "scan". If nothing
                             // matches, the result is an empty string.
-                            retVal = strArg.Substring(((string)argument).Length, strArg.Length - ((string)argument).Length);
+                            retVal = strArg.Substring(argument.Length, strArg.Length - argument.Length);
                             break;
                         }
                     }
