@@ -222,12 +222,8 @@ namespace AlraVia
             {
                 if (args.Length > 0)
                 {
-                    string strArg = "";
-
-                    foreach (var strItg in args)
+                    foreach (var strArg in args)
                     {
-                        strArg = strItg;
-
                         // This is a case-insensitive prefix match, so "/sil" also matches
                         // "/SILENT". A null argument throws here and is logged; the result is
                         // then false.
@@ -255,12 +251,8 @@ namespace AlraVia
             {
                 if (args.Length > 0)
                 {
-                    string strArg = "";
-
-                    foreach (var strItg in args)
+                    foreach (var strArg in args)
                     {
-                        strArg = strItg;
-
                         // "/start" never yields a value, even when it is present.
                         if (strArg.StartsWith(argument, StringComparison.OrdinalIgnoreCase) &&
                             argument != "/start")
