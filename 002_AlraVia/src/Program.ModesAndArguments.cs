@@ -332,23 +332,23 @@ namespace AlraVia
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        static void CurrentDomain_UnhandledException(object b, object e)
+        static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
             try
             {
                 // Any failure in logging, including an ExceptionObject that is not an Exception,
                 // is swallowed so the handler never throws itself.
-                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "CurrentDomain_UnhandledException", "", (Exception)((UnhandledExceptionEventArgs)e).ExceptionObject);
+                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "CurrentDomain_UnhandledException", "", (Exception)e.ExceptionObject);
             }
             catch { }
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        static void Application_ThreadException(object b, object e)
+        static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)
         {
             try
             {
-                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "Application_ThreadException", "", ((ThreadExceptionEventArgs)e).Exception);
+                LogManager.logError(moduleName, POOL_OVERRIDE_NAME, "Application_ThreadException", "", e.Exception);
             }
             catch { }
         }
