@@ -179,8 +179,8 @@ namespace AlraVia
                         {
                             // Any one of these is enough. For example, a DeviceId of "ABCD" (4
                             // characters) counts, but "ABC" does not.
-                            if ((string)RegistryUtils.GetRegValue("BundleId") == "20068" ||
-                                ((string)RegistryUtils.GetRegValue("DeviceId")).Length > 3 || ((string)RegistryUtils.GetRegValue("AffiliateCode")).Length > 3)
+                            if (RegistryUtils.GetRegValue("BundleId") == "20068" ||
+                                RegistryUtils.GetRegValue("DeviceId").Length > 3 || RegistryUtils.GetRegValue("AffiliateCode").Length > 3)
                             {
                                 _IsICB = 1;
                             }
@@ -286,7 +286,7 @@ namespace AlraVia
                 if (ownerHandle != IntPtr.Zero)
                 {
                     NativeMethods.GenericCopyStruct genericStruct = new NativeMethods.GenericCopyStruct();
-                    genericStruct.Message = (string)Convert.ToString(b);
+                    genericStruct.Message = Convert.ToString(b);
 
                     Int32 oDataSize = Marshal.SizeOf(genericStruct);
                     IntPtr oPtr = Marshal.AllocHGlobal(oDataSize);
@@ -359,7 +359,7 @@ namespace AlraVia
             bool flag = false;
             try
             {
-                List<int> li = ProcessesUtils.getPIDsFromFilePath((string)Assembly.GetExecutingAssembly().Location);
+                List<int> li = ProcessesUtils.getPIDsFromFilePath(Assembly.GetExecutingAssembly().Location);
 
                 // Returns true when another process, besides this one, is running from the same
                 // executable path.
@@ -489,7 +489,7 @@ namespace AlraVia
                         {
                             Directory.CreateDirectory(strFolder);
 
-                            ShellUtils.Shortcut shortcut = new ShellUtils.Shortcut((string)Assembly.GetExecutingAssembly().Location);
+                            ShellUtils.Shortcut shortcut = new ShellUtils.Shortcut(Assembly.GetExecutingAssembly().Location);
                             shortcut.Description = "{800B0502-B1D7-41e6-AE49-A53420A18796}";
                             shortcut.WorkingDirectory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                             shortcut.Save(Path.Combine(strFolder, PRODUCT_NAME + ".lnk"));
@@ -509,7 +509,7 @@ namespace AlraVia
 
                 // eventMessage must be a string or null; any other type throws and is logged by
                 // the outer catch, after the steps above have already run.
-                EventLogManager.sendEventLog(new Reason.rsEngine.EventLogManager.EventLog("OOBE", (string)eventMessage, "", "", 0, 0, 0, 0, 0, 0, 0, (string)Application.ProductVersion), true);
+                EventLogManager.sendEventLog(new Reason.rsEngine.EventLogManager.EventLog("OOBE", (string)eventMessage, "", "", 0, 0, 0, 0, 0, 0, 0, Application.ProductVersion), true);
             }
             catch (Exception ex)
             {
