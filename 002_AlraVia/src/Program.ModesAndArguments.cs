@@ -274,7 +274,7 @@ namespace AlraVia
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        internal static bool SendMessageToWindow(object b)
+        internal static bool SendMessageToWindow(object message)
         {
             bool retVal = true;
             try
@@ -286,7 +286,7 @@ namespace AlraVia
                 if (ownerHandle != IntPtr.Zero)
                 {
                     NativeMethods.GenericCopyStruct genericStruct = new NativeMethods.GenericCopyStruct();
-                    genericStruct.Message = Convert.ToString(b);
+                    genericStruct.Message = Convert.ToString(message);
 
                     Int32 oDataSize = Marshal.SizeOf(genericStruct);
                     IntPtr oPtr = Marshal.AllocHGlobal(oDataSize);
