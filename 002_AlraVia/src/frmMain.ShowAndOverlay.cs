@@ -139,7 +139,7 @@ namespace AlraVia
 
                     // The tray notice appears once per configuration. After it is shown the stored
                     // flag is no longer 0, so later closes hide silently.
-                    if (Convert.ToInt32(Settings.getSettingInt32(ConfigKeys.TrayCloseNoticeShown)) == 0)
+                    if (Settings.getSettingInt32(ConfigKeys.TrayCloseNoticeShown) == 0)
                     {
                         ShowBalloonTooltip("", OSVersion.IsAboveOrEqual(WindowsVersion.Windows8) ?
                                     LanguageManager.GetString("frmMainClosingMsgBoxText_Win8", "AlraVia keeps running in the notification area.") : LanguageManager.GetString("frmMainClosingMsgBoxText_Pre_Win8", "AlraVia keeps running in the system tray."),
