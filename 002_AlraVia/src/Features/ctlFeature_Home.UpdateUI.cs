@@ -342,7 +342,7 @@ namespace AlraVia.Features
                 // The target depends on the link's current text, which UpdateUI sets. If that text
                 // matches the localized settings string, the schedule settings open; anything else
                 // opens a new scan.
-                if(lnkScanning.Text.ToString()== RegistrationManager.SettingsGetLocalizedString(RegistrationManager.SettingAlert05))
+                if(lnkScanning.Text== RegistrationManager.SettingsGetLocalizedString(RegistrationManager.SettingAlert05))
                 {
                     MainForm.ShowFeature(frmMain.Features.Settings_Schedules);
                 }
