@@ -77,7 +77,6 @@ namespace AlraVia
 
         internal void FeatureShutdown()
         {
-            MethodInvoker mi = null;
             try
             {
                 // Nothing to tear down if no status was ever shown or it was already removed.
@@ -93,11 +92,7 @@ namespace AlraVia
                 // disposed.
                 if (panelQuarantining.InvokeRequired)
                 {
-                    if (mi == null)
-                    {
-                        mi = new MethodInvoker(DetachAndDestroyControls);
-                    }
-                    panelQuarantining.Invoke(mi);
+                    panelQuarantining.Invoke(new MethodInvoker(DetachAndDestroyControls));
                 }
                 else
                 {
@@ -137,7 +132,6 @@ namespace AlraVia
 
         internal void UpdateStatusSimple(string detailsText, int totalItems, int currentItems)
         {
-            MethodInvoker mi = null;
             try
             {
                 if (IsDisposed)
@@ -152,13 +146,9 @@ namespace AlraVia
                 }
                 if (panelQuarantining.InvokeRequired)
                 {
-                    if (mi == null)
-                    {
-                        // The values are already clamped, so the re-entered call on the UI thread
-                        // goes straight to the update branch.
-                        mi = new MethodInvoker(() => UpdateStatusSimple(detailsText, totalItems, currentItems));
-                    }
-                    panelQuarantining.Invoke(mi);
+                    // The values are already clamped, so the re-entered call on the UI thread
+                    // goes straight to the update branch.
+                    panelQuarantining.Invoke(new MethodInvoker(() => UpdateStatusSimple(detailsText, totalItems, currentItems)));
                 }
                 else
                 {

@@ -14,7 +14,6 @@ namespace AlraVia.Features
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void UpdateScanProgress(int percent)
 		{
-			MethodInvoker method = null;
 			try
 			{
 				if (!ScanPaused)
@@ -26,16 +25,11 @@ namespace AlraVia.Features
 						currentScanPercent = percent;
 						if (!IsDisposed)
 						{
-							Label scanStatusPercent = lblScanStatusPercent;
-							if (method == null)
-							{
-								method = delegate
-								{
-									lblScanStatusPercent.Text = percent + X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20151) + X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(38549);
-								};
-							}
 							// Invoke runs the text update on the label's UI thread.
-							scanStatusPercent.Invoke(method);
+							lblScanStatusPercent.Invoke((MethodInvoker)delegate
+							{
+								lblScanStatusPercent.Text = percent + X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(20151) + X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(38549);
+							});
 						}
 						// Resets the watchdog's stall clock, so a nudge also restarts the
 						// 45-second wait.

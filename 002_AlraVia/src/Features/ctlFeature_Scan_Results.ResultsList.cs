@@ -252,19 +252,13 @@ internal partial class ctlFeature_Scan_Results : UserControl
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private void UpdateCheckedCounts()
 	{
-		MethodInvoker method = null;
 		try
 		{
 			// The count label is refreshed only when this runs on the UI thread. Calls from other
 			// threads do nothing.
 			if (!this.InvokeRequired)
 			{
-				Label label = lblCheckedCounts;
-				if (method == null)
-				{
-					method = new MethodInvoker(ShowCheckedCounts);
-				}
-				label.SafeInvoke(method);
+				lblCheckedCounts.SafeInvoke(ShowCheckedCounts);
 			}
 		}
 		catch (Exception ex)
@@ -276,20 +270,14 @@ internal partial class ctlFeature_Scan_Results : UserControl
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private int GetItemCount()
 	{
-		MethodInvoker value = null;
 		int count = 0;
 		try
 		{
-			AlraVia.GUI.BaseControls.ListView listView = listScanResults;
-			if (value == null)
-			{
-				value = delegate
-				{
-					count = listScanResults.Items.Count;
-				};
-			}
 			// The delegate writes the captured local. If an exception is raised, 0 is returned.
-			listView.SafeInvoke(value);
+			listScanResults.SafeInvoke(delegate
+			{
+				count = listScanResults.Items.Count;
+			});
 		}
 		catch (Exception ex)
 		{
@@ -301,19 +289,13 @@ internal partial class ctlFeature_Scan_Results : UserControl
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private int GetCheckedItemCount()
 	{
-		MethodInvoker value = null;
 		int count = 0;
 		try
 		{
-			AlraVia.GUI.BaseControls.ListView listView = listScanResults;
-			if (value == null)
+			listScanResults.SafeInvoke(delegate
 			{
-				value = delegate
-				{
-					count = listScanResults.CheckedItems.Count;
-				};
-			}
-			listView.SafeInvoke(value);
+				count = listScanResults.CheckedItems.Count;
+			});
 		}
 		catch (Exception ex)
 		{
@@ -325,15 +307,9 @@ internal partial class ctlFeature_Scan_Results : UserControl
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private void FinishLoadingResults()
 	{
-		MethodInvoker value = null;
 		try
 		{
-			ctlFeature_Scan_Results control = this;
-			if (value == null)
-			{
-				value = new MethodInvoker(ShowLoadedResults);
-			}
-			control.SafeInvoke(value);
+			this.SafeInvoke(ShowLoadedResults);
 		}
 		catch (Exception ex)
 		{
