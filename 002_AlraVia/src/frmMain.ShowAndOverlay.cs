@@ -184,7 +184,6 @@ namespace AlraVia
         /// </summary>
         internal void TakeOverlayScreenshot(int overlayOpacity)
         {
-            MethodInvoker invoker = null;
             try
             {
                 panelOverlay.Location = new Point(0, 0);
@@ -249,11 +248,11 @@ namespace AlraVia
                 // Called from a worker thread, the capture is retried on the UI thread. Otherwise
                 // the overlay is hidden so the form is not left dimmed with a partial image.
                 if (!IsDisposed && panelOverlay.InvokeRequired)
-                    panelOverlay.Invoke(invoker ?? (invoker = delegate
+                    panelOverlay.Invoke((MethodInvoker)delegate
                                                 {
                                                     if (panelOverlay != null)
                                                         TakeOverlayScreenshot();
-                                                }));
+                                                });
                 else
                     panelOverlay.Visible = false;
 
@@ -263,7 +262,6 @@ namespace AlraVia
 
         internal void RemoveOverlayScreenshot()
         {
-            MethodInvoker invoker = null;
             try
             {
                 if (panelOverlay != null)
@@ -280,11 +278,11 @@ namespace AlraVia
             catch (Exception exc)
             {
                 if (!IsDisposed && panelOverlay.InvokeRequired)
-                    panelOverlay.Invoke(invoker ?? (invoker = delegate
+                    panelOverlay.Invoke((MethodInvoker)delegate
                                                 {
                                                     if (panelOverlay != null)
                                                         RemoveOverlayScreenshot();
-                                                }));
+                                                });
                 else
                     panelOverlay.Visible = false;
 
