@@ -29,7 +29,6 @@ namespace AlraVia.Features
         private readonly List<string> ScanResultsPendingRemoval = new List<string>();
         private int QuarantiningCountTotal;
         private int QuarantiningCountRemoved;
-        private static Predicate<ScanDetectionObject> ib;
 
         /// <summary>The quarantine under way; scanOverCallBack reads its request through the members below.</summary>
         private QuarantineTask quarantineTask;

@@ -122,11 +122,7 @@ namespace AlraVia.Features
 					return;
 				}
 				List<ScanDetectionObject> scanDetectionObjects = request.scanDetectionObjects;
-				if (ib == null)
-				{
-					ib = new Predicate<ScanDetectionObject>(IsHijackedBrowserDetection);
-				}
-				task.HijackedWebBrowsers = BrowserManager.GetHijackedWebBrowsers(scanDetectionObjects.FindAll(ib).ToList<ScanDetectionObject>());
+				task.HijackedWebBrowsers = BrowserManager.GetHijackedWebBrowsers(scanDetectionObjects.FindAll(IsHijackedBrowserDetection).ToList<ScanDetectionObject>());
 				// The default of None makes the confirmation dialog below appear whenever the
 				// reset prompt is not shown.
 				task.ResetBrowserProvider = BrowserManager.ResetBrowserProviders.None;
