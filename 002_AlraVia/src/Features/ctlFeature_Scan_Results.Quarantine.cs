@@ -122,7 +122,7 @@ namespace AlraVia.Features
 					return;
 				}
 				List<ScanDetectionObject> scanDetectionObjects = request.scanDetectionObjects;
-				task.HijackedWebBrowsers = BrowserManager.GetHijackedWebBrowsers(scanDetectionObjects.FindAll(IsHijackedBrowserDetection).ToList<ScanDetectionObject>());
+				task.HijackedWebBrowsers = BrowserManager.GetHijackedWebBrowsers(scanDetectionObjects.FindAll(IsHijackedBrowserDetection));
 				// The default of None makes the confirmation dialog below appear whenever the
 				// reset prompt is not shown.
 				task.ResetBrowserProvider = BrowserManager.ResetBrowserProviders.None;
