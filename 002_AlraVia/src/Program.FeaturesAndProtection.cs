@@ -281,7 +281,7 @@ namespace AlraVia
                     if (result == ProtectionManager.ErrorsStart.Success)
                     {
                         // The activated flag is written only after a fully successful start.
-                        RegistryUtils.SetRegValue(RegistryKeys.ProtectionActivated, 1);
+                        RegistryUtils.SetRegValue(RegistryKeys.ProtectionActivated, RegistryKeys.FlagValue);
                         MainForm.RefreshStatus();
                         if (showMessageBoxes)
                         {
