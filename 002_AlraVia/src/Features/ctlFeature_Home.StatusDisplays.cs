@@ -15,89 +15,89 @@ internal partial class ctlFeature_Home : UserControl
 	/// throws InvalidCastException.
 	/// </summary>
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static void SetPictureBoxImage(object b, object e)
+	internal static void SetPictureBoxImage(object pictureBox, object image)
 	{
-		((PictureBox)b).Image = (Image)e;
+		((PictureBox)pictureBox).Image = (Image)image;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static void SetPictureBoxTabIndex(object b, int e)
+	internal static void SetPictureBoxTabIndex(object pictureBox, int tabIndex)
 	{
-		((PictureBox)b).TabIndex = e;
+		((PictureBox)pictureBox).TabIndex = tabIndex;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static void SetPictureBoxTabStop(object b, bool e)
+	internal static void SetPictureBoxTabStop(object pictureBox, bool tabStop)
 	{
-		((PictureBox)b).TabStop = e;
+		((PictureBox)pictureBox).TabStop = tabStop;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static Color ColorFromRgb(int b, int e, int m)
+	internal static Color ColorFromRgb(int red, int green, int blue)
 	{
 		// Each component must lie between 0 and 255, or Color.FromArgb throws ArgumentException;
 		// alpha is always 255, so (255, 0, 0) gives opaque red.
-		return Color.FromArgb(b, e, m);
+		return Color.FromArgb(red, green, blue);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static void SetAnchor(object b, AnchorStyles e)
+	internal static void SetAnchor(object control, AnchorStyles anchor)
 	{
-		((Control)b).Anchor = e;
+		((Control)control).Anchor = anchor;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static void SetDisabledLinkColor(object b, Color e)
+	internal static void SetDisabledLinkColor(object linkLabel, Color color)
 	{
-		((LinkLabel)b).DisabledLinkColor = e;
+		((LinkLabel)linkLabel).DisabledLinkColor = color;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static void SetLinkBehavior(object b, LinkBehavior e)
+	internal static void SetLinkBehavior(object linkLabel, LinkBehavior linkBehavior)
 	{
-		((LinkLabel)b).LinkBehavior = e;
+		((LinkLabel)linkLabel).LinkBehavior = linkBehavior;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static void SetLabelTabStop(object b, bool e)
+	internal static void SetLabelTabStop(object label, bool tabStop)
 	{
-		((Label)b).TabStop = e;
+		((Label)label).TabStop = tabStop;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static void SetLabelTextAlign(object b, ContentAlignment e)
+	internal static void SetLabelTextAlign(object label, ContentAlignment textAlign)
 	{
-		((Label)b).TextAlign = e;
+		((Label)label).TextAlign = textAlign;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static void SetVisitedLinkColor(object b, Color e)
+	internal static void SetVisitedLinkColor(object linkLabel, Color color)
 	{
-		((LinkLabel)b).VisitedLinkColor = e;
+		((LinkLabel)linkLabel).VisitedLinkColor = color;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static void AddLinkClickedHandler(object b, object e)
+	internal static void AddLinkClickedHandler(object linkLabel, object handler)
 	{
-		((LinkLabel)b).LinkClicked += (LinkLabelLinkClickedEventHandler)e;
+		((LinkLabel)linkLabel).LinkClicked += (LinkLabelLinkClickedEventHandler)handler;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal static void SetAutoSize(object b, bool e)
+	internal static void SetAutoSize(object control, bool autoSize)
 	{
-		((Control)b).AutoSize = e;
+		((Control)control).AutoSize = autoSize;
 	}
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    internal static void SetLabelImageAlign(object b, ContentAlignment e)
+    internal static void SetLabelImageAlign(object label, ContentAlignment imageAlign)
     {
-        ((Label)b).ImageAlign = e;
+        ((Label)label).ImageAlign = imageAlign;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    internal static void AddClickHandler(object b, object e)
+    internal static void AddClickHandler(object control, object handler)
     {
-        ((Control)b).Click += (EventHandler)e;
+        ((Control)control).Click += (EventHandler)handler;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -107,57 +107,57 @@ internal partial class ctlFeature_Home : UserControl
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    internal static void AddMouseDownHandler(object b, object e)
+    internal static void AddMouseDownHandler(object control, object handler)
     {
-        ((Control)b).MouseDown += (MouseEventHandler)e;
+        ((Control)control).MouseDown += (MouseEventHandler)handler;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    internal static void AddMouseEnterHandler(object b, object e)
+    internal static void AddMouseEnterHandler(object control, object handler)
     {
-        ((Control)b).MouseEnter += (EventHandler)e;
+        ((Control)control).MouseEnter += (EventHandler)handler;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    internal static void AddMouseLeaveHandler(object b, object e)
+    internal static void AddMouseLeaveHandler(object control, object handler)
     {
-        ((Control)b).MouseLeave += (EventHandler)e;
+        ((Control)control).MouseLeave += (EventHandler)handler;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    internal static void AddMouseUpHandler(object b, object e)
+    internal static void AddMouseUpHandler(object control, object handler)
     {
-        ((Control)b).MouseUp += (MouseEventHandler)e;
+        ((Control)control).MouseUp += (MouseEventHandler)handler;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    internal static void SetWrapContents(object b, bool e)
+    internal static void SetWrapContents(object panel, bool wrapContents)
     {
-        ((FlowLayoutPanel)b).WrapContents = e;
+        ((FlowLayoutPanel)panel).WrapContents = wrapContents;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    internal static void SetMargin(object b, Padding e)
+    internal static void SetMargin(object control, Padding margin)
     {
-        ((Control)b).Margin = e;
+        ((Control)control).Margin = margin;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    internal static void SetAutoEllipsis(object b, bool e)
+    internal static void SetAutoEllipsis(object label, bool autoEllipsis)
     {
-        ((Label)b).AutoEllipsis = e;
+        ((Label)label).AutoEllipsis = autoEllipsis;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    internal static void SetAutoScaleMode(object b, AutoScaleMode e)
+    internal static void SetAutoScaleMode(object container, AutoScaleMode autoScaleMode)
     {
-        ((ContainerControl)b).AutoScaleMode = e;
+        ((ContainerControl)container).AutoScaleMode = autoScaleMode;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    internal static void AddLoadHandler(object b, object e)
+    internal static void AddLoadHandler(object userControl, object handler)
     {
-        ((UserControl)b).Load += (EventHandler)e;
+        ((UserControl)userControl).Load += (EventHandler)handler;
     }
 
     /// <summary>
@@ -165,15 +165,15 @@ internal partial class ctlFeature_Home : UserControl
     /// layout pass. It should be paired with an earlier SuspendLayout.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
-    internal static void ResumeChildLayout(object b, bool e)
+    internal static void ResumeChildLayout(object control, bool performLayout)
     {
-        ((Control)b).ResumeLayout(e);
+        ((Control)control).ResumeLayout(performLayout);
     }
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-    internal static void PerformControlLayout(object b)
+    internal static void PerformControlLayout(object control)
     {
-        ((Control)b).PerformLayout();
+        ((Control)control).PerformLayout();
     }
 
     /// <summary>
@@ -181,31 +181,31 @@ internal partial class ctlFeature_Home : UserControl
     /// here.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
-    internal static void EndInitialize(object b)
+    internal static void EndInitialize(object initializable)
     {
-        ((ISupportInitialize)b).EndInit();
+        ((ISupportInitialize)initializable).EndInit();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    internal static void ResumeControlLayout(object b, bool e)
+    internal static void ResumeControlLayout(object control, bool performLayout)
     {
-        ((Control)b).ResumeLayout(e);
+        ((Control)control).ResumeLayout(performLayout);
     }
 
 	/// <summary>
-	/// Blocks the calling thread for b milliseconds; on the UI thread no window messages are
-	/// handled meanwhile.
+	/// Blocks the calling thread for the given milliseconds; on the UI thread no window messages
+	/// are handled meanwhile.
 	/// </summary>
 	[MethodImpl(MethodImplOptions.NoInlining)]
-    internal static void SleepFor(int b)
+    internal static void SleepFor(int milliseconds)
     {
-        Thread.Sleep(b);
+        Thread.Sleep(milliseconds);
     }
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-    internal static void SetToolTipText(object b, object e, object m)
+    internal static void SetToolTipText(object toolTip, object control, object text)
     {
-        ((ToolTip)b).SetToolTip((Control)e, (string)m);
+        ((ToolTip)toolTip).SetToolTip((Control)control, (string)text);
     }
     
     /// <summary>
@@ -229,21 +229,21 @@ internal partial class ctlFeature_Home : UserControl
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object Concat(object b, object e)
+		internal static object Concat(object first, object second)
 		{
-			return (string)b + (string)e;
+			return (string)first + (string)second;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetText(object b, object e)
+		internal static void SetText(object control, object text)
 		{
-			((Control)b).Text = (string)e;
+			((Control)control).Text = (string)text;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetVisible(object b, bool e)
+		internal static void SetVisible(object control, bool visible)
 		{
-			((Control)b).Visible = e;
+			((Control)control).Visible = visible;
 		}
 	}
 
@@ -274,15 +274,15 @@ internal partial class ctlFeature_Home : UserControl
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetText(object b, object e)
+		internal static void SetText(object control, object text)
 		{
-			((Control)b).Text = (string)e;
+			((Control)control).Text = (string)text;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetVisible(object b, bool e)
+		internal static void SetVisible(object control, bool visible)
 		{
-			((Control)b).Visible = e;
+			((Control)control).Visible = visible;
 		}
 	}
 
@@ -314,39 +314,39 @@ internal partial class ctlFeature_Home : UserControl
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object Concat(object b, object e)
+		internal static object Concat(object first, object second)
 		{
-			return (string)b + (string)e;
+			return (string)first + (string)second;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetImage(object b)
+		internal static object GetImage(object name)
 		{
-			return ResourceManager.GetImage(b);
+			return ResourceManager.GetImage(name);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetImage(object b, object e)
+		internal static void SetImage(object label, object image)
 		{
-			((Label)b).Image = (Image)e;
+			((Label)label).Image = (Image)image;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetText(object b, object e)
+		internal static void SetText(object control, object text)
 		{
-			((Control)b).Text = (string)e;
+			((Control)control).Text = (string)text;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static int GetLength(object b)
+		internal static int GetLength(object text)
 		{
-			return ((string)b).Length;
+			return ((string)text).Length;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetVisible(object b, bool e)
+		internal static void SetVisible(object control, bool visible)
 		{
-			((Control)b).Visible = e;
+			((Control)control).Visible = visible;
 		}
 	}
 
@@ -380,45 +380,45 @@ internal partial class ctlFeature_Home : UserControl
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object Concat(object b, object e)
+		internal static object Concat(object first, object second)
 		{
-			return (string)b + (string)e;
+			return (string)first + (string)second;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetImage(object b)
+		internal static object GetImage(object name)
 		{
-			return ResourceManager.GetImage(b);
+			return ResourceManager.GetImage(name);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetImage(object b, object e)
+		internal static void SetImage(object label, object image)
 		{
-			((Label)b).Image = (Image)e;
+			((Label)label).Image = (Image)image;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetText(object b, object e)
+		internal static void SetText(object control, object text)
 		{
-			((Control)b).Text = (string)e;
+			((Control)control).Text = (string)text;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetTag(object b, object e)
+		internal static void SetTag(object control, object tag)
 		{
-			((Control)b).Tag = e;
+			((Control)control).Tag = tag;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static int GetLength(object b)
+		internal static int GetLength(object text)
 		{
-			return ((string)b).Length;
+			return ((string)text).Length;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetVisible(object b, bool e)
+		internal static void SetVisible(object control, bool visible)
 		{
-			((Control)b).Visible = e;
+			((Control)control).Visible = visible;
 		}
 	}
 
@@ -451,54 +451,54 @@ internal partial class ctlFeature_Home : UserControl
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object Concat(object b, object e)
+		internal static object Concat(object first, object second)
 		{
-			return (string)b + (string)e;
+			return (string)first + (string)second;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetImage(object b)
+		internal static object GetImage(object name)
 		{
-			return ResourceManager.GetImage(b);
+			return ResourceManager.GetImage(name);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetImage(object b, object e)
+		internal static void SetImage(object label, object image)
 		{
-			((Label)b).Image = (Image)e;
+			((Label)label).Image = (Image)image;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetText(object b, object e)
+		internal static void SetText(object control, object text)
 		{
-			((Control)b).Text = (string)e;
+			((Control)control).Text = (string)text;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static int GetLength(object b)
+		internal static int GetLength(object text)
 		{
-			return ((string)b).Length;
+			return ((string)text).Length;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetVisible(object b, bool e)
+		internal static void SetVisible(object control, bool visible)
 		{
-			((Control)b).Visible = e;
+			((Control)control).Visible = visible;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object Translate(object b, object e)
+		internal static object Translate(object key, object defaultValue)
 		{
-			return LanguageManager.GetString((string)b, (string)e);
+			return LanguageManager.GetString((string)key, (string)defaultValue);
 		}
 
 		/// <summary>
 		/// Null parts count as empty, so ("A", null, "3") gives "A3".
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object Concat(object b, object e, object m)
+		internal static object Concat(object first, object second, object third)
 		{
-			return (string)b + (string)e + (string)m;
+			return (string)first + (string)second + (string)third;
 		}
 	}
 }
