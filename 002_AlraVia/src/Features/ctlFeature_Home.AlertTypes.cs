@@ -309,27 +309,27 @@ namespace AlraVia.Features
 		/// type throws InvalidCastException.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetDoubleBuffered(object b, bool e)
+		internal static void SetDoubleBuffered(object control, bool doubleBuffered)
 		{
-			((ctlFeature_Home)b).DoubleBuffered = e;
+			((ctlFeature_Home)control).DoubleBuffered = doubleBuffered;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetFont(object b, object e)
+		internal static void SetFont(object control, object font)
 		{
-			((System.Windows.Forms.Control)b).Font = (System.Drawing.Font)e;
+			((System.Windows.Forms.Control)control).Font = (System.Drawing.Font)font;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetForeColor(object b, System.Drawing.Color e)
+		internal static void SetForeColor(object control, System.Drawing.Color color)
 		{
-			((System.Windows.Forms.Control)b).ForeColor = e;
+			((System.Windows.Forms.Control)control).ForeColor = color;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object GetText(object b, object e)
+		internal static object GetText(object key, object defaultText)
 		{
-			return LanguageManager.GetText(b, e);
+			return LanguageManager.GetText(key, defaultText);
 		}
 
 		/// <summary>
@@ -337,39 +337,39 @@ namespace AlraVia.Features
 		/// argument throws NullReferenceException.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object ToUpperText(object b)
+		internal static object ToUpperText(object text)
 		{
-			return ((string)b).ToUpper();
+			return ((string)text).ToUpper();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetText(object b, object e)
+		internal static void SetText(object control, object text)
 		{
-			((System.Windows.Forms.Control)b).Text = (string)e;
+			((System.Windows.Forms.Control)control).Text = (string)text;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static object ConcatText(object b, object e)
+		internal static object ConcatText(object first, object second)
 		{
-			return string.Concat((string)b, (string)e);
+			return string.Concat((string)first, (string)second);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetLinkColor(object b, System.Drawing.Color e)
+		internal static void SetLinkColor(object linkLabel, System.Drawing.Color color)
 		{
-			((System.Windows.Forms.LinkLabel)b).LinkColor = e;
+			((System.Windows.Forms.LinkLabel)linkLabel).LinkColor = color;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetActiveLinkColor(object b, System.Drawing.Color e)
+		internal static void SetActiveLinkColor(object linkLabel, System.Drawing.Color color)
 		{
-			((System.Windows.Forms.LinkLabel)b).ActiveLinkColor = e;
+			((System.Windows.Forms.LinkLabel)linkLabel).ActiveLinkColor = color;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetBackColor(object b, System.Drawing.Color e)
+		internal static void SetBackColor(object control, System.Drawing.Color color)
 		{
-			((System.Windows.Forms.Control)b).BackColor = e;
+			((System.Windows.Forms.Control)control).BackColor = color;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -379,18 +379,18 @@ namespace AlraVia.Features
 		}
 
 		/// <summary>
-		/// Throws NullReferenceException when b is null. A null e compares as not equal.
+		/// Throws NullReferenceException when text is null. A null other compares as not equal.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static bool TextEquals(object b, object e, System.StringComparison m)
+		internal static bool TextEquals(object text, object other, System.StringComparison comparisonType)
 		{
-			return ((string)b).Equals((string)e, m);
+			return ((string)text).Equals((string)other, comparisonType);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static void SetButtonImageAlign(object b, System.Drawing.ContentAlignment e)
+		internal static void SetButtonImageAlign(object button, System.Drawing.ContentAlignment imageAlign)
 		{
-			((AlraVia.GUI.BaseControls.Button)b).ImageAlign = e;
+			((AlraVia.GUI.BaseControls.Button)button).ImageAlign = imageAlign;
 		}
 
 	}
