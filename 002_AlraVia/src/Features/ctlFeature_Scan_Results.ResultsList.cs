@@ -17,15 +17,15 @@ namespace AlraVia.Features;
 internal partial class ctlFeature_Scan_Results : UserControl
 {
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	private void SetLoadPercent(int b)
+	private void SetLoadPercent(int percent)
 	{
 		try
 		{
 			// Progress only moves forward, so a late or repeated lower value can't shrink the bar.
 			// Negative values are ignored.
-			if (b > -1 && b > currentLoadPercent)
+			if (percent > -1 && percent > currentLoadPercent)
 			{
-				currentLoadPercent = b;
+				currentLoadPercent = percent;
 				pictLoading.Invalidate();
 			}
 		}
@@ -35,7 +35,7 @@ internal partial class ctlFeature_Scan_Results : UserControl
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	private void pictLoading_Paint(object b, PaintEventArgs e)
+	private void pictLoading_Paint(object sender, PaintEventArgs e)
 	{
 		try
 		{
@@ -82,7 +82,7 @@ internal partial class ctlFeature_Scan_Results : UserControl
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	private void listScanResults_DrawItem(object b, DrawListViewItemEventArgs e)
+	private void listScanResults_DrawItem(object sender, DrawListViewItemEventArgs e)
 	{
 		try
 		{
@@ -103,7 +103,7 @@ internal partial class ctlFeature_Scan_Results : UserControl
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	private void listScanResults_DrawSubItem(object b, DrawListViewSubItemEventArgs e)
+	private void listScanResults_DrawSubItem(object sender, DrawListViewSubItemEventArgs e)
 	{
 		try
 		{
@@ -193,7 +193,7 @@ internal partial class ctlFeature_Scan_Results : UserControl
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	private void listScanResults_ItemChecked(object b, ItemCheckedEventArgs e)
+	private void listScanResults_ItemChecked(object sender, ItemCheckedEventArgs e)
 	{
 		// Check changes are ignored until loading finishes, so rows filled in bulk don't trigger a
 		// recount each.
@@ -205,7 +205,7 @@ internal partial class ctlFeature_Scan_Results : UserControl
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	private void listScanResults_MouseClick(object b, MouseEventArgs e)
+	private void listScanResults_MouseClick(object sender, MouseEventArgs e)
 	{
 		Point pt = default(Point);
 		Rectangle rect = default(Rectangle);
@@ -233,7 +233,7 @@ internal partial class ctlFeature_Scan_Results : UserControl
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	private void ckHeader_CheckedChanged(object b, EventArgs e)
+	private void ckHeader_CheckedChanged(object sender, EventArgs e)
 	{
 		try
 		{
