@@ -149,7 +149,7 @@ namespace AlraVia.CommonControls
                 ShowMessage(GetParentForm(this), LanguageManager.GetString("Browser_NothingSelected", "Tick the components to remove."), GetBrowserDisplayName(WebBrowser), MessageBoxButtons.OK, MessageBoxDefaultButton.Button1, MessageBoxIcon.Information, false);
                 return;
             }
-            v state = new v();
+            RemovalRequest state = new RemovalRequest();
             state.browser = this;
             state.resetBrowserProvider = BrowserManager.ResetBrowserProviders.None;
             if (IsConfigurationEnabled() && IsIcbMode())

@@ -17,7 +17,7 @@ namespace AlraVia.CommonControls
             internal sealed class ProgressState
             {
                 public w owner;
-                public v state;
+                public RemovalRequest state;
                 public int item;
 
                 public void UpdateProgress()
@@ -32,7 +32,7 @@ namespace AlraVia.CommonControls
             {
                 public ProgressState progress;
                 public w owner;
-                public v state;
+                public RemovalRequest state;
                 public ListViewItem oListViewItem;
 
                 public void RemoveItem()

@@ -188,7 +188,7 @@ namespace AlraVia.CommonControls
         /// Pairs the Browser panel with the reset provider choice, so later steps can read both
         /// from one object.
         /// </summary>
-        private sealed class v
+        private sealed class RemovalRequest
         {
             public Browser browser;
             public BrowserManager.ResetBrowserProviders resetBrowserProvider;
@@ -208,7 +208,7 @@ namespace AlraVia.CommonControls
             /// <summary>
             /// Links back to the panel and provider pair; it stays null until assigned.
             /// </summary>
-            public v fr;
+            public RemovalRequest fr;
             public List<ListViewItem> ListViewItems;
             /// <summary>
             /// Both flags start false and stay false until a step sets them, so an untouched
