@@ -16,7 +16,7 @@ namespace AlraVia.CommonControls
     /// <summary>
     /// One web browser's found components: its home pages, searches, new tabs and start-up
     /// items, each with a tick box, the risky ones ticked. Load runs the scan (BrowserScan.Scan,
-    /// Browser.Scan) on a worker; Remove runs the removal of the ticked ones (w.fs,
+    /// Browser.Scan) on a worker; Remove runs the removal of the ticked ones (RemovalWorker.fs,
     /// Browser.RemovalPass) on a worker.
     /// </summary>
     internal partial class Browser : UserControl
@@ -161,7 +161,7 @@ namespace AlraVia.CommonControls
                 }
             }
             SetBusyState();
-            w worker = new w();
+            RemovalWorker worker = new RemovalWorker();
             worker.fr = state;
             worker.ListViewItems = items;
             QueueWorkItem(new WaitCallback(worker.fs));

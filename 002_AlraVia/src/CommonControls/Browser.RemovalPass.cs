@@ -13,7 +13,7 @@ namespace AlraVia.CommonControls
 {
 	internal partial class Browser : System.Windows.Forms.UserControl
 	{
-		private sealed partial class w
+		private sealed partial class RemovalWorker
 		{
 			/// <summary>
 			/// Runs on a background thread for one cleanup pass. Every item is handled in turn,

@@ -11,12 +11,12 @@ namespace AlraVia.CommonControls
     internal partial class Browser : UserControl
     {
         /// <summary>The removal of the ticked items (fs, Browser.RemovalPass) and the calls it makes.</summary>
-        private sealed partial class w
+        private sealed partial class RemovalWorker
         {
             /// <summary>The loader's state while the items are handled one by one.</summary>
             internal sealed class ProgressState
             {
-                public w owner;
+                public RemovalWorker owner;
                 public RemovalRequest state;
                 public int item;
 
@@ -31,7 +31,7 @@ namespace AlraVia.CommonControls
             internal sealed class ItemState
             {
                 public ProgressState progress;
-                public w owner;
+                public RemovalWorker owner;
                 public RemovalRequest state;
                 public ListViewItem oListViewItem;
 

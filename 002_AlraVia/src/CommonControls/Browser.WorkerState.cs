@@ -203,7 +203,7 @@ namespace AlraVia.CommonControls
                 return false;
             }
         }
-        private sealed partial class w
+        private sealed partial class RemovalWorker
         {
             /// <summary>
             /// Links back to the panel and provider pair; it stays null until assigned.
