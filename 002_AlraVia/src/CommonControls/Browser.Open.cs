@@ -162,7 +162,7 @@ namespace AlraVia.CommonControls
             }
             SetBusyState();
             RemovalWorker worker = new RemovalWorker();
-            worker.fr = state;
+            worker.request = state;
             worker.ListViewItems = items;
             QueueWorkItem(new WaitCallback(worker.fs));
         }

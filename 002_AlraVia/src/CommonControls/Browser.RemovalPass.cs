@@ -30,7 +30,7 @@ namespace AlraVia.CommonControls
 						MethodInvoker updateProgress = null;
 						ProgressState progress = new ProgressState();
 						progress.owner = this;
-						progress.state = fr;
+						progress.state = request;
 						// Paired with the finally block, so the busy flag is cleared even when the
 						// pass throws.
 						SetBusy(true);
@@ -42,14 +42,14 @@ namespace AlraVia.CommonControls
 							ItemState itemState = new ItemState();
 							itemState.progress = progress;
 							itemState.owner = this;
-							itemState.state = fr;
+							itemState.state = request;
 							itemState.oListViewItem = current;
 							try
 							{
 								// Adds 50 ms per item; for example, 20 items add one second to the
 								// pass.
 								Sleep(50);
-								if (fr.browser.WebBrowser == WebBrowsers.InternetExplorer)
+								if (request.browser.WebBrowser == WebBrowsers.InternetExplorer)
 								{
 									// The browser is ended again before every item, not once per
 									// pass, so it cannot hold its settings open between deletions.
@@ -79,7 +79,7 @@ namespace AlraVia.CommonControls
 										AddEventLog(new Reason.rsEngine.EventLogManager.EventLog("删除", GetTag(itemState.oListViewItem).ToString(), "Internet Explorer", "浏览器新标签页", 0, 0, 0, 0, 0, 0, 0, (string)GetCurrentVersion()));
 									}
 								}
-								else if (fr.browser.WebBrowser == WebBrowsers.Firefox)
+								else if (request.browser.WebBrowser == WebBrowsers.Firefox)
 								{
 									KillProcessByFilePath(GetFirefoxPath(), true, false);
 									if (GetGroup(itemState.oListViewItem) != null && StringEquals(GetGroupName(GetGroup(itemState.oListViewItem)), GroupHomepages) && GetTag(itemState.oListViewItem) != null)
@@ -104,7 +104,7 @@ namespace AlraVia.CommonControls
 										AddEventLog(new Reason.rsEngine.EventLogManager.EventLog("删除", GetTag(itemState.oListViewItem).ToString(), "Mozilla Firefox", "浏览器新标签页", 0, 0, 0, 0, 0, 0, 0, (string)GetCurrentVersion()));
 									}
 								}
-								else if (fr.browser.WebBrowser == WebBrowsers.Chrome)
+								else if (request.browser.WebBrowser == WebBrowsers.Chrome)
 								{
 									KillProcessByFilePath(GetChromePath(), true, false);
 									if (GetGroup(itemState.oListViewItem) != null && StringEquals(GetGroupName(GetGroup(itemState.oListViewItem)), GroupHomepages) && GetTag(itemState.oListViewItem) != null)
@@ -128,7 +128,7 @@ namespace AlraVia.CommonControls
 										AddEventLog(new Reason.rsEngine.EventLogManager.EventLog("删除", newTab.URL, "Google Chrome", "浏览器新标签页", 0, 0, 0, 0, 0, 0, 0, (string)GetCurrentVersion()));
 									}
 								}
-								else if (fr.browser.WebBrowser == WebBrowsers.MicrosoftEdge)
+								else if (request.browser.WebBrowser == WebBrowsers.MicrosoftEdge)
 								{
 									KillProcessByFilePath(GetMicrosoftEdgePath(), true, false);
 									// Edge is also ended by matching command lines that contain
@@ -162,21 +162,21 @@ namespace AlraVia.CommonControls
 										// The lookup uses the normalized file path. When entries
 										// are grouped under that path, every one of them is
 										// quarantined; otherwise only the selected entry is.
-										if (fr.browser.ASEPPathObjetcs.ContainsKey((string)NormalizePath(asepObject.FilePath)) && fr.browser.ASEPPathObjetcs[(string)NormalizePath(asepObject.FilePath)] != null && GetCount(fr.browser.ASEPPathObjetcs[(string)NormalizePath(asepObject.FilePath)]) > 0)
+										if (request.browser.ASEPPathObjetcs.ContainsKey((string)NormalizePath(asepObject.FilePath)) && request.browser.ASEPPathObjetcs[(string)NormalizePath(asepObject.FilePath)] != null && GetCount(request.browser.ASEPPathObjetcs[(string)NormalizePath(asepObject.FilePath)]) > 0)
 										{
-											foreach (Reason.rsEngine.ASEPObject related in fr.browser.ASEPPathObjetcs[(string)NormalizePath(asepObject.FilePath)])
+											foreach (Reason.rsEngine.ASEPObject related in request.browser.ASEPPathObjetcs[(string)NormalizePath(asepObject.FilePath)])
 											{
 												// Each entry gets its own new Guid as its quarantine
 												// identifier.
 												Guid quarantineId = NewGuid();
 												Reason.rsEngine.ASEPQuarantine.quarantineASEP(quarantineId.ToString(), related.FilePath, related.ASEP, new List<Reason.rsEngine.ASEPObject> { related }, false);
-												AddEventLog(new Reason.rsEngine.EventLogManager.EventLog("删除", related.DisplayName, (string)GetBrowserDisplayName(fr.browser.WebBrowser), ") 删除", 0, 0, 0, 0, 0, 0, 0, (string)GetCurrentVersion()));
+												AddEventLog(new Reason.rsEngine.EventLogManager.EventLog("删除", related.DisplayName, (string)GetBrowserDisplayName(request.browser.WebBrowser), ") 删除", 0, 0, 0, 0, 0, 0, 0, (string)GetCurrentVersion()));
 											}
 										}
 										else
 										{
 											Reason.rsEngine.ASEPQuarantine.quarantineASEP(NewGuid().ToString(), asepObject.FilePath, asepObject.ASEP, new List<Reason.rsEngine.ASEPObject> { asepObject }, false);
-											AddEventLog(new Reason.rsEngine.EventLogManager.EventLog("删除", asepObject.DisplayName, (string)GetBrowserDisplayName(fr.browser.WebBrowser), ") 删除", 0, 0, 0, 0, 0, 0, 0, (string)GetCurrentVersion()));
+											AddEventLog(new Reason.rsEngine.EventLogManager.EventLog("删除", asepObject.DisplayName, (string)GetBrowserDisplayName(request.browser.WebBrowser), ") 删除", 0, 0, 0, 0, 0, 0, 0, (string)GetCurrentVersion()));
 										}
 									}
 									catch (Exception ex)
@@ -186,11 +186,11 @@ namespace AlraVia.CommonControls
 								}
 								// The control may be disposed while this thread runs, so each UI
 								// call is guarded and marshalled to the control's thread.
-								if (!IsDisposed(fr.browser))
+								if (!IsDisposed(request.browser))
 								{
-									InvokeOnControl(fr.browser.listViewItems, new MethodInvoker(itemState.RemoveItem));
+									InvokeOnControl(request.browser.listViewItems, new MethodInvoker(itemState.RemoveItem));
 								}
-								if (!IsDisposed(fr.browser))
+								if (!IsDisposed(request.browser))
 								{
 									// The progress delegate is created on first use and reused for
 									// later items.
@@ -198,7 +198,7 @@ namespace AlraVia.CommonControls
 									{
 										updateProgress = new MethodInvoker(progress.UpdateProgress);
 									}
-									InvokeOnControl(fr.browser.pictLoading, updateProgress);
+									InvokeOnControl(request.browser.pictLoading, updateProgress);
 								}
 							}
 							catch (Exception ex2)
@@ -208,45 +208,45 @@ namespace AlraVia.CommonControls
 						}
 						// The reset runs once, after all items, and only when a provider other
 						// than None is set.
-						if (IsResetEnabled() && IsResetAllowed() && fr.resetBrowserProvider != BrowserManager.ResetBrowserProviders.None)
+						if (IsResetEnabled() && IsResetAllowed() && request.resetBrowserProvider != BrowserManager.ResetBrowserProviders.None)
 						{
-							ResetBrowser(fr.resetBrowserProvider, fr.browser.WebBrowser);
+							ResetBrowser(request.resetBrowserProvider, request.browser.WebBrowser);
 						}
-						if (!IsDisposed(fr.browser))
+						if (!IsDisposed(request.browser))
 						{
-							AlraVia.GUI.BaseControls.ListView listView = fr.browser.listViewItems;
-							// The lambda reads fr.browser when it runs on the UI thread, not when
+							AlraVia.GUI.BaseControls.ListView listView = request.browser.listViewItems;
+							// The lambda reads request.browser when it runs on the UI thread, not when
 							// it is queued.
 							InvokeOnControl(listView, new MethodInvoker(() => {
-								SetEnabled(fr.browser.listViewItems, true);
+								SetEnabled(request.browser.listViewItems, true);
 							}));
 						}
-						if (!IsDisposed(fr.browser))
+						if (!IsDisposed(request.browser))
 						{
-							AlraVia.GUI.BaseControls.PictureBox loading = fr.browser.pictLoading;
+							AlraVia.GUI.BaseControls.PictureBox loading = request.browser.pictLoading;
 							InvokeOnControl(loading, new MethodInvoker(() => {
-								SetVisible(fr.browser.pictLoading, false);
+								SetVisible(request.browser.pictLoading, false);
 							}));
 						}
-						if (!IsDisposed(fr.browser))
+						if (!IsDisposed(request.browser))
 						{
-							System.Windows.Forms.Label checkedDetails = fr.browser.lblCheckedDetails;
+							System.Windows.Forms.Label checkedDetails = request.browser.lblCheckedDetails;
 							InvokeOnControl(checkedDetails, new MethodInvoker(() => {
-								SetVisible(fr.browser.lblCheckedDetails, true);
+								SetVisible(request.browser.lblCheckedDetails, true);
 							}));
 						}
-						if (!IsDisposed(fr.browser))
+						if (!IsDisposed(request.browser))
 						{
-							AlraVia.GUI.BaseControls.Button removeButton = fr.browser.cmdRemove;
+							AlraVia.GUI.BaseControls.Button removeButton = request.browser.cmdRemove;
 							InvokeOnControl(removeButton, new MethodInvoker(() => {
-								SetEnabled(fr.browser.cmdRemove, true);
+								SetEnabled(request.browser.cmdRemove, true);
 							}));
 						}
-						if (!IsDisposed(fr.browser))
+						if (!IsDisposed(request.browser))
 						{
 							// Queued last, so the finish notice comes after the list, loader,
 							// label and button updates.
-							InvokeOnBrowser(fr.browser, new MethodInvoker(NotifyClearFinished));
+							InvokeOnBrowser(request.browser, new MethodInvoker(NotifyClearFinished));
 						}
 					}
 					catch (Exception ex3)
@@ -263,7 +263,7 @@ namespace AlraVia.CommonControls
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private void NotifyClearFinished()
 			{
-				fr.browser.OnClearFinished();
+				request.browser.OnClearFinished();
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]

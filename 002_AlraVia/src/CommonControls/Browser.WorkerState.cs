@@ -208,7 +208,7 @@ namespace AlraVia.CommonControls
             /// <summary>
             /// Links back to the panel and provider pair; it stays null until assigned.
             /// </summary>
-            public RemovalRequest fr;
+            public RemovalRequest request;
             public List<ListViewItem> ListViewItems;
             /// <summary>
             /// Both flags start false and stay false until a step sets them, so an untouched
