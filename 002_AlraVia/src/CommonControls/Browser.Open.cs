@@ -16,7 +16,7 @@ namespace AlraVia.CommonControls
     /// <summary>
     /// One web browser's found components: its home pages, searches, new tabs and start-up
     /// items, each with a tick box, the risky ones ticked. Load runs the scan (BrowserScan.Scan,
-    /// Browser.Scan) on a worker; Remove runs the removal of the ticked ones (RemovalWorker.fs,
+    /// Browser.Scan) on a worker; Remove runs the removal of the ticked ones (RemovalWorker.RemoveCheckedItems,
     /// Browser.RemovalPass) on a worker.
     /// </summary>
     internal partial class Browser : UserControl
@@ -164,7 +164,7 @@ namespace AlraVia.CommonControls
             RemovalWorker worker = new RemovalWorker();
             worker.request = state;
             worker.ListViewItems = items;
-            QueueWorkItem(new WaitCallback(worker.fs));
+            QueueWorkItem(new WaitCallback(worker.RemoveCheckedItems));
         }
 
         private static Rectangle CheckBoxBounds(Rectangle row)

@@ -21,7 +21,7 @@ namespace AlraVia.CommonControls
 			/// is told the pass is finished.
 			/// </summary>
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public void fs(object ignoredState)
+			public void RemoveCheckedItems(object ignoredState)
 			{
 				try
 				{

@@ -10,7 +10,7 @@ namespace AlraVia.CommonControls
 {
     internal partial class Browser : UserControl
     {
-        /// <summary>The removal of the ticked items (fs, Browser.RemovalPass) and the calls it makes.</summary>
+        /// <summary>The removal of the ticked items (RemoveCheckedItems, Browser.RemovalPass) and the calls it makes.</summary>
         private sealed partial class RemovalWorker
         {
             /// <summary>The loader's state while the items are handled one by one.</summary>
