@@ -31,7 +31,7 @@ namespace AlraVia.CommonControls
                     // truncated toward zero; for example, index 7 of 9 entries gives 7 / 9 * 60 =
                     // 46.67, shown as 46. Both operands are cast to double first, since integer
                     // division would give 0 for every index below the count.
-                    owner.browser.SetProgress((int)((double)asepindex / (double)IhI54Js2qRn0w8HnCDdx(owner.ASEPs[owner.browser.WebBrowser]) * 60d));
+                    owner.browser.SetProgress((int)((double)asepindex / (double)GetEntryCount(owner.ASEPs[owner.browser.WebBrowser]) * 60d));
                 }
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
                 internal static bool AlwaysTrue()
@@ -44,11 +44,11 @@ namespace AlraVia.CommonControls
                     return false;
                 }
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-                internal static int IhI54Js2qRn0w8HnCDdx(object b)
+                internal static int GetEntryCount(object entries)
                 {
                     // The argument must be a List<string>; any other type throws
                     // InvalidCastException here instead of returning a count.
-                    return ((List<string>)b).Count;
+                    return ((List<string>)entries).Count;
                 }
             }
             /// <summary>
