@@ -69,7 +69,7 @@ namespace AlraVia.CommonControls
                 {
                     // ListView.Items.Add throws ArgumentException if this item already sits in a
                     // list view, so each captured item can be added only once.
-                    TZOEZes2ZTObgIjlDuyD(jUBtD0s2dZS5DWGlU6Md(owner.browser.listViewItems), oListViewItem);
+                    AddItem(GetItems(owner.browser.listViewItems), oListViewItem);
                 }
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
                 internal static bool AlwaysTrue()
@@ -82,17 +82,17 @@ namespace AlraVia.CommonControls
                     return false;
                 }
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-                internal static object jUBtD0s2dZS5DWGlU6Md(object b)
+                internal static object GetItems(object listView)
                 {
                     // Returned as object so callers can pass it straight to the Add helper, which
                     // casts it back to ListViewItemCollection.
-                    return ((ListView)b).Items;
+                    return ((ListView)listView).Items;
                 }
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-                internal static object TZOEZes2ZTObgIjlDuyD(object b, object e)
+                internal static object AddItem(object items, object item)
                 {
                     // Add returns the same item it was given, now owned by the list view.
-                    return ((ListView.ListViewItemCollection)b).Add((ListViewItem)e);
+                    return ((ListView.ListViewItemCollection)items).Add((ListViewItem)item);
                 }
             }
             internal sealed partial class n
@@ -126,7 +126,7 @@ namespace AlraVia.CommonControls
                 {
                     // The same single-add rule holds here: an item already placed in a list view
                     // makes this call throw.
-                    pBpBYfs2nUHwUN3ypcbR(X1YtAJs2ga8dfdTjr1l1(owner.browser.listViewItems), oListViewItem);
+                    AddItem(GetItems(owner.browser.listViewItems), oListViewItem);
                 }
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
                 internal static bool AlwaysTrue()
@@ -139,14 +139,14 @@ namespace AlraVia.CommonControls
                     return false;
                 }
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-                internal static object X1YtAJs2ga8dfdTjr1l1(object b)
+                internal static object GetItems(object listView)
                 {
-                    return ((ListView)b).Items;
+                    return ((ListView)listView).Items;
                 }
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-                internal static object pBpBYfs2nUHwUN3ypcbR(object b, object e)
+                internal static object AddItem(object items, object item)
                 {
-                    return ((ListView.ListViewItemCollection)b).Add((ListViewItem)e);
+                    return ((ListView.ListViewItemCollection)items).Add((ListViewItem)item);
                 }
             }
             /// <summary>
@@ -160,7 +160,7 @@ namespace AlraVia.CommonControls
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
                 public void AddToList()
                 {
-                    wEuFaTs29BAqLeATnxyU(t19uaYs2RkBfxAqQpYZM(owner.browser.listViewItems), oListViewItem);
+                    AddItem(GetItems(owner.browser.listViewItems), oListViewItem);
                 }
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
                 internal static bool AlwaysTrue()
@@ -173,14 +173,14 @@ namespace AlraVia.CommonControls
                     return false;
                 }
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-                internal static object t19uaYs2RkBfxAqQpYZM(object b)
+                internal static object GetItems(object listView)
                 {
-                    return ((ListView)b).Items;
+                    return ((ListView)listView).Items;
                 }
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-                internal static object wEuFaTs29BAqLeATnxyU(object b, object e)
+                internal static object AddItem(object items, object item)
                 {
-                    return ((ListView.ListViewItemCollection)b).Add((ListViewItem)e);
+                    return ((ListView.ListViewItemCollection)items).Add((ListViewItem)item);
                 }
             }
         }
