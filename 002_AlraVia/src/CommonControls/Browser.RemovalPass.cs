@@ -267,15 +267,15 @@ namespace AlraVia.CommonControls
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal static void SetBusy(bool b)
+			internal static void SetBusy(bool busy)
 			{
-				global::AlraVia.Program.SetBusy(b);
+				global::AlraVia.Program.SetBusy(busy);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal static void Sleep(int b)
+			internal static void Sleep(int milliseconds)
 			{
-				Thread.Sleep(b);
+				Thread.Sleep(milliseconds);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -285,42 +285,42 @@ namespace AlraVia.CommonControls
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal static bool KillProcessByFilePath(object b, bool e, bool m)
+			internal static bool KillProcessByFilePath(object filePath, bool waitForExit, bool killTree)
 			{
-				return ProcessesUtils.killProcessByFilePath((string)b, e, m);
+				return ProcessesUtils.killProcessByFilePath((string)filePath, waitForExit, killTree);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal static object GetGroup(object b)
+			internal static object GetGroup(object item)
 			{
 				// Throws InvalidCastException if the argument is not a ListViewItem.
-				return ((ListViewItem)b).Group;
+				return ((ListViewItem)item).Group;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal static object GetGroupName(object b)
+			internal static object GetGroupName(object group)
 			{
-				return ((ListViewGroup)b).Name;
+				return ((ListViewGroup)group).Name;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal static bool StringEquals(object b, object e)
+			internal static bool StringEquals(object left, object right)
 			{
 				// Ordinal, case-sensitive comparison. A null first argument throws
 				// NullReferenceException; inside the loop, the per-item catch logs it.
-				return ((string)b).Equals((string)e);
+				return ((string)left).Equals((string)right);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal static object GetTag(object b)
+			internal static object GetTag(object item)
 			{
-				return ((ListViewItem)b).Tag;
+				return ((ListViewItem)item).Tag;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal static bool DeleteInternetExplorerHomePage(object b)
+			internal static bool DeleteInternetExplorerHomePage(object url)
 			{
-				return Reason.rsEngine.Utilities.WebBrowserUtils.InternetExplorer.deleteHomePage((string)b);
+				return Reason.rsEngine.Utilities.WebBrowserUtils.InternetExplorer.deleteHomePage((string)url);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
