@@ -203,10 +203,6 @@ namespace AlraVia.Managers {
 			return EnablePreUninstall;
 		}
 
-		internal static bool Lm29QJNa9l() {
-			return EnableLanguages;
-		}
-
 		internal static bool zZ60KuuTsf() {
 			return EnableSilentUnchecky;
 		}

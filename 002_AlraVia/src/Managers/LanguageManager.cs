@@ -26,7 +26,7 @@ namespace AlraVia.Managers {
 				try {
 					// When this check fails, the default is returned without being cached or
 					// stored, so every read repeats the check.
-					if(!ConfigurationManager.Lm29QJNa9l())
+					if(!ConfigurationManager.EnableLanguages)
 						return X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(10376);
 
 					if(IsSupportedLanguage(_CurrentLanguage))
