@@ -203,10 +203,6 @@ namespace AlraVia.Managers {
 			return EnablePreUninstall;
 		}
 
-		internal static bool zZ60KuuTsf() {
-			return EnableSilentUnchecky;
-		}
-
 		/// <summary>The RTP supplement is the real-time protection the program itself adds.</summary>
 		internal static bool isRealTimeProtectionEnabled() {
 			return EnableRTPSupplement;

@@ -65,7 +65,7 @@ internal partial class UncheckyManager
 	{
 		try
 		{
-			if (ConfigurationManager.zZ60KuuTsf())
+			if (ConfigurationManager.EnableSilentUnchecky)
 			{
 				CheckSilentUnchecky();
 			}
@@ -95,7 +95,7 @@ internal partial class UncheckyManager
 	{
 		try
 		{
-			if (!ConfigurationManager.zZ60KuuTsf() && Reason.rsEngine.UncheckyManager.isUncheckyRunning())
+			if (!ConfigurationManager.EnableSilentUnchecky && Reason.rsEngine.UncheckyManager.isUncheckyRunning())
 			{
 				Reason.rsEngine.UncheckyManager.stopUnchecky(true);
 			}
