@@ -364,7 +364,7 @@ internal partial class UncheckyManager
 	{
 		try
 		{
-			if (Program.dxN7b6y34D())
+			if (Program.IsMainThread)
 			{
 				ThreadPool.QueueUserWorkItem(state => EnsureSilentUnchecky());
 			}
