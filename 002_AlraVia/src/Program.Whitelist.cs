@@ -84,7 +84,7 @@ namespace AlraVia
                     // whitelist has entries.
                     if (((string)objectPath).ToLower().EndsWith(X4vckRISblwYfhcLu1.yMs8kGHnxK8u8PsnAJ.VaIJlV3URr(1444)) && whitelist != null && whitelist.Count > 0)
                     {
-                        manifestName = Chrome.getMaifestName((string)objectPath);
+                        manifestName = Chrome.getManifestName((string)objectPath);
 
                         // Names of one character or fewer are never compared.
                         if (manifestName.Length > 1 && whitelist.Contains(manifestName.ToLower()))
@@ -92,7 +92,7 @@ namespace AlraVia
                             return true;
                         }
 
-                        manifestId = Chrome.getMaifestID((string)objectPath);
+                        manifestId = Chrome.getManifestID((string)objectPath);
 
                         // An ID must be longer than 10 characters before any ID comparison is
                         // made.

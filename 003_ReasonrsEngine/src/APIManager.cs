@@ -327,7 +327,7 @@ namespace Reason.rsEngine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object LoadChromeManifest(object path)
         {
-            return WebBrowserUtils.Chrome.loadMaifest((string)path);
+            return WebBrowserUtils.Chrome.loadManifest((string)path);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void SaveScaledPng(object sourcePath, object targetPath, int height, int width)

@@ -137,7 +137,7 @@ namespace Reason.rsEngine
             }
             foreach (string manifest in getGoogleChromeExtensions())
             {
-                ASEPObject asep = new ASEPObject { FilePath = manifest, Source = "Google Chrome Extension", ASEP = StringLookup.Strings.Get(18436), DisplayName = WebBrowserUtils.Chrome.getMaifestName(manifest) };
+                ASEPObject asep = new ASEPObject { FilePath = manifest, Source = "Google Chrome Extension", ASEP = StringLookup.Strings.Get(18436), DisplayName = WebBrowserUtils.Chrome.getManifestName(manifest) };
                 asep.ResourceObjectChromeExtensions.Add(new ResourceObjectChromeExtension { ID = Path.GetFileName(Path.GetDirectoryName(Path.GetDirectoryName(manifest))), ManifestPath = manifest });
                 aseps.Add(asep);
             }

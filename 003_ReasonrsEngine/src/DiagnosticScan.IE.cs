@@ -446,12 +446,12 @@ namespace Reason.rsEngine
                         ASEPs.getASEPMatchingResourceObjects(String.Empty, Strings.Get(18436), ref maniftests);
                         if (maniftests != null && maniftests.Count > 0)
                         {
-                            List<Chrome.Maifest> maini = new List<Chrome.Maifest>();
-                            List<Chrome.Maifest> mains_newTab = new List<Chrome.Maifest>();
+                            List<Chrome.Manifest> maini = new List<Chrome.Manifest>();
+                            List<Chrome.Manifest> mains_newTab = new List<Chrome.Manifest>();
 
                             foreach (ASEPObject man in maniftests)
                             {
-                                Chrome.Maifest main;
+                                Chrome.Manifest main;
 
                                 // Entries whose file no longer exists, or whose manifest does not
                                 // load, are skipped without any report line.
@@ -474,7 +474,7 @@ namespace Reason.rsEngine
 
                             if (maini.Count > 0)
                             {
-                                foreach (Chrome.Maifest main in maini)
+                                foreach (Chrome.Manifest main in maini)
                                 {
                                     string risk = "", rProvider = "", riskName = "";
                                     SignatureManager.getRisk_Provider(main.searchURL, out rProvider, out riskName);
@@ -493,7 +493,7 @@ namespace Reason.rsEngine
 
                             if (mains_newTab.Count > 0)
                             {
-                                foreach (Chrome.Maifest main in mains_newTab)
+                                foreach (Chrome.Manifest main in mains_newTab)
                                 {
                                     // The new-tab line is linked by main.searchURL, not by
                                     // newTabOverride. For an extension that only overrides the new

@@ -54,33 +54,33 @@ namespace Reason.rsEngine {
                     // matching case, and the \Extensions\ test below is also case-sensitive.
                     if (fileObject.FileName.Equals("manifest.json")) {
                         try {
-                            WebBrowserUtils.Chrome.Maifest maifest = WebBrowserUtils.Chrome.loadMaifest(fileObject.FilePath);
-                            if (maifest != null) {
-                                if (maifest.pathsBackgroundScripts.Count > 0 ||
-                                    maifest.pathsContentScriptsJS.Count > 0 ||
-                                    maifest.pathsWebAccessibleResourcesJS.Count > 0) 
+                            WebBrowserUtils.Chrome.Manifest manifest = WebBrowserUtils.Chrome.loadManifest(fileObject.FilePath);
+                            if (manifest != null) {
+                                if (manifest.pathsBackgroundScripts.Count > 0 ||
+                                    manifest.pathsContentScriptsJS.Count > 0 ||
+                                    manifest.pathsWebAccessibleResourcesJS.Count > 0) 
                                 {
                                     List<String> paths = new List<String>();
 
-                                    if (maifest.pathsBackgroundScripts.Count > 0) {
-                                        paths.AddRange(maifest.pathsBackgroundScripts);
+                                    if (manifest.pathsBackgroundScripts.Count > 0) {
+                                        paths.AddRange(manifest.pathsBackgroundScripts);
                                     }
 
-                                    if (maifest.pathsContentScriptsJS.Count > 0) {
-                                        paths.AddRange(maifest.pathsContentScriptsJS);
+                                    if (manifest.pathsContentScriptsJS.Count > 0) {
+                                        paths.AddRange(manifest.pathsContentScriptsJS);
                                     }
 
-                                    if (maifest.pathsWebAccessibleResourcesJS.Count > 0) {
-                                        paths.AddRange(maifest.pathsWebAccessibleResourcesJS);
+                                    if (manifest.pathsWebAccessibleResourcesJS.Count > 0) {
+                                        paths.AddRange(manifest.pathsWebAccessibleResourcesJS);
                                     }
 
                                     // Overrides starting with "filesystem:" are not mapped to a
                                     // local path.
-                                    if (maifest.newTabOverride.Length > 0 &&
-                                        !maifest.newTabOverride.StartsWith("filesystem:")) {
+                                    if (manifest.newTabOverride.Length > 0 &&
+                                        !manifest.newTabOverride.StartsWith("filesystem:")) {
                                         String newTabPathJS = (Path.GetDirectoryName(fileObject.FilePath)
                                                                + @"\"
-                                                               + maifest.newTabOverride.Replace("chrome-extension://__MSG_@@extension_id__/", "")
+                                                               + manifest.newTabOverride.Replace("chrome-extension://__MSG_@@extension_id__/", "")
                                                                                        .Replace(@"/", @"\")
                                                                                        .Trim()).Replace("\\\\", @"\");
 
@@ -130,24 +130,24 @@ namespace Reason.rsEngine {
                                 gcExtensions.Count > 0) {
                                 String extensionPath = "";
                                 foreach (String manifestPath in gcExtensions) {
-                                    WebBrowserUtils.Chrome.Maifest maifest = WebBrowserUtils.Chrome.loadMaifest(manifestPath);
-                                    if (maifest != null) {
-                                        if (maifest.pathsBackgroundScripts.Count > 0 ||
-                                            maifest.pathsContentScriptsJS.Count > 0 ||
-                                            maifest.pathsWebAccessibleResourcesJS.Count > 0)
+                                    WebBrowserUtils.Chrome.Manifest manifest = WebBrowserUtils.Chrome.loadManifest(manifestPath);
+                                    if (manifest != null) {
+                                        if (manifest.pathsBackgroundScripts.Count > 0 ||
+                                            manifest.pathsContentScriptsJS.Count > 0 ||
+                                            manifest.pathsWebAccessibleResourcesJS.Count > 0)
                                         {
                                             // The content and web-accessible scripts are merged
                                             // into this freshly loaded manifest's background list,
                                             // so one loop checks all three.
-                                            if (maifest.pathsContentScriptsJS.Count > 0) {
-                                                maifest.pathsBackgroundScripts.AddRange(maifest.pathsContentScriptsJS);
+                                            if (manifest.pathsContentScriptsJS.Count > 0) {
+                                                manifest.pathsBackgroundScripts.AddRange(manifest.pathsContentScriptsJS);
                                             }
 
-                                            if (maifest.pathsWebAccessibleResourcesJS.Count > 0) {
-                                                maifest.pathsBackgroundScripts.AddRange(maifest.pathsWebAccessibleResourcesJS);
+                                            if (manifest.pathsWebAccessibleResourcesJS.Count > 0) {
+                                                manifest.pathsBackgroundScripts.AddRange(manifest.pathsWebAccessibleResourcesJS);
                                             }
 
-                                            foreach (String pathJS in maifest.pathsBackgroundScripts) {
+                                            foreach (String pathJS in manifest.pathsBackgroundScripts) {
                                                 // A match needs the manifest's script paths in the
                                                 // same full form as FilePath, ignoring case only.
                                                 if (pathJS.Equals(fileObject.FilePath, StringComparison.OrdinalIgnoreCase)) {

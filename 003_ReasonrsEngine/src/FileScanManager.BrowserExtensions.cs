@@ -37,7 +37,7 @@ namespace Reason.rsEngine
         {
             if (!Settings.getSettingBool("ANTIVIRUS_REALTIMEPROTECTION")) { return; }
 
-            WebBrowserUtils.Chrome.Maifest oChromeExtensionInfo = null;
+            WebBrowserUtils.Chrome.Manifest oChromeExtensionInfo = null;
 
             try
             {
@@ -65,7 +65,7 @@ namespace Reason.rsEngine
                             if (cancelBulkScan) { return; }
                             if (pauseBulkScan) { RunBulkScanHelper(); }
 
-                            oChromeExtensionInfo = WebBrowserUtils.Chrome.loadMaifest(CurrentChromeExtensionManifest);
+                            oChromeExtensionInfo = WebBrowserUtils.Chrome.loadManifest(CurrentChromeExtensionManifest);
 
                             // A manifest that could not be loaded is skipped.
                             if (oChromeExtensionInfo == null) { continue; }

@@ -36,7 +36,7 @@ namespace Reason.rsEngine.Utilities
                 internal bool IsExtension;
             }
 
-            internal sealed partial class Maifest
+            internal sealed partial class Manifest
             {
                 internal string Content = "";
                 internal string Name = "";
@@ -208,10 +208,10 @@ namespace Reason.rsEngine.Utilities
                 List<KeyValuePair<string, JSONNode>> preferences = loadPreferences();
                 foreach (string manifest in extensionManifests())
                 {
-                    Maifest info = loadMaifest(manifest);
-                    if (info != null && info.newTabOverride.Length > 0 && !preferences.Any(file => jsonText(extensionSettings(file.Value, getMaifestID(manifest)), "state") == "0"))
+                    Manifest info = loadManifest(manifest);
+                    if (info != null && info.newTabOverride.Length > 0 && !preferences.Any(file => jsonText(extensionSettings(file.Value, getManifestID(manifest)), "state") == "0"))
                     {
-                        tabs.Add(new NewTab { URL = "chrome-extension://" + getMaifestID(manifest) + "/" + info.newTabOverride.TrimStart('/'), Source = info.Name, IsExtension = true });
+                        tabs.Add(new NewTab { URL = "chrome-extension://" + getManifestID(manifest) + "/" + info.newTabOverride.TrimStart('/'), Source = info.Name, IsExtension = true });
                     }
                 }
                 return tabs;
@@ -251,22 +251,22 @@ namespace Reason.rsEngine.Utilities
             }
 
             /// <summary>The extension manifest's record, or null when it does not load.</summary>
-            internal static Maifest loadMaifest(string path)
+            internal static Manifest loadManifest(string path)
             {
-                Maifest manifest = new Maifest(path);
+                Manifest manifest = new Manifest(path);
                 return manifest.IsLoaded ? manifest : null;
             }
 
-            internal static Maifest getManiftestObjInfo(string path) { return loadMaifest(path); }
+            internal static Manifest getManiftestObjInfo(string path) { return loadManifest(path); }
 
-            internal static string getMaifestName(string path)
+            internal static string getManifestName(string path)
             {
-                Maifest manifest = loadMaifest(path);
+                Manifest manifest = loadManifest(path);
                 return manifest == null ? "" : manifest.Name;
             }
 
             /// <summary>The extension's ID: the folder above the version folder (Extensions\ID\version\manifest.json).</summary>
-            internal static string getMaifestID(string path)
+            internal static string getManifestID(string path)
             {
                 string[] parts = path.Split('\\', '/');
                 return parts.Length >= 3 ? parts[parts.Length - 3] : "";

@@ -8,7 +8,7 @@ namespace Reason.rsEngine.Utilities
     {
         internal sealed partial class Chrome
         {
-            internal sealed partial class Maifest
+            internal sealed partial class Manifest
             {
                 /// <summary>
                 /// Builds the manifest record by scanning the file text for fixed key patterns
@@ -16,7 +16,7 @@ namespace Reason.rsEngine.Utilities
                 /// missing or malformed key leaves that field at its default and the others still
                 /// load.
                 /// </summary>
-                public Maifest(string manifestpath)
+                public Manifest(string manifestpath)
                 {
                     // Any exception escaping the field blocks lands in the outer catch and is
                     // logged, so a partly filled object can remain with IsLoaded still false.
