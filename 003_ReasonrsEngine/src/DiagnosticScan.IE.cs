@@ -458,7 +458,7 @@ namespace Reason.rsEngine
                                 if (!File.Exists(man.FilePath))
                                     continue;
 
-                                main = Chrome.getManiftestObjInfo(man.FilePath);
+                                main = Chrome.getManifestObjInfo(man.FilePath);
                                 if (main == null || !main.IsLoaded)
                                     continue;
 

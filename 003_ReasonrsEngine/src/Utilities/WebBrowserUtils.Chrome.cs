@@ -257,7 +257,7 @@ namespace Reason.rsEngine.Utilities
                 return manifest.IsLoaded ? manifest : null;
             }
 
-            internal static Manifest getManiftestObjInfo(string path) { return loadManifest(path); }
+            internal static Manifest getManifestObjInfo(string path) { return loadManifest(path); }
 
             internal static string getManifestName(string path)
             {
