@@ -9,10 +9,10 @@ namespace Reason.rsEngine.Utilities
     {
         internal sealed partial class Firefox
         {
-            internal sealed partial class Maifest
+            internal sealed partial class Manifest
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
-                public Maifest(string extensionspath, String extensionID)
+                public Manifest(string extensionspath, String extensionID)
                 {
                     String TempStr;
                     int i=0,k=0;

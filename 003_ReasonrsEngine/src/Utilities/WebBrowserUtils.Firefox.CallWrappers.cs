@@ -850,7 +850,7 @@ namespace Reason.rsEngine.Utilities
             }
             #endregion
             #endregion
-            internal sealed partial class Maifest
+            internal sealed partial class Manifest
             {
                 /// <summary>
                 /// One add-on's details. IsLoaded and IsActive start false, so a new record reads
