@@ -195,7 +195,7 @@ namespace Reason.rsEngine
                     long token = 0;
                     // A file name that is not a number leaves token at 0, and that file is
                     // rejected below.
-                    long.TryParse((string)Path.GetFileNameWithoutExtension((string)o), out token);
+                    long.TryParse(Path.GetFileNameWithoutExtension((string)o), out token);
                     try
                     {
                         // The file is deleted before validation, so even a rejected reply is
