@@ -233,10 +233,10 @@ namespace AlraVia.GUI.Utilities
                     byte a = colorIn.A;
                     // Each channel moves toward 0 by percent of its own value. R=200 at 25% gives
                     // 200-50=150.
-                    int num = (int)colorIn.R - (int)((float)colorIn.R / 100f * (float)percent);
-                    int num2 = (int)colorIn.G - (int)((float)colorIn.G / 100f * (float)percent);
-                    int num3 = (int)colorIn.B - (int)((float)colorIn.B / 100f * (float)percent);
-                    result = Color.FromArgb((int)a, num, num2, num3);
+                    int red = (int)colorIn.R - (int)((float)colorIn.R / 100f * (float)percent);
+                    int green = (int)colorIn.G - (int)((float)colorIn.G / 100f * (float)percent);
+                    int blue = (int)colorIn.B - (int)((float)colorIn.B / 100f * (float)percent);
+                    result = Color.FromArgb((int)a, red, green, blue);
                 }
             }
             catch
@@ -260,10 +260,10 @@ namespace AlraVia.GUI.Utilities
                     byte a = colorIn.A;
                     // Each channel moves toward 255 by percent of the gap. R=55 at 50% gives
                     // 55+100=155.
-                    int num = (int)colorIn.R + (int)((255f - (float)colorIn.R) / 100f * (float)percent);
-                    int num2 = (int)colorIn.G + (int)((255f - (float)colorIn.G) / 100f * (float)percent);
-                    int num3 = (int)colorIn.B + (int)((255f - (float)colorIn.B) / 100f * (float)percent);
-                    result = Color.FromArgb((int)a, num, num2, num3);
+                    int red = (int)colorIn.R + (int)((255f - (float)colorIn.R) / 100f * (float)percent);
+                    int green = (int)colorIn.G + (int)((255f - (float)colorIn.G) / 100f * (float)percent);
+                    int blue = (int)colorIn.B + (int)((255f - (float)colorIn.B) / 100f * (float)percent);
+                    result = Color.FromArgb((int)a, red, green, blue);
                 }
             }
             catch
