@@ -230,13 +230,12 @@ namespace AlraVia.GUI.Utilities
                 }
                 else
                 {
-                    byte a = colorIn.A;
                     // Each channel moves toward 0 by percent of its own value. R=200 at 25% gives
                     // 200-50=150.
-                    int red = (int)colorIn.R - (int)((float)colorIn.R / 100f * (float)percent);
-                    int green = (int)colorIn.G - (int)((float)colorIn.G / 100f * (float)percent);
-                    int blue = (int)colorIn.B - (int)((float)colorIn.B / 100f * (float)percent);
-                    result = Color.FromArgb((int)a, red, green, blue);
+                    int red = colorIn.R - (int)(colorIn.R / 100f * percent);
+                    int green = colorIn.G - (int)(colorIn.G / 100f * percent);
+                    int blue = colorIn.B - (int)(colorIn.B / 100f * percent);
+                    result = Color.FromArgb(colorIn.A, red, green, blue);
                 }
             }
             catch
@@ -257,13 +256,12 @@ namespace AlraVia.GUI.Utilities
                 }
                 else
                 {
-                    byte a = colorIn.A;
                     // Each channel moves toward 255 by percent of the gap. R=55 at 50% gives
                     // 55+100=155.
-                    int red = (int)colorIn.R + (int)((255f - (float)colorIn.R) / 100f * (float)percent);
-                    int green = (int)colorIn.G + (int)((255f - (float)colorIn.G) / 100f * (float)percent);
-                    int blue = (int)colorIn.B + (int)((255f - (float)colorIn.B) / 100f * (float)percent);
-                    result = Color.FromArgb((int)a, red, green, blue);
+                    int red = colorIn.R + (int)((255f - colorIn.R) / 100f * percent);
+                    int green = colorIn.G + (int)((255f - colorIn.G) / 100f * percent);
+                    int blue = colorIn.B + (int)((255f - colorIn.B) / 100f * percent);
+                    result = Color.FromArgb(colorIn.A, red, green, blue);
                 }
             }
             catch
