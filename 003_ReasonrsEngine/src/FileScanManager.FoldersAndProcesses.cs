@@ -286,15 +286,12 @@ namespace Reason.rsEngine
                                 FileObject processFileObject = new FileObject(path);
                                 // With ignoreSafes set, WFP-protected files are left out of
                                 // allFileObjects. Their path is still recorded in pathsAdded, so
-                                // they are not tried again.
-                                if (!ignoreSafes || (ignoreSafes && !processFileObject.WFPProtected))
+                                // they are not tried again. A file that a folder pass has listed
+                                // already keeps that entry.
+                                if ((!ignoreSafes || (ignoreSafes && !processFileObject.WFPProtected)) && !allFileObjects.ContainsKey(FileScanManager.fixPath(processFileObject.FilePath)))
                                 {
                                     processFileObject.PID = p.Id;
                                     processFileObject.ScanObject = new ScanObject(processFileObject.ExpirationCheckSum);
-                                    // Add throws if the key is already in the dictionary, for
-                                    // example when the folder pass has already added it. The
-                                    // per-process catch then ends the work for this process,
-                                    // including its modules.
                                     allFileObjects.Add(FileScanManager.fixPath(processFileObject.FilePath), processFileObject);
 
                                     if (debug)
@@ -319,7 +316,7 @@ namespace Reason.rsEngine
                                 pathsAdded.Add(FileScanManager.fixPath(pathCMD));
 
                                 FileObject processFileObject = new FileObject(pathCMD);
-                                if (!ignoreSafes || (ignoreSafes && !processFileObject.WFPProtected))
+                                if ((!ignoreSafes || (ignoreSafes && !processFileObject.WFPProtected)) && !allFileObjects.ContainsKey(FileScanManager.fixPath(processFileObject.FilePath)))
                                 {
                                     processFileObject.PID = p.Id;
                                     processFileObject.ScanObject = new ScanObject(processFileObject.ExpirationCheckSum);

@@ -115,6 +115,36 @@ namespace AlraVia.Tests.Engine
         }
 
         [Fact]
+        public void AFullScansProcessPassGoesOnWithAProgramTheFolderPassHasListed()
+        {
+            // The folder pass lists a program that is running; the process pass still takes the
+            // process on (and reports it) instead of failing on the listed file.
+            string program = write(Path.Combine(home, "Programs", "sleeper.exe"), "");
+            File.Copy("/bin/sleep", program, true);
+            Dictionary<string, FileObject> all = new Dictionary<string, FileObject>();
+            float progress = 0;
+            int scanned = 0;
+            System.Text.StringBuilder log = new System.Text.StringBuilder();
+            List<string> messages = new List<string>();
+            FileScanManager.bulkScanProgressHandler = (percent, message) => messages.Add(message);
+            using (System.Diagnostics.Process sleeper = System.Diagnostics.Process.Start(program, "30"))
+            {
+                try
+                {
+                    FileScanManager.aquireAllFileObjects_Folder(Path.GetDirectoryName(program), false, ref all, ref progress, 40, SearchOption.AllDirectories, false, ref log, false, false, ref scanned);
+                    FileScanManager.aquireAllFileObjects_Processes(ref all, ref progress, 60, false, ref log, false, ref scanned);
+                }
+                finally
+                {
+                    FileScanManager.bulkScanProgressHandler = null;
+                    sleeper.Kill();
+                }
+            }
+            Assert.Contains(program.ToLower(), all.Keys);
+            Assert.Contains(messages, m => m.StartsWith("Scanning 'sleeper"));
+        }
+
+        [Fact]
         public void CustomScanOfAFolderReportsItsBadFilesOnly()
         {
             // A file that can't be read (here a link to nothing) has no checksum to ask the cloud
