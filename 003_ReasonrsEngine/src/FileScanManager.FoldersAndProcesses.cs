@@ -114,10 +114,11 @@ namespace Reason.rsEngine
 
                                 soL = new ScanObject(FileScanManager.ComputeFileSha1(f));
                                 // A file is kept when caching is not honoured, when it has no
-                                // cached result on disk, or when its cached result ranks above
-                                // ScannedAsSafe. Only cached files rated exactly safe or lower are
-                                // skipped, and those files still count toward statFilesCount.
-                                if (!skipCachedNotExpired || !soL.CachedOnDisk || soL.ScanDetermination > ScanDetermination.ScannedAsSafe)
+                                // cached result on disk or that result has expired, or when its
+                                // cached result ranks above ScannedAsSafe. Only files with a fresh
+                                // cached result of safe or lower are skipped, and those files
+                                // still count toward statFilesCount.
+                                if (!skipCachedNotExpired || soL.isExpired() || soL.ScanDetermination > ScanDetermination.ScannedAsSafe)
                                 {
                                     foL = new FileObject(f, soL.Key);
                                     foL.PID = 0;

@@ -115,6 +115,19 @@ namespace AlraVia.Tests.Engine
         }
 
         [Fact]
+        public void AQuickScanAsksAgainAboutAFileWhoseSafeVerdictHasExpired()
+        {
+            // A program in a special AppData folder was rated safe eight days ago (verdicts are
+            // kept seven days); the cloud now knows it as bad.
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "app.v2");
+            write(Path.Combine(folder, "app.v2236916"), "marker");
+            string tool = write(Path.Combine(folder, "tool.exe"), Trojan);
+            write(ScanManager.getDataPath("scancache.txt"), FileSystemUtils.fileSHA1(tool) + "|0|Clean||" + DateTime.Now.AddDays(-8).Ticks + "\n");
+
+            Assert.Contains("tool.exe=Trojan.Agent.Sample/" + Risks.Critical, found(ScanManager.scan(ScanTypes.Quick, null, false)));
+        }
+
+        [Fact]
         public void AFullScansProcessPassGoesOnWithAProgramTheFolderPassHasListed()
         {
             // The folder pass lists a program that is running; the process pass still takes the
