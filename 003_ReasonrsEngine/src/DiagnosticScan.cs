@@ -26,7 +26,7 @@ namespace Reason.rsEngine
                 {
                     if (checkBrowserProxySettings && anetutils.TestSys32Restrictions(State.SystemRegistryAccess))
                     {
-                        var proxySettings = (WebProxy)WebRequest.GetSystemWebProxy();
+                        var proxySettings = WebProxy.GetDefaultProxy();
                         if (proxySettings != null)
                         {
                             var internetSettingsEntry = new ScanResult("", ScanResult.PathTypes.ProxyInternetSettings);
