@@ -126,7 +126,7 @@ namespace AlraVia.Features
 
         private void SetComputerProtectedLevel()
         {
-            this.cmdBanner.Text = (string)LanguageManager.GetTranslation(Constants.ModuleManager.MnuComputerStatusHighRisk);
+            this.cmdBanner.Text = (string)LanguageManager.GetTranslation(Constants.ModuleManager.MnuComputerStatusProtected);
             this.cmdBanner.Tag = "banner_action";
             this.cmdBanner.Visible = true;
         }
