@@ -182,7 +182,9 @@ namespace Reason.rsEngine
             {
             }
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
+            // The watcher's events can come on several threads at once (so under Mono); one reply
+            // is taken at a time, so two replies are never added to synctokens together.
+            [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.Synchronized)]
             private static void tokenProcessing(object o)
             {
                 try
